@@ -1,0 +1,2 @@
+-- RPI aim types (active).
+SELECT RPI_KPI_ID, KPIName FROM DW_RPI_KPI WHERE Status = 2 ORDER BY RPI_KPI_ID;

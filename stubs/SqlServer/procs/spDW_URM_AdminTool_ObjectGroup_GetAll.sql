@@ -1,0 +1,1 @@
+SELECT ObjectGroup_ID, ObjectGroupName FROM URM_ObjectGroup ORDER BY ObjectGroupName;

@@ -1,0 +1,1 @@
+SELECT ObjectType_ID, ObjectTypeName FROM URM_ObjectType ORDER BY ObjectType_ID;

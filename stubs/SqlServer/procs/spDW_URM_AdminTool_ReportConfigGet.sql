@@ -1,0 +1,1 @@
+SELECT ObjectConfig FROM URM_Object WHERE Object_ID = @Object_ID;

@@ -1,0 +1,1 @@
+UPDATE URM_Object SET ObjectConfig = @ObjectConfig WHERE Object_ID = @Object_ID;

@@ -10,6 +10,8 @@ namespace Ixvonex.Reports.Common
         /// <summary>No result: the rows affected only.</summary>
         NonQuery,
         /// <summary>The first column of the first row.</summary>
-        Scalar
+        Scalar,
+        /// <summary>No database call: the data is supplied by code.</summary>
+        Code
     }
 }

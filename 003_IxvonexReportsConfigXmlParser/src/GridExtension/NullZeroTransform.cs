@@ -7,6 +7,7 @@ namespace Ixvonex.Reports.ConfigXmlParser.GridExtension
     {
         NoTransform,
         NullToZero,
-        ZeroToNull
+        ZeroToNull,
+        Default = NoTransform
     }
 }

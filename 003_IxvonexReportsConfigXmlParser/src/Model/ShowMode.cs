@@ -14,6 +14,8 @@ namespace Ixvonex.Reports.ConfigXmlParser.Model
         [XmlEnum(Name = "grd_cht")]
         GridChart,
         [XmlEnum(Name = "inv")]
-        Invisible
+        Invisible,
+        [XmlEnum(Name = "main")]
+        MainTable
     }
 }

@@ -10,5 +10,12 @@ namespace Ixvonex.Reports.ConfigXmlParser.Model
         Undefined,
         Plan,
         Fact,
+        All,
+        Regular,
+        Pivot,
+        Simple,
+        Editabled,
+        StoredProcedure,
+        ActivitiesOfTypedActivity,
     }
 }

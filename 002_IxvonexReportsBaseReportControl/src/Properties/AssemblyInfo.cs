@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests run the framework's internal tree operations directly.
+[assembly: InternalsVisibleTo("Tests")]

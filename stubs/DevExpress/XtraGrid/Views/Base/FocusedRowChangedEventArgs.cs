@@ -1,0 +1,12 @@
+// Stands in for DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventArgs.
+using System;
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public partial class FocusedRowChangedEventArgs : EventArgs
+    {
+        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
+        public int PrevFocusedRowHandle { get; private set; }
+        public int FocusedRowHandle { get; private set; }
+    }
+}

@@ -1,0 +1,69 @@
+// Stands in for DevExpress.XtraPrinting.Export.Xls's exporters: writes a document's rows to xls/xlsx through NPOI, or as plain text, html or an image.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+
+namespace DevExpress.XtraPrinting.Export.Xls
+{
+    internal static partial class DocumentWriter
+    {
+        internal static void Write(List<string[]> rows, Stream stream, ExportFormat format, string sheetName)
+        {
+            switch (format)
+            {
+                case ExportFormat.Xls:
+                case ExportFormat.Xlsx:
+                    IWorkbook book = format == ExportFormat.Xls ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
+                    var sheet = book.CreateSheet(string.IsNullOrEmpty(sheetName) ? "Sheet1" : sheetName);
+                    for (int r = 0; r < rows.Count; r++)
+                    {
+                        var row = sheet.CreateRow(r);
+                        for (int c = 0; c < rows[r].Length; c++)
+                        {
+                            var cell = row.CreateCell(c);
+                            double number;
+                            if (double.TryParse(rows[r][c], NumberStyles.Number, CultureInfo.InvariantCulture, out number)) cell.SetCellValue(number);
+                            else cell.SetCellValue(rows[r][c] ?? string.Empty);
+                        }
+                    }
+                    book.Write(stream, true);
+                    break;
+                case ExportFormat.Html:
+                    var html = new StringBuilder("<html><body><table>");
+                    foreach (var row in rows)
+                        html.Append("<tr>").Append(string.Concat(row.Select(c => "<td>" + WebUtility.HtmlEncode(c) + "</td>"))).Append("</tr>");
+                    WriteText(stream, html.Append("</table></body></html>").ToString());
+                    break;
+                case ExportFormat.Image:
+                    var lines = rows.Select(r => string.Join("  ", r)).ToList();
+                    using (var bitmap = new Bitmap(800, Math.Max(1, lines.Count) * 16 + 8))
+                    using (var g = Graphics.FromImage(bitmap))
+                    {
+                        g.Clear(Color.White);
+                        for (int i = 0; i < lines.Count; i++) g.DrawString(lines[i], SystemFonts.DefaultFont, Brushes.Black, 4, 4 + i * 16);
+                        bitmap.Save(stream, ImageFormat.Png);
+                    }
+                    break;
+                default:
+                    string separator = format == ExportFormat.Csv ? "," : "\t";
+                    WriteText(stream, string.Join(Environment.NewLine, rows.Select(r => string.Join(separator, r))));
+                    break;
+            }
+        }
+
+        private static void WriteText(Stream stream, string text)
+        {
+            var bytes = Encoding.UTF8.GetBytes(text);
+            stream.Write(bytes, 0, bytes.Length);
+        }
+    }
+}

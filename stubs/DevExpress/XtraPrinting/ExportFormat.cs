@@ -1,0 +1,5 @@
+// Stands in for the export formats of DevExpress.XtraPrinting.PrintingSystemBase's ExportTo* methods.
+namespace DevExpress.XtraPrinting
+{
+    internal enum ExportFormat { Xls, Xlsx, Csv, Text, Html, Image }
+}

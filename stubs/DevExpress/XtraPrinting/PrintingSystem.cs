@@ -1,0 +1,7 @@
+// Stands in for DevExpress.XtraPrinting.PrintingSystem.
+namespace DevExpress.XtraPrinting
+{
+    public partial class PrintingSystem : PrintingSystemBase
+    {
+    }
+}

@@ -59,7 +59,7 @@ namespace Tests
             Assert.Equal(SQLQueryType.Code, table.Queries[0].SqlQueryType);
             Assert.Equal(System.Data.SqlDbType.Int, table.Queries[1].Parameters[0].DataType);
             // The grid markup arrives as text for the grid layout.
-            Assert.Contains("<column FieldName=\"REGION\"", System.Web.HttpUtility.HtmlDecode(table.Body.GridXml));
+            Assert.Contains("<column FieldName=\"REGION\"", System.Net.WebUtility.HtmlDecode(table.Body.GridXml));
         }
 
         [Fact]

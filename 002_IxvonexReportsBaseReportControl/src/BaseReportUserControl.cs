@@ -115,6 +115,7 @@ namespace Ixvonex.Reports.BaseReportControl
             btnClose = AddButton(Resource.CloseSheet, (s, e) => CloseSelected());
 
             Controls.Add(tabManager);
+            barManager.EndInit();
         }
 
         private BarButtonItem AddButton(string caption, ItemClickEventHandler click)
@@ -122,6 +123,7 @@ namespace Ixvonex.Reports.BaseReportControl
             var item = new BarButtonItem { Caption = caption };
             item.ItemClick += click;
             barManager.Items.Add(item);
+            barMenu.LinksPersistInfo.Add(new LinkPersistInfo(item));
             return item;
         }
 

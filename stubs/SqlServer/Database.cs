@@ -65,7 +65,15 @@ namespace SqlServerStub
                 catch (Exception ex) { throw new Exception(Path.GetFileName(file) + ": " + ex.Message, ex); }
             }
             foreach (var file in Directory.GetFiles(Path.Combine(root, "procs"), "*.sql"))
-                _procs[ProcName(Path.GetFileNameWithoutExtension(file))] = File.ReadAllText(file);
+            {
+                string name = ProcName(Path.GetFileNameWithoutExtension(file)), text = File.ReadAllText(file);
+                _procs[name] = text;
+                // procs/fn<name>.sql is also scalar function fn<name>(a, b, ...): @arg1, @arg2... are its arguments, the
+                // first value of its first result set is its value.
+                if (name.StartsWith("fn", StringComparison.OrdinalIgnoreCase))
+                    _conn.CreateFunction(name, (object[] args) => Run(text, args.Select((v, i) => new Param { Name = "@arg" + (i + 1), Value = v }).ToList())
+                        .Where(r => r.Columns != null).Select(r => r.Rows.Count > 0 ? r.Rows[0][0] : null).FirstOrDefault());
+            }
         }
 
         /// <summary>"[dbo].[x]", "dbo.x", "LDB.dbo.x" and "x" all name procedure x.</summary>
@@ -77,33 +85,98 @@ namespace SqlServerStub
 
         public bool HasProc(string name) { return _procs.ContainsKey(ProcName(name)); }
 
-        public List<StatementResult> ExecProc(string name, IList<Param> ps, string login)
+        public List<StatementResult> ExecProc(string name, IList<Param> ps, Session s)
+        {
+            return Atomic(s, () => Run(Temp(Proc(name), s), ps, s));
+        }
+
+        string Proc(string name)
         {
             string text;
             if (!_procs.TryGetValue(ProcName(name), out text))
                 throw new SqlError("Could not find stored procedure '" + ProcName(name) + "'.", 2812);
-            return Atomic(login, () => Run(text, ps));
+            return text;
         }
 
-        public List<StatementResult> ExecText(string sql, IList<Param> ps, string login)
+        public List<StatementResult> ExecText(string sql, IList<Param> ps, Session s)
         {
-            return Atomic(login, () =>
+            return Atomic(s, () =>
             {
                 var results = new List<StatementResult>();
-                foreach (var piece in SplitExec(sql))
+                // SqlBulkCopy asks for the collations of the target table's columns: colid, name, tds_collation_100, collation_name.
+                sql = Regex.Replace(sql, @"\bEXEC(?:UTE)?\s+(?:\w*\.\.)?sp_tablecollations_100\s+N?'([^']*)'", m =>
                 {
-                    if (piece.Item1 != null)
+                    string table = ProcName(m.Groups[1].Value);
+                    return "; SELECT cid + 1 AS \"colid:int\", name, NULL AS \"tds_collation_100:varbinary\", NULL AS \"collation_name:nvarchar\" FROM pragma_table_info('"
+                        + (table.StartsWith("#") ? s.Id + table : table).Replace("'", "''") + "')";
+                }, RegexOptions.IgnoreCase);
+                foreach (var piece in SplitExec(sql, ps))
+                {
+                    if (piece.Proc == null)
                     {
-                        string text;
-                        if (!_procs.TryGetValue(ProcName(piece.Item1), out text))
-                            throw new SqlError("Could not find stored procedure '" + ProcName(piece.Item1) + "'.", 2812);
-                        results.AddRange(Run(text, piece.Item2));
+                        results.AddRange(Run(Temp(Translate(Regex.Replace(piece.Text, "@@TRANCOUNT", s.TranCount.ToString(), RegexOptions.IgnoreCase)), s), ps, s));
+                        continue;
                     }
-                    else
-                        results.AddRange(Run(Translate(piece.Item3), ps));
+                    // "EXEC @status = name @a = @p0, @b = @x OUTPUT": the procedure's return status and outputs go to the caller's variables.
+                    var outs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                    if (piece.Status != null)
+                        outs[piece.Status] = 0L;
+                    foreach (var r in Run(Temp(Proc(piece.Proc), s), piece.Args, s))
+                    {
+                        if (!IsOutputs(r)) { results.Add(r); continue; }
+                        for (int i = 0; r.Rows.Count > 0 && i < r.Columns.Count; i++)
+                        {
+                            string to;
+                            if (r.Columns[i].Name.Equals("@RETURN_VALUE", StringComparison.OrdinalIgnoreCase) && piece.Status != null)
+                                outs[piece.Status] = r.Rows[0][i];
+                            else if (piece.Outputs.TryGetValue(r.Columns[i].Name, out to))
+                                outs[to] = r.Rows[0][i];
+                        }
+                    }
+                    if (outs.Count > 0)
+                        results.Add(new StatementResult { Columns = outs.Keys.Select(k => new Column { Name = k }).ToList(), Rows = { outs.Values.ToArray() } });
                 }
                 return results;
             });
+        }
+
+        /// <summary>A result set whose columns are all named "@..." carries output parameters and the return status.</summary>
+        public static bool IsOutputs(StatementResult r)
+        {
+            return r.Columns != null && r.Columns.All(c => c.Name.StartsWith("@"));
+        }
+
+        /// <summary>SqlBulkCopy's rows into a table (one call: all rows or none).</summary>
+        public long BulkInsert(string table, List<Column> columns, List<object[]> rows, Session s)
+        {
+            string sql = Temp(Translate("INSERT INTO " + table + " (" + string.Join(", ", columns.Select(c => "[" + c.Name + "]")) + ") VALUES ("
+                + string.Join(", ", columns.Select((c, i) => "@b" + i)) + ")"), s);
+            Atomic(s, () =>
+            {
+                foreach (var row in rows)
+                    Run(sql, row.Select((v, i) => new Param { Name = "@b" + i, Value = v }).ToList(), s);
+                return null;
+            });
+            return rows.Count;
+        }
+
+        /// <summary>A client's #temp tables are SQLite temp tables named "<client id>#name"; they go when it leaves or is reset.</summary>
+        public void DropTemp(Session s)
+        {
+            lock (_lock)
+            {
+                foreach (var r in Run("SELECT type, name FROM temp.sqlite_master WHERE type IN ('table', 'view') AND name LIKE '" + s.Id + "#%'", new List<Param>(), null))
+                    foreach (var row in r.Rows)
+                        Run("DROP " + row[0] + " IF EXISTS temp.\"" + row[1] + "\"", new List<Param>(), null);
+            }
+        }
+
+        static string Temp(string sql, Session s)
+        {
+            var parts = Regex.Split(sql, @"('(?:[^']|'')*'|--[^\r\n]*|/\*.*?\*/)", RegexOptions.Singleline);
+            for (int i = 0; i < parts.Length; i += 2)
+                parts[i] = Regex.Replace(parts[i], @"(?<![\w""\]])(?:""#(\w+)""|\[#(\w+)\]|#(\w+))", m => "temp.\"" + (s == null ? 0 : s.Id) + "#" + m.Groups[1].Value + m.Groups[2].Value + m.Groups[3].Value + "\"");
+            return string.Concat(parts);
         }
 
         /// <summary>Transactions from the client (TM requests) are savepoints on the one connection.</summary>
@@ -116,11 +189,11 @@ namespace SqlServerStub
             }
         }
 
-        List<StatementResult> Atomic(string login, Func<List<StatementResult>> work)
+        List<StatementResult> Atomic(Session s, Func<List<StatementResult>> work)
         {
             lock (_lock)
             {
-                Login = login;
+                Login = s.Login;
                 string sp = "call" + (++_savepoint);
                 Run("SAVEPOINT " + sp, new List<Param>());
                 try
@@ -137,7 +210,7 @@ namespace SqlServerStub
             }
         }
 
-        List<StatementResult> Run(string sql, IList<Param> ps)
+        List<StatementResult> Run(string sql, IList<Param> ps, Session s = null)
         {
             var results = new List<StatementResult>();
             var db = _conn.Handle;
@@ -147,12 +220,19 @@ namespace SqlServerStub
                 sqlite3_stmt stmt;
                 string tail;
                 if (raw.sqlite3_prepare_v2(db, rest, out stmt, out tail) != raw.SQLITE_OK)
-                    throw new SqlError(raw.sqlite3_errmsg(db).utf8_to_string());
+                    throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d+#(\w+)""?", "#$1"));
                 rest = tail;
                 if (stmt == null || stmt.IsInvalid)
                     continue;
+                StatementResult one;
                 using (stmt)
-                    results.Add(Step(db, stmt, ps));
+                    one = Step(db, stmt, ps);
+                // A result set whose only column is "@@exec" is dynamic SQL (EXEC (@sql)): each row's text is run instead.
+                if (one.Columns != null && one.Columns.Count == 1 && one.Columns[0].Name == "@@exec")
+                    foreach (var row in one.Rows)
+                        results.AddRange(Run(Temp(Translate((string)row[0]), s), ps, s));
+                else
+                    results.Add(one);
             }
             return results;
         }
@@ -194,7 +274,7 @@ namespace SqlServerStub
                 result.Rows.Add(row);
             }
             if (rc != raw.SQLITE_DONE)
-                throw new SqlError(raw.sqlite3_errmsg(db).utf8_to_string());
+                throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d+#(\w+)""?", "#$1"));
             if (n == 0)
                 result.Count = raw.sqlite3_changes(db);
             else
@@ -268,19 +348,31 @@ namespace SqlServerStub
             col.Type = t;
         }
 
-        /// <summary>
-        /// Splits a T-SQL batch into "EXEC name @p = value, ..." calls (Item1, Item2) and other text (Item3).
-        /// </summary>
-        static IEnumerable<Tuple<string, List<Param>, string>> SplitExec(string sql)
+        class Piece
         {
-            var re = new Regex(@"^\s*EXEC(?:UTE)?\s+([\w\.\[\]]+)([^;\r\n]*)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            public string Proc, Status, Text;     // Proc null: Text is plain SQL
+            public List<Param> Args = new List<Param>();
+            public Dictionary<string, string> Outputs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Splits a T-SQL batch into "EXEC [@status =] name @p = value|@var [OUTPUT], ..." calls and other text;
+        /// @var takes the value of the batch's parameter of that name.
+        /// </summary>
+        IEnumerable<Piece> SplitExec(string sql, IList<Param> ps)
+        {
+            // A batch that is only a procedure name (and its arguments) runs it, as "EXEC name".
+            var bare = Regex.Match(sql, @"^\s*([\w\.\[\]]+)(\s+@\w+\s*=[^;\r\n]*)?\s*;?\s*$");
+            var re = bare.Success && HasProc(bare.Groups[1].Value)
+                ? new Regex(@"^()\s*([\w\.\[\]]+)([^;\r\n]*)\s*;?\s*$")
+                : new Regex(@"^\s*EXEC(?:UTE)?\s+(?:(@\w+)\s*=\s*)?([\w\.\[\]]+)([^;\r\n]*)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline);
             int at = 0;
             foreach (Match m in re.Matches(sql))
             {
                 if (m.Index > at)
-                    yield return Tuple.Create((string)null, (List<Param>)null, sql.Substring(at, m.Index - at));
-                var args = new List<Param>();
-                foreach (Match a in Regex.Matches(m.Groups[2].Value, @"(@\w+)\s*=\s*(N?'(?:[^']|'')*'|[-\w\.]+)"))
+                    yield return new Piece { Text = sql.Substring(at, m.Index - at) };
+                var call = new Piece { Proc = m.Groups[2].Value, Status = m.Groups[1].Length > 0 ? m.Groups[1].Value : null };
+                foreach (Match a in Regex.Matches(m.Groups[3].Value, @"(@\w+)\s*=\s*(N?'(?:[^']|'')*'|@?[-\w\.]+)(\s+OUT(?:PUT)?\b)?", RegexOptions.IgnoreCase))
                 {
                     string v = a.Groups[2].Value;
                     object value;
@@ -288,24 +380,38 @@ namespace SqlServerStub
                     double d;
                     if (v.EndsWith("'"))
                         value = v.Substring(v.IndexOf('\'') + 1, v.Length - v.IndexOf('\'') - 2).Replace("''", "'");
+                    else if (v.StartsWith("@"))
+                    {
+                        var p = ps.FirstOrDefault(x => x.Name.Equals(v, StringComparison.OrdinalIgnoreCase));
+                        value = p == null ? null : p.Value;
+                        if (a.Groups[3].Success)
+                            call.Outputs[a.Groups[1].Value] = v;
+                    }
                     else if (long.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out l))
                         value = l;
                     else if (double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                         value = d;
                     else
                         value = v.Equals("NULL", StringComparison.OrdinalIgnoreCase) ? null : v;
-                    args.Add(new Param { Name = a.Groups[1].Value, Value = value });
+                    call.Args.Add(new Param { Name = a.Groups[1].Value, Value = value });
                 }
-                yield return Tuple.Create(m.Groups[1].Value, args, (string)null);
+                // sys.sp_MSdroptemptable @tname = '#x' drops the client's temp table #x if it has one.
+                if (ProcName(call.Proc).Equals("sp_MSdroptemptable", StringComparison.OrdinalIgnoreCase))
+                    yield return new Piece { Text = "DROP TABLE IF EXISTS " + call.Args.Select(x => x.Value as string).FirstOrDefault() };
+                else
+                    yield return call;
                 at = m.Index + m.Length;
             }
             if (at < sql.Length)
-                yield return Tuple.Create((string)null, (List<Param>)null, sql.Substring(at));
+                yield return new Piece { Text = sql.Substring(at) };
         }
 
         /// <summary>The small T-SQL differences the project's own SQL text uses, made SQLite.</summary>
         public static string Translate(string sql)
         {
+            var ic = RegexOptions.IgnoreCase | RegexOptions.Singleline;
+            sql = Regex.Replace(sql, @"IF\s+OBJECT_ID\s*\(\s*N?'tempdb\.\.(#\w+)'\s*\)\s+IS\s+NOT\s+NULL\s+DROP\s+TABLE\s+#\w+", "DROP TABLE IF EXISTS $1", ic);
+            sql = Regex.Replace(sql, @"\bSET\s+FMTONLY\s+ON\s+(.*?);?\s*SET\s+FMTONLY\s+OFF\b", "$1 LIMIT 0;", ic);
             // String literals are kept apart so that nothing inside them is changed.
             var parts = Regex.Split(sql, @"(N?'(?:[^']|'')*')");
             for (int i = 0; i < parts.Length; i++)
@@ -322,6 +428,12 @@ namespace SqlServerStub
                 s = Regex.Replace(s, @"^\s*SET\s+(TRANSACTION\s+ISOLATION\s+LEVEL\s+\w+(\s+\w+)?|(?!@)\w+\s+(ON|OFF))\s*;?", "", RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 s = Regex.Replace(s, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
                 s = Regex.Replace(s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY", "last_insert_rowid()", RegexOptions.IgnoreCase);
+                s = Regex.Replace(s, @"\(\s*max\s*\)|\bCOLLATE\s+DATABASE_DEFAULT\b", "", RegexOptions.IgnoreCase);
+                // T-SQL reads "= 4AND" as "= 4 AND".
+                s = Regex.Replace(s, @"(?<![\w.])(\d+)(AND|OR)\b", "$1 $2", RegexOptions.IgnoreCase);
+                s = Regex.Replace(s, @"\bINSERT\s+(?!INTO\b|OR\b)(?=[#\[\w])", "INSERT INTO ", RegexOptions.IgnoreCase);
+                // SELECT ... INTO #x FROM ... makes the temp table from the query.
+                s = Regex.Replace(s, @"\bSELECT\b((?:(?!\bSELECT\b)[^;])*?)\bINTO\s+(#\w+)\s+FROM\b", "CREATE TABLE $2 AS SELECT$1 FROM", ic);
                 parts[i] = s;
             }
             sql = string.Concat(parts);

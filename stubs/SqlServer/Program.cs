@@ -16,13 +16,23 @@
             placeholders, matched case-insensitively to the parameters the client sends; a parameter
             not sent is NULL, one sent but not used is ignored. Each statement that returns rows is one
             result set, in order. A call runs in a savepoint: on any error its writes are undone.
+            procs/fn<name>.sql is also the scalar function fn<name>(a, b, ...) of text SQL: it runs with
+            @arg1, @arg2, ... set to the arguments; its value is the first column of its first row.
+  Dynamic:  a result set whose only column is named "@@exec" (as for EXEC (@sql)) is not sent: the text in
+            each of its rows is run (with the text changes below, and the call's parameters) and its
+            results are sent instead:
+            SELECT 'SELECT ' || @columns || ' FROM ' || @tableName AS "@@exec";
+  Temp:     #name (also "#name" or [#name]) in procedure scripts and text SQL is a temp table of the client's
+            own connection: an SQLite temp table that goes when the connection closes or is reset from the
+            pool (a procedure script sees the #tables of the connection that calls it).
   Types:    a column without a declared type (an expression) is typed by its values (integers: int,
             or bigint if large; reals: float; else nvarchar) unless its alias names the type after a
             colon: SELECT MAX(SaleDate) AS "LastSale:datetime", 1 AS "IsActive:bit".
   Outputs:  a result set whose columns are all named "@..." is not sent: its first row sets the output
             parameters of the same names, and a column "@RETURN_VALUE" sets the return status
             (default 0): SELECT @Total + 1 AS "@Total", 0 AS "@RETURN_VALUE". An output parameter not
-            set keeps the value it was sent with.
+            set keeps the value it was sent with. (In sp_executesql text, an output parameter that the
+            client itself names @RETURN_VALUE is set like any other output.)
   Errors:   SELECT raiserror('message') (or any SQLite error) fails the call: the client gets a
             SqlException (class 16, number 50000; 2812 for an unknown procedure). Name a check's
             column "@..." so that it sends no result set when it passes:
@@ -31,8 +41,16 @@
   Text:     the project's CommandType.Text SQL runs here too (batches and sp_executesql), after these
             changes: "dbo." / "[dbo]." / "LDB.dbo." dropped, WITH (NOLOCK) dropped, SET NOCOUNT/ANSI/...
             ON|OFF dropped, ISNULL( -> IFNULL(, SCOPE_IDENTITY() -> last_insert_rowid(),
-            N'..' -> '..', SELECT TOP n ... -> SELECT ... LIMIT n; a line "EXEC name @a = 1, @b = 'x'"
-            calls procedure name.
+            N'..' -> '..', SELECT TOP n ... -> SELECT ... LIMIT n, (max) and COLLATE DATABASE_DEFAULT
+            dropped, "4AND" -> "4 AND", INSERT t -> INSERT INTO t, SELECT ... INTO #t FROM ... -> CREATE
+            TABLE #t AS SELECT ... FROM ..., IF OBJECT_ID('tempdb..#t') IS NOT NULL DROP TABLE #t and
+            EXEC sys.sp_MSdroptemptable @tname = '#t' -> DROP TABLE IF EXISTS #t, @@TRANCOUNT -> the
+            connection's open transactions, SET FMTONLY ON <query> SET FMTONLY OFF -> <query> LIMIT 0.
+            A line "EXEC [@status =] name @a = 1, @b = 'x', @c = @p0, @d = @p1 OUTPUT" (or a batch that is only
+            a procedure name) calls procedure name; @p0 is the batch's parameter, @p1 gets output @d and
+            @status the return status (LINQ to SQL's "EXEC @RETURN_VALUE = [dbo].[x] @a = @p0").
+  Bulk:     SqlBulkCopy works: its sp_tablecollations_100 query, "insert bulk T (...)" and the rows it sends
+            (BULK LOAD message) are inserted into table T (or #T) in one savepoint.
 */
 using System;
 using System.IO;

@@ -10,19 +10,24 @@ namespace SqlServerStub
 {
     class Session
     {
-        const byte PreLogin = 0x12, Login7 = 0x10, SqlBatch = 0x01, Rpc = 0x03, Attention = 0x06, TransactionManager = 0x0E, Reply = 0x04;
+        const byte PreLogin = 0x12, Login7 = 0x10, SqlBatch = 0x01, Rpc = 0x03, Attention = 0x06, TransactionManager = 0x0E, Reply = 0x04, BulkLoad = 0x07;
         const ushort DoneMore = 0x1, DoneError = 0x2, DoneCount = 0x10, DoneAttn = 0x20;
         const byte TokDone = 0xFD, TokDoneProc = 0xFE, TokDoneInProc = 0xFF;
         const int OutPacketSize = 4096;
 
         static readonly Dictionary<int, string> ProcIds = new Dictionary<int, string> { { 10, "sp_executesql" } };
-        static int _transactions;
+        static int _transactions, _sessions;
 
         readonly TcpClient _client;
         readonly NetworkStream _stream;
         readonly Database _db;
         string _database = "master", _login = "";
         readonly Stack<string> _openTransactions = new Stack<string>();
+        string _bulkTable;
+
+        public readonly int Id = System.Threading.Interlocked.Increment(ref _sessions);
+        public string Login { get { return _login; } }
+        public int TranCount { get { return _openTransactions.Count; } }
 
         public Session(TcpClient client, Database db)
         {
@@ -41,13 +46,18 @@ namespace SqlServerStub
                 {
                     var w = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
                     if ((status & 0x18) != 0)
+                    {
+                        // A pooled connection taken again is reset: its #temp tables go.
+                        _db.DropTemp(this);
                         EnvChange(w, 18, new byte[0], new byte[0]);
+                    }
                     switch (type)
                     {
                         case PreLogin: WritePreLogin(w); break;
                         case Login7: WriteLogin(w, message); break;
                         case SqlBatch: Batch(w, message); break;
                         case Rpc: RpcCalls(w, message); break;
+                        case BulkLoad: BulkRows(w, message); break;
                         case TransactionManager: TransactionRequest(w, message); break;
                         case Attention: Done(w, TokDone, DoneAttn, 0); break;
                         default: Error(w, "Unsupported TDS message type 0x" + type.ToString("X2"), 50000); Done(w, TokDone, DoneError, 0); break;
@@ -61,6 +71,7 @@ namespace SqlServerStub
             {
                 while (_openTransactions.Count > 0)
                     _db.Transaction("rollback", _openTransactions.Pop());
+                _db.DropTemp(this);
                 _client.Close();
             }
         }
@@ -162,7 +173,15 @@ namespace SqlServerStub
             string sql = Encoding.Unicode.GetString(m, start, m.Length - start);
             try
             {
-                var results = _db.ExecText(sql, new List<Param>(), _login);
+                // SqlBulkCopy: "insert bulk [T] ([c] type, ...)" announces the rows that come in the next BulkLoad message.
+                var bulk = System.Text.RegularExpressions.Regex.Match(sql, @"^\s*insert\s+bulk\s+([^\s(]+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                if (bulk.Success)
+                {
+                    _bulkTable = bulk.Groups[1].Value;
+                    Done(w, TokDone, 0, 0);
+                    return;
+                }
+                var results = _db.ExecText(sql, new List<Param>(), this).Where(r => !Database.IsOutputs(r)).ToList();
                 if (results.Count == 0)
                     Done(w, TokDone, 0, 0);
                 for (int i = 0; i < results.Count; i++)
@@ -227,20 +246,20 @@ namespace SqlServerStub
             {
                 List<StatementResult> results;
                 if (Database.ProcName(name).Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-                    results = _db.ExecText((string)ps[0].Value, ps.Skip(2).ToList(), _login);
+                    results = _db.ExecText((string)ps[0].Value, ps.Skip(2).ToList(), this);
                 else
-                    results = _db.ExecProc(name, ps, _login);
+                    results = _db.ExecProc(name, ps, this);
                 int status = 0;
                 var outputs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                 foreach (var res in results)
                 {
-                    // A result set whose columns are all named "@..." carries output parameters and the return status.
-                    if (res.Columns != null && res.Columns.All(c => c.Name.StartsWith("@")))
+                    if (Database.IsOutputs(res))
                     {
                         if (res.Rows.Count > 0)
                             for (int i = 0; i < res.Columns.Count; i++)
                             {
-                                if (res.Columns[i].Name.Equals("@RETURN_VALUE", StringComparison.OrdinalIgnoreCase))
+                                // "@RETURN_VALUE" is the return status unless the client sent an output parameter of that name (sp_executesql).
+                                if (res.Columns[i].Name.Equals("@RETURN_VALUE", StringComparison.OrdinalIgnoreCase) && !ps.Any(p => p.IsOutput && p.Name.Equals(res.Columns[i].Name, StringComparison.OrdinalIgnoreCase)))
                                     status = Convert.ToInt32(res.Rows[0][i]);
                                 else
                                     outputs[res.Columns[i].Name] = res.Rows[0][i];
@@ -275,6 +294,35 @@ namespace SqlServerStub
                 Error(w, ex.Message, (ex as SqlError)?.Number ?? 50000, Database.ProcName(name));
                 Done(w, TokDoneProc, (ushort)(DoneError | (more ? DoneMore : 0)), 0);
             }
+        }
+
+        // BULK LOAD: COLMETADATA, ROWs and DONE for the table of the last "insert bulk"; answered with DONE and the count.
+        void BulkRows(BinaryWriter w, byte[] m)
+        {
+            var r = new BinaryReader(new MemoryStream(m), Encoding.Unicode);
+            try
+            {
+                if (_bulkTable == null || r.ReadByte() != 0x81)
+                    throw new SqlError("Bulk load data without insert bulk.");
+                var columns = new List<Column>();
+                for (int n = r.ReadUInt16(), i = 0; i < n; i++)
+                {
+                    r.ReadUInt32();
+                    r.ReadUInt16();
+                    var type = TdsType.ReadInfo(r);
+                    columns.Add(new Column { Type = type, Name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2)) });
+                }
+                var rows = new List<object[]>();
+                while (r.BaseStream.Position < m.Length && r.ReadByte() == 0xD1)
+                    rows.Add(columns.Select(c => c.Type.ReadValue(r)).ToArray());
+                Done(w, TokDone, DoneCount, _db.BulkInsert(_bulkTable, columns, rows, this));
+            }
+            catch (Exception ex) when (ex is SqlError || ex is Microsoft.Data.Sqlite.SqliteException)
+            {
+                Error(w, ex.Message, (ex as SqlError)?.Number ?? 50000);
+                Done(w, TokDone, DoneError, 0);
+            }
+            _bulkTable = null;
         }
 
         void TransactionRequest(BinaryWriter w, byte[] m)

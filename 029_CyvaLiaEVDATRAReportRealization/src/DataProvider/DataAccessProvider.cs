@@ -186,7 +186,7 @@ Else
                 // The recalculation may run up to an hour, hence the 3600 second timeout.
                 DataAccessLayer.ExecuteNonQueryStoredProcedure("dbo.spSW_ReCalculateData",
                               timeout: 3600,
-                              param: new SqlParameter[] { new SqlParameter("RecalcDate", date), new SqlParameter("monthCount", monthCount) });
+                              procParams: new SqlParameter[] { new SqlParameter("RecalcDate", date), new SqlParameter("monthCount", monthCount) });
             }
             catch (Exception e)
             {

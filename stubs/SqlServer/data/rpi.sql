@@ -58,7 +58,7 @@ INSERT INTO tblRoutes VALUES (1, 'Маршрут Подольск', 101, 111, 1,
 
 -- Users of the reports and their level (1 highest).
 CREATE TABLE DW_URM_User (User_ID INT PRIMARY KEY, Login NVARCHAR(128), UserLevel INT);
-INSERT INTO DW_URM_User VALUES (1, 'sa', 1), (2, 'app_user', 2), (3, 'rpi_viewer', 3), (4, 'tester', 2);
+INSERT INTO DW_URM_User VALUES (1, 'sa', 1), (2, 'app_user', 2), (3, 'rpi_viewer', 3), (4, 'tester', 2), (5, 'reports', 2);
 
 CREATE TABLE RPI_Outlets (OL_id BIGINT PRIMARY KEY, OLName NVARCHAR(100), OLSubType_id INT, City_id INT, Area_id INT, Route_id INT, Status TINYINT);
 INSERT INTO RPI_Outlets VALUES (7001, 'Продукты у дома', 12, 111, 1, 1, 2), (7002, 'Гастроном №3', 11, 111, 1, 5, 2), (7003, 'Киоск на остановке', 21, 112, 2, 2, 2),

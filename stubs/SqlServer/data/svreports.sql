@@ -134,3 +134,7 @@ INSERT INTO SV_Actions VALUES (1, 'Весенняя выкладка', 'Выкл
 CREATE TABLE SV_ActionOutlets (Action_ID INT, OL_id BIGINT, yMonth DATETIME, isAdhered INT);
 INSERT INTO SV_ActionOutlets VALUES (1, 5001, '2024-02-01', 1), (1, 5001, '2024-03-01', 1), (1, 5002, '2024-03-01', 0), (1, 5005, '2024-03-01', 1), (2, 5002, '2024-03-01', 1),
  (2, 5007, '2024-03-01', 1), (2, 5003, '2024-04-01', 1), (3, 5004, '2024-03-01', 1), (3, 5008, '2024-03-01', 1), (4, 5008, '2024-02-01', 0), (4, 5006, '2024-03-01', 1);
+
+-- Outlets report: the M1 of the shared staff tree (DW_Staff, common.sql) who serves each outlet.
+CREATE TABLE AU_OutletStaff (OL_id BIGINT, Staff_id INT);
+INSERT INTO AU_OutletStaff VALUES (5001, 10211), (5002, 10211), (5003, 10211), (5005, 10211), (5007, 10211), (5004, 10111), (5006, 10112), (5008, 10112);

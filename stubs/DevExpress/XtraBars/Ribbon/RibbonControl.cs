@@ -75,9 +75,16 @@ namespace DevExpress.XtraBars.Ribbon
         {
             base.OnLayout(levent);
             ViewInfo.CalcViewInfo(ClientRectangle);
+            int height = 110;
             foreach (RibbonPageGroupViewInfo groupInfo in ViewInfo.Panel.Groups)
             {
                 groupInfo.PageGroup.ApplyViewInfo(groupInfo.Bounds, groupInfo.CaptionHeight);
+                height = System.Math.Max(height, PageHeaderHeight + groupInfo.PageGroup.CalcBestHeight(groupInfo.Bounds.Width - 2, groupInfo.CaptionHeight));
+            }
+            // The ribbon grows to show every row of its groups' items.
+            if (Height != height)
+            {
+                Height = height;
             }
         }
     }

@@ -7,12 +7,13 @@ namespace DevExpress.XtraBars.Ribbon
 {
     public partial class RibbonPageGroup
     {
+        private const int MaxWidth = 520;
         private int _bestWidth;
         private readonly Label _caption = new Label { Dock = DockStyle.Bottom, TextAlign = ContentAlignment.MiddleCenter };
 
         public RibbonPageGroup()
         {
-            ToolStrip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, CanOverflow = false };
+            ToolStrip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, CanOverflow = false, LayoutStyle = ToolStripLayoutStyle.Flow };
             Control = new Panel { BorderStyle = BorderStyle.FixedSingle };
             Control.Controls.Add(ToolStrip);
             Control.Controls.Add(_caption);
@@ -58,10 +59,40 @@ namespace DevExpress.XtraBars.Ribbon
             get { return _caption.Font.Height; }
         }
 
-        /// <summary>Width the group needs for its items and its caption.</summary>
+        /// <summary>Width the group needs for its items in one row (items past MaxWidth flow into further rows) and its caption.</summary>
         internal int CalcBestWidth()
         {
-            return Math.Max(ToolStrip.PreferredSize.Width, TextRenderer.MeasureText(Text ?? string.Empty, _caption.Font).Width) + 8;
+            int itemsWidth = 0;
+            foreach (ToolStripItem item in ToolStrip.Items)
+            {
+                if (item.Available)
+                {
+                    itemsWidth += item.GetPreferredSize(Size.Empty).Width + item.Margin.Horizontal;
+                }
+            }
+            return Math.Max(Math.Min(itemsWidth, MaxWidth), TextRenderer.MeasureText(Text ?? string.Empty, _caption.Font).Width) + 8;
+        }
+
+        /// <summary>Height the group needs to show all its items in rows of the given width, with its caption.</summary>
+        internal int CalcBestHeight(int width, int captionHeight)
+        {
+            int rowWidth = 0, rowHeight = 0, height = 0;
+            foreach (ToolStripItem item in ToolStrip.Items)
+            {
+                if (!item.Available)
+                {
+                    continue;
+                }
+                Size size = item.GetPreferredSize(Size.Empty) + new Size(item.Margin.Horizontal, item.Margin.Vertical);
+                if (rowWidth > 0 && rowWidth + size.Width > width)
+                {
+                    height += rowHeight;
+                    rowWidth = rowHeight = 0;
+                }
+                rowWidth += size.Width;
+                rowHeight = Math.Max(rowHeight, size.Height);
+            }
+            return height + rowHeight + captionHeight + 8;
         }
 
         internal void ApplyViewInfo(Rectangle bounds, int captionHeight)

@@ -1,0 +1,53 @@
+using System;
+using System.ComponentModel.Composition;
+using ModularWinApp.Core.Interfaces;
+using SyraRix.Reports.AverageSKU;
+
+namespace CyvaLia
+{
+    /// <summary>
+    /// Start of the average SKU report: the report control in the host's tab.
+    /// </summary>
+    [Export(typeof(IStartupClass))]
+    [ExportMetadata("ModuleName", "AverageSKU.dll")]
+    public class AllerelUI : IStartupClass
+    {
+        private AverageSKUControl _reportControl;
+        private string _reportCaption;
+
+        public System.Windows.Forms.Control ReportControl
+        {
+            get { return _reportControl; }
+        }
+
+        public string ReportCaption
+        {
+            get { return _reportCaption; }
+        }
+
+        public string GetVersion()
+        {
+            return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+        }
+
+        public int ShowUI(int reportId, string reportCaption)
+        {
+            try
+            {
+                _reportCaption = reportCaption;
+                DataAccessProvider.ReportCaption = reportCaption;
+                _reportControl = new AverageSKUControl();
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                Ixvonex.Reports.Common.ErrorManager.ShowErrorBox(ex.Message);
+            }
+
+            return 1;
+        }
+
+        public void CloseUI() { }
+        public bool AllowClose() { return true; }
+    }
+}

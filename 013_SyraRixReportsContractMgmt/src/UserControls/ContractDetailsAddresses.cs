@@ -1,0 +1,217 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
+using Ixvonex.Reports.BaseReportControl.Utility;
+
+namespace SyraRix.Reports.ContractMgmt.UserControls
+{
+    /// <summary>
+    /// The contract's outlets (promotional, or the control group): outlets of the client are added
+    /// and removed here and written in the second saving step, once the contract has its id.
+    /// Row STATUS holds the codes of DataProvider.AddressStatusTable: 2 kept, 1 added, 9 removed.
+    /// </summary>
+    public class ContractDetailsAddresses : CommonBaseControl, ITwoStepSavingControl
+    {
+        private const int StatusCommon = 2;
+        private const int StatusInserted = 1;
+        private const int StatusDeleted = 9;
+
+        private readonly bool isControlGroup;
+        private GridControl gridControl;
+        internal GridView gridView;
+        private GridControl gridAvailable;
+        internal GridView viewAvailable;
+        private SimpleButton buttonAdd;
+        private SimpleButton buttonRemove;
+        private DataTable addresses;
+
+        public ContractDetailsAddresses(bool isControlGroup)
+        {
+            this.isControlGroup = isControlGroup;
+            InitializeComponent();
+        }
+
+        public GridControl GridControl
+        {
+            get { return gridControl; }
+        }
+
+        public bool IsSecondStepRequired { get; set; }
+
+        internal DataTable Addresses
+        {
+            get { return addresses; }
+        }
+
+        internal DataTable AvailableOutlets
+        {
+            get { return gridAvailable.DataSource as DataTable; }
+        }
+
+        /// <summary> Outlets of the contract not marked as removed </summary>
+        internal DataRow[] AliveAddresses
+        {
+            get { return addresses == null ? new DataRow[0] : addresses.Select("STATUS <> " + StatusDeleted); }
+        }
+
+        public override void LoadData()
+        {
+            addresses = MainData.ContractId > 0 ? DataProvider.GetAddressesList(MainData.ContractId, isControlGroup) : null;
+            if (addresses == null)
+            {
+                addresses = DataProvider.GetAddressesListByOLIDs(string.Empty, MainData.DateSignPlanned, MainData.ContractTerm, (int)MainData.Channel);
+            }
+            if (addresses != null)
+            {
+                if (!addresses.Columns.Contains("STATUS"))
+                {
+                    addresses.Columns.Add("STATUS", typeof(int)).DefaultValue = StatusCommon;
+                }
+                addresses.Columns.Add("STATUS_NAME", typeof(string));
+                foreach (DataRow row in addresses.Rows)
+                {
+                    row["STATUS"] = StatusCommon;
+                    SetStatusName(row);
+                }
+                addresses.AcceptChanges();
+            }
+            gridControl.DataSource = addresses;
+            IsSecondStepRequired = false;
+            LoadAvailable();
+
+            bool canEdit = MainData.CheckAccessLevel(AccessLevelType.ReadWrite)
+                           && (MainData.ContractId <= 0 || DataProvider.GetHasAccessToAddresses(MainData.ContractId) > 0);
+            buttonAdd.Enabled = canEdit;
+            buttonRemove.Enabled = canEdit;
+        }
+
+        /// <summary> The client's outlets of the contract's channel that are not yet in the contract </summary>
+        private void LoadAvailable()
+        {
+            string listed = string.Join(",", AliveAddresses.Select(r => Convert.ToString(r["OL_ID"])).ToArray());
+            gridAvailable.DataSource = DataProvider.GetClientOutlets(MainData.ClientId, (int)MainData.Channel,
+                isControlGroup ? string.Empty : listed, isControlGroup ? listed : string.Empty);
+        }
+
+        private static void SetStatusName(DataRow row)
+        {
+            DataRow status = DataProvider.AddressStatusTable.Select("ID = " + ConvertEx.ToInt(row["STATUS"])).FirstOrDefault();
+            row["STATUS_NAME"] = status != null ? status["Name"] : DBNull.Value;
+        }
+
+        /// <summary> Adds the focused available outlet, with its data for the contract's start and term </summary>
+        internal void AddFocusedOutlet()
+        {
+            DataRow outlet = viewAvailable.GetDataRow(viewAvailable.FocusedRowHandle);
+            if (outlet == null || addresses == null)
+            {
+                return;
+            }
+
+            DataRow removed = addresses.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(Convert.ToString(r["OL_ID"]), Convert.ToString(outlet["OL_ID"])));
+            if (removed != null)
+            {
+                // An outlet removed before saving comes back unchanged.
+                removed["STATUS"] = StatusCommon;
+                SetStatusName(removed);
+            }
+            else
+            {
+                DataTable data = DataProvider.GetAddressesListByOLIDs(Convert.ToString(outlet["OL_ID"]), MainData.DateSignPlanned, MainData.ContractTerm, (int)MainData.Channel);
+                if (data == null)
+                {
+                    return;
+                }
+                foreach (DataRow row in data.Rows)
+                {
+                    DataRow added = addresses.NewRow();
+                    foreach (DataColumn column in data.Columns)
+                    {
+                        if (addresses.Columns.Contains(column.ColumnName))
+                        {
+                            added[column.ColumnName] = row[column];
+                        }
+                    }
+                    added["STATUS"] = StatusInserted;
+                    SetStatusName(added);
+                    addresses.Rows.Add(added);
+                }
+            }
+            IsSecondStepRequired = true;
+            gridControl.DataSource = addresses;
+            LoadAvailable();
+        }
+
+        /// <summary> An added outlet is dropped; a saved one is marked for removal </summary>
+        internal void RemoveFocusedOutlet()
+        {
+            DataRow row = gridView.GetDataRow(gridView.FocusedRowHandle);
+            if (row == null)
+            {
+                return;
+            }
+
+            if (ConvertEx.ToInt(row["STATUS"]) == StatusInserted)
+            {
+                addresses.Rows.Remove(row);
+            }
+            else
+            {
+                row["STATUS"] = StatusDeleted;
+                SetStatusName(row);
+            }
+            IsSecondStepRequired = true;
+            gridControl.DataSource = addresses;
+            LoadAvailable();
+        }
+
+        /// <summary> A contract needs outlets; the control group may stay empty </summary>
+        public override string ValidateData()
+        {
+            if (!isControlGroup && AliveAddresses.Length == 0)
+            {
+                return Resource.CantSaveContractWithoutAddresses;
+            }
+            return null;
+        }
+
+        public void SecondStageSave()
+        {
+            string toInsert = string.Join(",", addresses.Select("STATUS = " + StatusInserted).Select(r => Convert.ToString(r["OL_ID"])).ToArray());
+            string toDelete = string.Join(",", addresses.Select("STATUS = " + StatusDeleted).Select(r => Convert.ToString(r["OL_ID"])).ToArray());
+            DataProvider.SetPocAddressesList(MainData.ContractId, isControlGroup, toInsert, toDelete);
+            IsSecondStepRequired = false;
+        }
+
+        /// <summary> Removed outlets are left out of the export </summary>
+        public void PrepareToExport()
+        {
+            gridControl.DataSource = addresses == null ? null : new DataView(addresses) { RowFilter = "STATUS <> " + StatusDeleted };
+        }
+
+        public void RestoreAfterExport()
+        {
+            gridControl.DataSource = addresses;
+        }
+
+        private void InitializeComponent()
+        {
+            var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+            buttonAdd = new SimpleButton { Text = "Добавить ТТ", Width = 110 };
+            buttonAdd.Click += (s, e) => AddFocusedOutlet();
+            buttonRemove = new SimpleButton { Text = "Удалить ТТ", Width = 110 };
+            buttonRemove.Click += (s, e) => RemoveFocusedOutlet();
+            buttons.Controls.AddRange(new Control[] { buttonRemove, buttonAdd, new Label { Text = "Доступные ТТ клиента:", AutoSize = true, Margin = new Padding(12, 8, 0, 0) } });
+            gridControl = CreateGrid(split.Panel1, DockStyle.Fill, false, out gridView);
+            gridAvailable = CreateGrid(split.Panel2, DockStyle.Fill, false, out viewAvailable);
+            split.Panel2.Controls.Add(buttons);
+            gridAvailable.BringToFront();
+            Controls.Add(split);
+        }
+    }
+}

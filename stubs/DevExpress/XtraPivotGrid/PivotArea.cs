@@ -1,0 +1,5 @@
+// Stands in for DevExpress.XtraPivotGrid.PivotArea: where a pivot field stands.
+namespace DevExpress.XtraPivotGrid
+{
+    public enum PivotArea { RowArea, ColumnArea, FilterArea, DataArea }
+}

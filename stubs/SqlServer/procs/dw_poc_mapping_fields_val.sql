@@ -1,0 +1,15 @@
+-- Client card filling of a wave's outlets for the M4s in @Staff_M4 and channels in @Channel_TypeM3, one row per outlet
+-- and card field (Total 1, Filled 1 when the field has a value); @NotAccntUncovTerr = 1 leaves out uncovered territory.
+SELECT m4.StaffName AS M4, m3.StaffName AS M3, m2.StaffName AS M2, c.ChannelName AS Channel, f.FieldName,
+       o.POC_ID, o.OutletName, 1 AS Total, CASE WHEN IFNULL(f.Value, '') = '' THEN 0 ELSE 1 END AS Filled
+FROM POC_Outlet o
+JOIN POC_CardField f ON f.POC_ID = o.POC_ID
+JOIN DW_Staff m2 ON m2.Staff_id = o.Staff_id
+JOIN DW_Staff m3 ON m3.Staff_id = m2.Parent_id
+JOIN DW_Staff m4 ON m4.Staff_id = m3.Parent_id
+JOIN DW_Channel c ON c.Channel_id = o.Channel_id
+WHERE o.Wave_ID = @wave_ID
+  AND (IFNULL(@NotAccntUncovTerr, 0) = 0 OR o.Covered = 1)
+  AND instr(',' || replace(replace(replace(@Staff_M4, '(', ''), ')', ''), ' ', '') || ',', ',' || m4.Staff_id || ',') > 0
+  AND instr(',' || replace(replace(replace(@Channel_TypeM3, '(', ''), ')', ''), ' ', '') || ',', ',' || o.Channel_id || ',') > 0
+ORDER BY m4.StaffName, m3.StaffName, o.POC_ID, f.FieldName;

@@ -1,0 +1,2 @@
+-- Writes the contract's advertisement description and sponsor.
+UPDATE CM_Contract SET ADVERTISMENT_DESCRIPTION = @ADVERTISMENT_DESCRIPTION, SPONSOR_COMPANY = @SPONSOR_COMPANY WHERE ID = @CONTRACT_ID;

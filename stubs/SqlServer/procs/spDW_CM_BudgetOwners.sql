@@ -1,0 +1,2 @@
+-- Budget owners.
+SELECT ID, NAME FROM CM_BudgetOwner ORDER BY ID;

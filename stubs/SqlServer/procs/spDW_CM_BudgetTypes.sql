@@ -1,0 +1,2 @@
+-- Budget types.
+SELECT ID, NAME FROM CM_BudgetType ORDER BY ID;

@@ -1,0 +1,2 @@
+-- Contract statuses.
+SELECT ID, NAME FROM CM_ContractStatus ORDER BY ID;

@@ -1,0 +1,2 @@
+-- POC mapping waves, the latest first.
+SELECT Wave_ID, WaveName FROM POC_Wave ORDER BY DateFrom DESC;

@@ -1,0 +1,171 @@
+extern alias ContractMgmt;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using ContractMgmt::CyvaLia;
+using ContractMgmt::SyraRix.Reports.ContractMgmt;
+using ContractMgmt::SyraRix.Reports.ContractMgmt.UserControls;
+using Ixvonex.Reports.DataAccess;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>ContractMgmt module (part 013): contract list, details, two-step save, against the database stand-in.</summary>
+    [Collection("Database")]
+    public class ContractMgmtTests : IDisposable
+    {
+        private readonly Form form = new Form { Width = 1100, Height = 700 };
+        private readonly List<string> messages = new List<string>();
+        private readonly Timer dismisser = new Timer { Interval = 100 };
+
+        public ContractMgmtTests(DatabaseFixture db)
+        {
+            // Message boxes are read and closed, so that none waits for a user.
+            dismisser.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Modal).ToList())
+                {
+                    messages.Add(box.Text);
+                    box.DialogResult = DialogResult.Yes;
+                    box.Close();
+                }
+            };
+            dismisser.Start();
+            form.Controls.Add(new AllerelUI().ShowUI(1131, "Договоры") == 0 ? AllerelUIControl.Bruc : null);
+            AllerelUIControl.Bruc.Dock = DockStyle.Fill;
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            dismisser.Dispose();
+            form.Dispose();
+        }
+
+        private static ContractListControl List { get { return ContractListTab.ContractList.Content; } }
+
+        private static ContractDetailsTab OpenContract(string number)
+        {
+            DataView rows = (DataView)List.GridControl.DataSource;
+            int index = rows.Cast<DataRowView>().ToList().FindIndex(r => Equals(r["CONTRACT_NUM"], number));
+            List.gridView.FocusedRowHandle = index;
+            List.OpenFocusedContract();
+            return (ContractDetailsTab)AllerelUIControl.Bruc.TabControl.SelectedTabPage;
+        }
+
+        private static object Scalar(string sql, params object[] args)
+        {
+            return DataAccessLayer.ExecuteScalarQuery(string.Format(sql, args));
+        }
+
+        [Fact]
+        public void ContractListIsFilteredByStatusChannelAndText()
+        {
+            Assert.True(List.ContractList.Rows.Count >= 4);
+            List.comboStatus.SelectedValue = 5;
+            Assert.Equal(new[] { "ДС-2024/001" }, ((DataView)List.GridControl.DataSource).Cast<DataRowView>().Select(r => (string)r["CONTRACT_NUM"]));
+            List.comboStatus.SelectedValue = 0;
+            List.comboChannel.SelectedValue = 2;
+            Assert.Equal(new[] { "ДС-2024/002" }, ((DataView)List.GridControl.DataSource).Cast<DataRowView>().Select(r => (string)r["CONTRACT_NUM"]));
+            List.comboChannel.SelectedValue = 0;
+            List.textSearch.Text = "Южный";
+            Assert.Equal(new[] { "ДС-2023/010" }, ((DataView)List.GridControl.DataSource).Cast<DataRowView>().Select(r => (string)r["CONTRACT_NUM"]));
+        }
+
+        [Fact]
+        public void ContractDetailsShowOutletsAdvertBudgetAndConditions()
+        {
+            ContractDetailsControl details = OpenContract("ДС-2024/001").Content;
+
+            Assert.Equal(new long[] { 5001, 5002 }, details.GetControl<ContractDetailsAddresses>().AliveAddresses.Select(r => Convert.ToInt64(r["OL_ID"])));
+            Assert.Equal(5003L, Convert.ToInt64(details.GetControl<ContractDetailsControlGroup>().AliveAddresses.Single()["OL_ID"]));
+            Assert.Equal(2, details.GetControl<ContractDetailsAdvert>().Events.Rows.Count);
+            Assert.Equal(12, details.GetControl<ContractDetailsAdvert>().Mediums.AsEnumerable().Sum(r => Convert.ToInt32(r["QTY"])));
+            Assert.Equal(120000m, details.GetControl<ContractDetailsInvestments>().BudgetPlan.AsEnumerable().Sum(r => Convert.ToDecimal(r["PLAN_SUM"])));
+            Assert.True(details.GetControl<ContractDetailsConditions>().AllowAddSku);
+            Assert.Equal(3, details.GetControl<ContractDetailsConditions>().TreeList.Nodes.Count);
+        }
+
+        [Fact]
+        public void NewContractIsCreatedThenEditedAndSavedInTwoSteps()
+        {
+            List.comboClient.SelectedValue = 3;
+            List.comboChannel.SelectedValue = 1;
+            List.numTerm.Value = 2;
+            List.NewContract();
+            var tab = (ContractDetailsTab)AllerelUIControl.Bruc.TabControl.SelectedTabPage;
+            ContractDetailsControl details = tab.Content;
+            var common = details.GetControl<ContractDetailsCommon>();
+            var addresses = details.GetControl<ContractDetailsAddresses>();
+            string number = "ДС-T-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            common.ContractNumber = number;
+            common.comboPaymentSchema.SelectedValue = 1;
+            common.comboPaymentKind.SelectedValue = 3;
+            Assert.Equal(2, addresses.AvailableOutlets.Rows.Count);
+            addresses.viewAvailable.FocusedRowHandle = 0;
+            addresses.AddFocusedOutlet();
+            Assert.True(addresses.IsSecondStepRequired);
+
+            Assert.True(details.SaveContract());
+            Assert.True(details.ContractId > 0);
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM CM_ContractOutlet WHERE CONTRACT_ID = {0} AND IS_CONTROL = 0", details.ContractId)));
+            Assert.Equal(number, Scalar("SELECT CONTRACT_NUM FROM CM_Contract WHERE ID = {0}", details.ContractId));
+            Assert.Contains(List.ContractList.AsEnumerable(), r => Equals(r["CONTRACT_NUM"], number));
+            Assert.StartsWith(number, tab.Text);
+
+            // Edited: the budget plan of its two months, and its outlets.
+            foreach (DataRow row in details.GetControl<ContractDetailsInvestments>().BudgetPlan.Rows)
+                row["PLAN_SUM"] = 5000m;
+            addresses.viewAvailable.FocusedRowHandle = 0;
+            addresses.AddFocusedOutlet();
+            Assert.True(details.SaveContract());
+            Assert.Equal(10000m, Convert.ToDecimal(Scalar("SELECT CONTRACT_SUM FROM CM_Contract WHERE ID = {0}", details.ContractId)));
+            Assert.Equal(2, addresses.AliveAddresses.Length);
+            Assert.False(addresses.IsSecondStepRequired);
+            Assert.Equal(2, messages.Count); // the two "saved" notes, no error
+        }
+
+        [Fact]
+        public void SaveIsRefusedWithoutOutletsAndWithAnEmptyBudgetMonth()
+        {
+            List.comboClient.SelectedValue = 1;
+            List.comboChannel.SelectedValue = 1;
+            List.NewContract();
+            ContractDetailsControl details = ((ContractDetailsTab)AllerelUIControl.Bruc.TabControl.SelectedTabPage).Content;
+            details.GetControl<ContractDetailsCommon>().ContractNumber = "ДС-без-адресов";
+
+            Assert.Contains("без адресов", details.ValidateContract());
+            Assert.False(details.SaveContract());
+            Assert.Equal(new[] { "Error" }, messages);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM CM_Contract WHERE CONTRACT_NUM = 'ДС-без-адресов'")));
+
+            ContractDetailsControl saved = OpenContract("ДС-2024/003").Content;
+            Assert.Contains("Плановые затраты", saved.ValidateContract());
+        }
+
+        [Fact]
+        public void ContractNumberMustBeUniqueForTheClientAndInTheDataBase()
+        {
+            ContractDetailsControl details = OpenContract("ДС-2024/002").Content;
+            var common = details.GetControl<ContractDetailsCommon>();
+            Assert.Null(common.ValidateData());
+            common.ContractNumber = "ДС-2024/001";
+            Assert.Contains("уже имеется такой договор", common.ValidateData());
+        }
+
+        [Fact]
+        public void StatusMovesOnlyAlongAllowedStepsAndOnlyNewContractsAreDeleted()
+        {
+            ContractDetailsControl details = OpenContract("ДС-2024/003").Content;
+            Assert.Equal(new[] { "На согласовании" }, details.comboNextStatus.Items.Cast<DataRowView>().Select(r => (string)r["NAME"]));
+            Assert.Equal(0, Convert.ToInt32(DataAccessLayer.ExecuteScalarStoredProcedure("spDW_CM_SetContractStatus",
+                new System.Data.SqlClient.SqlParameter("CONTRACT_ID", 3), new System.Data.SqlClient.SqlParameter("CONTRACT_STATUS_ID", 6))));
+
+            List.gridView.FocusedRowHandle = ((DataView)List.GridControl.DataSource).Cast<DataRowView>().ToList().FindIndex(r => Equals(r["CONTRACT_NUM"], "ДС-2024/001"));
+            List.DeleteFocusedContract();
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM CM_Contract WHERE ID = 1")));
+        }
+    }
+}

@@ -1,0 +1,122 @@
+extern alias EveryVisitInventory;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using EveryVisitInventory::SyraRix.Reports.EveryVisitInventory;
+using Ixvonex.Reports.BaseReportControl;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>EveryVisitInventory module (part 018) against the database stand-in; its visits are dated this month.</summary>
+    [Collection("Database")]
+    public class EveryVisitInventoryTests
+    {
+        private static string Root()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Reports.slnx")))
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            return root;
+        }
+
+        /// <summary>Runs the exporter from a fresh working directory (holding the template when asked) into a folder, and returns that folder.</summary>
+        private static string Export(bool withTemplate, ExportToType type, params int[] rmIds)
+        {
+            string work = Path.Combine(Path.GetTempPath(), "evi_" + Guid.NewGuid().ToString("N")), dir = Path.Combine(work, "out");
+            Directory.CreateDirectory(dir);
+            if (withTemplate)
+                File.Copy(Path.Combine(Root(), "018_SyraRixReportsEveryVisitInventor", "Template_188.xlsx"), Path.Combine(work, "Template_188.xlsx"));
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(work);
+            try
+            {
+                var exporter = new ReportExporter();
+                exporter.SetExportType(type);
+                exporter.SetExportPath(dir);
+                exporter.SetReportDate(DateTime.Today);
+                exporter.SetRMsIds(new List<int>(rmIds));
+                exporter.ExportRun();
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
+            return dir;
+        }
+
+        private static List<string[]> Read(string file)
+        {
+            using (var stream = File.OpenRead(file))
+            {
+                ISheet sheet = new XSSFWorkbook(stream).GetSheetAt(0);
+                return Enumerable.Range(1, sheet.LastRowNum).Select(i => sheet.GetRow(i).Cells.Select(c => c.ToString()).ToArray()).ToList();
+            }
+        }
+
+        [Fact]
+        public void ExportRun_WritesTheRMsVisitsIntoTheDatedWorkbook()
+        {
+            string dir = Export(true, ExportToType.Xlsx, 10);
+            string file = Directory.GetFiles(dir, "EveryVisitInventory_*").Single();
+            Assert.False(File.Exists(Path.Combine(dir, "Template_188.xlsx")));
+            List<string[]> rows = Read(file);
+            Assert.Equal(4, rows.Count);
+            Assert.All(rows, r => Assert.Equal("Иванов И.И. (M4 Центр)", r[0]));
+            Assert.Equal(new[] { "INV-1004", "INV-1003", "INV-1001", "INV-1002" }, rows.Select(r => r[7]));
+            Assert.Equal("Нет на месте", rows[1][10]);
+        }
+
+        [Fact]
+        public void ExportRun_ForTwoRMs_InAnotherType()
+        {
+            string dir = Export(true, ExportToType.Xls, 10, 20);
+            List<string[]> rows = Read(Directory.GetFiles(dir, "EveryVisitInventory_*").Single());
+            Assert.Equal(new[] { "Иванов И.И. (M4 Центр)", "Петров П.П. (M4 Юг)" }, rows.Select(r => r[0]).Distinct());
+            Assert.Equal("Смирнов А.А. (M3 On trade)", rows.Last()[3]);
+        }
+
+        [Fact]
+        public void ExportRun_WithoutTemplate_HandsTheFolderToTheExportAndFails()
+        {
+            Assert.ThrowsAny<Exception>(() => Export(false, ExportToType.Xlsx, 10));
+        }
+
+        [Fact]
+        public void Tab_ShowsTheVisitsOfTheStaffCheckedInTheDialog()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                form.UncheckAll();
+                form.CheckSelectedIds(new List<int> { 1011 });
+                form.btnOk.PerformClick();
+            };
+            timer.Start();
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(188, "Every visit inventory"));
+            var data = (System.Data.DataTable)((AllerelUIControl)ui.ReportControl).Grid.DataSource;
+            Assert.Equal(new[] { "Лебедева Л.Л.", "Морозов М.М." }, data.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["Merchandiser"]).Distinct());
+        }
+
+        [Fact]
+        public void Settings_NeedAManagerAndAnOrderedPeriod()
+        {
+            var form = new SettingsForm();
+            form.LoadDataSources(true);
+            Assert.Null(SettingsForm.CheckSettings(form.GetSettings()));
+            form.UncheckAll();
+            Assert.Equal("Выберите хотя бы одного менеджера", SettingsForm.CheckSettings(form.GetSettings()));
+            form.CheckSelectedIds(new List<int> { 20 });
+            form.dateFrom.Value = DateTime.Today.AddDays(1);
+            Assert.Equal("Дата начала периода позже даты окончания", SettingsForm.CheckSettings(form.GetSettings()));
+        }
+    }
+}

@@ -1,0 +1,125 @@
+extern alias SmashTarget;
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using SmashTarget::SyraRix.Reports.SmashTargetReport;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// SmashTargetReport module (part 036) against the database stand-in.
+    /// </summary>
+    [Collection("Database")]
+    public class SmashTargetTests
+    {
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls[name];
+        }
+
+        /// <summary>Runs the action on each new form that shows while ShowDialog runs, until it returns true.</summary>
+        private static void WhenShown(Func<Form, bool> action)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    if (action(form))
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        private static TreeListNode[] Leaves(TreeList tree)
+        {
+            return tree.Nodes.Cast<TreeListNode>().SelectMany(n => n.Nodes.Cast<TreeListNode>()).ToArray();
+        }
+
+        [Fact]
+        public void SettingsListThePeriodsAndTheRegionsOverTheirM3sWithTheEditableOnesTicked()
+        {
+            using (var form = new SettingsForm())
+            {
+                var from = Find<LookUpEdit>(form, "lookUpEditPeriodFrom");
+                Assert.Equal(6, from.Items.Count);
+                Assert.Equal(6, from.EditValue);
+                var tree = Find<TreeList>(form, "treeList");
+                Assert.Equal(3, tree.Nodes.Count);
+                var leaves = Leaves(tree);
+                Assert.Equal(new[] { 101, 102, 201 }, leaves.Select(n => Convert.ToInt32(n["DATA_ID"])).OrderBy(i => i));
+                // The locked M3 (201) stays unticked, and so does its region.
+                Assert.Equal(new[] { 101, 102 }, leaves.Where(n => n.Checked).Select(n => Convert.ToInt32(n["DATA_ID"])).OrderBy(i => i));
+                Assert.False(leaves.Single(n => Convert.ToInt32(n["DATA_ID"]) == 201).ParentNode.Checked);
+                Assert.True(Find<SimpleButton>(form, "btnYes").Enabled);
+            }
+        }
+
+        [Fact]
+        public void ReportShowsTheStaffUnderTheChosenM3sForTheChosenPeriods()
+        {
+            WhenShown(form =>
+            {
+                if (!(form is SettingsForm)) return false;
+                Find<LookUpEdit>(form, "lookUpEditPeriodFrom").EditValue = 1;
+                Find<LookUpEdit>(form, "lookUpEditPeriodTo").EditValue = 2;
+                Find<SimpleButton>(form, "btnYes").PerformClick();
+                return true;
+            });
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(136, "SMASH"));
+
+            DataTable report = ((SmashReportControl)ui.ReportControl).Report;
+            Assert.Equal(new[] { "Февраль 2024", "Январь 2024" }, report.Rows.Cast<DataRow>().Select(r => (string)r["Month"]).Distinct().OrderBy(m => m));
+            Assert.Equal(new[] { "Кузнецов К.К. (M3 Off trade)", "Сидоров С.С. (M3 On trade)" }, report.Rows.Cast<DataRow>().Select(r => (string)r["M3"]).Distinct().OrderBy(m => m));
+            // Orlova, Volkov and their two M1s under M3 101, Zaitseva and her M1 under 102: six people in each of two months.
+            Assert.Equal(12, report.Rows.Count);
+            foreach (DataRow row in report.Rows)
+                Assert.Equal(Math.Round(100.0 * (double)(decimal)row["Fact"] / (double)(decimal)row["Target"], 1), (double)row["Execution"]);
+        }
+
+        [Fact]
+        public void PeriodEndingBeforeItStartsIsRefusedAndClosingTheFormShowsNoReport()
+        {
+            bool refused = false;
+            int step = 0;
+            WhenShown(form =>
+            {
+                if (step == 0 && form is SettingsForm)
+                {
+                    Find<LookUpEdit>(form, "lookUpEditPeriodFrom").EditValue = 3;
+                    Find<LookUpEdit>(form, "lookUpEditPeriodTo").EditValue = 2;
+                    form.BeginInvoke(new Action(() => Find<SimpleButton>(form, "btnYes").PerformClick()));
+                    step = 1;
+                }
+                else if (step == 1 && !(form is SettingsForm))
+                {
+                    // The error box: the settings form stays open behind it.
+                    refused = Application.OpenForms.OfType<SettingsForm>().Any(f => f.Visible);
+                    form.Close();
+                    step = 2;
+                }
+                else if (step == 2 && form is SettingsForm && Application.OpenForms.Cast<Form>().Count(f => f.Visible) == 1)
+                {
+                    Find<SimpleButton>(form, "btnCancel").PerformClick();
+                    return true;
+                }
+                return false;
+            });
+            var ui = new AllerelUI();
+            Assert.Equal(1, ui.ShowUI(136, "SMASH"));
+            Assert.True(refused);
+            Assert.Null(ui.ReportControl);
+        }
+    }
+}

@@ -24,7 +24,7 @@ namespace Tests
             public void Export(ExportToType type, string file) { ExportPage(TabControl.SelectedTabPage, type, file); }
         }
 
-        private static SalesReportControl OpenSalesReport()
+        private static SalesReportControl OpenSalesReport(string chartXml = null)
         {
             var sales = new DataTable();
             sales.Columns.Add("REGION", typeof(string));
@@ -36,6 +36,7 @@ namespace Tests
             settings.Add(new SheetParam { SqlParamName = "SALES", Value = sales });
             settings.Add(new SheetParam { SqlParamName = "@REGION_ID", DisplayParamName = "Region", Value = 1, DisplayValue = "All regions" });
             var control = new SalesReportControl();
+            control.Report.Tabs[0].Tables[0].Body.ChartXml = chartXml;
             control.UpdateSheets(new List<SheetParamCollection> { settings });
             return control;
         }
@@ -78,6 +79,18 @@ namespace Tests
                 Assert.Equal(new[] { "North", "South" }, texts.Skip(header + 1).Take(2));
             }
             File.Delete(file);
+        }
+
+        [Fact]
+        public void GridChartTableChartsItsRowsByItsChartLayout()
+        {
+            using (var control = OpenSalesReport("<layout><title Text=\"Sales on {0}\" /><series Name=\"Amount\" ArgumentDataMember=\"REGION\" ValueDataMembers=\"AMOUNT\" /></layout>"))
+            {
+                var chart = ((BaseTab)control.TabControl.TabPages.Single()).GetGrid(0).ChartControl;
+                Assert.Equal("Sales on {0}", chart.Titles[0].Text);
+                Assert.Equal(new object[] { "North", "South" }, chart.Series[0].Points.Select(p => p.Argument));
+                Assert.Equal(80d, chart.Series[0].Points[1].Values[0]);
+            }
         }
 
         /// <summary>Region 1 with cities 10 (checked) and 11, 12 (unchecked); region 2 with city 20 (checked).</summary>

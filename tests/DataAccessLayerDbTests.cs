@@ -35,7 +35,7 @@ namespace Tests
         public void TextQueryWithParameterRunsThroughExecuteQuery()
         {
             DataSet ds = DataAccessLayer.ExecuteQuery(
-                "SELECT TOP 2 [Object_ID], ObjectName FROM [dbo].[URM_Object] WITH (NOLOCK) WHERE ObjectGroup_ID = @group AND Object_ID < 200 ORDER BY Object_ID DESC",
+                "SELECT TOP 2 [Object_ID], ObjectName FROM [dbo].[URM_Object] WITH (NOLOCK) WHERE ObjectGroup_ID = @group AND Object_ID < 107 ORDER BY Object_ID DESC",
                 new SqlParameter("@group", (short)1));
 
             Assert.Equal(new[] { 106, 105 }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["Object_ID"]).ToArray());

@@ -1,8 +1,12 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Windows.Forms;
+using DevExpress.XtraCharts;
 using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
 using Ixvonex.Reports.BaseReportControl.DataAccess;
@@ -20,8 +24,10 @@ namespace Ixvonex.Reports.BaseReportControl
         private const int RowHeight = 20;
         private const int HeaderHeight = 45;
         private const int MaxHeight = 400;
+        private const int ChartSize = 300;
 
         private readonly CustomGridControl _gridControl;
+        private readonly ChartControl _chartControl;
         private readonly Table _table;
 
         public bool isOffReport;
@@ -48,6 +54,55 @@ namespace Ixvonex.Reports.BaseReportControl
 
             Dock = DockStyle.Top;
             Height = Math.Min(MaxHeight, HeaderHeight + view.RowCount * RowHeight);
+
+            // A chart table shows its chart alone, a grid-chart table beside or over its grid, where
+            // the table's position puts it.
+            if ((table.Mode == ShowMode.Chart || table.Mode == ShowMode.GridChart) && table.Body != null && !string.IsNullOrEmpty(table.Body.ChartXml))
+            {
+                _chartControl = new ChartControl { Dock = GetChartDock(table.Position), Width = ChartSize, Height = ChartSize };
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(WebUtility.HtmlDecode(table.Body.ChartXml))))
+                {
+                    _chartControl.LoadFromStream(stream);
+                }
+                _chartControl.DataSource = dataTable;
+                Controls.Add(_chartControl);
+                if (table.Mode == ShowMode.Chart)
+                {
+                    _gridControl.Visible = false;
+                    Height = ChartSize;
+                }
+                else if (_chartControl.Dock == DockStyle.Top || _chartControl.Dock == DockStyle.Bottom)
+                {
+                    Height += ChartSize;
+                }
+                else
+                {
+                    Height = Math.Max(Height, ChartSize);
+                }
+            }
+        }
+
+        private static DockStyle GetChartDock(ChartPosition position)
+        {
+            switch (position)
+            {
+                case ChartPosition.Left:
+                    return DockStyle.Left;
+                case ChartPosition.Right:
+                    return DockStyle.Right;
+                case ChartPosition.Top:
+                    return DockStyle.Top;
+                default:
+                    return DockStyle.Bottom;
+            }
+        }
+
+        /// <summary>
+        /// The chart of a chart table, null for a grid table.
+        /// </summary>
+        public ChartControl ChartControl
+        {
+            get { return _chartControl; }
         }
 
         public CustomGridControl GridControl

@@ -37,11 +37,12 @@ namespace Ixvonex.Reports.BaseReportControl
             public MenuButtonsRenderingEventArgs(XtraTabPage selectedPage)
             {
                 SelectedPage = selectedPage;
-                ShowParametersBtn = ShowExportBtn = ShowExportAllBtn = ShowPrintBtn = ShowPrintAllBtn = true;
+                ShowParametersBtn = ShowSaveBtn = ShowExportBtn = ShowExportAllBtn = ShowPrintBtn = ShowPrintAllBtn = true;
             }
 
             public XtraTabPage SelectedPage { get; private set; }
             public bool ShowParametersBtn { get; set; }
+            public bool ShowSaveBtn { get; set; }
             public bool ShowExportBtn { get; set; }
             public bool ShowExportAllBtn { get; set; }
             public bool ShowPrintBtn { get; set; }
@@ -51,6 +52,7 @@ namespace Ixvonex.Reports.BaseReportControl
         private readonly int _reportId;
         private Report _report;
         private readonly Dictionary<ExportToType, BarButtonItem> _exportItems = new Dictionary<ExportToType, BarButtonItem>();
+        private bool _printerShown = true;
 
         protected XtraTabControl tabManager;
         protected BarManager barManager;
@@ -59,23 +61,33 @@ namespace Ixvonex.Reports.BaseReportControl
         protected BarButtonItem btnRefresh;
         protected BarButtonItem btnSave;
         protected BarButtonItem btnSaveForPDA;
-        protected BarButtonItem btnExportTo;
+        // Reports switch the export button on and off from their tabs.
+        public BarButtonItem btnExportTo;
         protected BarButtonItem btnExportAllTo;
         protected BarButtonItem btnExportToXlsx;
         protected BarButtonItem btnPrint;
         protected BarButtonItem btnPrintAll;
         protected BarButtonItem btnClose;
+        // Tab chooser above the tabs, hidden until a report shows it.
+        protected LabelControl lblTab;
+        protected ComboBoxEdit cmbTab;
 
         /// <summary>
         /// Set by a report whose data is not in the off reports; passed on to its tabs.
         /// </summary>
         protected bool off_reports;
 
+        /// <summary>
+        /// Printing margin of the report's tabs set by a report; 0 keeps the configured margin.
+        /// </summary>
+        protected int PrintingMarginOffest { get; set; }
+
         public event MenuClickHandler SettingsFormClick;
         public event MenuClickHandler RefreshClick;
         public event MenuClickHandler SaveClick;
         public event MenuClickHandler SaveForPDAClick;
         public event MenuCloseClickHandler MenuCloseClick;
+        public event MenuClickHandler CloseClick;
         public event ExportMenuClickHandler ExportClick;
         public event PrepareExportMenuClickHandler PrepareExport;
         public event CustomExportHandler CustomExport;
@@ -101,10 +113,11 @@ namespace Ixvonex.Reports.BaseReportControl
             btnSaveForPDA = AddButton(Resource.Save + " PDA", (s, e) => SaveForPDAClick?.Invoke(this, tabManager.SelectedTabPage));
             btnSaveForPDA.Visibility = BarItemVisibility.Never;
             btnExportTo = AddButton(Resource.ExportTo, (s, e) => ExportSelected(ExportToType.Xls));
-            foreach (ExportToType type in new[] { ExportToType.Xls, ExportToType.Xlsx, ExportToType.Pdf, ExportToType.Rtf, ExportToType.Html, ExportToType.Mht, ExportToType.Txt, ExportToType.Csv, ExportToType.Bmp })
+            // Captions are looked up by a fixed name: ToString of a format with two names may give either.
+            foreach (KeyValuePair<ExportToType, string> format in ExportFormats)
             {
-                ExportToType exportType = type;
-                _exportItems[type] = AddButton(Resource.ResourceManager.GetString("ExportTo" + (type == ExportToType.Txt ? "Text" : type.ToString())), (s, e) => ExportSelected(exportType));
+                ExportToType exportType = format.Key;
+                _exportItems[exportType] = AddButton(Resource.ResourceManager.GetString("ExportTo" + format.Value), (s, e) => ExportSelected(exportType));
             }
             btnExportToXlsx = _exportItems[ExportToType.Xlsx];
             btnExportAllTo = AddButton(Resource.ExportAllTo, (s, e) => ExportAll(ExportToType.Xls));
@@ -115,8 +128,27 @@ namespace Ixvonex.Reports.BaseReportControl
             btnClose = AddButton(Resource.CloseSheet, (s, e) => CloseSelected());
 
             Controls.Add(tabManager);
+            lblTab = new LabelControl { Text = "Tab:", Visible = false, Margin = new Padding(3, 6, 3, 3) };
+            cmbTab = new ComboBoxEdit { Width = 250, Visible = false };
+            Controls.Add(new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, Controls = { lblTab, cmbTab } });
             barManager.EndInit();
         }
+
+        /// <summary>
+        /// The export menu's formats with the name of each one's caption and file extension.
+        /// </summary>
+        private static readonly Dictionary<ExportToType, string> ExportFormats = new Dictionary<ExportToType, string>
+        {
+            { ExportToType.Xls, "Xls" },
+            { ExportToType.Xlsx, "Xlsx" },
+            { ExportToType.Pdf, "Pdf" },
+            { ExportToType.Rtf, "Rtf" },
+            { ExportToType.Html, "Html" },
+            { ExportToType.Mht, "Mht" },
+            { ExportToType.Txt, "Text" },
+            { ExportToType.Csv, "Csv" },
+            { ExportToType.Bmp, "Bmp" }
+        };
 
         private BarButtonItem AddButton(string caption, ItemClickEventHandler click)
         {
@@ -168,7 +200,7 @@ namespace Ixvonex.Reports.BaseReportControl
                 BaseTab sheet = tabManager.TabPages.OfType<BaseTab>().FirstOrDefault(p => p.SheetStructure.Id == tab.Id);
                 if (sheet == null)
                 {
-                    sheet = new BaseTab(tab, settings) { IsOffReport = off_reports, PrintingMarginOffest = Report.PrintingMargin };
+                    sheet = new BaseTab(tab, settings) { IsOffReport = off_reports, PrintingMarginOffest = PrintingMarginOffest > 0 ? PrintingMarginOffest : Report.PrintingMargin };
                     tabManager.TabPages.Add(sheet);
                 }
                 else if (!sheet.CompareSettings(settings))
@@ -198,10 +230,16 @@ namespace Ixvonex.Reports.BaseReportControl
         }
 
         /// <summary>
-        /// Shows or hides the export menu item of one format.
+        /// Shows or hides the export menu item of one format, or the print button for the printer.
         /// </summary>
         public void SetExportType(ExportToType type, bool visible)
         {
+            if (type == ExportToType.Printer)
+            {
+                _printerShown = visible;
+                RenderMenuButtons();
+                return;
+            }
             BarButtonItem item;
             if (_exportItems.TryGetValue(type, out item))
             {
@@ -228,17 +266,8 @@ namespace Ixvonex.Reports.BaseReportControl
 
         internal static string GetExtension(ExportToType type)
         {
-            switch (type)
-            {
-                case ExportToType.Excel:
-                    return "xls";
-                case ExportToType.Image:
-                    return "bmp";
-                case ExportToType.Text:
-                    return "txt";
-                default:
-                    return type.ToString().ToLowerInvariant();
-            }
+            string name = ExportFormats[type];
+            return name == "Text" ? "txt" : name.ToLowerInvariant();
         }
 
         protected void ExportSelected(ExportToType type)
@@ -290,7 +319,6 @@ namespace Ixvonex.Reports.BaseReportControl
                     link.PrintingSystem.ExportToXlsx(fName);
                     break;
                 case ExportToType.Xls:
-                case ExportToType.Excel:
                     link.PrintingSystem.ExportToXls(fName);
                     break;
                 case ExportToType.Csv:
@@ -301,7 +329,6 @@ namespace Ixvonex.Reports.BaseReportControl
                     link.PrintingSystem.ExportToHtml(fName);
                     break;
                 case ExportToType.Bmp:
-                case ExportToType.Image:
                     link.PrintingSystem.ExportToImage(fName);
                     break;
                 default:
@@ -390,7 +417,8 @@ namespace Ixvonex.Reports.BaseReportControl
         }
 
         /// <summary>
-        /// Closes the selected tab unless a MenuCloseClick handler refuses.
+        /// Closes the selected tab unless a MenuCloseClick handler refuses; CloseClick is raised before
+        /// the tab is removed.
         /// </summary>
         protected void CloseSelected()
         {
@@ -403,7 +431,12 @@ namespace Ixvonex.Reports.BaseReportControl
             {
                 return;
             }
-            tabManager.TabPages.Remove(page);
+            // A page may take itself off in its CloseClick handler.
+            CloseClick?.Invoke(this, page);
+            if (tabManager.TabPages.Contains(page))
+            {
+                tabManager.TabPages.Remove(page);
+            }
             RenderMenuButtons();
         }
 
@@ -412,8 +445,9 @@ namespace Ixvonex.Reports.BaseReportControl
             var args = new MenuButtonsRenderingEventArgs(tabManager.SelectedTabPage);
             MenuButtonsRendering?.Invoke(this, args);
             btnSettings.Visibility = args.ShowParametersBtn ? BarItemVisibility.Always : BarItemVisibility.Never;
+            btnSave.Visibility = args.ShowSaveBtn ? BarItemVisibility.Always : BarItemVisibility.Never;
             btnExportTo.Visibility = args.ShowExportBtn ? BarItemVisibility.Always : BarItemVisibility.Never;
-            btnPrint.Visibility = args.ShowPrintBtn ? BarItemVisibility.Always : BarItemVisibility.Never;
+            btnPrint.Visibility = args.ShowPrintBtn && _printerShown ? BarItemVisibility.Always : BarItemVisibility.Never;
             if (!args.ShowExportAllBtn)
             {
                 btnExportAllTo.Visibility = BarItemVisibility.Never;

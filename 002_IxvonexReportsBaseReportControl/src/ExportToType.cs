@@ -1,7 +1,9 @@
 namespace Ixvonex.Reports.BaseReportControl
 {
     /// <summary>
-    /// File formats a report tab is exported to.
+    /// File formats a report tab is exported to, and the printer. The reports spell some formats
+    /// two ways (Pdf and PDF, Xls and Excel, Bmp and Image, Txt and Text...): those names share
+    /// one value, so ToString may give either name.
     /// </summary>
     public enum ExportToType
     {
@@ -14,8 +16,19 @@ namespace Ixvonex.Reports.BaseReportControl
         Xlsx,
         Bmp,
         Csv,
-        Excel,
-        Image,
-        Text
+        Print,
+        PrintPreview,
+        HTML = Html,
+        MHT = Mht,
+        PDF = Pdf,
+        RTF = Rtf,
+        TXT = Txt,
+        Text = Txt,
+        XLS = Xls,
+        Excel = Xls,
+        XLSX = Xlsx,
+        Image = Bmp,
+        CSV = Csv,
+        Printer = Print
     }
 }

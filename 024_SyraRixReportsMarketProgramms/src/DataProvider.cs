@@ -7,7 +7,6 @@ using BLToolkit.Data;
 using DevExpress.XtraEditors;
 using Ixvonex.Reports.BaseReportControl.Utility;
 using Ixvonex.Reports.DataAccess;
-using Ixvonex.Reports.DataAccess.DataAccessLayer;
 using ConvertEx = Ixvonex.Reports.BaseReportControl.Utility.ConvertEx;
 
 namespace SyraRix.Reports.MarketProgramms

@@ -28,6 +28,16 @@ namespace Ixvonex.Reports.BaseReportControl.CommonFunctionality
         /// <summary>
         ///     M2 a M3
         /// </summary>
-        M3AndM2 = 5
+        M3AndM2 = 5,
+
+        /// <summary>
+        ///     M1 (merchandiser)
+        /// </summary>
+        ModeMerch = M1,
+
+        /// <summary>
+        ///     M2 (supervisor)
+        /// </summary>
+        ModeSupervisor = M2
     }
 }

@@ -3,9 +3,10 @@ using System.Drawing;
 namespace Ixvonex.Reports.BaseReportControl.Utility
 {
     /// <summary>
-    /// Drawing resources shared by the common controls.
+    /// Drawing resources shared by the common controls; internal, so the reports' own Constants
+    /// classes stay unambiguous beside this namespace.
     /// </summary>
-    public static class Constants
+    internal static class Constants
     {
         /// <summary>
         /// Fill of cells that cannot be edited.

@@ -17,5 +17,6 @@ namespace Ixvonex.Reports.ConfigXmlParser.Model
         Editabled,
         StoredProcedure,
         ActivitiesOfTypedActivity,
+        DailyMerch,
     }
 }

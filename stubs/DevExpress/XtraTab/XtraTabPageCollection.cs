@@ -19,10 +19,15 @@ namespace DevExpress.XtraTab
         public void Add(XtraTabPage page) { owner.BasePages.Add(page); }
         public void AddRange(XtraTabPage[] pages) { foreach (var page in pages) Add(page); }
         public void Insert(int index, XtraTabPage page) { owner.BasePages.Insert(index, page); }
-        public void Remove(XtraTabPage page) { owner.BasePages.Remove(page); }
+        public void Remove(XtraTabPage page)
+        {
+            // Focus leaves the page first: Mono's TabControl otherwise moves it to itself with a stale selected index.
+            if (page.ContainsFocus) owner.Focus();
+            owner.BasePages.Remove(page);
+        }
         public void RemoveAt(int index) { owner.BasePages.RemoveAt(index); }
         public void Clear() { owner.BasePages.Clear(); }
-        public bool Contains(XtraTabPage page) { return owner.BasePages.Contains(page); }
+        public bool Contains(XtraTabPage page) { return page != null && owner.BasePages.Contains(page); }
         public int IndexOf(XtraTabPage page) { return owner.BasePages.IndexOf(page); }
 
         /// <summary>Moves the page to the given position.</summary>

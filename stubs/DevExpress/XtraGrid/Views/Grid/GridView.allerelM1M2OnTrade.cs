@@ -11,7 +11,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         internal AppearanceObject RaiseRowCellStyle(int rowHandle, GridColumn column)
         {
             if (RowCellStyle == null) return null;
-            var e = new RowCellStyleEventArgs(rowHandle, column, new AppearanceObject());
+            var e = new RowCellStyleEventArgs(rowHandle, column, GetRowCellValue(rowHandle, column), new AppearanceObject());
             RowCellStyle(this, e);
             return e.Appearance;
         }

@@ -4,14 +4,13 @@ using DevExpress.XtraGrid.Columns;
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public partial class RowCellStyleEventArgs : System.EventArgs
+    public partial class RowCellStyleEventArgs : DevExpress.XtraGrid.Views.Base.CustomRowCellEventArgs
     {
-        public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance)
+        public RowCellStyleEventArgs(int rowHandle, GridColumn column, object cellValue, AppearanceObject appearance)
+            : base(rowHandle, column, cellValue)
         {
-            RowHandle = rowHandle; Column = column; Appearance = appearance;
+            Appearance = appearance;
         }
-        public int RowHandle { get; private set; }
-        public GridColumn Column { get; private set; }
         public AppearanceObject Appearance { get; private set; }
     }
 }

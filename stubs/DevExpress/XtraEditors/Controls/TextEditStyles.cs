@@ -1,0 +1,10 @@
+// Stands in for DevExpress.XtraEditors.Controls.TextEditStyles: whether an editor's text box may be typed in.
+namespace DevExpress.XtraEditors.Controls
+{
+    public enum TextEditStyles
+    {
+        Standard,
+        DisableTextEditor,
+        HideTextEditor
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for DevExpress.XtraEditors.Repository.RepositoryItemMemoEdit: a multi-line text editor's settings.
+namespace DevExpress.XtraEditors.Repository
+{
+    public partial class RepositoryItemMemoEdit : RepositoryItem
+    {
+    }
+}

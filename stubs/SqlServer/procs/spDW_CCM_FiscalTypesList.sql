@@ -1,0 +1,2 @@
+-- Kinds of taxation.
+SELECT ID, NAME FROM CCM_FiscalType ORDER BY ID;

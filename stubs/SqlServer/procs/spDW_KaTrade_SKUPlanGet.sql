@@ -1,0 +1,13 @@
+-- The month's plan per SKU group of a DSM, its supervisors and their working merchandisers (in that order).
+WITH staff(Staff_Level, Staff_ID, Staff_Name, Sort) AS (
+  SELECT 'M3', DSM_id, DSM_Name, printf('%06d', DSM_id) FROM SV_DSM WHERE DSM_id = @DSM_ID
+  UNION ALL SELECT 'M2', Supervisor_id, '— ' || Supervisor_name, printf('%06d.%06d', DSM_id, Supervisor_id) FROM tblSupervisors WHERE DSM_id = @DSM_ID
+  UNION ALL SELECT 'M1', s.Merch_id, '— — ' || s.MerchName, printf('%06d.%06d.%06d', sv.DSM_id, sv.Supervisor_id, s.Merch_id)
+    FROM tblSyncStatus s JOIN tblSupervisors sv ON sv.Supervisor_id = s.Supervisor_ID WHERE sv.DSM_id = @DSM_ID AND s.MerchStatus = 1)
+SELECT st.Staff_Level, st.Staff_ID, g.ProductCnTop_ID, st.Staff_Name, g.GroupName,
+       p.TargetSaleMonthly AS "TargetSaleMonthly:decimal(12,2)", p.TargetNumATT AS "TargetNumATT:int"
+  FROM staff st CROSS JOIN KA_SkuGroup g
+  LEFT JOIN KA_SKUPlan p ON p.Staff_Level = st.Staff_Level AND p.Staff_ID = st.Staff_ID AND p.ProductCnTop_ID = g.ProductCnTop_ID
+       AND p.StartDate = date(@date, 'start of month')
+ WHERE g.StartDate <= date(@date, 'start of month')
+ ORDER BY st.Sort, g.GroupRowNum;

@@ -1,0 +1,171 @@
+extern alias MarketProgramms;
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Ixvonex.Reports.DataAccess;
+using MarketProgramms::CyvaLia;
+using MarketProgramms::SyraRix.Reports.MarketProgramms;
+using MarketProgramms::SyraRix.Reports.MarketProgramms.Tabs;
+using MarketProgramms::SyraRix.Reports.MarketProgramms.UserControls;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>MarketProgramms module (part 024): activity list, activity details, on-invoice items, addresses, against the database stand-in.</summary>
+    [Collection("Database")]
+    public class MarketProgrammsTests : IDisposable
+    {
+        private readonly Form form = new Form { Width = 1100, Height = 700 };
+        private readonly AllerelUIControl control;
+
+        public MarketProgrammsTests(DatabaseFixture db)
+        {
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(1241, "Маркетинговые программы"));
+            control = (AllerelUIControl)ui.ReportControl;
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
+
+        private ActivityListControl List { get { return ((ActivityListTab)control.TabControl.TabPages[0]).Content; } }
+
+        private ActivityDetailsControl Open(string name)
+        {
+            var rows = ((DataView)List.GridControl.DataSource).Cast<DataRowView>().ToList();
+            List.gridView.FocusedRowHandle = rows.FindIndex(r => Equals(r["Action_Name"], name));
+            List.OpenFocusedActivity();
+            return ((ActivityDetailsTab)control.TabControl.SelectedTabPage).Content;
+        }
+
+        private static object Scalar(string sql, params object[] args)
+        {
+            return DataAccessLayer.ExecuteScalarQuery(string.Format(sql, args));
+        }
+
+        [Fact]
+        public void ActivityListIsLoadedAndFiltered()
+        {
+            Assert.True(List.gridView.RowCount >= 4);
+            List.comboRegion.SelectedValue = 12;
+            Assert.Equal(new[] { "Бонус Тула" }, ((DataView)List.GridControl.DataSource).Cast<DataRowView>().Select(r => (string)r["Action_Name"]));
+            List.comboRegion.SelectedValue = 0;
+            List.textSearch.Text = "Накладная";
+            Assert.Equal(2, List.gridView.RowCount);
+        }
+
+        [Fact]
+        public void NewActivityIsSavedAfterTheDateRules()
+        {
+            List.comboTemplate.SelectedValue = 3;
+            List.NewActivity();
+            ActivityDetailsControl details = ((ActivityDetailsTab)control.TabControl.SelectedTabPage).Content;
+            Assert.Equal(1, details.tabControl.TabPages.Count);
+            ActivityDetailsCommon common = details.controlCommon;
+            common.textName.Text = "Новая акция " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            common.levelSelector.SelectedLevelId = 3;
+            common.dateStart.DateTime = DateTime.Today.AddMonths(2);
+            common.dateEnd.DateTime = DateTime.Today.AddMonths(1);
+            common.dateBase1Start.DateTime = common.dateBase1End.DateTime = DateTime.Today.AddYears(-1);
+            common.dateBase2Start.DateTime = common.dateBase2End.DateTime = DateTime.Today.AddYears(-1);
+
+            Assert.Equal(string.Format(MarketProgrammsResource("ActivityDetailsControl_SaveActivity_Common_InvalidEndDate"), MarketProgrammsResource("TabCommon")), common.SaveActivity());
+            common.dateEnd.DateTime = DateTime.Today.AddMonths(4);
+            Assert.Null(common.SaveActivity());
+
+            Assert.True(details.ActivityId > 0);
+            Assert.Equal(common.textName.Text, details.ParentTab.Text);
+            Assert.Equal(4, details.tabControl.TabPages.Count);
+            Assert.Equal(3L, Convert.ToInt64(Scalar("SELECT Action_Level FROM MP_Action WHERE Action_ID = {0}", details.ActivityId)));
+        }
+
+        [Fact]
+        public void ActivityWithAnotherActivitysNameIsRefused()
+        {
+            ActivityDetailsControl details = Open("Бонус Тула");
+            details.controlCommon.textName.Text = "Весна в Подмосковье";
+            Assert.Equal(MarketProgrammsResource("ErrorActivityWithThisNameExists"), details.controlCommon.SaveActivity());
+        }
+
+        [Fact]
+        public void ChosenCustomerLevelIsSaved()
+        {
+            ActivityDetailsControl details = Open("Бонус Тула");
+            UCSelectCustomerLevel levels = details.controlCommon.levelSelector;
+            Assert.Equal(new[] { "Регион", "Страна" }, levels.comboLevel.Items.Cast<object>().Select(i => i.ToString()));
+            Assert.Equal(4, levels.SelectedLevelId);
+            int chosen = 0;
+            levels.LevelSelected += level => chosen = level.Id;
+            levels.comboLevel.SelectedIndex = 1;
+            Assert.Equal(5, chosen);
+            Assert.Null(details.controlCommon.SaveActivity());
+            Assert.Equal(5L, Convert.ToInt64(Scalar("SELECT Action_Level FROM MP_Action WHERE Action_ID = {0}", details.ActivityId)));
+        }
+
+        [Fact]
+        public void OnInvoiceItemsAreAddedCheckedAndDeleted()
+        {
+            ActivityDetailsControl details = Open("Накладная Химки");
+            ActivityDetailsOnInvoice onInvoice = details.controlOnInvoice;
+            int before = onInvoice.items.Count;
+            var item = new OnInvoiceModel { AimId = 41, OutletId = 5003, DateFrom = new DateTime(2027, 1, 1), DateTo = new DateTime(2027, 1, 31), DiscountSum = 500 };
+            Assert.Null(onInvoice.AddItem(item));
+            Assert.True(item.PeriodId > 0);
+            Assert.Equal(500m, Convert.ToDecimal(Scalar("SELECT DiscountSum FROM MP_OnInvoiceItem WHERE Item_id = {0}", item.PeriodId)));
+
+            Assert.Equal(ErrorTypes.ConfilctingPeriods, onInvoice.AddItem(new OnInvoiceModel { AimId = 41, OutletId = 5003, DateFrom = new DateTime(2027, 1, 15), DateTo = new DateTime(2027, 1, 20), DiscountPercent = 2 }));
+            Assert.Equal(ErrorTypes.IncorrectPeriodTranscendsActionLimits, onInvoice.AddItem(new OnInvoiceModel { AimId = 41, OutletId = 5002, DateFrom = new DateTime(2027, 1, 15), DateTo = new DateTime(2027, 3, 1), DiscountPercent = 2 }));
+            Assert.Equal(ErrorTypes.IncorrectPeriod, onInvoice.AddItem(new OnInvoiceModel { AimId = 41, OutletId = 5002, DateFrom = new DateTime(2027, 1, 15), DateTo = new DateTime(2027, 1, 1), DiscountPercent = 2 }));
+            Assert.Equal(ErrorTypes.OlDoesntBelongToPromoGroup, onInvoice.AddItem(new OnInvoiceModel { AimId = 41, OutletId = 5005, DateFrom = new DateTime(2027, 1, 15), DateTo = new DateTime(2027, 1, 20), DiscountPercent = 2 }));
+            Assert.Equal(ErrorTypes.IncorrectDataFormat, onInvoice.AddItem(new OnInvoiceModel { AimId = 41, OutletId = 5002, DateFrom = new DateTime(2027, 1, 15), DateTo = new DateTime(2027, 1, 20) }));
+            Assert.Equal(before + 1, onInvoice.items.Count);
+
+            onInvoice.DeleteItem(item);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MP_OnInvoiceItem WHERE Item_id = {0}", item.PeriodId)));
+            Assert.Equal(before, onInvoice.items.Count);
+        }
+
+        [Fact]
+        public void AddressesAreAddedAndConfirmedOnesKept()
+        {
+            ActivityDetailsControl details = Open("Весна в Подмосковье");
+            ActivityDetailsAddresses addresses = details.controlAddresses;
+            AddressDTO added = addresses.AddAddresses("5004, 9999", "новые");
+            Assert.Equal(1, added.ErrorCode);
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MP_ActionOutlet WHERE Action_ID = 1 AND OL_id = 5004")));
+
+            AddressDTO deleted = addresses.DeleteAddresses(new[] { "5001", "5004" }.ToList());
+            Assert.Equal(2, deleted.ErrorCode);
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MP_ActionOutlet WHERE Action_ID = 1 AND OL_id IN (5001, 5004)")));
+        }
+
+        [Fact]
+        public void GoalsShowPlanAndFactByMonth()
+        {
+            ActivityDetailsControl details = Open("Весна в Подмосковье");
+            var goals = (DataTable)details.controlGoals.BandedGrid.DataSource;
+            Assert.Equal(new[] { "2026-11", "2026-12", "2027-01", "2027-02" }, goals.Rows.Cast<DataRow>().Select(r => (string)r["YearMonth"]));
+            Assert.Equal(81m, Convert.ToDecimal(goals.Rows[1]["PlanVolume"]));
+            Assert.Equal(73m, Convert.ToDecimal(goals.Rows[0]["FactVolume"]));
+        }
+
+        [Fact]
+        public void ActivityWithConfirmedOutletsIsNotDeleted()
+        {
+            ActivityDetailsDTO result = List.DeleteActivity(3);
+            Assert.Equal(2, result.ErrorCode);
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MP_Action WHERE Action_ID = 3")));
+        }
+
+        private static string MarketProgrammsResource(string key)
+        {
+            return new System.Resources.ResourceManager("SyraRix.Reports.MarketProgramms.Resource", typeof(AllerelUI).Assembly).GetString(key);
+        }
+    }
+}

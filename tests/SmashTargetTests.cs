@@ -102,14 +102,14 @@ namespace Tests
                     form.BeginInvoke(new Action(() => Find<SimpleButton>(form, "btnYes").PerformClick()));
                     step = 1;
                 }
-                else if (step == 1 && !(form is SettingsForm))
+                else if (step == 1 && form.GetType().Name.Contains("MessageBox"))
                 {
                     // The error box: the settings form stays open behind it.
                     refused = Application.OpenForms.OfType<SettingsForm>().Any(f => f.Visible);
                     form.Close();
                     step = 2;
                 }
-                else if (step == 2 && form is SettingsForm && Application.OpenForms.Cast<Form>().Count(f => f.Visible) == 1)
+                else if (step == 2 && form is SettingsForm)
                 {
                     Find<SimpleButton>(form, "btnCancel").PerformClick();
                     return true;

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Text;
 using Ixvonex.Reports.BaseReportControl.Utility;
 using Ixvonex.Reports.DataAccess;
-using SyraRix.Reports.BudgetManagement.DataAccess.DataSets.ImportedData;
+using SyraRix.Reports.BudgetManagement.DataAccess.DataSets;
 using SyraRix.Reports.BudgetManagement.Utility;
 
 namespace SyraRix.Reports.BudgetManagement.DataAccess

@@ -149,6 +149,39 @@ namespace Tests
         }
 
         [Fact]
+        public void ExporterFillsTheTemplateWithTheEquipmentOfTheChosenRM()
+        {
+            // The exporter takes Template_178.xlsx from the working directory and fills a copy from ##final<@@SPID>.
+            string work = Path.Combine(Path.GetTempPath(), "eqexp_" + Guid.NewGuid().ToString("N")), dir = Path.Combine(work, "out");
+            Directory.CreateDirectory(dir);
+            var template = new XSSFWorkbook();
+            template.CreateSheet("EquipmentAccaunting").CreateRow(0).CreateCell(0).SetCellValue("Invent_No");
+            using (var file = File.Create(Path.Combine(work, "Template_178.xlsx")))
+                template.Write(file);
+            string cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(work);
+            try
+            {
+                var exporter = new ReportExporter();
+                exporter.SetExportPath(dir);
+                exporter.SetRMsIds(new System.Collections.Generic.List<int> { 10 });
+                exporter.ExportRun();
+            }
+            finally { Directory.SetCurrentDirectory(cwd); }
+
+            using (var file = File.OpenRead(Directory.GetFiles(dir, "Report_*.xlsx").Single()))
+            {
+                var sheet = new XSSFWorkbook(file).GetSheet("EquipmentAccaunting");
+                var rows = Enumerable.Range(1, sheet.LastRowNum).Select(sheet.GetRow).ToList();
+                // Today the RM's merchandisers have INV-0001, -0002 and -0004 at their outlets; INV-0003 and -0005 went back.
+                Assert.Equal(new[] { "INV-0001", "INV-0002", "INV-0004" }, rows.Select(r => r.GetCell(0).StringCellValue).OrderBy(n => n));
+                Assert.All(rows, r => Assert.Equal("Иванов И.И. (RM Центр)", r.GetCell(4).StringCellValue));
+                Assert.Equal(new DateTime(2018, 3, 1), rows.Single(r => r.GetCell(0).StringCellValue == "INV-0001").GetCell(1).DateCellValue);
+            }
+            Directory.Delete(work, true);
+        }
+
+        [Fact]
         public void CancelledSettingsOpenNothing()
         {
             WhenSettingsShown(form => form.DialogResult = DialogResult.Cancel);

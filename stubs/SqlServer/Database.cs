@@ -175,7 +175,15 @@ namespace SqlServerStub
         {
             var parts = Regex.Split(sql, @"('(?:[^']|'')*'|--[^\r\n]*|/\*.*?\*/)", RegexOptions.Singleline);
             for (int i = 0; i < parts.Length; i += 2)
-                parts[i] = Regex.Replace(parts[i], @"(?<![\w""\]])(?:""#(\w+)""|\[#(\w+)\]|#(\w+))", m => "temp.\"" + (s == null ? 0 : s.Id) + "#" + m.Groups[1].Value + m.Groups[2].Value + m.Groups[3].Value + "\"");
+            {
+                // ##name is a global temp table: one for every connection, kept for the server's life.
+                parts[i] = Regex.Replace(parts[i], @"(?<![\w""\]#])(?:""(##?\w+)""|\[(##?\w+)\]|(##?\w+))", m =>
+                {
+                    string name = m.Groups[1].Value + m.Groups[2].Value + m.Groups[3].Value;
+                    return "temp.\"" + (name.StartsWith("##") ? "" : (s == null ? 0 : s.Id).ToString()) + name + "\"";
+                });
+                parts[i] = Regex.Replace(parts[i], "@@SPID", (s == null ? 0 : s.Id).ToString(), RegexOptions.IgnoreCase);
+            }
             return string.Concat(parts);
         }
 
@@ -220,7 +228,7 @@ namespace SqlServerStub
                 sqlite3_stmt stmt;
                 string tail;
                 if (raw.sqlite3_prepare_v2(db, rest, out stmt, out tail) != raw.SQLITE_OK)
-                    throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d+#(\w+)""?", "#$1"));
+                    throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1"));
                 rest = tail;
                 if (stmt == null || stmt.IsInvalid)
                     continue;
@@ -274,7 +282,7 @@ namespace SqlServerStub
                 result.Rows.Add(row);
             }
             if (rc != raw.SQLITE_DONE)
-                throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d+#(\w+)""?", "#$1"));
+                throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1"));
             if (n == 0)
                 result.Count = raw.sqlite3_changes(db);
             else
@@ -410,7 +418,7 @@ namespace SqlServerStub
         public static string Translate(string sql)
         {
             var ic = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            sql = Regex.Replace(sql, @"IF\s+OBJECT_ID\s*\(\s*N?'tempdb\.\.(#\w+)'\s*\)\s+IS\s+NOT\s+NULL\s+DROP\s+TABLE\s+#\w+", "DROP TABLE IF EXISTS $1", ic);
+            sql = Regex.Replace(sql, @"IF\s+OBJECT_ID\s*\(\s*N?'tempdb\.\.(##?\w+)'\s*\)\s+IS\s+NOT\s+NULL\s+DROP\s+TABLE\s+#\w+", "DROP TABLE IF EXISTS $1", ic);
             sql = Regex.Replace(sql, @"\bSET\s+FMTONLY\s+ON\s+(.*?);?\s*SET\s+FMTONLY\s+OFF\b", "$1 LIMIT 0;", ic);
             // String literals are kept apart so that nothing inside them is changed.
             var parts = Regex.Split(sql, @"(N?'(?:[^']|'')*')");
@@ -433,7 +441,7 @@ namespace SqlServerStub
                 s = Regex.Replace(s, @"(?<![\w.])(\d+)(AND|OR)\b", "$1 $2", RegexOptions.IgnoreCase);
                 s = Regex.Replace(s, @"\bINSERT\s+(?!INTO\b|OR\b)(?=[#\[\w])", "INSERT INTO ", RegexOptions.IgnoreCase);
                 // SELECT ... INTO #x FROM ... makes the temp table from the query.
-                s = Regex.Replace(s, @"\bSELECT\b((?:(?!\bSELECT\b)[^;])*?)\bINTO\s+(#\w+)\s+FROM\b", "CREATE TABLE $2 AS SELECT$1 FROM", ic);
+                s = Regex.Replace(s, @"\bSELECT\b((?:(?!\bSELECT\b)[^;])*?)\bINTO\s+(##?\w+)\s+FROM\b", "CREATE TABLE $2 AS SELECT$1 FROM", ic);
                 parts[i] = s;
             }
             sql = string.Concat(parts);

@@ -25,6 +25,10 @@
   Temp:     #name (also "#name" or [#name]) in procedure scripts and text SQL is a temp table of the client's
             own connection: an SQLite temp table that goes when the connection closes or is reset from the
             pool (a procedure script sees the #tables of the connection that calls it).
+            ##name is a global temp table: one for every connection, kept for the server's life (not dropped
+            when its connection closes). @@SPID is the connection's session id (1, 2, ... in the order the
+            connections came; a pooled connection keeps its id), so that a procedure can fill ##final<spid>:
+            SELECT 'CREATE TABLE ##final' || @@SPID || ' (...)' AS "@@exec";
   Types:    a column without a declared type (an expression) is typed by its values (integers: int,
             or bigint if large; reals: float; else nvarchar) unless its alias names the type after a
             colon: SELECT MAX(SaleDate) AS "LastSale:datetime", 1 AS "IsActive:bit".

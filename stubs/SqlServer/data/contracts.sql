@@ -71,3 +71,40 @@ INSERT INTO CM_Condition VALUES (1, 0, 'Ассортимент'), (2, 1, 'Дол
 CREATE TABLE CM_ContractCondition (CONTRACT_ID int, CONDITION_ID int, VALUE nvarchar(50));
 INSERT INTO CM_ContractCondition VALUES (1, 2, '70'), (1, 3, '6'), (1, 5, '300'), (1, 6, 'да'), (2, 5, '580'), (4, 5, '900');
 INSERT INTO CM_Access VALUES ('reports', 2);
+-- Past monthly sales of the outlets (own beer), their past distributors and the equipment they hold.
+CREATE TABLE CM_OutletMonthSale (OL_ID bigint, MONTH date, DAL decimal(10,2));
+INSERT INTO CM_OutletMonthSale VALUES (5001, '2023-11-01', 110), (5001, '2023-12-01', 125), (5001, '2024-01-01', 126.5), (5002, '2023-12-01', 75),
+ (5002, '2024-01-01', 85), (5003, '2024-01-01', 95), (5004, '2024-01-01', 300), (5004, '2024-02-01', 320), (5005, '2024-02-01', 270),
+ (5006, '2024-02-01', 60), (5008, '2022-11-01', 880), (5008, '2022-12-01', 920), (5009, '2024-01-01', 50);
+CREATE TABLE CM_OutletDistributor (OL_ID bigint, DISTR_ID int, LAST_DELIVERY date, DAL decimal(10,2));
+INSERT INTO CM_OutletDistributor VALUES (5001, 601, '2024-01-20', 300), (5002, 601, '2024-01-25', 160), (5003, 601, '2023-12-28', 95),
+ (5003, 602, '2024-01-15', 40), (5004, 602, '2024-02-10', 620), (5005, 602, '2024-02-12', 270), (5008, 603, '2022-12-30', 1800), (5009, 601, '2024-01-30', 50);
+CREATE TABLE CM_OutletEquipment (OL_ID bigint, EQUIPMENT nvarchar(100), QTY int, INSTALLED date);
+INSERT INTO CM_OutletEquipment VALUES (5001, 'Пивная колонна', 2, '2022-05-10'), (5001, 'Холодильник', 1, '2023-03-01'),
+ (5002, 'Пивная колонна', 1, '2023-06-15'), (5004, 'Холодильник', 3, '2021-09-01'), (5008, 'Холодильник', 10, '2020-02-01');
+
+-- Competitors' brands, their contracts with the client's outlets and their sales there.
+CREATE TABLE CM_ConcurrentBrand (ID int PRIMARY KEY, NAME nvarchar(100));
+INSERT INTO CM_ConcurrentBrand VALUES (1, 'Балтика'), (2, 'Жигулевское'), (3, 'Хейнекен');
+CREATE TABLE CM_ConcurrentContract (CONTRACT_ID int, BRAND_ID int, CONTRACT_END date, BONUS_SUM decimal(12,2), DESCRIPTION nvarchar(200));
+INSERT INTO CM_ConcurrentContract VALUES (1, 1, '2024-06-30', 30000, 'Эксклюзив на разлив'), (1, 3, '2024-12-31', 15000, NULL), (2, 2, '2024-05-31', 10000, NULL);
+CREATE TABLE CM_ContractConcurrentSales (CONTRACT_ID int, BRAND_ID int, AVG_DAL decimal(10,2));
+INSERT INTO CM_ContractConcurrentSales VALUES (1, 1, 60), (1, 3, 25), (2, 2, 140);
+
+-- Photos and documents of the contracts.
+CREATE TABLE CM_ContractPhoto (ID integer PRIMARY KEY, CONTRACT_ID int, NAME nvarchar(200), DATA varbinary, CREATED datetime);
+INSERT INTO CM_ContractPhoto VALUES (1, 1, 'Фасад.jpg', X'FFD8FFE000104A464946', '2024-01-16 11:00:00'), (2, 1, 'Зал.jpg', X'FFD8FFE1', '2024-01-16 11:05:00');
+
+-- Advertisement: planned changes of the mediums and planned promotional activities by month of the term.
+CREATE TABLE CM_ContractAdvertChange (CONTRACT_ID int, MEDIUM_ID int, PLANNED_DATE date, DESCRIPTION nvarchar(200));
+INSERT INTO CM_ContractAdvertChange VALUES (1, 1, '2024-04-01', 'Замена вывески на световую'), (1, 4, '2024-05-01', 'Новые бирдекели');
+CREATE TABLE CM_ContractPlannedPromo (CONTRACT_ID int, ACTIVITY_ID int, MONTH_NUM int, EVENTS int);
+INSERT INTO CM_ContractPlannedPromo VALUES (1, 1, 2, 2), (1, 2, 5, 4), (4, 3, 7, 1);
+
+-- Volume terms by SKU, expenses plan and the summary of the investment indicators of the contracts.
+CREATE TABLE CM_ContractVolumeTerm (CONTRACT_ID int, SKU_NAME nvarchar(100), MONTH_DAL decimal(10,2));
+INSERT INTO CM_ContractVolumeTerm VALUES (1, 'Светлое 30л кег', 200), (1, 'Темное 30л кег', 95.5), (4, 'Светлое 0,5 ПЭТ', 900);
+CREATE TABLE CM_ContractExpense (CONTRACT_ID int, EXPENSE_NAME nvarchar(100), MONTH_NUM int, EXPENSE_SUM decimal(12,2));
+INSERT INTO CM_ContractExpense VALUES (1, 'Брендирование', 1, 15000), (1, 'Бонус за объем', 3, 5000), (2, 'Промо-стойка', 1, 8000);
+CREATE TABLE CM_ContractIndicatorSummary (CONTRACT_ID int, INDICATOR_ID int, VALUE decimal(14,2));
+INSERT INTO CM_ContractIndicatorSummary VALUES (1, 1, 120000), (1, 2, 1773), (1, 3, 67.68);

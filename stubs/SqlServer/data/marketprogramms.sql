@@ -52,3 +52,33 @@ CREATE TABLE MP_OnInvoiceItem (Item_id integer PRIMARY KEY, Aim_Id int, OL_id bi
  DiscountPercent decimal(5,2));
 INSERT INTO MP_OnInvoiceItem VALUES (1, 31, 5005, '2025-06-01', '2025-06-30', 1500, 0), (2, 31, 5006, '2025-06-01', '2025-08-31', 0, 5),
  (3, 41, 5002, '2026-12-01', '2026-12-31', 2000, 0), (4, 11, 5001, '2026-11-01', '2026-12-31', 0, 3);
+
+-- Pages (positions) of the module open to a login.
+CREATE TABLE MP_PositionAccess (UserPosition nvarchar(100), Login nvarchar(128));
+INSERT INTO MP_PositionAccess VALUES ('Addresses', 'admin'), ('Goals', 'admin'), ('OnInvoice', 'admin'), ('Mechanics', 'admin'),
+ ('Addresses', 'ivanov'), ('Goals', 'ivanov');
+
+-- Activation statuses and decline reasons of an activity's outlets, and the state each outlet was given on the ADDR page.
+CREATE TABLE MP_ActivationStatus (ActivationStatus_ID int PRIMARY KEY, ActivationStatusName nvarchar(100));
+INSERT INTO MP_ActivationStatus VALUES (1, 'Не активирована'), (2, 'Активирована'), (3, 'Отказ');
+CREATE TABLE MP_DeclineReason (DeclineReason_ID int PRIMARY KEY, DeclineReasonName nvarchar(100));
+INSERT INTO MP_DeclineReason VALUES (1, 'Нет интереса у владельца'), (2, 'Работает с конкурентом'), (3, 'Точка закрыта');
+CREATE TABLE MP_ActionOutletState (Action_ID int, OL_id bigint, ActivationStatus_ID int, DeclineReason_ID int);
+INSERT INTO MP_ActionOutletState VALUES (1, 5001, 2, NULL), (1, 5002, 3, 2);
+
+-- On-invoice discounts exported to the distributors' system (SW), per activity.
+CREATE TABLE SW_OnInvoiceDiscount (Action_ID int, Item_id int, OL_id bigint, DateFrom date, DateTo date, DiscountSum decimal(12,2),
+ DiscountPercent decimal(5,2), ExportDate datetime);
+
+-- Price mechanics: price types (above 2 priced against a competitor product), own and competitor combi products, and the
+-- discount (isBonus 0) and bonus (isBonus 1) mechanics of activities.
+CREATE TABLE PG_PriceType (PriceType_ID int PRIMARY KEY, PriceTypeName nvarchar(100));
+INSERT INTO PG_PriceType VALUES (1, 'Фиксированная цена'), (2, 'Скидка, %'), (3, 'Цена ниже конкурента'), (4, 'Цена равна конкуренту');
+CREATE TABLE PG_ProductCn (ProductCn_ID int PRIMARY KEY, ProductCnName nvarchar(100), isBonus bit);
+INSERT INTO PG_ProductCn VALUES (1, 'Светлое 0,5 ст. x20', 0), (2, 'Темное 0,45 ж/б x24', 0), (3, 'Кружка фирменная', 1), (4, 'Светлое 0,5 ст. x6', 1);
+CREATE TABLE PG_ConcurrentCn (ConcurrentCn_ID int PRIMARY KEY, ConcurrentCnName nvarchar(100));
+INSERT INTO PG_ConcurrentCn VALUES (1, 'Конкурент A 0,5 ст. x20'), (2, 'Конкурент B 0,45 ж/б x24');
+CREATE TABLE PG_Mechanics (ID integer PRIMARY KEY, Action_ID int, ProductCn_ID int, ConcurrentCn_ID int, PriceType_ID int,
+ Price decimal(12,2), Overvalue decimal(12,2), isBonus bit, BonusProduct_ID int, CorrectionRate decimal(6,2), MaxDiscountPrc decimal(5,2));
+INSERT INTO PG_Mechanics VALUES (1, 1, 1, NULL, 1, 950, 0, 0, NULL, NULL, NULL), (2, 1, 2, 2, 3, 1100, 20, 0, NULL, NULL, NULL),
+ (3, 2, 1, NULL, 2, 5, 0, 1, 3, 1.1, 10), (4, 2, 2, 1, 4, 1200, 0, 1, 4, 1, 15);

@@ -1,7 +1,8 @@
 -- Equipment report: the equipment as it stood on @DateEnd (@JustForDateEnd = 1), or the equipment set up or returned
 -- between @DateStart and @DateEnd, with its outlet, distributor's warehouse and staff. Xml lists (<ids><id>n</id>...</ids>)
 -- narrow it: @Staff, @Customer and @Warehouse when sent, @Model, @Brand, @Manufacturer, @TechCondition and @ContractStatus
--- when they hold an id.
+-- when they hold an id. The rows are its result set; @IsExportMode = 1 also keeps them in ##final<@@SPID>.
+CREATE TABLE #orders AS
 WITH e AS (
   SELECT eq.*, CASE WHEN eq.SystemDateSetup <= date(@DateEnd) AND (eq.SystemDateReturn IS NULL OR eq.SystemDateReturn > date(@DateEnd))
                     THEN 1 ELSE 0 END AS AtOutlet
@@ -38,3 +39,33 @@ SELECT e.POS_ID AS "POS_ID:int", e.Invent_No, e.Serial_No, m.GroupName AS POSGro
    AND (@DateProductionFrom IS NULL OR e.YearProduction >= CAST(strftime('%Y', @DateProductionFrom) AS INT))
    AND (@DateProductionTo IS NULL OR e.YearProduction <= CAST(strftime('%Y', @DateProductionTo) AS INT))
  ORDER BY d.DistrName, ol.GeographyName, e.Invent_No;
+-- Export mode (@IsExportMode = 1) also keeps the rows in the global temp table ##final<@@SPID>, with every column the
+-- exporter reads (those this report has no data for stay NULL).
+SELECT 'DROP TABLE IF EXISTS ##final' || @@SPID || '; CREATE TABLE ##final' || @@SPID || ' (
+       Invent_No nvarchar(20), SystemDateSetup datetime, SystemDateReturn datetime, MoveToWHDate,
+       RM_name nvarchar(100), TRO_CurrentDistributor, TRO_CurrentWarehouse, TRO_CurrentWarehouseLocation, Ol_id,
+       WH_CodeTo, ZKPOIPN, OLName nvarchar(100), OLTradingName, OLDeliveryAddress, ADDRESS nvarchar(200),
+       OlContractNo nvarchar(20), StartDate, FactDateSetup, FactDateReturn, FirstInstallDate,
+       POSGroup_Name nvarchar(50), POSType_Name nvarchar(50), POSBrand_Name nvarchar(50), Serial_No nvarchar(20),
+       TechnicalCondition nvarchar(50), YearProduction int, POSType, DoorsQty int, Manufacturer nvarchar(50),
+       ArrivalDate, RecoveryDate, InitialCost decimal(18,2), ResponsibleM3, Supervisor_name nvarchar(100),
+       MerchName nvarchar(100), Merch_ChanelType, OLGroup_name2, CharacterOfSalesName, Project, Comment,
+       LastDateOfConfirmation, LastDateOfTechStatus, TopCitiesName, OLSubTypeName, VolumeCategoryName, ScanWOrderNo,
+       Ret_ScanWOrderNo, TRO_WorkSchema, TRO_DistrSAPCode, SAP_ID, POS_ID int, YearOfLost, OLCode nvarchar(50),
+       OnRoute, OlContractId, EndDate, ContractStatus nvarchar(30), WOStatus, Ret_WOStatus, WOrderNo, Ret_WOrderNo,
+       OLGroup_name, OLtype_name, OLStatus, OLSettlement, OLPopulation, OLDistrict_name, OLCntArea_name,
+       OLCity_name nvarchar(100), OLCityArea_name, DSM_Name, MOL_ID, ReservationDate, CanUse, CollateralValue,
+       TRO_CurrentTerritory, TRO_CurrentRegion, TRO_CurrentCustLocation, TRO_CurrentCustomer, OlTerritory_Name,
+       Territory_Name_To, OLRegion_name nvarchar(100), OLRegion_name_To, Distr_name nvarchar(100), Distr_name_To,
+       Distr_SAP nvarchar(50), Distr_SAP_To, WorkSchema, WorkSchema_To, BranchTerritory, BranchTerritory_To,
+       Cust_name, Cust_Name_To, WH_CodeFrom, WarehouseName nvarchar(100), WarehouseNameTo, WarehouseTerritory,
+       WarehouseTerritoryTo, DisposalDate, LastDateOfInventory, GroupName, CommentToAgreement, TULIP, isLinkDeal);
+INSERT INTO ##final' || @@SPID || ' (
+       POS_ID, Invent_No, Serial_No, POSGroup_Name, POSType_Name, POSBrand_Name, Manufacturer, DoorsQty,
+       TechnicalCondition, YearProduction, InitialCost, OLCode, OLName, ADDRESS, OLCity_name, OLRegion_name,
+       Distr_name, Distr_SAP, WarehouseName, MerchName, Supervisor_name, RM_name, OlContractNo, ContractStatus,
+       SystemDateSetup, SystemDateReturn)
+       SELECT * FROM #orders' AS "@@exec"
+ WHERE @IsExportMode = 1;
+SELECT * FROM #orders;
+DROP TABLE #orders;

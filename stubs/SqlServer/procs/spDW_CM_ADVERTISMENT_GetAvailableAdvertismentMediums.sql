@@ -1,0 +1,2 @@
+-- Every advert medium a contract may use.
+SELECT ID, NAME FROM CM_AdvertMedium ORDER BY ID;

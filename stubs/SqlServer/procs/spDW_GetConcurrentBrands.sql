@@ -1,0 +1,2 @@
+-- The competitors' brands.
+SELECT ID, NAME FROM CM_ConcurrentBrand ORDER BY NAME;

@@ -1,0 +1,2 @@
+-- Deletes mechanic @ID.
+DELETE FROM PG_Mechanics WHERE ID = @ID;

@@ -10,7 +10,7 @@ profile=$(mktemp -d)
 dotnet "$root/stubs/SqlServer/bin/Debug/SqlServer.dll" --port 0 > "$profile/sqlserver.out" &
 db=$!
 trap 'kill $db; rm -rf "$profile"' EXIT INT TERM
-until grep -q '^listening ' "$profile/sqlserver.out"; do
+until grep -q '^listening ' "$profile/sqlserver.out" 2>/dev/null; do
     kill -0 $db 2>/dev/null || { echo "The database stand-in did not start." >&2; exit 1; }
     sleep 0.2
 done

@@ -228,7 +228,7 @@ namespace SqlServerStub
                 sqlite3_stmt stmt;
                 string tail;
                 if (raw.sqlite3_prepare_v2(db, rest, out stmt, out tail) != raw.SQLITE_OK)
-                    throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1"));
+                    throw Failure(db);
                 rest = tail;
                 if (stmt == null || stmt.IsInvalid)
                     continue;
@@ -282,7 +282,7 @@ namespace SqlServerStub
                 result.Rows.Add(row);
             }
             if (rc != raw.SQLITE_DONE)
-                throw new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1"));
+                throw Failure(db);
             if (n == 0)
                 result.Count = raw.sqlite3_changes(db);
             else
@@ -292,6 +292,12 @@ namespace SqlServerStub
                     TypeColumn(result, i, decl[i]);
             }
             return result;
+        }
+
+        /// <summary>SQLite's error of the last call, naming a temp table as the client wrote it (#x, ##x).</summary>
+        static SqlError Failure(sqlite3 db)
+        {
+            return new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1"));
         }
 
         static void Bind(sqlite3_stmt stmt, int i, object v)

@@ -17,16 +17,7 @@ namespace Tests
         /// <summary>Runs the action on the campaign dialog once ShowDialog has shown it.</summary>
         private static void WhenDialogShown(Action<InputReportDataForm> action)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.OfType<InputReportDataForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
-                action(form);
-            };
-            timer.Start();
+            Forms.WhenShown(action);
         }
 
         /// <summary>Opens the module as the host does and chooses the campaign in its dialog.</summary>

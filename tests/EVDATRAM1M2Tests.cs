@@ -34,19 +34,13 @@ namespace Tests
         /// <summary>Opens the report as the host does: the settings dialog (filled from a timer), then the control shown in a window.</summary>
         private static AllerelUIControl Open()
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<SettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
                 form.dateReport.DateTime = Day;
                 form.dateFrom.DateTime = new DateTime(2024, 3, 1);
                 Choose(form.cmbM2, "Алексеев С.В.");
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
             Assert.Equal(0, ui.ShowUI(2801, "EVDATRA M1M2"));
             var control = (AllerelUIControl)ui.ReportControl;
@@ -179,17 +173,11 @@ namespace Tests
 
             var printAll = (DevExpress.XtraBars.BarButtonItem)typeof(BaseReportUserControl).GetField("btnPrintAll", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
             string text = null;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<PrintPreviewForm>(preview =>
             {
-                var preview = Application.OpenForms.OfType<PrintPreviewForm>().FirstOrDefault(f => f.Visible);
-                if (preview == null) return;
-                timer.Stop();
-                timer.Dispose();
                 text = preview.Controls.OfType<TextBox>().Single().Text;
                 preview.Close();
-            };
-            timer.Start();
+            });
             printAll.PerformClick();
             Assert.Contains("Итого по маршруту Маршрут Подольск", text);
             Assert.Contains("Гастроном №3", text);

@@ -25,16 +25,7 @@ namespace Tests
         /// <summary>Runs the action on the settings dialog once ShowDialog has shown it.</summary>
         private static void WhenSettingsShown(Action<SettingsForm> action)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
-                action(form);
-            };
-            timer.Start();
+            Forms.WhenShown(action);
         }
 
         private static TreeListNode Node(CheckTree tree, string name, string nameField)

@@ -39,7 +39,7 @@ namespace Tests
 
         private static MainTab Open()
         {
-            SVReportsTests.WhenShown<SettingsForm>(form => { ChooseWave2(form); form.btnOk.PerformClick(); });
+            Forms.WhenShown<SettingsForm>(form => { ChooseWave2(form); form.btnOk.PerformClick(); });
             var ui = new AllerelUI();
             Assert.Equal(0, ui.ShowUI(1601, "Инвентаризация оборудования"));
             return (MainTab)((BaseReportUserControl)ui.ReportControl).TabControl.TabPages.Cast<object>().Single();

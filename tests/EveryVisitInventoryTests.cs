@@ -89,17 +89,12 @@ namespace Tests
         [Fact]
         public void Tab_ShowsTheVisitsOfTheStaffCheckedInTheDialog()
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<SettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
                 form.UncheckAll();
                 form.CheckSelectedIds(new List<int> { 1011 });
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
             Assert.Equal(0, ui.ShowUI(188, "Every visit inventory"));
             var data = (System.Data.DataTable)((AllerelUIControl)ui.ReportControl).Grid.DataSource;

@@ -18,18 +18,12 @@ namespace Tests
         /// <summary>Fills the settings dialog once ShowDialog has shown it and presses OK.</summary>
         private static AllerelUIControl Open(DateTime date)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<IPTRASettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<IPTRASettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
                 form.dateReport.DateTime = date;
                 form.lkStaff.EditValue = 1011;
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
             Assert.Equal(0, ui.ShowUI(1191, "IPTRA"));
             return (AllerelUIControl)ui.ReportControl;

@@ -28,21 +28,15 @@ namespace Tests
         private static AllerelUIControl Open(string m1, out string info)
         {
             string shown = null;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<SettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
                 form.dateFrom.DateTime = new DateTime(2024, 3, 1);
                 form.dateTo.DateTime = new DateTime(2024, 3, 31);
                 Choose(form.cmbM2, "Алексеев С.В.");
                 Choose(form.cmbM1, m1);
                 shown = form.lblInfo.Text;
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
             Assert.Equal(0, ui.ShowUI(2701, "KA M1/M2"));
             var control = (AllerelUIControl)ui.ReportControl;

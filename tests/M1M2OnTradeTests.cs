@@ -26,17 +26,11 @@ namespace Tests
         /// <summary>Fills the settings dialog once ShowDialog has shown it and presses OK.</summary>
         private static void WhenSettingsShown(Action<allerelM1M2OnTradeSettingsForm> fill)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<allerelM1M2OnTradeSettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<allerelM1M2OnTradeSettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
                 fill(form);
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
         }
 
         private static void Choose(ComboBox combo, string text)

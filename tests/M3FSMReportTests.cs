@@ -26,17 +26,11 @@ namespace Tests
         /// <summary>Runs fill on the settings dialog once ShowDialog has shown it, then presses OK.</summary>
         private static void WhenSettingsShown(Action<M3FSMSettingsForm> fill)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<M3FSMSettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<M3FSMSettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
                 fill(form);
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
         }
 
         private static void Fill(M3FSMSettingsForm form)
@@ -92,16 +86,11 @@ namespace Tests
 
             control.TabControl.SelectedTabPage = Page(control, "6.1 Продажи по дням");
             string printed = null;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<PrintPreviewForm>(preview =>
             {
-                var preview = Application.OpenForms.OfType<PrintPreviewForm>().FirstOrDefault(f => f.Visible);
-                if (preview == null) return;
-                timer.Stop();
                 printed = preview.Controls.OfType<TextBox>().Single().Text;
                 preview.Close();
-            };
-            timer.Start();
+            });
             typeof(BaseReportUserControl).GetMethod("PrintSelected", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, null);
             // The running total of the M3's reps up to the 14th.
             Assert.Contains("595", printed);

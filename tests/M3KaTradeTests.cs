@@ -21,19 +21,13 @@ namespace Tests
 
         private static AllerelUIControl Open(Action<M3KaTradeSettingsForm> fill)
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<M3KaTradeSettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<M3KaTradeSettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
                 form.ReportDate = Day;
                 form.SetDsmId(301);
                 fill(form);
                 form.btnOk.PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
             Assert.Equal(0, ui.ShowUI(165, "M3 KA trade"));
             return (AllerelUIControl)ui.ReportControl;

@@ -52,12 +52,8 @@ namespace Tests
         [Fact]
         public void ShowUI_SettingsConfirmed_LoadsSummaryTableAndTrendTabs()
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<SettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
                 form.dateStart1.DateTime = new DateTime(2026, 10, 1);
                 form.dateEnd1.DateTime = new DateTime(2026, 10, 31);
                 form.dateStart2.DateTime = new DateTime(2026, 11, 1);
@@ -65,12 +61,10 @@ namespace Tests
                 Check(form.sku1Tree, "Zhiguli bottle");
                 Check(form.sku2Tree, "Baltika bottle");
                 ((Button)form.AcceptButton).PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
 
             Assert.Equal(0, ui.ShowUI(0, "RPTC analysis"));
-            timer.Dispose();
 
             var control = (AllerelUIControl)ui.ReportControl;
             Assert.Equal("101", AllerelUIControl.SettingsForm.ReportSettings.SKU1_CombiProduct);
@@ -87,19 +81,13 @@ namespace Tests
         [Fact]
         public void ShowUI_SettingsCancelled_ReturnsOne()
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            Forms.WhenShown<SettingsForm>(form =>
             {
-                var form = Application.OpenForms.OfType<SettingsForm>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
                 ((Button)form.CancelButton).PerformClick();
-            };
-            timer.Start();
+            });
             var ui = new AllerelUI();
 
             Assert.Equal(1, ui.ShowUI(0, "RPTC analysis"));
-            timer.Dispose();
             Assert.Null(ui.ReportControl);
         }
 

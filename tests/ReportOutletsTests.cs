@@ -77,7 +77,7 @@ namespace Tests
         [Fact]
         public void OutletsReportOpensForTheChosenChannelAndStaffAndPrintsItsHeader()
         {
-            SVReportsTests.WhenShown<ReportOutletsSettingsForm>(form =>
+            Forms.WhenShown<ReportOutletsSettingsForm>(form =>
             {
                 form.DateFrom = From;
                 form.DateTo = To;

@@ -36,20 +36,6 @@ namespace Tests
             return table.Rows.Cast<DataRow>();
         }
 
-        /// <summary>Runs the action on the dialog of type T once ShowDialog has shown it.</summary>
-        internal static void WhenShown<T>(Action<T> action) where T : Form
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                timer.Dispose();
-                action(form);
-            };
-            timer.Start();
-        }
 
         /// <summary>The lines of a CSV export of the link.</summary>
         internal static string[] Export(IPrint page)
@@ -74,7 +60,7 @@ namespace Tests
         [Fact]
         public void TheChosenSvReportsOpenInTabsAndExport()
         {
-            WhenShown<SVReportSettingsForm>(form =>
+            Forms.WhenShown<SVReportSettingsForm>(form =>
             {
                 form.StartDate = From;
                 form.EndDate = To;

@@ -1,0 +1,25 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>Acts on a dialog that the code under test shows with ShowDialog, from a timer of its message loop.</summary>
+    internal static class Forms
+    {
+        /// <summary>Runs the action on the dialog of type T once ShowDialog has shown it.</summary>
+        internal static void WhenShown<T>(Action<T> action) where T : Form
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                timer.Dispose();
+                action(form);
+            };
+            timer.Start();
+        }
+    }
+}

@@ -1,5 +1,5 @@
 #!/bin/sh
-# Starts the database stand-in (stubs/SqlServer) on a free port and the host against it, under Xvfb
+# Starts the database stand-in (stubs/SqlServer) on its settings' port (or a free one) and the host against it, under Xvfb
 # (or on $DISPLAY when it is set). Builds nothing: build the solution first.
 # The connection comes from the user profile's ConnectionSettings.xml, written here into a fresh
 # XDG_DATA_HOME; DB_SERVER=<host,port> writes another server there (e.g. a wrong one).
@@ -7,7 +7,11 @@ here=$(cd "$(dirname "$0")" && pwd)
 root=$(dirname "$here")
 profile=$(mktemp -d)
 
-dotnet "$root/stubs/SqlServer/bin/Debug/SqlServer.dll" --port 0 > "$profile/sqlserver.out" &
+# The stand-in's own port (stubs/SqlServer/server.settings) when it is free, so that the server list that
+# the host saves keeps one entry; else any free port.
+port=$(sed -n 's/^port=//p' "$root/stubs/SqlServer/server.settings")
+if [ -z "$port" ] || bash -c "exec 3<>/dev/tcp/127.0.0.1/$port" 2>/dev/null; then port=0; fi
+dotnet "$root/stubs/SqlServer/bin/Debug/SqlServer.dll" --port "$port" > "$profile/sqlserver.out" &
 db=$!
 trap 'kill $db; rm -rf "$profile"' EXIT INT TERM
 until grep -q '^listening ' "$profile/sqlserver.out" 2>/dev/null; do

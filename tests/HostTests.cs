@@ -2,9 +2,11 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Xml.Serialization;
+using DevExpress.XtraTab;
 using Ixvonex.Reports.DataAccess;
 using Microsoft.CSharp;
 using ModularWinApp;
@@ -151,6 +153,75 @@ namespace Tests
             Assert.Equal(0, first.ShowUI(7, "Test"));
             Assert.Equal("Test 7", first.ReportCaption);
             Assert.NotSame(first, catalog.CreateModule("HostTestModule.dll"));
+        }
+
+        private class OpenReport : IStartupClass
+        {
+            public System.Windows.Forms.Control ReportControl { get; } = new System.Windows.Forms.UserControl();
+            public string ReportCaption { get { return "Report"; } }
+            public int ShowUI(int reportId, string reportCaption) { return 0; }
+            public void CloseUI() { }
+            public bool AllowClose() { return true; }
+            public string GetVersion() { return "1.0.0.0"; }
+        }
+
+        [Fact]
+        public void ReportTabsReloadAndCloseAfterAGridCellWasClickedAndAMessageShown()
+        {
+            HostConnectionSettings.ActiveConnectionSettings = new ConnectionSettings { ServerName = WrongServer, DatabaseName = "LDB" };
+            using (var host = new MainForm())
+            {
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                var tabs = (XtraTabControl)typeof(MainForm).GetField("_tabs", flags).GetValue(host);
+                var reports = (Dictionary<XtraTabPage, IStartupClass>)typeof(MainForm).GetField("_openReports", flags).GetValue(host);
+                host.Show();
+                var pages = new List<XtraTabPage>();
+                var reportTabs = new List<XtraTabControl>();
+                for (int i = 0; i < 3; i++)
+                {
+                    // A report control whose own tab control shows a grid, as the modules' controls do.
+                    var report = new OpenReport();
+                    var rows = new System.Data.DataTable();
+                    rows.Columns.Add("Name");
+                    rows.Rows.Add("a");
+                    rows.Rows.Add("b");
+                    var reportPage = new XtraTabPage();
+                    reportPage.Controls.Add(new System.Windows.Forms.DataGridView { DataSource = rows, Dock = System.Windows.Forms.DockStyle.Fill });
+                    reportTabs.Add(new XtraTabControl { Dock = System.Windows.Forms.DockStyle.Fill });
+                    reportTabs[i].TabPages.Add(reportPage);
+                    report.ReportControl.Controls.Add(reportTabs[i]);
+                    var page = new XtraTabPage { Text = "Report " + i };
+                    page.Controls.Add(report.ReportControl);
+                    reports.Add(page, report);
+                    tabs.TabPages.Add(page);
+                    pages.Add(page);
+                }
+                tabs.SelectedTabPage = pages[2];
+                System.Windows.Forms.Application.DoEvents();
+                var grid = (System.Windows.Forms.DataGridView)reportTabs[2].TabPages[0].Controls[0];
+                grid.Focus();
+                grid.CurrentCell = grid[0, 1];
+
+                // The module reloads its report: its tab pages are cleared and built again.
+                reportTabs[2].TabPages.Clear();
+                System.Windows.Forms.Application.DoEvents();
+                reportTabs[2].TabPages.Add(new XtraTabPage());
+                // A message box takes the focus and gives it back.
+                using (var message = new System.Windows.Forms.Form())
+                {
+                    message.Show();
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                System.Windows.Forms.Application.DoEvents();
+
+                foreach (int i in new[] { 2, 0, 1 })
+                {
+                    Assert.True((bool)typeof(MainForm).GetMethod("CloseReport", flags).Invoke(host, new object[] { pages[i] }));
+                    System.Windows.Forms.Application.DoEvents();
+                    Assert.Equal(pages.Where(p => reports.ContainsKey(p)).ToArray(), tabs.TabPages.ToArray());
+                    Assert.True(tabs.TabPages.Count == 0 ? tabs.SelectedTabPage == null : tabs.TabPages.Contains(tabs.SelectedTabPage));
+                }
+            }
         }
     }
 

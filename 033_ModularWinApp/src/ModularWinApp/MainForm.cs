@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -24,7 +25,8 @@ namespace ModularWinApp
         private readonly AllerelRibbonControl _ribbon = new AllerelRibbonControl();
         private readonly RibbonPageGroup _modulesGroup = new RibbonPageGroup("Reports");
         private readonly BarStaticItem _connectionItem = new BarStaticItem();
-        private readonly BarStaticItem _statusItem = new BarStaticItem();
+        // The status line sits below the tabs: a long caption in the ribbon would push "Connection..." past the window's edge.
+        private readonly ToolStripStatusLabel _statusItem = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly XtraTabControl _tabs = new XtraTabControl { Dock = DockStyle.Fill };
         private readonly Dictionary<XtraTabPage, IStartupClass> _openReports = new Dictionary<XtraTabPage, IStartupClass>();
         private readonly UpdateServiceSoap _updateService = new UpdateServiceSoapClient();
@@ -53,10 +55,12 @@ namespace ModularWinApp
             page.Groups.Add(reportGroup);
             page.Groups.Add(connectionGroup);
             _ribbon.Pages.Add(page);
-            reportGroup.ItemLinks.Add(_statusItem);
+            var statusBar = new StatusStrip { ShowItemToolTips = true };
+            statusBar.Items.Add(_statusItem);
 
             Controls.Add(_tabs);
             Controls.Add(_ribbon);
+            Controls.Add(statusBar);
 
             ShowConnection();
             LoadModules();
@@ -90,11 +94,11 @@ namespace ModularWinApp
                 }
             }
 
-            _statusItem.Caption = _catalog.ModuleNames.Count + " modules";
+            _statusItem.Text = _catalog.ModuleNames.Count + " modules";
             if (_catalog.LoadErrors.Count > 0)
             {
-                _statusItem.Caption += ", not loaded: " + _catalog.LoadErrors.Count;
-                _statusItem.Description = string.Join(Environment.NewLine, _catalog.LoadErrors);
+                _statusItem.Text += ", not loaded: " + _catalog.LoadErrors.Count;
+                _statusItem.ToolTipText = string.Join(Environment.NewLine, _catalog.LoadErrors);
             }
         }
 
@@ -123,9 +127,11 @@ namespace ModularWinApp
         {
             IStartupClass module = _catalog.CreateModule(moduleName);
 
+            // The update server's folder of published modules (App.config "UpdateServerModules", relative to the program's folder).
             FileVersionResponse version = _updateService.GetModuleVersionWithPath(
-                new GetModuleRequest { ModuleName = moduleName, Version = module.GetVersion() }, _catalog.ModulesPath);
-            _statusItem.Caption = version.ErrorMessage ?? moduleName + " " + module.GetVersion() + ": " + version.Status;
+                new GetModuleRequest { ModuleName = moduleName, Version = module.GetVersion() },
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["UpdateServerModules"] ?? "UpdateServer"));
+            _statusItem.Text = version.ErrorMessage ?? moduleName + " " + module.GetVersion() + ": " + version.Status;
             if (version.ErrorMessage == null && version.Status == VersionStatus.CurrentVersionIsLess)
             {
                 MessageBox.Show(this, "The server has a newer version " + version.Version + " of " + moduleName + ".", Text);

@@ -21,12 +21,19 @@ namespace DevExpress.XtraTab
         public void Insert(int index, XtraTabPage page) { owner.BasePages.Insert(index, page); }
         public void Remove(XtraTabPage page)
         {
-            // Focus leaves the page first: Mono's TabControl otherwise moves it to itself with a stale selected index.
+            int index = IndexOf(page);
+            if (index < 0) return;
+            // Mono's TabControl keeps its selected index while the page goes and focus leaves it, and reads
+            // that page when it gets focus: first select a page before this one (or none), which stays valid.
+            var selected = owner.SelectedTabPage;
+            if (owner.SelectedIndex >= index) owner.SelectedIndex = index - 1;
             if (page.ContainsFocus) owner.Focus();
             owner.BasePages.Remove(page);
+            if (selected != null && selected != page) owner.SelectedTabPage = selected;
+            else if (owner.SelectedIndex < 0 && Count > 0) owner.SelectedIndex = 0;
         }
-        public void RemoveAt(int index) { owner.BasePages.RemoveAt(index); }
-        public void Clear() { owner.BasePages.Clear(); }
+        public void RemoveAt(int index) { Remove(this[index]); }
+        public void Clear() { while (Count > 0) Remove(this[Count - 1]); }
         public bool Contains(XtraTabPage page) { return page != null && owner.BasePages.Contains(page); }
         public int IndexOf(XtraTabPage page) { return owner.BasePages.IndexOf(page); }
 

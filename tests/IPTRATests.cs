@@ -78,19 +78,33 @@ namespace Tests
         public void AnActionSetOnTheFocusedEquipmentIsSavedAsNewWithoutTheSupervisorsStatus()
         {
             var april = new DateTime(2024, 4, 10);
-            var tab = PlanTab(Open(april));
+            var control = Open(april);
+            var tab = PlanTab(control);
             Focus(tab, 502);
             tab.lkAction.EditValue = 2;
             tab.lkPOC.EditValue = 7001L;
             tab.lkResponsible.EditValue = 202;
             tab.lkStatus.EditValue = 3;
             Assert.Null(tab.SetAction());
+            int moves = Moves(control);
             tab.SaveChanges();
+            // The analysis is built again with the saved move.
+            Assert.Equal(moves + 1, Moves(control));
 
-            tab.UpdateSheet(Settings(april));
+            // Refresh on the plan tab reloads the plan from the database.
+            Row(tab, 502)["ActionName"] = "?";
+            tab.Plan.AcceptChanges();
+            control.TabControl.SelectedTabPage = tab;
+            ((DevExpress.XtraBars.BarButtonItem)typeof(BaseReportUserControl).GetField("btnRefresh", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control)).PerformClick();
             DataRow row = Row(tab, 502);
             Assert.Equal(new object[] { "Переместить", "Кафе Уют", "Борисов С.В.", "Новое" },
                 new[] { row["ActionName"], row["ReallocationOLName"], row["ResponsibleName"], row["StatusName"] });
+        }
+
+        private static int Moves(AllerelUIControl control)
+        {
+            DataTable analysis = ((DataView)control.TabControl.TabPages.OfType<BaseTab>().Single().GetGrid(0).DefaultView.DataSource).Table;
+            return analysis.Rows.Cast<DataRow>().Sum(r => Convert.ToInt32(r["К перемещению"]));
         }
 
         private static System.Collections.Generic.List<SheetParamCollection> Settings(DateTime date)

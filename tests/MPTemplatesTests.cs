@@ -41,6 +41,13 @@ namespace Tests
             Assert.Equal(2, templates.Select("Action_ID = 1")[0]["AimCount"]);
             Assert.Equal(AccessLevelType.ReadWrite, (AccessLevelType)control.ExternalData.AccessLevel);
             Assert.True(control.TemplateList.buttonNew.Enabled);
+
+            // The list page exports its rows.
+            string file = Path.Combine(Path.GetTempPath(), "templates-" + System.Guid.NewGuid() + ".csv");
+            typeof(Ixvonex.Reports.BaseReportControl.BaseReportUserControl).GetMethod("ExportPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { control.TabControl.TabPages[0], Ixvonex.Reports.BaseReportControl.ExportToType.Csv, file });
+            Assert.Contains("Выкладка ТМ в сетях", File.ReadAllText(file));
+            File.Delete(file);
         }
 
         [Fact]
@@ -82,6 +89,9 @@ namespace Tests
             Assert.Equal(1, row["ItemCount"]);
 
             details.DeleteAim(aimId);
+            // The editor shows the aim that the list focuses after the deleted (last) one.
+            Assert.True(details.Aim.Id > 0);
+            Assert.Equal(details.Aim.Id, System.Convert.ToInt32(details.aimView.GetRowCellValue(details.aimView.FocusedRowHandle, "Aim_ID")));
             Assert.Empty(DataProvider.GetAimList(2).Select("Aim_ID = " + aimId));
             Assert.Empty(DataProvider.GetKPITree(aimId).Select("IS_SELECTED = true"));
         }

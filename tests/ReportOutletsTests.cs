@@ -69,6 +69,10 @@ namespace Tests
                     DataAccessLayer.ExecuteNonQuery("DELETE FROM SV_ActionOutlets WHERE Action_ID = 1 AND OL_id = 5003 AND yMonth = '2024-03-01'");
                 }
 
+                // The staff tree's top node (the M5 above the M4s) gives everything under it.
+                outlets.UpdateSheet(new List<SheetParamCollection> { OutletParams(DBNull.Value, 1) });
+                Assert.Equal(new[] { "5001", "5002", "5004", "5005", "5006", "5007", "5008" }, Outlets(outlets).OrderBy(id => id));
+
                 outlets.UpdateSheet(new List<SheetParamCollection>());
                 Assert.Empty(control.TabControl.TabPages);
             }

@@ -123,11 +123,17 @@ namespace Tests
         }
 
         [Fact]
-        public void UpdateTimeIsTheLoadOfTheDay()
+        public void UpdateTimeIsTheLoadOfTheDayAndTheSettingsUpdateTheData()
         {
             using (var provider = new UpdateInfoDataProvider())
             {
                 Assert.Equal(new DateTime(2024, 3, 31, 6, 20, 0), provider.GetUpdTime(To).Single().LastUpdateDateTime);
+            }
+            using (var form = new SVReportSettingsForm(3702))
+            {
+                form.Show();
+                form.Controls.OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "Обновить данные").PerformClick();
+                Assert.Contains(form.Controls.OfType<Label>(), l => l.Text.StartsWith("Данные на " + DateTime.Today.ToShortDateString()));
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Data;
 
@@ -61,52 +62,99 @@ namespace SyraRix.Reports.MPTemplates
             { "FIELD_GOALS_ALLOW_MULTIPLE_GOALS", "isEnableMoreOneAim" },
         };
 
+        [Category("Общие"), DisplayName("Код шаблона")]
         public Int32 FIELD_COMMON_TEMPLATE_ID { get; set; }
+        [Category("Общие"), DisplayName("Утвержден")]
         public Boolean FIELD_COMMON_APPROVER { get; set; }
+        [Category("Активность"), DisplayName("Название")]
         public String FIELD_ACTION_NAME { get; set; }
+        [Category("Активность"), DisplayName("Тип активности")]
         public Int32 FIELD_ACTION_TYPE { get; set; }
+        [Category("Активность"), DisplayName("Уровень")]
         public Int32 FIELD_ACTION_LEVEL { get; set; }
+        [Category("Активность"), DisplayName("Канал")]
         public Int32 FIELD_ACTION_CHANNEL { get; set; }
+        [Category("Активность"), DisplayName("Описание")]
         public String FIELD_ACTION_DESCRIPTION { get; set; }
+        [Category("Активность"), DisplayName("Запретить изменять описание активности")]
         public Boolean FIELD_ACTION_CHANGE { get; set; }
+        [Category("Должности"), DisplayName("Инициатор")]
         public Int32 FIELD_POSITION_INITIATOR { get; set; }
+        [Category("Должности"), DisplayName("Планирующий")]
         public Int32 FIELD_POSITION_PLANNER { get; set; }
+        [Category("Должности"), DisplayName("Контролирующий")]
         public Int32 FIELD_POSITION_CONTROLLER { get; set; }
+        [Category("Должности"), DisplayName("Утверждающий")]
         public Int32 FIELD_POSITION_APPROVER { get; set; }
+        [Category("Должности"), DisplayName("Исполнитель")]
         public Int32 FIELD_POSITION_EXECUTOR { get; set; }
+        [Category("Должности"), DisplayName("Проверяющий ТТ")]
         public Int32 FIELD_POSITION_CHECKER { get; set; }
+        [Category("Промо ТТ"), DisplayName("Каскадное редактирование")]
         public Boolean FIELD_PROMO_CASCADE { get; set; }
+        [Category("Промо ТТ"), DisplayName("Добавление вручную")]
         public Boolean FIELD_PROMO_MANUALLY { get; set; }
+        [Category("Промо ТТ"), DisplayName("Проверять по ТР")]
         public Boolean FIELD_PROMO_CHECK_TR { get; set; }
+        [Category("Контрольные ТТ"), DisplayName("Каскадное редактирование")]
         public Boolean FIELD_CONTROL_CASCADE { get; set; }
+        [Category("Контрольные ТТ"), DisplayName("Добавление вручную")]
         public Boolean FIELD_CONTROL_MANUALLY { get; set; }
+        [Category("Контрольные ТТ"), DisplayName("Проверять по ТР")]
         public Boolean FIELD_CONTROL_CHECK_TR { get; set; }
+        [Category("КПК"), DisplayName("Показывать на КПК")]
         public Boolean FIELD_KPK_SHOW { get; set; }
+        [Category("КПК"), DisplayName("Проверять дату на КПК")]
         public Boolean FIELD_KPK_CHECK_DATE { get; set; }
+        [Category("КПК"), DisplayName("Комментарий для КПК")]
         public String FIELD_KPK_DESCRIPTION { get; set; }
+        [Category("Периоды"), DisplayName("База из ТР")]
         public Boolean FIELD_PERIODS_FROM_TR { get; set; }
+        [Category("Периоды"), DisplayName("Мониторинг после активности, мес.")]
         public Int32 FIELD_PERIODS_MONITORING_PERIOD { get; set; }
+        [Category("Периоды"), DisplayName("Начало активности: день")]
         public Int32 FIELD_PERIODS_ACTION_START_DAY { get; set; }
+        [Category("Периоды"), DisplayName("Начало активности: месяц")]
         public Int32 FIELD_PERIODS_ACTION_START_MONTH { get; set; }
+        [Category("Периоды"), DisplayName("Окончание активности: день")]
         public Int32 FIELD_PERIODS_ACTION_END_DAY { get; set; }
+        [Category("Периоды"), DisplayName("Окончание активности: месяц")]
         public Int32 FIELD_PERIODS_ACTION_END_MONTH { get; set; }
+        [Category("Периоды"), DisplayName("База 1, начало: день")]
         public Int32 FIELD_PERIODS_BASE1_START_DAY { get; set; }
+        [Category("Периоды"), DisplayName("База 1, начало: месяц")]
         public Int32 FIELD_PERIODS_BASE1_START_MONTH { get; set; }
+        [Category("Периоды"), DisplayName("База 1, начало: смещение года")]
         public Int32 FIELD_PERIODS_BASE1_START_YEAR_OFFSET { get; set; }
+        [Category("Периоды"), DisplayName("База 1, окончание: день")]
         public Int32 FIELD_PERIODS_BASE1_END_DAY { get; set; }
+        [Category("Периоды"), DisplayName("База 1, окончание: месяц")]
         public Int32 FIELD_PERIODS_BASE1_END_MONTH { get; set; }
+        [Category("Периоды"), DisplayName("База 1, окончание: смещение года")]
         public Int32 FIELD_PERIODS_BASE1_END_YEAR_OFFSET { get; set; }
+        [Category("Периоды"), DisplayName("База 2, начало: день")]
         public Int32 FIELD_PERIODS_BASE2_START_DAY { get; set; }
+        [Category("Периоды"), DisplayName("База 2, начало: месяц")]
         public Int32 FIELD_PERIODS_BASE2_START_MONTH { get; set; }
+        [Category("Периоды"), DisplayName("База 2, начало: смещение года")]
         public Int32 FIELD_PERIODS_BASE2_START_YEAR_OFFSET { get; set; }
+        [Category("Периоды"), DisplayName("База 2, окончание: день")]
         public Int32 FIELD_PERIODS_BASE2_END_DAY { get; set; }
+        [Category("Периоды"), DisplayName("База 2, окончание: месяц")]
         public Int32 FIELD_PERIODS_BASE2_END_MONTH { get; set; }
+        [Category("Периоды"), DisplayName("База 2, окончание: смещение года")]
         public Int32 FIELD_PERIODS_BASE2_END_YEAR_OFFSET { get; set; }
+        [Category("Цели"), DisplayName("Запретить изменять SKU")]
         public Boolean FIELD_GOALS_DISABLE_CHANGE_SKU { get; set; }
+        [Category("Цели"), DisplayName("Запретить изменять KPI")]
         public Boolean FIELD_GOALS_DISABLE_CHANGE_KPI { get; set; }
+        [Category("Цели"), DisplayName("Делить цель по типу ТТ")]
         public Boolean FIELD_GOALS_DISABLE_CHANGE_TYPE { get; set; }
+        [Category("Цели"), DisplayName("Тип периода цели")]
         public Int32 FIELD_GOALS_TARGET_PERIOD_TYPE { get; set; }
+        [Category("Цели"), DisplayName("Тип региона цели")]
         public Int32 FIELD_GOALS_TARGET_REGION_TYPE { get; set; }
+        [Category("Цели"), DisplayName("Разрешить несколько целей")]
         public Boolean FIELD_GOALS_ALLOW_MULTIPLE_GOALS { get; set; }
 
         public TemplateDetailsDTO()

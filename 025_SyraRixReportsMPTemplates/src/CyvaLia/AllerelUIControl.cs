@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraTab;
 using Ixvonex.Reports.BaseReportControl;
@@ -36,6 +38,9 @@ namespace CyvaLia
                     ((TemplateDetailsControl)page.Controls[0]).LoadData();
                 }
             };
+            // A page exports the rows of its grids (the template list; a template's presentations and aims).
+            PrepareExport += (s, page, type) => page == null ? null
+                : Ixvonex.Reports.BaseReportControl.Utility.TabOperationHelper.PrepareCompositeLink(type, page.Text, Grids(page).ToList(), true);
             MenuButtonsRendering += (s, args) => {
                 args.ShowParametersBtn = false;
                 args.ShowExportAllBtn = false;
@@ -60,7 +65,19 @@ namespace CyvaLia
             return details;
         }
 
-        private XtraTabPage AddPage(Control content, string text)
+        private static IEnumerable<DevExpress.XtraPrinting.IPrintable> Grids(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                var grid = control as DevExpress.XtraGrid.GridControl;
+                if (grid != null)
+                    yield return grid;
+                foreach (var inner in Grids(control))
+                    yield return inner;
+            }
+        }
+
+                private XtraTabPage AddPage(Control content, string text)
         {
             var page = new XtraTabPage { Text = text };
             content.Dock = DockStyle.Fill;

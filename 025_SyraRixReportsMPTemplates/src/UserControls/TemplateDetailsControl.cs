@@ -277,6 +277,8 @@ namespace SyraRix.Reports.MPTemplates.UserControls
         {
             DataProvider.DeleteAim(aimId);
             aimGrid.DataSource = DataProvider.GetAimList(TemplateId);
+            // The focus stays on a row that is still there (the new last one when the last was deleted).
+            aimView.FocusedRowHandle = Math.Min(aimView.FocusedRowHandle, aimView.RowCount - 1);
             SetAim(aimView.GetDataRow(aimView.FocusedRowHandle));
         }
 

@@ -24,6 +24,7 @@ namespace Ixvonex.Reports.IPTRA
     {
         private readonly BaseReportUserControl _parent;
         private DataTable _plan;
+        private List<SheetParamCollection> _sheetParams;
         private DateTime _date;
         internal GridControl grid;
         internal GridView view;
@@ -43,6 +44,7 @@ namespace Ixvonex.Reports.IPTRA
             lkPOC.Properties.DataSource = DataProvider.ReallocationPOCTable;
             lkResponsible.Properties.DataSource = DataProvider.M2ListLookUp(reportId);
             parent.SaveClick += Parent_SaveClick;
+            parent.RefreshClick += Parent_RefreshClick;
         }
 
         public AccessLevel Access { get; private set; }
@@ -57,6 +59,7 @@ namespace Ixvonex.Reports.IPTRA
         /// </summary>
         public void UpdateSheet(List<SheetParamCollection> sheetParams)
         {
+            _sheetParams = sheetParams;
             SheetParamCollection settings = sheetParams[0];
             _date = (DateTime)settings.First(p => p.SqlParamName == "@Date").Value;
             _plan = DataProvider.GetActionPlanTable(settings.Where(p => !string.IsNullOrEmpty(p.SqlParamName))
@@ -132,6 +135,19 @@ namespace Ixvonex.Reports.IPTRA
                 });
             }
             _plan.AcceptChanges();
+            // The analysis counts the plan's actions: its tabs are built again from the same settings.
+            foreach (BaseTab sheet in _parent.TabControl.TabPages.OfType<BaseTab>().ToList())
+            {
+                _parent.TabControl.TabPages.Remove(sheet);
+                sheet.Dispose();
+            }
+            _parent.UpdateSheets(_sheetParams);
+        }
+
+        private void Parent_RefreshClick(object sender, XtraTabPage selectedPage)
+        {
+            if (selectedPage == this && _sheetParams != null)
+                UpdateSheet(_sheetParams);
         }
 
         private void Parent_SaveClick(object sender, XtraTabPage selectedPage)

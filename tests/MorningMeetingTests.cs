@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using SyraRix.Context;
@@ -9,6 +10,7 @@ using SyraRix.Core.Common.Controller;
 using SyraRix.Reports.MorningMeeting.Controller;
 using SyraRix.Reports.MorningMeeting.DataAccess;
 using SyraRix.Reports.MorningMeeting.Model;
+using SyraRix.Reports.MorningMeeting.Utils;
 using SyraRix.Reports.MorningMeeting.View;
 using Xunit;
 
@@ -46,11 +48,12 @@ namespace Tests
         }
 
         [Fact]
-        public void Startup_OpensTheFiveScreensInTabs()
+        public void Startup_OpensTheScreensInTabs()
         {
             var startup = new SyraRix.Reports.MorningMeeting.MorningMeetingStartup();
             Assert.Equal(0, startup.ShowUI(23, "Утренние совещания"));
-            Assert.Equal(new[] { "Общие планы", "Планы по сетям", "Планы по продуктам", "Наборы продуктов", "Списки СКЮ" },
+            Assert.Equal(new[] { "Общие планы", "Планы по сетям", "Планы по продуктам", "Наборы продуктов", "Списки СКЮ",
+                "Общие настройки", "Настройки страны", "Маркет. программы", "Фокусные цели", "Рейтинги", "Подцели CAPS" },
                 ((TabControl)startup.ReportControl).TabPages.Cast<TabPage>().Select(p => p.Text));
             startup.CloseUI();
         }
@@ -232,6 +235,131 @@ namespace Tests
 
             Assert.Equal(2, groups[first].SKUGroupId);
             Assert.Equal(0, groups[first].SortOrder);
+        }
+
+        [Fact]
+        public void PlanImport_SavesTheValidRowsAndReportsTheBadOne()
+        {
+            var view = new GeneralPlanView();
+            var controller = Open(new GeneralPlanController(view));
+            var month = DateTime.Today.ToString("01.MM.yyyy");
+            var file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "StaffID;StaffName;KPI;Date;Plan",
+                "102;Кузнецов К.;Визиты;" + month + ";450", "103;Попов А.;АКБ;" + month + ";275,5", "102;Кузнецов К.;Продажи;" + month + ";1" });
+
+            var invalid = controller.ImportPlans(PlanFileReader.Read(file));
+            File.Delete(file);
+
+            Assert.Equal(4, invalid.Single().Id);
+            Assert.Equal("Продажи", invalid.Single().ColumnName);
+            Assert.Equal(450m, Row(view, "Кузнецов К.")["Col3"]);
+            Assert.Equal(275.5m, Row(view, "Попов А.")["Col2"]);
+        }
+
+        [Fact]
+        public void ProductGroupToolbar_KeepsTheCurrentRow()
+        {
+            var view = new ProductGroupView();
+            Open(new ProductGroupController(view));
+            view.Grid.CurrentCell = view.Grid.Rows[1].Cells[0];
+
+            view.RefreshData();
+
+            Assert.Equal(1, view.Grid.CurrentRow.Index);
+        }
+
+        [Fact]
+        public void GeneralSettings_AreSavedPerM3()
+        {
+            var controller = Open(new GeneralSettingsController(new SettingsView()));
+            Assert.Equal(new[] { 10, 11 }, controller.Items.Select(s => s.M3Id));
+            Assert.Equal(10, controller.Items[0].AmountOfTheWorstOLs);
+
+            controller.Items[1].AmountOfFocusOLs = 7;
+            controller.Items[1].TimeOfFirstVisit = new DateTime(2000, 1, 1, 9, 15, 0);
+            controller.SaveData();
+
+            Assert.Equal(7, controller.Items[1].AmountOfFocusOLs);
+            Assert.Equal(new TimeSpan(9, 15, 0), controller.Items[1].TimeOfFirstVisit.TimeOfDay);
+            Assert.Equal(DateTime.MinValue, controller.Items[1].TimeOfLastVisit);
+            Assert.Equal("Стелла Артуа в каждой точке", controller.Items[0].FocusByDSM);
+        }
+
+        [Fact]
+        public void CountrySettings_AreSaved()
+        {
+            var controller = Open(new CountrySettingsController(new SettingsView()));
+            Assert.Equal(30, controller.Items.Single().PackageDistributionPeriod);
+
+            controller.Items[0].AkbCalcMethodId = 2;
+            controller.SaveData();
+
+            Assert.Equal(2, controller.Items.Single().AkbCalcMethodId);
+            Assert.Equal(5, controller.Items.Single().SalesGracePeriod);
+        }
+
+        [Fact]
+        public void MarketPrograms_OfTheM3AreReplacedOnSave()
+        {
+            var controller = Open(new MarketProgramsController(new SettingsView()));
+            Assert.Equal(new[] { 1 }, controller.Items.Select(p => p.ActionId));
+
+            controller.AddItem();
+            controller.Items[1].ActionId = 2;
+            controller.SaveData();
+
+            Assert.Equal(new[] { "Лето с Бад", "Стелла: бокал в подарок" }, controller.Items.Select(p => p.ActionName));
+        }
+
+        [Fact]
+        public void FocusGoals_AreSavedWithTheDetailsOfTheirType()
+        {
+            var controller = Open(new FocusGoalsController(new SettingsView()));
+            Assert.Equal("Полка Стелла Артуа на уровне глаз", controller.Items.Single(g => g.TargetId == 1).Description);
+            Assert.Equal(502, controller.Items.Single(g => g.TargetId == 2).ProductId);
+
+            controller.AddItem();
+            controller.Items[2].Description = "Холодильник у входа";
+            controller.Items[1].ProductId = 501;
+            controller.SaveData();
+
+            Assert.Equal(3, controller.Items.Count);
+            Assert.Equal("Холодильник у входа", controller.Items.Single(g => g.TargetName == "Новая цель").Description);
+            Assert.Equal(501, controller.Items.Single(g => g.TargetId == 2).ProductId);
+        }
+
+        [Fact]
+        public void Ratings_AreAddedSavedAndDeleted()
+        {
+            var view = new SettingsView();
+            var controller = Open(new RatingsController(view));
+            Assert.Equal("1,1", controller.Items.Single(r => r.KpiTypeId == 2).Values);
+
+            controller.AddItem();
+            controller.Items[2].ColumnId = 2;
+            controller.Items[2].Weight = 0.25m;
+            controller.SaveData();
+            var added = controller.Items.Single(r => r.ColumnId == 2);
+            Assert.Equal(0.25m, added.Weight);
+
+            view.Grid.CurrentCell = view.Grid.Rows[controller.Items.IndexOf(added)].Cells[0];
+            controller.DeleteItem();
+            controller.LoadData(true);
+            Assert.Equal(2, controller.Items.Count);
+        }
+
+        [Fact]
+        public void CapsSubtargets_AreBoundOnSaveAndByAutoMapping()
+        {
+            var controller = Open(new CapsSubtargetsController(new SettingsView()));
+            Assert.Equal(new int?[] { 1, null, null }, controller.Items.Select(s => s.ColumnId));
+
+            controller.Items[0].ColumnId = 2;
+            controller.SaveData();
+            Assert.Equal(new int?[] { 2, null, null }, controller.Items.Select(s => s.ColumnId));
+            controller.AutoMapping();
+
+            Assert.Equal(new int?[] { 2, 2, 3 }, controller.Items.Select(s => s.ColumnId));
         }
     }
 }

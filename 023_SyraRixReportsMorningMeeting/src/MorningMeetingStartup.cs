@@ -12,7 +12,7 @@ using SyraRix.Reports.MorningMeeting.View;
 namespace SyraRix.Reports.MorningMeeting
 {
 	/// <summary>
-	/// Module start: reads the user's roles and opens the plan and SKU setting screens, each view
+	/// Module start: reads the user's roles and opens the plan, SKU setting and settings screens, each view
 	/// with its controller, as tabs of one control.
 	/// </summary>
 	[Export(typeof(IStartupClass))]
@@ -50,6 +50,12 @@ namespace SyraRix.Reports.MorningMeeting
 				AddTab("Планы по продуктам", new ProductsPlanController(new ProductsPlanView()));
 				AddTab("Наборы продуктов", new ProductGroupController(new ProductGroupView()));
 				AddTab("Списки СКЮ", new SKUListController(new SKUListView()));
+				AddTab("Общие настройки", new GeneralSettingsController(new SettingsView()));
+				AddTab("Настройки страны", new CountrySettingsController(new SettingsView()));
+				AddTab("Маркет. программы", new MarketProgramsController(new SettingsView()));
+				AddTab("Фокусные цели", new FocusGoalsController(new SettingsView()));
+				AddTab("Рейтинги", new RatingsController(new SettingsView()));
+				AddTab("Подцели CAPS", new CapsSubtargetsController(new SettingsView()));
 				return 0;
 			}
 			catch (Exception ex)

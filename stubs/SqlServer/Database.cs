@@ -424,7 +424,7 @@ namespace SqlServerStub
         public static string Translate(string sql)
         {
             var ic = RegexOptions.IgnoreCase | RegexOptions.Singleline;
-            sql = Regex.Replace(sql, @"IF\s+OBJECT_ID\s*\(\s*N?'tempdb\.\.(##?\w+)'\s*\)\s+IS\s+NOT\s+NULL\s+DROP\s+TABLE\s+#\w+", "DROP TABLE IF EXISTS $1", ic);
+            sql = Regex.Replace(sql, @"IF\s+OBJECT_ID\s*\(\s*N?'tempdb\.\.(##?\w+)'\s*\)\s+IS\s+NOT\s+NULL\s+DROP\s+TABLE\s+#\w+", "DROP TABLE IF EXISTS $1;", ic);
             sql = Regex.Replace(sql, @"\bSET\s+FMTONLY\s+ON\s+(.*?);?\s*SET\s+FMTONLY\s+OFF\b", "$1 LIMIT 0;", ic);
             // String literals are kept apart so that nothing inside them is changed.
             var parts = Regex.Split(sql, @"(N?'(?:[^']|'')*')");

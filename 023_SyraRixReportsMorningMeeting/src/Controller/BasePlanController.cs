@@ -84,8 +84,8 @@ namespace SyraRix.Reports.MorningMeeting.Controller
 		}
 
 		/// <summary>
-		/// Loads the rows into the check table; they are saved only when the check finds no invalid
-		/// row, else the invalid rows are returned and nothing is saved.
+		/// Loads the rows into the check table, saves the rows that pass the check and reloads;
+		/// the invalid rows are returned.
 		/// </summary>
 		public List<InvalidPlanModel> ImportPlans(Dictionary<int, ImportedPlanModel> plans)
 		{
@@ -103,11 +103,8 @@ namespace SyraRix.Reports.MorningMeeting.Controller
 				DataProvider.SendGeneralPlansToDB(plans);
 			}
 			var invalidPlans = DataProvider.GetIncorrectPlans();
-			if (!invalidPlans.Any())
-			{
-				DataProvider.SaveLoadedPlans();
-				LoadData(true);
-			}
+			DataProvider.SaveLoadedPlans();
+			LoadData(true);
 			return invalidPlans;
 		}
 

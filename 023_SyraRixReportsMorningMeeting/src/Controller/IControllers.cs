@@ -53,4 +53,13 @@ namespace SyraRix.Reports.MorningMeeting.Controller
 		SKUListItemModel CurrentSKUListItem { get; }
 		List<SKUListItemModel> SKUListItems { get; }
 	}
+
+	public interface ISettingsController
+	{
+		FilterController FilterController { get; }
+		void LoadData(bool reload = false);
+		void SaveData();
+		void AddItem();
+		void DeleteItem();
+	}
 }

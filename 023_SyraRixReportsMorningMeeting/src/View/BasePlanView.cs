@@ -123,7 +123,7 @@ namespace SyraRix.Reports.MorningMeeting.View
 					var invalidPlans = _controller.ImportPlans(PlanFileReader.Read(dialog.FileName));
 					if (invalidPlans.Count > 0)
 					{
-						XtraMessageBox.Show("Планы не загружены, ошибки в строках:\r\n" + string.Join("\r\n", invalidPlans.Select(p => string.Format("{0}: {1} / {2} - {3}", p.Id, p.StaffName, p.ColumnName, p.ErrorText))),
+						XtraMessageBox.Show("Строки с ошибками не загружены:\r\n" + string.Join("\r\n", invalidPlans.Select(p => string.Format("{0}: {1} / {2} - {3}", p.Id, p.StaffName, p.ColumnName, p.ErrorText))),
 						                    "Загрузка планов", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}
 				});

@@ -99,7 +99,8 @@ namespace SyraRix.Reports.MorningMeeting.View
 		}
 
 		/// <summary>
-		/// Shows the items of the chosen M3 and list type in list order and the product tree.
+		/// Shows the items of the chosen M3 and list type in list order and the product tree; the
+		/// current item stays the current row.
 		/// </summary>
 		public void RefreshData()
 		{
@@ -136,7 +137,12 @@ namespace SyraRix.Reports.MorningMeeting.View
 			{
 				AddColumns(_grid);
 			}
+			var current = _rowIndexes.IndexOf(_controller.CurrentIndex);
 			_grid.DataSource = rows;
+			if (current >= 0)
+			{
+				_grid.CurrentCell = _grid.Rows[current].Cells[0];
+			}
 			_isFilling = false;
 			OnCurrentRowChanged();
 		}

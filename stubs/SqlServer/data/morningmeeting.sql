@@ -1,6 +1,6 @@
--- Sample data for part 023 (MorningMeeting): countries, staff, products, plan columns and values, product sets, SKU lists, user roles.
+-- Sample data for part 023 (MorningMeeting): countries, staff, products, plan columns and values, product sets, SKU lists, user roles, the settings screens (common and country settings, market programmes, focus targets, ratings, CAPS subtargets).
 CREATE TABLE MM_UserRoles (Login nvarchar(100), Role_ID int, RoleName nvarchar(50));
-INSERT INTO MM_UserRoles VALUES ('admin', 1, 'MM_Admin'), ('admin', 2, 'MM_Planner'), ('planner', 2, 'MM_Planner'), ('viewer', 3, 'MM_Viewer'), ('tester', 2, 'MM_Planner'), ('tester', 3, 'MM_Viewer');
+INSERT INTO MM_UserRoles VALUES ('admin', 1, 'MM_Admin'), ('admin', 2, 'MM_Planner'), ('reports', 1, 'MM_Admin'), ('reports', 2, 'MM_Planner'), ('planner', 2, 'MM_Planner'), ('viewer', 3, 'MM_Viewer'), ('tester', 2, 'MM_Planner'), ('tester', 3, 'MM_Viewer');
 
 CREATE TABLE MM_Country (Country_ID int PRIMARY KEY, CountryName nvarchar(100));
 INSERT INTO MM_Country VALUES (1, 'Россия'), (2, 'Украина');
@@ -74,3 +74,54 @@ INSERT INTO MM_SKUListFact VALUES (2, date('now', 'start of month'), 14);
 
 CREATE TABLE MM_CapsChannelType (ChannelType_ID int, ChannelTypeName nvarchar(100));
 INSERT INTO MM_CapsChannelType VALUES (1, 'Off-trade'), (2, 'On-trade'), (3, 'Key accounts');
+
+-- Country settings: the ways of counting AKB and SR (read as MM.DW_ACB_Methods / MM.DW_SR_Methods) and each country's choice.
+ATTACH DATABASE ':memory:' AS MM;
+CREATE TABLE MM.DW_ACB_Methods (ACB_Method_ID int PRIMARY KEY, ACB_Method_Name nvarchar(100));
+INSERT INTO MM.DW_ACB_Methods VALUES (1, 'По отгрузкам'), (2, 'По визитам');
+CREATE TABLE MM.DW_SR_Methods (SR_Method_ID int PRIMARY KEY, SR_Method_Name nvarchar(100));
+INSERT INTO MM.DW_SR_Methods VALUES (1, 'Среднее за 3 месяца'), (2, 'Последний месяц');
+CREATE TABLE MM_CountrySettings (Country_ID int PRIMARY KEY, SaleGracePeriod int, PackageDistributionPeriod int, ACB_Method_ID int, SR_Method_ID int);
+INSERT INTO MM_CountrySettings VALUES (1, 5, 30, 1, 1);
+
+-- Common settings of an M3 for a month.
+CREATE TABLE MM_CommonSettings (Date date, Country_ID int, M3_ID int, AmountOfTheWorstOLs int, AmountOfFocusOLs int, TimeOfFirstVisit datetime, TimeOfLastVisit datetime,
+  InBevBeerVolumeLimit decimal(15,3), AmountOfDistrPushSKU int, AmountOfFocusSKU int, AmountOfMP int, AmountOfContracts int, AmountOfFocusTargets int, DSMFocusText nvarchar(500),
+  PRIMARY KEY (Date, Country_ID, M3_ID));
+INSERT INTO MM_CommonSettings VALUES (date('now', 'start of month'), 1, 10, 10, 5, '1900-01-01 08:30:00', '1900-01-01 18:00:00', 0.5, 3, 2, 2, NULL, 3, 'Стелла Артуа в каждой точке');
+
+-- Market programmes (actions) of a country and the ones chosen for an M3 for a month.
+CREATE TABLE MM_Action (Action_ID int PRIMARY KEY, Country_ID int, ActionName nvarchar(200), DateFrom date, DateTo date);
+INSERT INTO MM_Action VALUES (1, 1, 'Лето с Бад', date('now', 'start of month', '-1 month'), date('now', 'start of month', '+2 month')),
+  (2, 1, 'Стелла: бокал в подарок', date('now', 'start of month'), date('now', 'start of month', '+1 month')),
+  (3, 1, 'Клинское: 3 по цене 2', date('now', 'start of month', '-6 month'), date('now', 'start of month', '-3 month')),
+  (4, 2, 'Черниговское: розыгрыш', date('now', 'start of month'), date('now', 'start of month', '+1 month'));
+CREATE TABLE MM_SettingsMP (Date date, Country_ID int, M3_ID int, Action_ID int);
+INSERT INTO MM_SettingsMP VALUES (date('now', 'start of month'), 1, 10, 1);
+
+-- Focus targets of an M3: manual ones have a task text, automatic ones a KPI and a product (ProductCn).
+CREATE TABLE MM_FocusTargetType (Type_ID int, TypeName nvarchar(100));
+INSERT INTO MM_FocusTargetType VALUES (1, 'Ручная'), (2, 'Автоматическая');
+CREATE TABLE MM_FocusTargetKPI (TargetKPI_ID int, KPIName nvarchar(100));
+INSERT INTO MM_FocusTargetKPI VALUES (1, 'Объём'), (2, 'Дистрибуция');
+CREATE TABLE MM_FocusTarget (FocusTarget_ID integer PRIMARY KEY, Country_ID int, M3_ID int, FocusTargetName nvarchar(200), IsManualTarget bit, DateCreated datetime, StartDate date, EndDate date, ChannelMask int);
+INSERT INTO MM_FocusTarget VALUES (1, 1, 10, 'Выкладка Стелла', 1, date('now', 'start of month'), date('now', 'start of month'), date('now', 'start of month', '+1 month', '-1 day'), 3),
+  (2, 1, 10, 'Дистрибуция Бад', 0, date('now', 'start of month'), date('now', 'start of month'), date('now', 'start of month', '+1 month', '-1 day'), 1);
+CREATE TABLE MM_FocusTargetManual (FocusTarget_ID int PRIMARY KEY, TaskText nvarchar(500));
+INSERT INTO MM_FocusTargetManual VALUES (1, 'Полка Стелла Артуа на уровне глаз');
+CREATE TABLE MM_FocusTargetAuto (FocusTarget_ID int PRIMARY KEY, TargetKPI_ID int, ProductCn_ID int);
+INSERT INTO MM_FocusTargetAuto VALUES (2, 2, 502);
+
+-- Ratings: KPI types, KPIs, and the rating KPIs of an M3 and channel for a month (type 1 a plan column, type 2 a CAPS channel and a product set).
+CREATE TABLE MM_KPIType (KpiType_ID int, KpiTypeName nvarchar(100));
+INSERT INTO MM_KPIType VALUES (1, 'Столбец плана'), (2, 'Канал CAPS / набор продуктов');
+CREATE TABLE MM_KPI (KPI_ID int, KPIName nvarchar(100), KpiType_ID int);
+INSERT INTO MM_KPI VALUES (1, 'Выполнение плана объёма', 1), (2, 'Выполнение плана АКБ', 1), (3, 'Вес канала CAPS', 2);
+CREATE TABLE MM_RatingKPI (RKPI_ID integer PRIMARY KEY, Date date, Country_ID int, M3_ID int, Channel_ID int, KpiType_ID int, Column_ID int, Weight decimal(15,3), CapsChannel_ID int, ProductGroup_ID int);
+INSERT INTO MM_RatingKPI VALUES (1, date('now', 'start of month'), 1, 10, 1, 1, 1, 0.6, NULL, NULL), (2, date('now', 'start of month'), 1, 10, 2, 2, NULL, 0.4, 1, 1);
+
+-- CAPS subtargets of a country for a month and the plan columns they are bound to.
+CREATE TABLE MM_CapsSubtarget (Subtarget_id bigint PRIMARY KEY, Country_ID int, Date date, SubtargetName nvarchar(200));
+INSERT INTO MM_CapsSubtarget VALUES (5001, 1, date('now', 'start of month'), 'Объём, гл'), (5002, 1, date('now', 'start of month'), 'АКБ'), (5003, 1, date('now', 'start of month'), 'Визиты'), (5004, 2, date('now', 'start of month'), 'Объём, гл');
+CREATE TABLE MM_CapsSubtargetColumn (Subtarget_id bigint, Column_ID int, PRIMARY KEY (Subtarget_id, Column_ID));
+INSERT INTO MM_CapsSubtargetColumn VALUES (5001, 1);

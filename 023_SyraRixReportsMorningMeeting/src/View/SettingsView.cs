@@ -1,0 +1,128 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace SyraRix.Reports.MorningMeeting.View
+{
+	/// <summary>
+	/// A settings grid under the filter and the toolbar; reference lists, when there are any, on
+	/// the right. The first toolbar button (refresh) stays enabled on a read-only screen.
+	/// </summary>
+	public class SettingsView : UserControl, ISettingsView
+	{
+		#region PrivateMembers 
+
+		private readonly FilterView _filterView = new FilterView();
+		private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, MultiSelect = false };
+		private readonly FlowLayoutPanel _toolbar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+		private readonly FlowLayoutPanel _lists = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 250, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true, Visible = false };
+
+		#endregion
+
+		#region Construct/Destruct 
+
+		public SettingsView()
+		{
+			Controls.Add(_grid);
+			Controls.Add(_lists);
+			Controls.Add(_toolbar);
+			Controls.Add(_filterView);
+			Dock = DockStyle.Fill;
+			_grid.DataError += (sender, e) => e.ThrowException = false;
+		}
+
+		#endregion
+
+		#region ISettingsView 
+
+		public IFilterView FilterView
+		{
+			get { return _filterView; }
+		}
+
+		public bool ReadOnly
+		{
+			set
+			{
+				_grid.ReadOnly = value;
+				foreach (var button in _toolbar.Controls.Cast<Control>().Skip(1))
+				{
+					button.Enabled = !value;
+				}
+			}
+		}
+
+		public DataGridView Grid
+		{
+			get { return _grid; }
+		}
+
+		public object CurrentItem
+		{
+			get { return _grid.CurrentRow == null ? null : _grid.CurrentRow.DataBoundItem; }
+		}
+
+		public void AddButton(string text, Action action)
+		{
+			var button = new Button { Text = text, AutoSize = true };
+			button.Click += (sender, e) =>
+			{
+				try
+				{
+					_grid.EndEdit();
+					action();
+				}
+				catch (Exception ex)
+				{
+					XtraMessageBox.Show(ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			};
+			_toolbar.Controls.Add(button);
+		}
+
+		public void ClearView()
+		{
+			_grid.DataSource = null;
+			_grid.Columns.Clear();
+			_lists.Controls.Clear();
+			_lists.Visible = false;
+		}
+
+		public void AddColumn(string propertyName, string caption, bool readOnly = false, string format = null)
+		{
+			var column = new DataGridViewTextBoxColumn { Name = propertyName, DataPropertyName = propertyName, HeaderText = caption, ReadOnly = readOnly };
+			column.DefaultCellStyle.Format = format;
+			_grid.Columns.Add(column);
+		}
+
+		public void AddCheckColumn(string propertyName, string caption)
+		{
+			_grid.Columns.Add(new DataGridViewCheckBoxColumn { Name = propertyName, DataPropertyName = propertyName, HeaderText = caption });
+		}
+
+		public void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false)
+		{
+			_grid.Columns.Add(new DataGridViewComboBoxColumn { Name = propertyName, DataPropertyName = propertyName, HeaderText = caption, DataSource = items, ValueMember = valueMember, DisplayMember = displayMember, ReadOnly = readOnly, Width = 200 });
+		}
+
+		public void AddList(string caption, IEnumerable<string> lines)
+		{
+			var list = new ListBox { Width = 230, Height = 110 };
+			list.Items.AddRange(lines.Cast<object>().ToArray());
+			_lists.Controls.Add(new Label { Text = caption, AutoSize = true });
+			_lists.Controls.Add(list);
+			_lists.Visible = true;
+		}
+
+		public void AssignDataSource(IList items)
+		{
+			// A new binding source each time: a list bound again would keep its old position.
+			_grid.DataSource = new BindingSource { DataSource = items };
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,3 @@
+DELETE FROM MM_FocusTargetManual WHERE FocusTarget_ID = @FocusTarget_ID;
+DELETE FROM MM_FocusTargetAuto WHERE FocusTarget_ID = @FocusTarget_ID;
+DELETE FROM MM_FocusTarget WHERE FocusTarget_ID = @FocusTarget_ID;

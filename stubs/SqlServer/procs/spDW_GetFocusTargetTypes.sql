@@ -1,0 +1,1 @@
+SELECT Type_ID AS Id, TypeName AS Name FROM MM_FocusTargetType ORDER BY Type_ID;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -105,7 +106,7 @@ namespace SyraRix.Reports.MorningMeeting.View
 
 		public void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false)
 		{
-			_grid.Columns.Add(new DataGridViewComboBoxColumn { Name = propertyName, DataPropertyName = propertyName, HeaderText = caption, DataSource = items, ValueMember = valueMember, DisplayMember = displayMember, ReadOnly = readOnly, Width = 200 });
+			_grid.Columns.Add(new DataGridViewComboBoxColumn { CellTemplate = new LookupCell(), Name = propertyName, DataPropertyName = propertyName, HeaderText = caption, DataSource = items, ValueMember = valueMember, DisplayMember = displayMember, ReadOnly = readOnly, Width = 200 });
 		}
 
 		public void AddList(string caption, IEnumerable<string> lines)
@@ -124,5 +125,42 @@ namespace SyraRix.Reports.MorningMeeting.View
 		}
 
 		#endregion
+
+		#region Private methods 
+
+		/// <summary>
+		/// The toMember of the lookup item whose fromMember is from, or null.
+		/// </summary>
+		private static object Translate(IList items, string fromMember, object from, string toMember)
+		{
+			var item = items == null || from == null ? null : items.Cast<object>().FirstOrDefault(i => Equals(Member(i, fromMember), from));
+			return item == null ? null : Member(item, toMember);
+		}
+
+		private static object Member(object item, string name)
+		{
+			return item.GetType().GetProperty(name).GetValue(item, null);
+		}
+
+		#endregion
+
+		/// <summary>
+		/// A lookup cell that shows the name of its value and stores the value of the name chosen in
+		/// it (Mono's cell would show the value and try to store the name).
+		/// </summary>
+		private class LookupCell : DataGridViewComboBoxCell
+		{
+			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+			{
+				return Translate((IList)DataSource, ValueMember, value, DisplayMember)
+				       ?? base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+			}
+
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+			{
+				return Translate((IList)DataSource, DisplayMember, formattedValue, ValueMember)
+				       ?? base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+			}
+		}
 	}
 }

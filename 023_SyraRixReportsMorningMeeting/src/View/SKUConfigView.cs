@@ -216,6 +216,8 @@ namespace SyraRix.Reports.MorningMeeting.View
 			{
 				_controller.SwapItems(_rowIndexes[row], _rowIndexes[other], false);
 			}
+			// The moved item stays the current one.
+			_controller.CurrentIndex = _rowIndexes[other];
 		}
 
 		/// <summary>

@@ -111,7 +111,7 @@ namespace SyraRix.Reports.MorningMeeting.View
 
 		public void AddList(string caption, IEnumerable<string> lines)
 		{
-			var list = new ListBox { Width = 230, Height = 110 };
+			var list = new ListBox { Width = 230, Height = 62 };
 			list.Items.AddRange(lines.Cast<object>().ToArray());
 			_lists.Controls.Add(new Label { Text = caption, AutoSize = true });
 			_lists.Controls.Add(list);

@@ -398,22 +398,18 @@ namespace Ixvonex.Reports.BaseReportControl
         }
 
         /// <summary>
-        /// Saves through the SaveClick handlers when there are any, else saves the selected
-        /// BaseTab's edited rows.
+        /// Saves the selected BaseTab's edited rows through its tables' save queries, then raises
+        /// SaveClick.
         /// </summary>
         protected void OnSave()
         {
             XtraTabPage page = tabManager.SelectedTabPage;
-            if (SaveClick != null)
-            {
-                SaveClick(this, page);
-                return;
-            }
             var sheet = page as BaseTab;
             if (sheet != null && sheet.SaveChanges())
             {
                 XtraMessageBox.Show(Resource.DataSaved, Resource.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
+            SaveClick?.Invoke(this, page);
         }
 
         /// <summary>

@@ -186,6 +186,7 @@ namespace CyvaLia
             // preview.
             btnPrintAll.ItemClick -= base.btnPrintAll_ItemClick;
             btnPrintAll.ItemClick += btnPrintAll_ItemClick_M1M2;
+            btnPrintAll.Visibility = DevExpress.XtraBars.BarItemVisibility.Always;
             cmbTab.SelectedIndexChanged += SelectedIndexChanged;
             FillComboBox();
         }

@@ -18,6 +18,8 @@ namespace DevExpress.XtraGrid
         public const int InvalidRowHandle = int.MinValue;
 
         private readonly DataGridView grid;
+        // The view's footer (OptionsView.ShowFooter): one row of the columns' total summaries.
+        private readonly DataGridView footer;
         private object dataSource;
         private BaseView mainView;
         private List<GridColumn> shownColumns = new List<GridColumn>();
@@ -42,6 +44,20 @@ namespace DevExpress.XtraGrid
             grid.CurrentCellChanged += Grid_CurrentCellChanged;
             grid.KeyDown += (s, e) => ProcessGridKey?.Invoke(this, e);
             Controls.Add(grid);
+            footer = new DataGridView
+            {
+                Dock = DockStyle.Bottom,
+                Height = 24,
+                VirtualMode = true,
+                ReadOnly = true,
+                AllowUserToAddRows = false,
+                ColumnHeadersVisible = false,
+                RowHeadersVisible = false,
+                ScrollBars = ScrollBars.None,
+                Visible = false
+            };
+            footer.CellValueNeeded += (s, e) => { if (e.ColumnIndex < shownColumns.Count) e.Value = shownColumns[e.ColumnIndex].SummaryText; };
+            Controls.Add(footer);
             ViewCollection = new ViewRepositoryCollection();
             RepositoryItems = new RepositoryItemCollection();
         }
@@ -115,6 +131,11 @@ namespace DevExpress.XtraGrid
                 grid.ReadOnly = gridView != null && !gridView.OptionsBehavior.Editable;
                 grid.RowCount = columns.Count == 0 ? 0 : view.RowCount;
                 grid.Invalidate();
+                footer.Visible = gridView != null && gridView.OptionsView.ShowFooter;
+                footer.Columns.Clear();
+                foreach (var column in columns)
+                    footer.Columns.Add(new DataGridViewTextBoxColumn { Width = Math.Max(column.Width, 5), DefaultCellStyle = { Font = new System.Drawing.Font(Font, System.Drawing.FontStyle.Bold) } });
+                footer.RowCount = columns.Count == 0 ? 0 : 1;
             }
             finally { refreshing = false; }
         }
@@ -132,6 +153,8 @@ namespace DevExpress.XtraGrid
             if (view == null || e.ColumnIndex >= shownColumns.Count) return;
             var column = shownColumns[e.ColumnIndex];
             object value = e.Value;
+            var lookUp = column.ColumnEdit as RepositoryItemLookUpEdit;
+            if (lookUp != null && value is string) value = lookUp.GetKeyValueByDisplayText((string)value);
             var type = column.ColumnType;
             if (value is string && type != typeof(string) && type != typeof(object))
                 value = string.IsNullOrEmpty((string)value) ? null : TypeDescriptor.GetConverter(type).ConvertFromString((string)value);
@@ -217,6 +240,8 @@ namespace DevExpress.XtraGrid
             }
             for (int i = 0; i < view.RowCount; i++)
                 yield return columns.Select(c => view.GetRowCellDisplayText(i, c)).ToArray();
+            if (gridView != null && gridView.OptionsView.ShowFooter)
+                yield return columns.Select(c => c.SummaryText).ToArray();
         }
 
         public void ExportToXls(string filePath) { PrintingSystem.ExportComponent(this, filePath, ExportFormat.Xls); }

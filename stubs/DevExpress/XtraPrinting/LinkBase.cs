@@ -1,4 +1,4 @@
-// Stands in for DevExpress.XtraPrinting.LinkBase: builds its rows into a printing system's document.
+// Stands in for DevExpress.XtraPrinting.LinkBase: builds its rows into a printing system's document, shown as text in its preview.
 using System.Collections.Generic;
 using System.Drawing.Printing;
 
@@ -29,7 +29,7 @@ namespace DevExpress.XtraPrinting
         }
 
         public void Print() { CreateDocument(); }
-        public void ShowPreview() { CreateDocument(); }
-        public void ShowPreviewDialog() { CreateDocument(); }
+        public void ShowPreview() { CreateDocument(); PrintingSystemBase.PreviewFormEx.Show(); }
+        public void ShowPreviewDialog() { CreateDocument(); PrintingSystemBase.PreviewFormEx.ShowDialog(); }
     }
 }

@@ -1,4 +1,4 @@
--- M1/M2 on trade (part 021): the report's configuration (three M1 tabs), the supervisors it lists (on-trade staff), the
+-- M1/M2 on trade (part 021): the report's configuration (three M1 tabs: A and B with morning (Regular) and evening (Pivot) tables, C evening only), the supervisors it lists (on-trade staff), the
 -- local distributor, holidays for working days, and the M1/M2 marks per outlet and day. Named urm_* to load after urm.sql.
 UPDATE URM_Object SET ObjectConfig = '<report><tabs>
 <tab order="1"><id>0FB4E4F6-D55E-4352-AA5C-5FDD54150488</id><header>M1_A Итоги</header><tables>
@@ -27,6 +27,10 @@ UPDATE URM_Object SET ObjectConfig = '<report><tabs>
 <body><grid><layout><band Caption="Отметки по ТТ"><column FieldName="MerchName" Caption="M1" Visible="true" Width="150" />
 <column FieldName="OLName" Caption="ТТ" Visible="true" Width="180" /><column FieldName="EvdaTraBSM" Caption="M1 отметка" Visible="true" Width="90" />
 <column FieldName="EvdaTraSD" Caption="M2 отметка" Visible="true" Width="90" /></band></layout></grid></body></table>
+<table type="Pivot" mode="grd"><id>CE6CDCA1-0003-4000-8000-000000000003</id><header>Отметки по ТТ за период</header><tabindex>0</tabindex>
+<queries><query><sqlquerytype>Select</sqlquerytype><name>spDW_M1M2_OnTrade_OutletMarks</name><params>
+<param><name>@Date</name><datatype>DateTime</datatype></param><param><name>@EndDate</name><datatype>DateTime</datatype></param>
+<param><name>@Supervisor_id</name><datatype>Int</datatype></param><param><name>@Merch_id</name><datatype>Int</datatype></param></params></query></queries></table>
 </tables></tab>
 <tab order="3"><id>92D9E060-6B7D-40D5-97EB-FFE9B7D95871</id><header>M1_C По дням</header><tables>
 <table type="Pivot" mode="grd"><id>92D9E060-0001-4000-8000-000000000001</id><header>Отметки M1 и M2 по дням</header><tabindex>0</tabindex>
@@ -54,3 +58,8 @@ INSERT INTO M1M2_Mark VALUES (101, 5001, '2024-03-04', 1, 0), (101, 5002, '2024-
 
 -- Daily plan for the merchandisers' PDAs: the outlets marked M1 on a day (spDW_M1_DailyPlanRecalc).
 CREATE TABLE M1M2_DailyPlan (Report_id int, Supervisor_id int, Merch_id int, OL_id bigint, Date date);
+
+-- Visits per merchandiser, outlet and day as the report reads them: built from SV_Visits here, and again for a
+-- span of months by spSW_ReCalculateData ("Пересчитать").
+CREATE TABLE M1M2_Visit (Merch_id int, OL_id bigint, VisitDate date, IsVisited int);
+INSERT INTO M1M2_Visit SELECT Merch_id, OL_id, date(VisitDate), IsVisited FROM SV_Visits;

@@ -118,7 +118,7 @@ namespace Ixvonex.Reports.allerelM1M2OnTrade
             ComboBoxItem m2 = cmbM2.SelectedItem as ComboBoxItem;
             ComboBoxItem m1 = cmbM1.SelectedItem as ComboBoxItem;
             if ((m2 == null || m2.Id == null) && (m1 == null || m1.Id == null))
-                return Resources.ErrorSelectM2OrM1;
+                return Resources.SelectM2OrM1;
             return null;
         }
 

@@ -11,6 +11,7 @@ using DevExpress.Data.Filtering;
 using DevExpress.Data.Filtering.Helpers;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Columns;
 
 namespace DevExpress.XtraGrid.Views.Base
@@ -305,7 +306,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public string GetRowCellDisplayText(int rowHandle, GridColumn column)
         {
             object value = GetRowCellValue(rowHandle, column);
-            var e = new CustomColumnDisplayTextEventArgs(column, rowHandle < 0 ? int.MinValue : GetDataSourceRowIndex(rowHandle), value, column.DisplayFormat.GetDisplayText(value));
+            var lookUp = column.ColumnEdit as RepositoryItemLookUpEdit;
+            var e = new CustomColumnDisplayTextEventArgs(column, rowHandle < 0 ? int.MinValue : GetDataSourceRowIndex(rowHandle), value, lookUp != null ? lookUp.GetDisplayText(value) : column.DisplayFormat.GetDisplayText(value));
             CustomColumnDisplayText?.Invoke(this, e);
             return e.DisplayText;
         }

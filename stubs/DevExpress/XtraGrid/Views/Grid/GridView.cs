@@ -125,6 +125,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (column.SummaryItem.SummaryType == SummaryItemType.None) continue;
                 column.SummaryItem.SummaryValue = CalcSummary(column.SummaryItem, handles, true, GridControl.InvalidRowHandle);
             }
+            GridControl?.RefreshDisplay();
         }
 
         private object CalcSummary(GridSummaryItem item, List<int> handles, bool total, int groupRowHandle)

@@ -137,6 +137,15 @@ namespace Ixvonex.Reports.allerelM1M2OnTrade.Properties {
         }
         
         /// <summary>
+        ///   Ищет локализованную строку, похожую на Выберите M2 или M1..
+        /// </summary>
+        internal static string SelectM2OrM1 {
+            get {
+                return ResourceManager.GetString("SelectM2OrM1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Ищет локализованную строку, похожую на Вечер.
         /// </summary>
         internal static string Evening {

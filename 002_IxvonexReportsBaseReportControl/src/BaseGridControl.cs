@@ -43,6 +43,8 @@ namespace Ixvonex.Reports.BaseReportControl
             {
                 view.ConfigureGridView(table.Body.GridXml);
             }
+            // The footer shows the total summaries that the table's layout defines.
+            view.OptionsView.ShowFooter = view.Columns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().Any(c => c.SummaryItem.SummaryType != DevExpress.Data.SummaryItemType.None);
             view.FillData(dataTable);
             // Without a stored layout every field of the result is shown.
             if (view.Columns.Count == 0)
@@ -50,8 +52,6 @@ namespace Ixvonex.Reports.BaseReportControl
                 view.PopulateColumns();
             }
             view.OptionsView.ShowBands = !table.HideHeader;
-            // The footer shows the total summaries that the table's layout defines.
-            view.OptionsView.ShowFooter = view.Columns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().Any(c => c.SummaryItem.SummaryType != DevExpress.Data.SummaryItemType.None);
             view.OptionsBehavior.Editable = !IsReadOnlyTable;
 
             Dock = DockStyle.Top;

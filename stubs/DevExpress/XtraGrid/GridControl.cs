@@ -54,7 +54,8 @@ namespace DevExpress.XtraGrid
                 ColumnHeadersVisible = false,
                 RowHeadersVisible = false,
                 ScrollBars = ScrollBars.None,
-                Visible = false
+                Visible = false,
+                DefaultCellStyle = { SelectionBackColor = System.Drawing.SystemColors.Window, SelectionForeColor = System.Drawing.SystemColors.ControlText }
             };
             footer.CellValueNeeded += (s, e) => { if (e.ColumnIndex < shownColumns.Count) e.Value = shownColumns[e.ColumnIndex].SummaryText; };
             Controls.Add(footer);

@@ -65,6 +65,7 @@ namespace Tests
                 var view = ((BaseTab)control.TabControl.TabPages[0]).GetGrid(0).DefaultView;
                 Assert.True(view.Columns["CUST_NAME"].Visible);
                 Assert.Equal("201,000.00", view.Columns["CAPEX"].SummaryText.Replace('\u00a0', ',').Replace(' ', ','));
+                Assert.True(((DevExpress.XtraGrid.Views.Grid.GridView)view).OptionsView.ShowFooter);
             }
         }
 
@@ -93,6 +94,8 @@ namespace Tests
                     .Select(r => string.Join("|", r.Cells.Select(c => c.ToString()))).ToList();
                 Assert.Equal("Регион:|Московская обл.", texts[0]);
                 Assert.Contains(texts, t => t.StartsWith("ООО Альфа Ритейл|Стеллажи|1|1|12000"));
+                // The configured Sum totals close the rows: 5 units at 4 outlets.
+                Assert.StartsWith("||5|4|", texts.Last());
             }
             File.Delete(file);
         }

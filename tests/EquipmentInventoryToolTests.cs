@@ -89,6 +89,14 @@ namespace Tests
         }
 
         [Fact]
+        public void StatusColumnShowsTheStatusNames()
+        {
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)Open().MainControl.Grid.MainView;
+            int row = Enumerable.Range(0, view.RowCount).Single(i => (string)view.GetRowCellValue(i, "Invent_No") == "INV-0001");
+            Assert.Equal("Найдено", view.GetRowCellDisplayText(row, view.Columns.ColumnByFieldName("InventoryStatus")));
+        }
+
+        [Fact]
         public void ExportWritesTheInventoryRows()
         {
             MainTab tab = Open();

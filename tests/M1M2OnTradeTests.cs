@@ -104,6 +104,56 @@ namespace Tests
         }
 
         [Fact]
+        public void ToolbarSaveWritesTheEditedMarkSoThatItSurvivesRefresh()
+        {
+            var control = Open(false);
+            var sheet = control.TabControl.TabPages.Cast<BaseTab>().Single(t => t.Text == "M1_B Отметки");
+            control.TabControl.SelectedTabPage = sheet;
+            sheet.GetGrid(1).DefaultView.SetRowCellValue(1, "EvdaTraBSM", true);
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => { foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList()) box.Close(); };
+            timer.Start();
+            try
+            {
+                ((DevExpress.XtraBars.BarButtonItem)typeof(BaseReportUserControl).GetField("btnSave", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).PerformClick();
+                ((DevExpress.XtraBars.BarButtonItem)typeof(BaseReportUserControl).GetField("btnRefresh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control)).PerformClick();
+                Assert.Equal(true, Rows(sheet, 1).Rows[1]["EvdaTraBSM"]);
+            }
+            finally
+            {
+                timer.Dispose();
+                DataAccessLayer.ExecuteNonQuery("DELETE FROM M1M2_Mark WHERE OL_id = 5008 AND Date = '2024-03-05'");
+            }
+        }
+
+        [Fact]
+        public void EveningMarksTabSumsEachOutletsVisitsAndMarks()
+        {
+            var control = Open(true);
+            var sheet = control.TabControl.TabPages.Cast<BaseTab>().Single(t => t.Text == "M1_B Отметки");
+            DataTable outlets = Rows(sheet, 0);
+            Assert.Equal(new[] { "Мини-маркет Море|1|1|0", "Пивной бар Волна|0|0|0" },
+                outlets.Rows.Cast<DataRow>().Select(r => string.Join("|", r["ТТ"], r["Визиты"], r["Отметки M1"], r["Отметки M2"])));
+        }
+
+        [Fact]
+        public void RecalculationBringsNewVisitsIntoTheReport()
+        {
+            DataAccessLayer.ExecuteNonQuery("INSERT INTO SV_Visits (Visit_id, Merch_id, OL_id, VisitDate, IsVisited) VALUES (99021, 106, 5008, '2024-03-05', 1)");
+            try
+            {
+                DataAccessProvider.RecalculateData(Day);
+                DataTable outlets = Rows(Open(true).TabControl.TabPages.Cast<BaseTab>().Single(t => t.Text == "M1_B Отметки"), 0);
+                Assert.Equal(1, outlets.Rows.Cast<DataRow>().Single(r => (string)r["ТТ"] == "Пивной бар Волна")["Визиты"]);
+            }
+            finally
+            {
+                DataAccessLayer.ExecuteNonQuery("DELETE FROM SV_Visits WHERE Visit_id = 99021");
+                DataAccessProvider.RecalculateData(Day);
+            }
+        }
+
+        [Fact]
         public void M2MarkIsEditableOnlyWhereTheOutletHasAnM1Mark()
         {
             var control = Open(false);
@@ -132,6 +182,7 @@ namespace Tests
             }
 
             var printAll = (DevExpress.XtraBars.BarButtonItem)typeof(BaseReportUserControl).GetField("btnPrintAll", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, printAll.Visibility);
             printAll.PerformClick();
             var preview = Application.OpenForms.OfType<PrintPreviewFormEx>().Single();
             string text = preview.Controls.OfType<TextBox>().Single().Text;
@@ -145,7 +196,7 @@ namespace Tests
         {
             using (var form = new allerelM1M2OnTradeSettingsForm())
             {
-                Assert.Equal(M1M2OnTrade::Ixvonex.Reports.allerelM1M2OnTrade.Properties.Resources.ErrorSelectM2OrM1, form.SettingsError());
+                Assert.Equal(M1M2OnTrade::Ixvonex.Reports.allerelM1M2OnTrade.Properties.Resources.SelectM2OrM1, form.SettingsError());
                 Choose(form.cmbM2, "Борисов С.В.");
                 Choose(form.cmbM1, "Егорова М.1");
                 Assert.Null(form.SettingsError());

@@ -58,6 +58,18 @@ namespace Tests
         }
 
         [Fact]
+        public void PrintPreviewShowsThePivotRows()
+        {
+            AllerelUIControl control = Open();
+            control.LoadReport();
+            control.ShowPrintPreview();
+            var preview = System.Windows.Forms.Application.OpenForms.OfType<DevExpress.XtraPrinting.Preview.PrintPreviewFormEx>().Last();
+            string text = preview.Controls.OfType<System.Windows.Forms.TextBox>().Single().Text;
+            preview.Close();
+            Assert.Contains("Петров П.П. (M4 Юг)", text);
+        }
+
+        [Fact]
         public void FlatDataListsEveryOutletOfTheChosenChannel()
         {
             AllerelUIControl control = Open();

@@ -227,6 +227,7 @@ namespace Tests
             finally { File.Delete(file); }
 
             Assert.Throws<NotSupportedException>(() => control.ExportAll(ExportToType.Bmp, file));
+            Forms.WhenShown<DevExpress.XtraPrinting.Preview.PrintPreviewFormEx>(preview => preview.Close());
             Assert.Equal(0, control.PrintAll().Links.Count);
         }
     }

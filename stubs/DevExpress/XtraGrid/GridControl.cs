@@ -19,7 +19,7 @@ namespace DevExpress.XtraGrid
 
         private readonly DataGridView grid;
         // The view's footer (OptionsView.ShowFooter): one row of the columns' total summaries.
-        private readonly DataGridView footer;
+        private readonly Panel footer;
         private object dataSource;
         private BaseView mainView;
         private List<GridColumn> shownColumns = new List<GridColumn>();
@@ -44,20 +44,9 @@ namespace DevExpress.XtraGrid
             grid.CurrentCellChanged += Grid_CurrentCellChanged;
             grid.KeyDown += (s, e) => ProcessGridKey?.Invoke(this, e);
             Controls.Add(grid);
-            footer = new DataGridView
-            {
-                Dock = DockStyle.Bottom,
-                Height = 24,
-                VirtualMode = true,
-                ReadOnly = true,
-                AllowUserToAddRows = false,
-                ColumnHeadersVisible = false,
-                RowHeadersVisible = false,
-                ScrollBars = ScrollBars.None,
-                Visible = false,
-                DefaultCellStyle = { SelectionBackColor = System.Drawing.SystemColors.Window, SelectionForeColor = System.Drawing.SystemColors.ControlText }
-            };
-            footer.CellValueNeeded += (s, e) => { if (e.ColumnIndex < shownColumns.Count) e.Value = shownColumns[e.ColumnIndex].SummaryText; };
+            footer = new Panel { Dock = DockStyle.Bottom, Height = 22, Visible = false };
+            footer.Paint += Footer_Paint;
+            grid.Scroll += (s, e) => footer.Invalidate();
             Controls.Add(footer);
             ViewCollection = new ViewRepositoryCollection();
             RepositoryItems = new RepositoryItemCollection();
@@ -133,12 +122,25 @@ namespace DevExpress.XtraGrid
                 grid.RowCount = columns.Count == 0 ? 0 : view.RowCount;
                 grid.Invalidate();
                 footer.Visible = gridView != null && gridView.OptionsView.ShowFooter;
-                footer.Columns.Clear();
-                foreach (var column in columns)
-                    footer.Columns.Add(new DataGridViewTextBoxColumn { Width = Math.Max(column.Width, 5), DefaultCellStyle = { Font = new System.Drawing.Font(Font, System.Drawing.FontStyle.Bold) } });
-                footer.RowCount = columns.Count == 0 ? 0 : 1;
+                footer.Invalidate();
             }
             finally { refreshing = false; }
+        }
+
+        /// <summary>Draws each shown column's summary text in bold under the column.</summary>
+        private void Footer_Paint(object sender, PaintEventArgs e)
+        {
+            int x = -grid.HorizontalScrollingOffset;
+            using (var font = new System.Drawing.Font(Font, System.Drawing.FontStyle.Bold))
+            {
+                for (int i = 0; i < shownColumns.Count && i < grid.ColumnCount; i++)
+                {
+                    var cell = new System.Drawing.Rectangle(x, 0, grid.Columns[i].Width, footer.Height - 1);
+                    e.Graphics.DrawRectangle(System.Drawing.SystemPens.ControlDark, cell);
+                    TextRenderer.DrawText(e.Graphics, shownColumns[i].SummaryText, font, cell, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                    x += cell.Width;
+                }
+            }
         }
 
         private void Grid_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e)

@@ -18,6 +18,8 @@ namespace DevExpress.XtraGrid
         public const int InvalidRowHandle = int.MinValue;
 
         private readonly DataGridView grid;
+        // The view's footer (OptionsView.ShowFooter): one row of the columns' total summaries.
+        private readonly Panel footer;
         private object dataSource;
         private BaseView mainView;
         private List<GridColumn> shownColumns = new List<GridColumn>();
@@ -42,6 +44,10 @@ namespace DevExpress.XtraGrid
             grid.CurrentCellChanged += Grid_CurrentCellChanged;
             grid.KeyDown += (s, e) => ProcessGridKey?.Invoke(this, e);
             Controls.Add(grid);
+            footer = new Panel { Dock = DockStyle.Bottom, Height = 22, Visible = false };
+            footer.Paint += Footer_Paint;
+            grid.Scroll += (s, e) => footer.Invalidate();
+            Controls.Add(footer);
             ViewCollection = new ViewRepositoryCollection();
             RepositoryItems = new RepositoryItemCollection();
         }
@@ -115,8 +121,26 @@ namespace DevExpress.XtraGrid
                 grid.ReadOnly = gridView != null && !gridView.OptionsBehavior.Editable;
                 grid.RowCount = columns.Count == 0 ? 0 : view.RowCount;
                 grid.Invalidate();
+                footer.Visible = gridView != null && gridView.OptionsView.ShowFooter;
+                footer.Invalidate();
             }
             finally { refreshing = false; }
+        }
+
+        /// <summary>Draws each shown column's summary text in bold under the column.</summary>
+        private void Footer_Paint(object sender, PaintEventArgs e)
+        {
+            int x = -grid.HorizontalScrollingOffset;
+            using (var font = new System.Drawing.Font(Font, System.Drawing.FontStyle.Bold))
+            {
+                for (int i = 0; i < shownColumns.Count && i < grid.ColumnCount; i++)
+                {
+                    var cell = new System.Drawing.Rectangle(x, 0, grid.Columns[i].Width, footer.Height - 1);
+                    e.Graphics.DrawRectangle(System.Drawing.SystemPens.ControlDark, cell);
+                    TextRenderer.DrawText(e.Graphics, shownColumns[i].SummaryText, font, cell, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                    x += cell.Width;
+                }
+            }
         }
 
         private void Grid_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
@@ -132,6 +156,8 @@ namespace DevExpress.XtraGrid
             if (view == null || e.ColumnIndex >= shownColumns.Count) return;
             var column = shownColumns[e.ColumnIndex];
             object value = e.Value;
+            var lookUp = column.ColumnEdit as RepositoryItemLookUpEdit;
+            if (lookUp != null && value is string) value = lookUp.GetKeyValueByDisplayText((string)value);
             var type = column.ColumnType;
             if (value is string && type != typeof(string) && type != typeof(object))
                 value = string.IsNullOrEmpty((string)value) ? null : TypeDescriptor.GetConverter(type).ConvertFromString((string)value);
@@ -217,6 +243,8 @@ namespace DevExpress.XtraGrid
             }
             for (int i = 0; i < view.RowCount; i++)
                 yield return columns.Select(c => view.GetRowCellDisplayText(i, c)).ToArray();
+            if (gridView != null && gridView.OptionsView.ShowFooter)
+                yield return columns.Select(c => c.SummaryText).ToArray();
         }
 
         public void ExportToXls(string filePath) { PrintingSystem.ExportComponent(this, filePath, ExportFormat.Xls); }

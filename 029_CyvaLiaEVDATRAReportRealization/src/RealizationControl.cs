@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -8,14 +9,16 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTab;
 using Ixvonex.Reports.Common;
+using Ixvonex.Reports.DataAccess;
 using CyvaLia.EVDATRAReportRealization.DataProvider;
 using CyvaLia.EVDATRAReportRealization.Properties;
 
 namespace CyvaLia.EVDATRAReportRealization
 {
     /// <summary>
-    /// The realization report: region, months, channel and staff type on the left, the execution
-    /// table on the right; the data of the first chosen month can be recalculated.
+    /// The realization report: region, months, channel and staff type on the left, the execution,
+    /// TT base, recommended price and KPI description tabs on the right, which can all be exported
+    /// into one folder; the data of the first chosen month can be recalculated.
     /// </summary>
     public class RealizationControl : XtraUserControl
     {
@@ -25,16 +28,20 @@ namespace CyvaLia.EVDATRAReportRealization
         internal readonly RadioButton rbMerch = new RadioButton { Dock = DockStyle.Top, Text = Resources.Merch, Checked = true };
         internal readonly RadioButton rbSales = new RadioButton { Dock = DockStyle.Top, Text = Resources.Sales };
         internal readonly GridControl gridExecution = new GridControl { Dock = DockStyle.Fill };
+        internal readonly GridControl gridTTBase = new GridControl { Dock = DockStyle.Fill };
+        internal readonly GridControl gridRecommendedPrice = new GridControl { Dock = DockStyle.Fill };
+        internal readonly GridControl gridKPIDescriptions = new GridControl { Dock = DockStyle.Fill };
+        internal readonly XtraTabControl tabs = new XtraTabControl { Dock = DockStyle.Fill };
         private readonly SimpleButton btnBuild = new SimpleButton { Dock = DockStyle.Bottom, Text = Resources.ReportName };
-        private readonly SimpleButton btnRecalc = new SimpleButton { Dock = DockStyle.Bottom, Text = "Recalculate" };
+        internal readonly SimpleButton btnRecalc = new SimpleButton { Dock = DockStyle.Bottom, Text = Resources.Recalculate };
+        private readonly SimpleButton btnExportAll = new SimpleButton { Dock = DockStyle.Bottom, Text = Resources.ExportAllTabs };
 
         public RealizationControl()
         {
-            var tabs = new XtraTabControl { Dock = DockStyle.Fill };
-            var page = new XtraTabPage { Text = Resources.TAB_Execution };
-            gridExecution.MainView = new GridView(gridExecution);
-            page.Controls.Add(gridExecution);
-            tabs.TabPages.Add(page);
+            AddTab(Resources.TAB_Execution, gridExecution);
+            AddTab(Resources.TAB_TTBase, gridTTBase);
+            AddTab(Resources.TAB_RecommendedPrice, gridRecommendedPrice);
+            AddTab(Resources.TAB_KPIDescriptions, gridKPIDescriptions);
 
             var left = new Panel { Dock = DockStyle.Left, Width = 260 };
             left.Controls.Add(treeRegions);
@@ -44,12 +51,28 @@ namespace CyvaLia.EVDATRAReportRealization
             left.Controls.Add(treeMonths);
             left.Controls.Add(btnBuild);
             left.Controls.Add(btnRecalc);
+            left.Controls.Add(btnExportAll);
             Controls.Add(tabs);
             Controls.Add(left);
 
             btnBuild.Click += (s, e) => Run(BuildReport);
             btnRecalc.Click += (s, e) => Run(Recalculate);
+            btnExportAll.Click += (s, e) => Run(ExportAllTabs);
             Load += (s, e) => Run(FillSettings);
+        }
+
+        private void AddTab(string text, GridControl grid)
+        {
+            var page = new XtraTabPage { Text = text };
+            grid.MainView = new GridView(grid);
+            page.Controls.Add(grid);
+            tabs.TabPages.Add(page);
+        }
+
+        private static void Show(GridControl grid, DataTable table)
+        {
+            grid.DataSource = table;
+            ((GridView)grid.MainView).PopulateColumns();
         }
 
         private static void Run(Func<string> job)
@@ -122,21 +145,62 @@ namespace CyvaLia.EVDATRAReportRealization
         }
 
         /// <summary>
-        /// Loads the execution table for the chosen region (its tree level is the staff level), months,
-        /// staff type and channel.
+        /// Once the server allows the run, loads every tab for the chosen region (its tree level is the
+        /// staff level), months, staff type and channel: the execution table, the outlets with their
+        /// last-visit note, the recommended prices, and the channel's KPI descriptions followed by one
+        /// row per standard naming the KPIs it is made of.
         /// </summary>
         internal string BuildReport()
         {
             string error = ValidateData();
             if (error != null)
                 return error;
+            // The check runs on the shared connection as it stands; a fresh one takes the current login.
+            DataAccessLayer.OpenConnection();
+            error = DataAccessProvider.IsExecutionAllowed();
+            if (error != null)
+                return error;
 
             TreeNode region = treeRegions.SelectedNode;
             int channel = Convert.ToInt32(cmbChannel.SelectedValue);
-            DataTable table = DataAccessProvider.GetExecutionData(region.Level, (int)region.Tag, SelectedMonths, rbMerch.Checked, channel, channel);
-            gridExecution.DataSource = table;
-            ((GridView)gridExecution.MainView).PopulateColumns();
+            Show(gridExecution, DataAccessProvider.GetExecutionData(region.Level, (int)region.Tag, SelectedMonths, rbMerch.Checked, channel, channel));
+
+            DataTable ttBase = DataAccessProvider.GetTTBaseData(region.Level, (int)region.Tag, SelectedMonths, rbMerch.Checked, channel);
+            ttBase.Columns.Add("LastVisit", typeof(string));
+            foreach (DataRow row in ttBase.Rows)
+                row["LastVisit"] = DataAccessProvider.GetLastVisitDescription((bool)row["IsLastVisit"]);
+            ttBase.Columns.Remove("IsLastVisit");
+            Show(gridTTBase, ttBase);
+
+            Show(gridRecommendedPrice, DataAccessProvider.GetRecommendedPriceData(region.Level, (int)region.Tag, SelectedMonths, rbMerch.Checked).Tables[0]);
+
+            DataTable descriptions = DataAccessProvider.GetKPIDescriptions(channel);
+            foreach (var standart in DataAccessProvider.StandartKPI)
+                descriptions.Rows.Add(standart.Key, standart.Key, string.Join(", ", standart.Value));
+            Show(gridKPIDescriptions, descriptions);
             return null;
+        }
+
+        /// <summary>
+        /// Asks for a folder and exports every tab into it.
+        /// </summary>
+        private string ExportAllTabs()
+        {
+            using (var dialog = new FolderBrowserDialog { Description = Resources.SelectFolder })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    ExportAllTabs(dialog.SelectedPath);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Writes one Excel file per tab into the folder, named after the report and the tab.
+        /// </summary>
+        internal void ExportAllTabs(string folder)
+        {
+            foreach (XtraTabPage page in tabs.TabPages)
+                page.Controls.OfType<GridControl>().Single().ExportToXlsx(Path.Combine(folder, Resources.evdatraReportFileName + " - " + page.Text + ".xlsx"));
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ namespace SqlServerStub
     class SqlError : Exception
     {
         public int Number;
+        public byte Class = 16, State = 1;
         public SqlError(string message, int number = 50000) : base(message) { Number = number; }
     }
 
@@ -58,6 +59,7 @@ namespace SqlServerStub
             _conn.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant());
             _conn.CreateFunction("len", (string s) => s == null ? (long?)null : s.TrimEnd().Length);
             _conn.CreateFunction<string, object>("raiserror", s => throw new SqlError(s));
+            _conn.CreateFunction<string, long, long, object>("raiserror", (s, severity, state) => throw new SqlError(s + "\u0001" + severity + "," + state));
             _conn.CreateFunction("suser_sname", () => Login);
             foreach (var file in Directory.GetFiles(Path.Combine(root, "data"), "*.sql").OrderBy(f => f, StringComparer.Ordinal))
             {
@@ -297,7 +299,9 @@ namespace SqlServerStub
         /// <summary>SQLite's error of the last call, naming a temp table as the client wrote it (#x, ##x).</summary>
         static SqlError Failure(sqlite3 db)
         {
-            return new SqlError(Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1"));
+            string message = Regex.Replace(raw.sqlite3_errmsg(db).utf8_to_string(), @"temp\.""?\d*(##?\w+)""?", "$1");
+            var raised = Regex.Match(message, "^(.*)\u0001(\\d+),(\\d+)$", RegexOptions.Singleline);
+            return raised.Success ? new SqlError(raised.Groups[1].Value) { Class = byte.Parse(raised.Groups[2].Value), State = byte.Parse(raised.Groups[3].Value) } : new SqlError(message);
         }
 
         static void Bind(sqlite3_stmt stmt, int i, object v)

@@ -41,6 +41,7 @@
             SqlException (class 16, number 50000; 2812 for an unknown procedure). Name a check's
             column "@..." so that it sends no result set when it passes:
             SELECT raiserror('No such report') AS "@check" WHERE NOT EXISTS (...);
+            raiserror(msg, severity, state) sends that class and state (else 16 and 1).
   Functions: getdate(), newid(), len(s), raiserror(msg), suser_sname() (the login), plus SQLite's own.
   Text:     the project's CommandType.Text SQL runs here too (batches and sp_executesql), after these
             changes: "dbo." / "[dbo]." / "LDB.dbo." dropped, WITH (NOLOCK) dropped, SET NOCOUNT/ANSI/...

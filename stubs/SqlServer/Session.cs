@@ -192,7 +192,7 @@ namespace SqlServerStub
             }
             catch (Exception ex) when (ex is SqlError || ex is Microsoft.Data.Sqlite.SqliteException)
             {
-                Error(w, ex.Message, (ex as SqlError)?.Number ?? 50000);
+                Error(w, ex.Message, (ex as SqlError)?.Number ?? 50000, "", ex as SqlError);
                 Done(w, TokDone, DoneError, 0);
             }
         }
@@ -291,7 +291,7 @@ namespace SqlServerStub
             }
             catch (Exception ex) when (ex is SqlError || ex is Microsoft.Data.Sqlite.SqliteException || ex is FormatException || ex is InvalidCastException || ex is OverflowException)
             {
-                Error(w, ex.Message, (ex as SqlError)?.Number ?? 50000, Database.ProcName(name));
+                Error(w, ex.Message, (ex as SqlError)?.Number ?? 50000, Database.ProcName(name), ex as SqlError);
                 Done(w, TokDoneProc, (ushort)(DoneError | (more ? DoneMore : 0)), 0);
             }
         }
@@ -375,12 +375,12 @@ namespace SqlServerStub
             w.Write(count);
         }
 
-        static void Error(BinaryWriter w, string message, int number, string proc = "")
+        static void Error(BinaryWriter w, string message, int number, string proc = "", SqlError raised = null)
         {
             var e = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
             e.Write(number);
-            e.Write((byte)1);
-            e.Write((byte)16);
+            e.Write(raised?.State ?? (byte)1);
+            e.Write(raised?.Class ?? (byte)16);
             e.Write((ushort)message.Length);
             e.Write(Encoding.Unicode.GetBytes(message));
             e.Write(BVarChar("127.0.0.1"));

@@ -343,5 +343,14 @@ namespace CyvaLia.EVDATRAReportRealization.Properties {
                 return ResourceManager.GetString("Things", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Пересчитать.
+        /// </summary>
+        internal static string Recalculate {
+            get {
+                return ResourceManager.GetString("Recalculate", resourceCulture);
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
 using Ixvonex.Reports.BaseReportControl;
+using Ixvonex.Reports.DataAccess;
 using KaTradeM1M2Daily::CyvaLia;
 using KaTradeM1M2Daily::SyraRix.EVDATRA.KaTradeM1M2Daily;
 using NPOI.XSSF.UserModel;
@@ -25,14 +26,14 @@ namespace Tests
         }
 
         /// <summary>Opens the report from the host's side: the settings dialog filled and accepted, the control shown.</summary>
-        private static AllerelUIControl Open(string m1, out string info)
+        private static AllerelUIControl Open(string m1, out string info, string m2 = "Алексеев С.В.")
         {
             string shown = null;
             Forms.WhenShown<SettingsForm>(form =>
             {
                 form.dateFrom.DateTime = new DateTime(2024, 3, 1);
                 form.dateTo.DateTime = new DateTime(2024, 3, 31);
-                Choose(form.cmbM2, "Алексеев С.В.");
+                Choose(form.cmbM2, m2);
                 Choose(form.cmbM1, m1);
                 shown = form.lblInfo.Text;
                 form.btnOk.PerformClick();
@@ -109,6 +110,47 @@ namespace Tests
             typeof(BaseReportUserControl).GetMethod("PrintSelected", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, null);
             Assert.Contains("Киоск на остановке", printed);
             control.FindForm().Close();
+        }
+
+        [Fact]
+        public void DailyTabOfAllTheSupervisorsMerchandisersListsOnlyTheWorkingKAOnes()
+        {
+            string info;
+            var control = Open("Все", out info, "Борисов С.В.");
+            DataTable rows = ((DataView)Tab(control, "M1 по дням").GetGrid(0).DefaultView.DataSource).Table;
+            Assert.Equal(new[] { "Егорова М.1" }, rows.Rows.Cast<DataRow>().Select(r => (string)r["M1"]).Distinct());
+            control.FindForm().Close();
+        }
+
+        [Fact]
+        public void RecalculationShowsTheNewUpdateTime()
+        {
+            using (var form = new SettingsForm())
+            {
+                form.Show();
+                form.dateTo.DateTime = new DateTime(2024, 2, 29);
+                Assert.DoesNotContain(DateTime.Today.ToShortDateString(), form.lblInfo.Text);
+                form.btnRecalc.PerformClick();
+                Assert.Contains(DateTime.Today.ToShortDateString(), form.lblInfo.Text);
+            }
+        }
+
+        [Fact]
+        public void RunCheckRefusesALoginWithoutTheReportLevel()
+        {
+            using (var form = new SettingsForm())
+            {
+                string own = HostConfiguration.DBSqlConnection;
+                try
+                {
+                    HostConfiguration.DBSqlConnection = own.Replace("User ID=tester", "User ID=rpi_viewer");
+                    Assert.Equal("Построение отчетов EVDATRA KA недоступно пользователю rpi_viewer", form.SettingsError());
+                }
+                finally
+                {
+                    HostConfiguration.DBSqlConnection = own;
+                }
+            }
         }
 
         [Fact]

@@ -1,4 +1,4 @@
--- Outlets of a merchandiser (or of all of a supervisor's merchandisers) by day of the month from @DateFrom to @DateTo:
+-- Outlets of a working KA merchandiser (or of all of a supervisor's) by day of the month from @DateFrom to @DateTo:
 -- 1 visited, 0 planned and not visited, NULL not planned that day.
 SELECT MerchName AS "M1", OLName, OLDeliveryAddress,
        MAX(CASE WHEN d = 1 THEN IsVisited END) AS "1:int",
@@ -34,6 +34,7 @@ SELECT MerchName AS "M1", OLName, OLDeliveryAddress,
        MAX(CASE WHEN d = 31 THEN IsVisited END) AS "31:int"
   FROM (SELECT s.MerchName, o.OL_id, o.OLName, o.OLDeliveryAddress, CAST(strftime('%d', v.VisitDate) AS int) AS d, v.IsVisited
           FROM SV_Visits v JOIN tblSyncStatus s ON s.Merch_id = v.Merch_id JOIN SV_Outlets o ON o.OL_id = v.OL_id
-         WHERE date(v.VisitDate) BETWEEN date(@DateFrom) AND date(@DateTo)
+          JOIN tblSyncStatusActTypesLinks l ON l.Merch_id = s.Merch_id AND l.ActivityType = 1
+         WHERE s.MerchStatus = 1 AND date(v.VisitDate) BETWEEN date(@DateFrom) AND date(@DateTo)
            AND (@M1_ID IS NULL OR v.Merch_id = @M1_ID) AND (@SPV_ID IS NULL OR s.Supervisor_ID = @SPV_ID))
  GROUP BY MerchName, OL_id, OLName, OLDeliveryAddress ORDER BY MerchName, OLName;

@@ -3,10 +3,12 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily
     using System;
     using System.Collections.Generic;
     using System.Data;
+    using System.Data.SqlClient;
     using System.Linq;
     using System.Windows.Forms;
     using CyvaLia;
     using DevExpress.XtraEditors;
+    using Ixvonex.Reports.Common;
     using Ixvonex.Reports.BaseReportControl;
     using Ixvonex.Reports.ConfigXmlParser.Model;
     using SyraRix.EVDATRA.KaTradeM1M2Daily.DataAccess;
@@ -34,6 +36,7 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily
         internal LabelControl lblInfo;
         internal SimpleButton btnOk;
         internal SimpleButton btnCancel;
+        internal SimpleButton btnRecalc;
 
         /// <summary>
         /// Initializes a new instance of the SettingsForm class.
@@ -99,9 +102,9 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily
         }
 
         /// <summary>
-        /// Checks the settings.
+        /// Checks the settings, then asks the server whether the report may run now.
         /// </summary>
-        /// <returns>The error text, or null.</returns>
+        /// <returns>The error text or the server's refusal, or null.</returns>
         internal string SettingsError()
         {
             if (this.dateFrom.DateTime > this.dateTo.DateTime)
@@ -109,7 +112,36 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily
                 return Resources.Error_Date;
             }
 
-            return this.cmbM2.SelectedItem == null ? Resources.NoData : null;
+            if (this.cmbM2.SelectedItem == null)
+            {
+                return Resources.NoData;
+            }
+
+            try
+            {
+                return DataAccessProvider.IsExecutionAllowed();
+            }
+            catch (SqlException e)
+            {
+                // Reached when the data layer gives the refusal unwrapped.
+                return e.Errors[0].Message;
+            }
+        }
+
+        /// <summary>
+        /// Recalculates the data of the month of the end date and shows the new update time.
+        /// </summary>
+        internal void Recalculate()
+        {
+            try
+            {
+                DataAccessProvider.RecalculateData(this.dateTo.DateTime);
+                this.ShowInfo();
+            }
+            catch (Exception e)
+            {
+                ErrorManager.ShowErrorBox(e.Message);
+            }
         }
 
         /// <summary>
@@ -184,6 +216,8 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily
             this.lblInfo = new LabelControl { Left = 12, Top = 118, AutoSize = false, Width = 430, Height = 70 };
             this.btnOk = new SimpleButton { Text = "OK", Left = 260, Top = 210, Width = 90 };
             this.btnCancel = new SimpleButton { Text = "Отмена", Left = 356, Top = 210, Width = 90, DialogResult = DialogResult.Cancel };
+            this.btnRecalc = new SimpleButton { Text = Resources.Recalculate, Left = 12, Top = 210, Width = 110 };
+            this.btnRecalc.Click += (s, e) => this.Recalculate();
             this.cmbM2.SelectedIndexChanged += (s, e) => this.FillM1();
             this.dateTo.EditValueChanged += (s, e) => this.ShowInfo();
             this.btnOk.Click += this.BtnOk_Click;
@@ -196,7 +230,7 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily
                 new LabelControl { Text = "—", Left = 260, Top = 16 }, this.dateTo,
                 new LabelControl { Text = "M2", Left = 12, Top = 50 }, this.cmbM2,
                 new LabelControl { Text = "M1", Left = 12, Top = 84 }, this.cmbM1,
-                this.lblInfo, this.btnOk, this.btnCancel
+                this.lblInfo, this.btnOk, this.btnCancel, this.btnRecalc
             });
         }
     }

@@ -163,5 +163,11 @@ namespace SyraRix.EVDATRA.KaTradeM1M2Daily.Properties {
                 return ResourceManager.GetString("WorkDaysLeft", resourceCulture);
             }
         }
+        
+        internal static string Recalculate {
+            get {
+                return ResourceManager.GetString("Recalculate", resourceCulture);
+            }
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace CyvaLia.EVDATRAReportRealization
     public class RealizationControl : XtraUserControl
     {
         internal readonly TreeView treeRegions = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
-        internal readonly TreeView treeMonths = new TreeView { Dock = DockStyle.Bottom, Height = 200, CheckBoxes = true };
+        internal readonly TreeView treeMonths = new TreeView { Dock = DockStyle.Bottom, Height = 120, CheckBoxes = true };
         internal readonly ComboBox cmbChannel = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
         internal readonly RadioButton rbMerch = new RadioButton { Dock = DockStyle.Top, Text = Resources.Merch, Checked = true };
         internal readonly RadioButton rbSales = new RadioButton { Dock = DockStyle.Top, Text = Resources.Sales };
@@ -73,6 +73,7 @@ namespace CyvaLia.EVDATRAReportRealization
         {
             grid.DataSource = table;
             ((GridView)grid.MainView).PopulateColumns();
+            ((GridView)grid.MainView).BestFitColumns();
         }
 
         private static void Run(Func<string> job)

@@ -129,9 +129,9 @@ namespace Tests
             {
                 form.Show();
                 form.dateTo.DateTime = new DateTime(2024, 2, 29);
-                Assert.DoesNotContain(DateTime.Today.ToShortDateString(), form.lblInfo.Text);
+                DateTime before = DateTime.Now.AddSeconds(-1);
                 form.btnRecalc.PerformClick();
-                Assert.Contains(DateTime.Today.ToShortDateString(), form.lblInfo.Text);
+                Assert.True(DateTime.Parse(form.lblInfo.Text.Split('\n').Last()) >= before);
             }
         }
 

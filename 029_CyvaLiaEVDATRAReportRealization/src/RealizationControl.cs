@@ -31,7 +31,7 @@ namespace CyvaLia.EVDATRAReportRealization
         internal readonly GridControl gridTTBase = new GridControl { Dock = DockStyle.Fill };
         internal readonly GridControl gridRecommendedPrice = new GridControl { Dock = DockStyle.Fill };
         internal readonly GridControl gridKPIDescriptions = new GridControl { Dock = DockStyle.Fill };
-        internal readonly XtraTabControl tabs = new XtraTabControl { Dock = DockStyle.Fill };
+        private readonly XtraTabControl tabs = new XtraTabControl { Dock = DockStyle.Fill };
         private readonly SimpleButton btnBuild = new SimpleButton { Dock = DockStyle.Bottom, Text = Resources.ReportName };
         internal readonly SimpleButton btnRecalc = new SimpleButton { Dock = DockStyle.Bottom, Text = Resources.Recalculate };
         private readonly SimpleButton btnExportAll = new SimpleButton { Dock = DockStyle.Bottom, Text = Resources.ExportAllTabs };

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using GMap.NET.WindowsForms;
 using RouteManagement::SyraRix.Reports.RouteManagement.Controller;
 using RouteManagement::SyraRix.Reports.RouteManagement.DataAccess;
+using RouteManagement::SyraRix.Reports.RouteManagement.Model.Outlet;
 using RouteManagement::SyraRix.Reports.RouteManagement.Model.Route;
 using RouteManagement::SyraRix.Reports.RouteManagement.View;
 using RouteManagement::SyraRix.Reports.RouteManagement.WcfRouterService;
@@ -107,6 +108,101 @@ namespace Tests
             Assert.Equal("Управление маршрутами", message);
             Assert.True(c.CustomerHasNoRoutes);
             Assert.Empty(c.GetSupervisorList());
+            // The previous supervisor's merchandiser, route and outlets are gone from the screen.
+            Assert.Null(c.CurrentM2);
+            Assert.Empty(c.GetMerchList());
+            Assert.Null(c.CurrentRoute);
+            Assert.Null(c.OtherRoute);
+            view.RefreshData();
+            Assert.Empty(Find<ListBox>(view, "otherOutlets").Items);
+            Assert.False(Button(view, "Сохранить...").Enabled);
+        }
+
+        [Fact]
+        public void OutletIsInsertedBeforeTheChosenOneOfTheRoute()
+        {
+            AllerelUIControl view;
+            RouteManagementController c = Shown(out view);
+            c.ChangeCurrentRoute(1000);
+            view.RefreshData();
+            var other = Find<ListBox>(view, "otherOutlets");
+            Assert.Equal(new long[] { 5007, 5008 }, other.Items.Cast<OutletInRoute>().Select(o => o.Outlet.Id));
+
+            Find<ListBox>(view, "routeOutlets").SelectedIndex = 1;
+            other.SelectedIndex = 0;
+            Button(view, "Вставить перед выбранной").PerformClick();
+
+            Assert.Equal(new long[] { 5003, 5007, 5001, 5004, 5002, 5005 }, Ids(c.CurrentRoute));
+            Assert.Equal(new long[] { 5008 }, Ids(c.OtherRoute));
+        }
+
+        [Fact]
+        public void RouteIsCopiedOverTheChosenRoute()
+        {
+            AllerelUIControl view;
+            RouteManagementController c = Shown(out view);
+            c.ChangeCurrentRoute(1000);
+            view.RefreshData();
+            var target = Find<ComboBox>(view, "copyTarget");
+            target.SelectedItem = target.Items.Cast<RouteWithOutletsModel>().Single(r => r.RouteId == 1001);
+            Find<CheckBox>(view, "copyOverwrite").Checked = true;
+
+            Button(view, "Копировать в маршрут").PerformClick();
+
+            Assert.Equal(Ids(c.CurrentRoute), Ids(c.GetRouteById(1001)));
+            // 5006 was on route 1001 only: it goes to the merchandiser's other outlets.
+            Assert.Contains(5006L, Ids(c.OtherRoute));
+            Assert.True(c.CurrentM2.IsModified());
+        }
+
+        [Fact]
+        public void StoredRoutesOfTheMerchandiserAreShownWithTheirOutlets()
+        {
+            AllerelUIControl view;
+            Shown(out view);
+            int routes = 0, outlets = 0;
+            Forms.WhenShown<StoredRoutes>(f =>
+            {
+                routes = f.Routes.Rows.Count;
+                f.Routes.CurrentCell = f.Routes.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["RouteName"].Value.Equals("Пн - Центр")).Cells[0];
+                outlets = f.Outlets.Rows.Count;
+                f.Close();
+            });
+
+            Button(view, "Маршруты в БД...").PerformClick();
+
+            Assert.Equal(3, routes);
+            Assert.Equal(5, outlets);
+        }
+
+        [Fact]
+        public void OpenDialogIsCentredOnTheHost()
+        {
+            AllerelUIControl view;
+            RouteManagementController c = Shown(out view);
+            Form host = view.FindForm();
+            System.Drawing.Point centre = System.Drawing.Point.Empty;
+            Forms.WhenShown<OpenSaveRouteSet>(d => { centre = new System.Drawing.Point(d.Left + d.Width / 2, d.Top + d.Height / 2); d.Close(); });
+
+            c.LoadRouteSet();
+
+            Assert.InRange(centre.X, host.Left + host.Width / 2 - 2, host.Left + host.Width / 2 + 2);
+            Assert.InRange(centre.Y, host.Top + host.Height / 2 - 2, host.Top + host.Height / 2 + 2);
+        }
+
+        /// <summary>The screen in a shown window, as the host shows it.</summary>
+        private static RouteManagementController Shown(out AllerelUIControl view)
+        {
+            RouteManagementController c = Open(out view);
+            var form = new Form { StartPosition = FormStartPosition.Manual, Bounds = new System.Drawing.Rectangle(300, 200, 1000, 700) };
+            form.Controls.Add(view);
+            form.Show();
+            return c;
+        }
+
+        private static Button Button(Control view, string text)
+        {
+            return Find<Button>(view, b => b.Text == text);
         }
 
         [Fact]
@@ -199,6 +295,8 @@ namespace Tests
 
             Answer(f => { var d = (OpenSaveRouteSet)f; d.Comment = "Юг без кафе"; d.IsLoad = true; d.AcceptChoice(); });
             c.SaveData();
+            // Saved: opening another set does not ask to save again.
+            Assert.False(c.CurrentM2.IsModified());
 
             var sets = DataProvider.GetRouteSet(11);
             Assert.Equal(before + 1, sets.Rows.Count);
@@ -260,9 +358,21 @@ namespace Tests
 
         private static T Find<T>(Control parent) where T : Control
         {
+            return Find<T>(parent, c => true);
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return Find<T>(parent, c => c.Name == name);
+        }
+
+        private static T Find<T>(Control parent, Func<T, bool> match) where T : Control
+        {
             foreach (Control child in parent.Controls)
             {
-                var found = child as T ?? Find<T>(child);
+                var found = child as T;
+                if (found == null || !match(found))
+                    found = Find(child, match);
                 if (found != null)
                     return found;
             }

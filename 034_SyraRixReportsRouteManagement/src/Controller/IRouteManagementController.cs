@@ -37,6 +37,8 @@ namespace SyraRix.Reports.RouteManagement.Controller
         void CompleteM2Cashe();
 
         bool AddOutletToRoute(OutletModel outlet);
+        bool InsertOutletToRoute(int index, OutletModel outlet);
+        void CopyRoute(bool overwrite, long destRouteId);
         bool RemoveOutletFromRoute(OutletInRoute outletInRoute);
         void ClearRoute(RouteWithOutletsModel route = null);
         void GetFullInfo(OutletModel outlet);

@@ -208,6 +208,8 @@ namespace SyraRix.Reports.RouteManagement.Controller
                         isLoad,
                         xmlOutletInRoute,
                         xmlRouteOnMerc);
+                    // Saved: the routes count as unchanged until the next edit.
+                    _currentM2.Apply();
                 }
                 catch (Exception ex)
                 {
@@ -331,7 +333,12 @@ namespace SyraRix.Reports.RouteManagement.Controller
             try
             {
                 if (_currentSupervisor == null)
+                {
+                    // No routes: the previous supervisor's models are no longer shown.
+                    _currentM2 = null;
+                    SetCurrentValues();
                     return;
+                }
 
                 // A forced reload removes this supervisor's merchandisers and outlets from the
                 // caches, so they are rebuilt from the database instead of reused.
@@ -682,6 +689,7 @@ namespace SyraRix.Reports.RouteManagement.Controller
                 CurrentM1 = null;
                 _merchList.Clear();
                 _currentMerch = null;
+                OtherRoute = null;
             }
             else
             {

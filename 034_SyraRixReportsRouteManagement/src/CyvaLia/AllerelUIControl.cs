@@ -34,8 +34,11 @@ namespace CyvaLia
         private readonly ComboBox _routes = NewCombo(170);
         private readonly ComboBox _showTT = NewCombo(90);
         private readonly ComboBox _frequency = NewCombo(70);
-        private readonly ListBox _routeOutlets = new ListBox { Dock = DockStyle.Fill, DisplayMember = "OutletInfo", IntegralHeight = false };
-        private readonly ListBox _otherOutlets = new ListBox { Dock = DockStyle.Fill, DisplayMember = "OutletInfo", IntegralHeight = false };
+        private readonly ComboBox _copyTarget = new ComboBox { Name = "copyTarget", DropDownStyle = ComboBoxStyle.DropDownList, Width = 150 };
+        private readonly CheckBox _copyOverwrite = new CheckBox { Name = "copyOverwrite", Text = "Заменить", AutoSize = true };
+        private readonly List<Button> _routeActions = new List<Button>();
+        private readonly ListBox _routeOutlets = new ListBox { Name = "routeOutlets", Dock = DockStyle.Fill, DisplayMember = "OutletInfo", IntegralHeight = false };
+        private readonly ListBox _otherOutlets = new ListBox { Name = "otherOutlets", Dock = DockStyle.Fill, DisplayMember = "OutletInfo", IntegralHeight = false };
         private readonly Label _routeCaption = new Label { Dock = DockStyle.Top, Height = 20, Font = new Font(SystemFonts.DefaultFont, FontStyle.Bold) };
         private readonly Label _distance = new Label { Dock = DockStyle.Top, Height = 20 };
         private readonly Label _info = new Label { Dock = DockStyle.Fill, BorderStyle = BorderStyle.FixedSingle };
@@ -55,22 +58,27 @@ namespace CyvaLia
             AddLabeled(filters, "Маршрут:", _routes);
             AddLabeled(filters, "Показать ТТ:", _showTT);
             AddLabeled(filters, "Частота:", _frequency);
-            filters.Controls.Add(NewButton("Открыть...", delegate { _controller.LoadRouteSet(); RefreshData(); }));
-            filters.Controls.Add(NewButton("Сохранить...", delegate { _controller.SaveData(); RefreshData(); }));
+            filters.Controls.Add(RouteAction("Открыть...", delegate { _controller.LoadRouteSet(); RefreshData(); }));
+            filters.Controls.Add(RouteAction("Сохранить...", delegate { _controller.SaveData(); RefreshData(); }));
             filters.Controls.Add(NewButton("Построить маршрут", delegate { BuildRoute(false); }));
             filters.Controls.Add(NewButton("Оптимизировать", delegate { BuildRoute(true); }));
             filters.Controls.Add(NewButton("Очистить маршрут", delegate { if (_controller.CurrentRoute != null) { _controller.ClearRoute(); RefreshData(); } }));
+            filters.Controls.Add(RouteAction("Маршруты в БД...", delegate { ShowStoredRoutes(); }));
 
             _showTT.Items.AddRange(new object[] { "ТС", "М2", "М1", "Маршрут" });
             _frequency.Items.AddRange(new object[] { "Любой", "1", "2", "3", "4", "5", "6", "7" });
             _showTT.SelectedIndex = 1;
             _frequency.SelectedIndex = 0;
 
-            var routeButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34 };
+            var routeButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 64 };
             routeButtons.Controls.Add(NewButton("Убрать из маршрута", delegate { RemoveSelected(); }));
             routeButtons.Controls.Add(NewButton("Информация о ТТ", delegate { ShowInfo(_selectedOutlet); }));
+            routeButtons.Controls.Add(_copyTarget);
+            routeButtons.Controls.Add(_copyOverwrite);
+            routeButtons.Controls.Add(NewButton("Копировать в маршрут", delegate { CopyRoute(); }));
             var otherButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34 };
-            otherButtons.Controls.Add(NewButton("Добавить в маршрут", delegate { AddSelected(); }));
+            otherButtons.Controls.Add(NewButton("Добавить в маршрут", delegate { AddSelected(-1); }));
+            otherButtons.Controls.Add(NewButton("Вставить перед выбранной", delegate { AddSelected(_routeOutlets.SelectedIndex); }));
 
             var routePanel = new Panel { Dock = DockStyle.Fill };
             routePanel.Controls.Add(_routeOutlets);
@@ -143,15 +151,21 @@ namespace CyvaLia
                 Fill(_routes, _controller.GetRoutesForView(), _controller.CurrentRoute);
 
                 RouteWithOutletsModel route = _controller.CurrentRoute;
+                RouteWithOutletsModel other = FiltersHelper.GetOtherTTRoute();
                 _routeOutlets.Items.Clear();
                 _otherOutlets.Items.Clear();
                 if (route != null)
                 {
                     _routeOutlets.Items.AddRange(route.Outlets.ToArray());
                 }
-                if (_controller.OtherRoute != null && _controller.OtherRoute != route)
+                if (other != null && other != route)
                 {
-                    _otherOutlets.Items.AddRange(_controller.OtherRoute.Outlets.ToArray());
+                    _otherOutlets.Items.AddRange(other.Outlets.ToArray());
+                }
+                Fill(_copyTarget, _controller.GetRoutesForView().Where(r => r != route && r.RouteId != 0), null);
+                foreach (Button button in _routeActions)
+                {
+                    button.Enabled = !_controller.CustomerHasNoRoutes;
                 }
                 _routeCaption.Text = route == null ? "Нет маршрута" : route.RouteName + " (ТТ: " + route.CountTt + ")";
                 ShowDistance();
@@ -199,7 +213,10 @@ namespace CyvaLia
             RefreshData();
         }
 
-        private void AddSelected()
+        /// <summary>
+        /// Puts the chosen outlet into the current route at index (at the end when negative).
+        /// </summary>
+        private void AddSelected(int index)
         {
             var item = _otherOutlets.SelectedItem as OutletInRoute;
             OutletModel outlet = item != null ? item.Outlet : _selectedOutlet;
@@ -207,8 +224,37 @@ namespace CyvaLia
             {
                 return;
             }
-            _controller.AddOutletToRoute(outlet);
+            _controller.InsertOutletToRoute(index, outlet);
             RefreshData();
+        }
+
+        /// <summary>
+        /// Copies the current route's outlets into the chosen route, over its own outlets or after them.
+        /// </summary>
+        private void CopyRoute()
+        {
+            var target = _copyTarget.SelectedItem as RouteWithOutletsModel;
+            if (target == null || _controller.CurrentRoute == null)
+            {
+                return;
+            }
+            _controller.CopyRoute(_copyOverwrite.Checked, target.RouteId);
+            RefreshData();
+        }
+
+        /// <summary>
+        /// The current merchandiser's routes as stored in the database, with their outlets.
+        /// </summary>
+        private void ShowStoredRoutes()
+        {
+            if (_controller.CurrentM1 == null)
+            {
+                return;
+            }
+            using (var form = new StoredRoutes(_controller.CurrentM1.Id, _controller.CurrentM1.Name))
+            {
+                form.ShowDialog(FindForm());
+            }
         }
 
         private void RemoveSelected()
@@ -342,6 +388,13 @@ namespace CyvaLia
         {
             var button = new Button { Text = text, AutoSize = true };
             button.Click += click;
+            return button;
+        }
+
+        private Button RouteAction(string text, EventHandler click)
+        {
+            Button button = NewButton(text, click);
+            _routeActions.Add(button);
             return button;
         }
 

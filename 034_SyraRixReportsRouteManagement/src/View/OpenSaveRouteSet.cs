@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using SyraRix.Reports.RouteManagement.DataAccess;
 using SyraRix.Reports.RouteManagement.Model.Route;
@@ -66,6 +67,20 @@ namespace SyraRix.Reports.RouteManagement.View
             CancelButton = _cancel;
 
             Controls.AddRange(new Control[] { _list, commentLabel, _comment, _isLoad, _overwrite, _ok, _today, _delete, _cancel });
+        }
+
+        /// <summary>
+        /// The controller shows the dialog without an owner: it is centred on the host's window.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            Form host = Owner ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != this && f.Visible);
+            if (host != null)
+            {
+                StartPosition = FormStartPosition.Manual;
+                Location = new Point(host.Left + (host.Width - Width) / 2, host.Top + (host.Height - Height) / 2);
+            }
+            base.OnLoad(e);
         }
 
         /// <summary>

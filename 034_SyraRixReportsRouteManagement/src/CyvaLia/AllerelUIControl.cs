@@ -34,7 +34,7 @@ namespace CyvaLia
         private readonly ComboBox _routes = NewCombo(170);
         private readonly ComboBox _showTT = NewCombo(90);
         private readonly ComboBox _frequency = NewCombo(70);
-        private readonly ComboBox _copyTarget = new ComboBox { Name = "copyTarget", DropDownStyle = ComboBoxStyle.DropDownList, Width = 150 };
+        private readonly ComboBox _copyTarget = new ComboBox { Name = "copyTarget", DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
         private readonly CheckBox _copyOverwrite = new CheckBox { Name = "copyOverwrite", Text = "Заменить", AutoSize = true };
         private readonly List<Button> _routeActions = new List<Button>();
         private readonly ListBox _routeOutlets = new ListBox { Name = "routeOutlets", Dock = DockStyle.Fill, DisplayMember = "OutletInfo", IntegralHeight = false };

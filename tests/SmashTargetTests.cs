@@ -1,12 +1,15 @@
 extern alias SmashTarget;
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using DevExpress.XtraPivotGrid;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using SmashTarget::SyraRix.Reports.SmashTargetReport;
+using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace Tests
@@ -86,6 +89,59 @@ namespace Tests
             Assert.Equal(12, report.Rows.Count);
             foreach (DataRow row in report.Rows)
                 Assert.Equal(Math.Round(100.0 * (double)(decimal)row["Fact"] / (double)(decimal)row["Target"], 1), (double)row["Execution"]);
+        }
+
+        private static SmashReportControl Report()
+        {
+            return new SmashReportControl(1, 1, new[] { 101, 102 });
+        }
+
+        [Fact]
+        public void ReportIsFourTabsOfPivotsOverTheNamedFields()
+        {
+            SmashReportControl control = Report();
+
+            Assert.Equal(new[] { "Выполнение целей", "ЗП", "Персонал", "Диапазоны" }, control.Pivots.Select(p => p.Parent.Text));
+            var salary = control.Pivots[1];
+            Assert.Equal(new[] { "Регион", "M3", "ФИО" }, salary.Fields.Where(f => f.Area == PivotArea.RowArea).Select(f => f.Caption));
+            Assert.Equal("Фактическая ЗП", salary.Fields["FactZP"].Caption);
+            // Six people in January; each salary is the level's maximum times the execution, capped at 120%.
+            Assert.Equal(6, control.Report.Rows.Count);
+            foreach (DataRow row in control.Report.Rows)
+                Assert.Equal(Math.Round((decimal)row["MaxZP"] * Math.Min((decimal)row["Fact"] / (decimal)row["Target"], 1.2m)), (decimal)row["FactZP"]);
+            var ranges = control.Pivots[3];
+            Assert.Equal("SalaryAchivementPercentRange", ranges.Fields.Single(f => f.Area == PivotArea.RowArea).FieldName);
+        }
+
+        [Fact]
+        public void ChosenLayoutPutsItsFieldsInTheRows()
+        {
+            SmashReportControl control = Report();
+
+            ((ComboBoxEdit)control.Controls.Find("layout", true)[0]).SelectedIndex = 1;
+
+            Assert.Equal(new[] { "M3", "M2", "M1" }, control.Pivots[0].Fields.Where(f => f.Area == PivotArea.RowArea).Select(f => f.FieldName));
+            Assert.Equal(PivotArea.FilterArea, control.Pivots[0].Fields["Region"].Area);
+        }
+
+        [Fact]
+        public void ExportWritesTheFourPivotsToTheFile()
+        {
+            SmashReportControl control = Report();
+            string path = Path.Combine(Path.GetTempPath(), "smash-" + Guid.NewGuid() + ".xlsx");
+            try
+            {
+                control.Export(path);
+                using (var file = File.OpenRead(path))
+                {
+                    var sheet = new XSSFWorkbook(file).GetSheetAt(0);
+                    var cells = Enumerable.Range(0, sheet.LastRowNum + 1).Select(i => sheet.GetRow(i)).Where(r => r != null).SelectMany(r => r.Cells).Select(c => c.ToString()).ToList();
+                    Assert.Contains(cells, c => c.EndsWith("Фактическая ЗП"));
+                    Assert.Contains("Диапазон % достижения ЗП", cells);
+                    Assert.Contains("Орлова О.О. (M2)", cells);
+                }
+            }
+            finally { File.Delete(path); }
         }
 
         [Fact]

@@ -1,8 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.Data;
+using System.Drawing.Printing;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Ixvonex.Reports.DataAccess;
 using Ixvonex.Reports.RPI.Authentication;
 using Ixvonex.Reports.RPI.DataProvider.Entities;
@@ -10,6 +14,7 @@ using Ixvonex.Reports.RPI.DataProvider.Providers;
 using Ixvonex.Reports.RPI.Localization;
 using Ixvonex.Reports.RPI.Main;
 using ModularWinApp.Core.Interfaces;
+using NPOI.HSSF.UserModel;
 using Xunit;
 
 namespace Tests
@@ -196,6 +201,65 @@ namespace Tests
             foreach (var list in expected)
             {
                 Assert.Equal(list.Item3, ((ICollection)control.LoadLookup(list.Item1, list.Item2)).Count);
+            }
+        }
+
+        private static T Named<T>(Control control, string name) where T : Control
+        {
+            return (T)control.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void ReferenceListIsFilteredByAChosenValueOfAChosenColumn()
+        {
+            var control = new RPIMainControl();
+            var form = new Form();
+            form.Controls.Add(control);
+            form.Show();
+            control.Controls.OfType<TabControl>().Single().SelectedIndex = 2;
+            Named<ComboBox>(control, "lookupName").SelectedItem = "Outlet types";
+            var column = Named<ComboBox>(control, "filterColumn");
+            column.SelectedItem = column.Items.Cast<KeyValuePair<string, string>>().Single(c => c.Key == "OLGroupIdColumn");
+            var value = Named<ComboBox>(control, "filterValue");
+            Assert.Equal(new object[] { 1, 2, 3 }, value.Items.Cast<object>());
+            value.SelectedItem = 1;
+
+            control.Controls.Find("lookupGrid", true).Single().Parent.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single().PerformClick();
+
+            Assert.Equal(2, ((ICollection)Named<DataGridView>(control, "lookupGrid").DataSource).Count);
+            Assert.Equal("[OLTypeNameColumn] = 'O''Brien'", RPIMainControl.FilterExpression("OLTypeNameColumn", "O'Brien"));
+            form.Close();
+        }
+
+        [Fact]
+        public void ShownListIsExportedToExcelAndPrinted()
+        {
+            var control = new RPIMainControl();
+            Assert.Null(control.LoadPOC(new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), -1));
+            var grid = Named<DataGridView>(control, "pocGrid");
+            string path = Path.Combine(Path.GetTempPath(), "rpi-" + Guid.NewGuid() + ".xls");
+            try
+            {
+                RPIMainControl.ExportToExcel(grid, path);
+                using (var file = File.OpenRead(path))
+                {
+                    var sheet = new HSSFWorkbook(file).GetSheetAt(0);
+                    Assert.Equal(7, sheet.LastRowNum);
+                    Assert.Equal(grid.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible), sheet.GetRow(0).LastCellNum);
+                    Assert.Contains(LocalizationProvider.GetText("RPTCColumn"), sheet.GetRow(0).Cells.Select(c => c.StringCellValue));
+                }
+            }
+            finally { File.Delete(path); }
+
+            // Mono has no printer here: the page is drawn on a bitmap as PrintDocument would draw it.
+            var document = RPIMainControl.CreatePrintDocument(grid);
+            using (var page = new System.Drawing.Bitmap(1100, 850))
+            using (var graphics = System.Drawing.Graphics.FromImage(page))
+            {
+                var e = new PrintPageEventArgs(graphics, new System.Drawing.Rectangle(50, 50, 1000, 750), new System.Drawing.Rectangle(0, 0, 1100, 850), null);
+                typeof(PrintDocument).GetMethod("OnPrintPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(document, new object[] { e });
+                Assert.False(e.HasMorePages);
+                Assert.Contains(Enumerable.Range(50, 20).SelectMany(y => Enumerable.Range(50, 200).Select(x => page.GetPixel(x, y).A)), a => a != 0);
             }
         }
 

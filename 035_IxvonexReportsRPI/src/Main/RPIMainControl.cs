@@ -1,7 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 using Ixvonex.Reports.RPI.Authentication;
 using Ixvonex.Reports.RPI.Common;
 using Ixvonex.Reports.RPI.DataProvider.Entities;
@@ -21,8 +28,8 @@ namespace Ixvonex.Reports.RPI.Main
         private DataGridView _aimsGrid, _pocGrid, _lookupGrid;
         private Label _userLabel;
         private DateTimePicker _pocFrom, _pocTo;
-        private ComboBox _pocRoute, _lookupName;
-        private TextBox _lookupFilter;
+        private ComboBox _pocRoute, _lookupName, _filterColumn, _filterValue;
+        private DataTable _lookupTable;
         private TreeView _regionsTree;
 
         /// <summary>
@@ -41,6 +48,24 @@ namespace Ixvonex.Reports.RPI.Main
             { "Product combine", filter => new ProductCombineDataProvider().GetList(filter) },
             { "Global lookup", filter => new GlobalLookupDataProvider().GetList(filter) },
             { "Territory", filter => FilteredTerritory(filter) }
+        };
+
+        /// <summary>
+        /// The unfiltered table of each reference list, whose columns and values the filter offers
+        /// </summary>
+        private Dictionary<string, Func<DataTable>> _lookupTables = new Dictionary<string, Func<DataTable>>
+        {
+            { "KPI", () => new KPIDataProvider().GetData().KPI },
+            { "DSM", () => new DSMDataProvider().GetData().DSM },
+            { "Merchandisers", () => new MerchandisersDataProvider().GetData().Merchandiser },
+            { "Routes", () => new RoutesDataProvider().GetData().Route },
+            { "Route names", () => new RoutesDataProvider().GetData().Route },
+            { "Outlet groups", () => new OutletGroupsDataProvider().GetData().OutletGroup },
+            { "Outlet types", () => new OutletTypesDataProvider().GetData().OutletType },
+            { "Outlet subtypes", () => new OutletSubTypesDataProvider().GetData().OutletSubType },
+            { "Product combine", () => new ProductCombineDataProvider().GetData().ProductCombine },
+            { "Global lookup", () => new GlobalLookupDataProvider().GetData().GlobalLookup },
+            { "Territory", () => new RegionsDataProvider().GetTerritoryData() }
         };
 
         #endregion
@@ -199,6 +224,7 @@ namespace Ixvonex.Reports.RPI.Main
                 Run(delegate { ShowResult(ApproveAimStart(FocusedAim()), Resource.ApproveErrorFormCaption); });
             });
             bar.Items.Add(Resource.DeleteAimButton, null, delegate { Run(DeleteFocusedAim); });
+            AddExportAndPrint(bar, _aimsGrid);
             page.Controls.Add(_aimsGrid);
             page.Controls.Add(bar);
             page.Controls.Add(_userLabel);
@@ -284,6 +310,7 @@ namespace Ixvonex.Reports.RPI.Main
         {
             TabPage page = new TabPage(Resource.ListOfPOCWithProblemsReport);
             _pocGrid = CreateGrid();
+            _pocGrid.Name = "pocGrid";
             _pocFrom = new DateTimePicker { Format = DateTimePickerFormat.Short, Width = 100, Value = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1) };
             _pocTo = new DateTimePicker { Format = DateTimePickerFormat.Short, Width = 100, Value = DateTime.Today };
             _pocRoute = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
@@ -305,8 +332,11 @@ namespace Ixvonex.Reports.RPI.Main
                 new Label { Text = Resource.LabelStartPeriodText, AutoSize = true }, _pocFrom,
                 new Label { Text = Resource.LabelEndPeriodText, AutoSize = true }, _pocTo,
                 new Label { Text = Resource.RouteLabelText, AutoSize = true }, _pocRoute, refresh });
+            ToolStrip bar = new ToolStrip();
+            AddExportAndPrint(bar, _pocGrid);
             page.Controls.Add(_pocGrid);
             page.Controls.Add(panel);
+            page.Controls.Add(bar);
             return page;
         }
 
@@ -337,18 +367,171 @@ namespace Ixvonex.Reports.RPI.Main
             TabPage page = new TabPage("Справочники");
             _regionsTree = new TreeView { Dock = DockStyle.Left, Width = 240 };
             _lookupGrid = CreateGrid();
-            _lookupName = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
+            _lookupGrid.Name = "lookupGrid";
+            _lookupName = new ComboBox { Name = "lookupName", DropDownStyle = ComboBoxStyle.DropDownList, Width = 160 };
             _lookupName.Items.AddRange(new List<string>(_lookups.Keys).ToArray());
-            _lookupName.SelectedIndex = 0;
-            _lookupFilter = new TextBox { Width = 300 };
+            _filterColumn = new ComboBox { Name = "filterColumn", DropDownStyle = ComboBoxStyle.DropDownList, Width = 180, DisplayMember = "Value" };
+            _filterValue = new ComboBox { Name = "filterValue", DropDownStyle = ComboBoxStyle.DropDownList, Width = 200 };
+            _lookupName.SelectedIndexChanged += delegate { Run(FillFilterColumns); };
+            _filterColumn.SelectedIndexChanged += delegate { FillFilterValues(); };
             Button load = new Button { Text = Resource.RefreshDataButton, AutoSize = true };
-            load.Click += delegate { Run(delegate { LoadLookup((string)_lookupName.SelectedItem, _lookupFilter.Text); }); };
+            load.Click += delegate { Run(delegate { LoadLookup((string)_lookupName.SelectedItem, LookupFilter()); }); };
             FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
-            panel.Controls.AddRange(new Control[] { _lookupName, _lookupFilter, load });
+            panel.Controls.AddRange(new Control[] { _lookupName, _filterColumn, _filterValue, load });
             page.Controls.Add(_lookupGrid);
             page.Controls.Add(_regionsTree);
             page.Controls.Add(panel);
             return page;
+        }
+
+        /// <summary>
+        /// The columns of the chosen list (by their captions), the first meaning no filter
+        /// </summary>
+        private void FillFilterColumns()
+        {
+            _lookupTable = _lookupTables[(string)_lookupName.SelectedItem]();
+            _filterColumn.Items.Clear();
+            _filterColumn.Items.Add(new KeyValuePair<string, string>(null, Resource.ComboBoxItemAnyValueText));
+            foreach (DataColumn column in _lookupTable.Columns)
+            {
+                _filterColumn.Items.Add(new KeyValuePair<string, string>(column.ColumnName, LocalizationProvider.GetText(column.ColumnName) ?? column.ColumnName));
+            }
+            _filterColumn.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// The distinct values of the chosen column
+        /// </summary>
+        private void FillFilterValues()
+        {
+            _filterValue.Items.Clear();
+            string column = _filterColumn.SelectedItem == null ? null : ((KeyValuePair<string, string>)_filterColumn.SelectedItem).Key;
+            if (column == null)
+            {
+                return;
+            }
+            _filterValue.Items.AddRange(_lookupTable.Rows.Cast<DataRow>().Select(r => r[column]).Where(v => !(v is DBNull)).Distinct().OrderBy(v => v).ToArray());
+            if (_filterValue.Items.Count > 0)
+            {
+                _filterValue.SelectedIndex = 0;
+            }
+        }
+
+        /// <summary>
+        /// The filter expression of the chosen column and value; empty when none is chosen
+        /// </summary>
+        private string LookupFilter()
+        {
+            string column = _filterColumn.SelectedItem == null ? null : ((KeyValuePair<string, string>)_filterColumn.SelectedItem).Key;
+            if (column == null || _filterValue.SelectedItem == null)
+            {
+                return string.Empty;
+            }
+            return FilterExpression(column, _filterValue.SelectedItem);
+        }
+
+        /// <summary>
+        /// DataView syntax for column = value: text quoted, dates in #, numbers invariant
+        /// </summary>
+        internal static string FilterExpression(string column, object value)
+        {
+            string text = value is string ? "'" + ((string)value).Replace("'", "''") + "'"
+                : value is DateTime ? "#" + ((DateTime)value).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#"
+                : Convert.ToString(value, CultureInfo.InvariantCulture);
+            return string.Format("[{0}] = {1}", column, text);
+        }
+
+        #endregion
+
+        #region Export and print
+
+        private void AddExportAndPrint(ToolStrip bar, DataGridView grid)
+        {
+            bar.Items.Add(Resource.ExportToExcelButton, null, delegate
+            {
+                Run(delegate
+                {
+                    string path = FileHelper.SelectFilePath(ExportToType.Xls);
+                    if (path.Length > 0)
+                    {
+                        ExportToExcel(grid, path);
+                    }
+                });
+            });
+            bar.Items.Add(Resource.PrintButton, null, delegate
+            {
+                Run(delegate
+                {
+                    using (PrintPreviewDialog preview = new PrintPreviewDialog { Document = CreatePrintDocument(grid), Width = 900, Height = 700 })
+                    {
+                        preview.ShowDialog(this);
+                    }
+                });
+            });
+        }
+
+        /// <summary>
+        /// The grid's visible columns: captions, then the rows as shown
+        /// </summary>
+        private static List<string[]> VisibleRows(DataGridView grid)
+        {
+            List<DataGridViewColumn> columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+            List<string[]> rows = new List<string[]> { columns.Select(c => c.HeaderText).ToArray() };
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                rows.Add(columns.Select(c => Convert.ToString(row.Cells[c.Index].FormattedValue)).ToArray());
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Writes the grid as shown to an Excel (xls) file
+        /// </summary>
+        internal static void ExportToExcel(DataGridView grid, string path)
+        {
+            HSSFWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("Report");
+            List<string[]> rows = VisibleRows(grid);
+            for (int i = 0; i < rows.Count; i++)
+            {
+                IRow row = sheet.CreateRow(i);
+                for (int j = 0; j < rows[i].Length; j++)
+                {
+                    row.CreateCell(j).SetCellValue(rows[i][j]);
+                }
+            }
+            using (FileStream file = File.Create(path))
+            {
+                book.Write(file);
+            }
+        }
+
+        /// <summary>
+        /// Prints the grid as shown, a line per row, over as many pages as needed
+        /// </summary>
+        internal static PrintDocument CreatePrintDocument(DataGridView grid)
+        {
+            List<string[]> rows = VisibleRows(grid);
+            PrintDocument document = new PrintDocument { DocumentName = grid.Parent == null ? "RPI" : grid.Parent.Text };
+            document.DefaultPageSettings.Landscape = true;
+            int next = 0;
+            document.BeginPrint += delegate { next = 0; };
+            document.PrintPage += delegate(object sender, PrintPageEventArgs e)
+            {
+                using (Font font = new Font(System.Drawing.FontFamily.GenericSansSerif, 8))
+                {
+                    float width = e.MarginBounds.Width / Math.Max(1, rows[0].Length), height = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top;
+                    for (; next < rows.Count && y + height <= e.MarginBounds.Bottom; next++, y += height)
+                    {
+                        for (int j = 0; j < rows[next].Length; j++)
+                        {
+                            e.Graphics.DrawString(rows[next][j], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + j * width, y, width - 4, height));
+                        }
+                    }
+                }
+                e.HasMorePages = next < rows.Count;
+            };
+            return document;
         }
 
         #endregion

@@ -447,6 +447,7 @@ namespace Ixvonex.Reports.RPI.Main
 
         private void AddExportAndPrint(ToolStrip bar, DataGridView grid)
         {
+            bar.LayoutStyle = ToolStripLayoutStyle.Flow;
             bar.Items.Add(Resource.ExportToExcelButton, null, delegate
             {
                 Run(delegate

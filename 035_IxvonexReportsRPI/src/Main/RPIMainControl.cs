@@ -101,6 +101,7 @@ namespace Ixvonex.Reports.RPI.Main
                 {
                     _regionsTree.Nodes.AddRange(nodes);
                 }
+                _lookupName.SelectedIndex = 0;
             });
         }
 
@@ -394,7 +395,7 @@ namespace Ixvonex.Reports.RPI.Main
             _filterColumn.Items.Add(new KeyValuePair<string, string>(null, Resource.ComboBoxItemAnyValueText));
             foreach (DataColumn column in _lookupTable.Columns)
             {
-                _filterColumn.Items.Add(new KeyValuePair<string, string>(column.ColumnName, LocalizationProvider.GetText(column.ColumnName) ?? column.ColumnName));
+                _filterColumn.Items.Add(new KeyValuePair<string, string>(column.ColumnName, LocalizationProvider.GetText(column.ColumnName) ?? column.ColumnName.Replace("Column", string.Empty)));
             }
             _filterColumn.SelectedIndex = 0;
         }

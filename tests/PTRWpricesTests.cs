@@ -100,6 +100,51 @@ namespace Tests
             Assert.Equal("Не выбрано ни одного региона!", report.StatusText);
         }
 
+        [Fact]
+        public void PricesAreShownForTheTickedProductsOnly()
+        {
+            var report = OpenReport();
+            report.SelectedType = PtRwTypes.PTWPrices;
+            report.SelectedRegion = 1;
+            var products = (TreeView)report.Controls.Find("products", true).Single();
+            Assert.Equal(new[] { "Безалкогольные", "Пиво светлое", "Пиво темное" }, products.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            var skus = products.Nodes.Cast<TreeNode>().SelectMany(g => g.Nodes.Cast<TreeNode>()).ToList();
+            Assert.Equal(4, skus.Count);
+
+            foreach (var sku in skus)
+                sku.Checked = (int)sku.Tag == 1002;
+            Assert.Equal(string.Empty, report.ShowPrices());
+            Assert.NotEmpty(report.Rows);
+            Assert.All(report.Rows.Cast<PTW>(), r => Assert.Equal("P1002", r.ProductCode));
+
+            skus.ForEach(n => n.Checked = false);
+            Assert.Equal("Не выбрано ни одного продукта!", report.ShowPrices());
+        }
+
+        [Fact]
+        public void TemplateOfATypeIsUploadedAndDownloaded()
+        {
+            var report = OpenReport();
+            report.SelectedType = PtRwTypes.RegularDiscounts;
+            string upload = Path.GetTempFileName(), download = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(upload, new byte[] { 0x50, 0x4B, 3, 4, 0, 0xFF });
+                report.UploadTemplate(upload);
+                Assert.True(report.DownloadTemplate(download));
+                Assert.Equal(File.ReadAllBytes(upload), File.ReadAllBytes(download));
+
+                report.SelectedType = PtRwTypes.PromoDiscountsNet;
+                Assert.False(report.DownloadTemplate(download));
+                Assert.Contains("не загружен", report.StatusText);
+            }
+            finally
+            {
+                File.Delete(upload);
+                File.Delete(download);
+            }
+        }
+
         public static IEnumerable<object[]> Files()
         {
             yield return new object[] { PtRwTypes.PTRPrices, "DISTR_Id;Cust_Id;GrdCode;HLCode;ProductCode;Price;StartDate;EndDate",

@@ -29,6 +29,7 @@ namespace SyraRix.Reports.PTRWprices
         private readonly CheckedListBox _distributors = new CheckedListBox { Height = 64, Width = 170, CheckOnClick = true };
         private readonly CheckedListBox _customers = new CheckedListBox { Height = 64, Width = 170, CheckOnClick = true };
         private readonly CheckedListBox _networks = new CheckedListBox { Height = 64, Width = 170, CheckOnClick = true };
+        private readonly TreeView _products = new TreeView { Name = "products", CheckBoxes = true, Height = 120, Width = 230 };
         private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
         private readonly Label _status = new Label { Dock = DockStyle.Bottom, Height = 40 };
         private readonly HashSet<ISourceModel> _changed = new HashSet<ISourceModel>();
@@ -51,17 +52,30 @@ namespace SyraRix.Reports.PTRWprices
             _types.DataSource = DataProvider.GetPricesTypes();
             _types.DisplayMember = "caption";
             _types.ValueMember = "id";
-            _regions.SelectedIndexChanged += (s, e) => _settings.ProductsId = null;
+            _regions.SelectedIndexChanged += (s, e) => FillProducts();
+            _products.AfterCheck += (s, e) =>
+            {
+                if (e.Action != TreeViewAction.Unknown)
+                {
+                    foreach (TreeNode child in e.Node.Nodes)
+                    {
+                        child.Checked = e.Node.Checked;
+                    }
+                }
+            };
 
             var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 150 };
             bar.Controls.AddRange(new Control[]
             {
                 Labelled("Регион", _regions), Labelled("Тип цен", _types), Labelled("С", _dateFrom), Labelled("По", _dateTo), _onlyActive,
                 Labelled("Дистрибуторы", _distributors), Labelled("ТС", _customers), Labelled("Сети", _networks),
+                Labelled("Продукты", _products),
                 Button("Показать", () => ShowPrices()),
                 Button("Загрузить файл", ImportClick, level == AccessLevel.ReadWrite),
                 Button("Изменить отмеченные", () => EditChecked(), level == AccessLevel.ReadWrite),
-                Button("Сохранить", () => SaveEdits(), level == AccessLevel.ReadWrite)
+                Button("Сохранить", () => SaveEdits(), level == AccessLevel.ReadWrite),
+                Button("Скачать шаблон", DownloadTemplateClick),
+                Button("Загрузить шаблон", UploadTemplateClick, level == AccessLevel.ReadWrite)
             });
             Controls.Add(_grid);
             Controls.Add(bar);
@@ -117,16 +131,16 @@ namespace SyraRix.Reports.PTRWprices
             }
 
             var problems = _settings.Validate();
+            _settings.ProductsId = _products.Nodes.Cast<TreeNode>().SelectMany(g => g.Nodes.Cast<TreeNode>())
+                .Where(n => n.Checked).Select(n => Convert.ToString(n.Tag)).ToList();
+            if (problems.Length == 0 && _settings.ProductsId.Count == 0)
+            {
+                problems = "Не выбрано ни одного продукта!";
+            }
             if (problems.Length > 0)
             {
                 _status.Text = problems;
                 return problems;
-            }
-
-            if (_settings.ProductsId == null)
-            {
-                _settings.ProductsId = DataProvider.GetProductTree(_settings.CountryId).Rows.Cast<DataRow>()
-                    .Where(r => Convert.ToInt32(r["is_sku"]) == 1).Select(r => Convert.ToString(r["node_id"])).ToList();
             }
 
             DataProvider.InitSettingsTable();
@@ -134,6 +148,76 @@ namespace SyraRix.Reports.PTRWprices
             Bind(View(SelectedType), false);
             _status.Text = string.Format("Строк: {0}", _rows.Count);
             return string.Empty;
+        }
+
+        /// <summary>
+        /// The region's product groups with their SKUs, all ticked: the products the prices are shown for.
+        /// </summary>
+        private void FillProducts()
+        {
+            _products.Nodes.Clear();
+            if (_regions.SelectedIndex < 0)
+            {
+                return;
+            }
+            var tree = DataProvider.GetProductTree(Convert.ToString(_regions.SelectedValue)).Rows.Cast<DataRow>().ToList();
+            foreach (var group in tree.Where(r => Convert.ToInt32(r["is_sku"]) == 0))
+            {
+                var node = _products.Nodes.Add(Convert.ToString(group["name"]));
+                node.Tag = group["node_id"];
+                node.Checked = true;
+                foreach (var sku in tree.Where(r => Convert.ToInt32(r["is_sku"]) == 1 && r["parent_id"].Equals(group["node_id"])))
+                {
+                    node.Nodes.Add(new TreeNode(Convert.ToString(sku["name"])) { Tag = sku["node_id"], Checked = true });
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the stored import template of the chosen type to the file; false when none is stored.
+        /// </summary>
+        internal bool DownloadTemplate(string path)
+        {
+            var file = DataProvider.DownloadTemplateFile(SelectedType);
+            if (file == null || file.Length == 0)
+            {
+                _status.Text = string.Format("Шаблон для «{0}» не загружен.", _types.Text);
+                return false;
+            }
+            File.WriteAllBytes(path, file);
+            _status.Text = string.Format("Шаблон сохранён: {0}", path);
+            return true;
+        }
+
+        /// <summary>
+        /// Stores the file as the import template of the chosen type.
+        /// </summary>
+        internal void UploadTemplate(string path)
+        {
+            DataProvider.UploadTemplateFile(File.ReadAllBytes(path), SelectedType);
+            _status.Text = string.Format("Шаблон для «{0}» загружен.", _types.Text);
+        }
+
+        private void DownloadTemplateClick()
+        {
+            using (var dialog = new SaveFileDialog { FileName = _types.Text, Filter = "Все файлы|*.*" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    DownloadTemplate(dialog.FileName);
+                }
+            }
+        }
+
+        private void UploadTemplateClick()
+        {
+            using (var dialog = new OpenFileDialog { Filter = "Все файлы|*.*" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    UploadTemplate(dialog.FileName);
+                }
+            }
         }
 
         /// <summary>

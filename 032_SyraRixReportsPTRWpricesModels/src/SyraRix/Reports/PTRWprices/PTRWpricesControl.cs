@@ -29,7 +29,7 @@ namespace SyraRix.Reports.PTRWprices
         private readonly CheckedListBox _distributors = new CheckedListBox { Height = 64, Width = 170, CheckOnClick = true };
         private readonly CheckedListBox _customers = new CheckedListBox { Height = 64, Width = 170, CheckOnClick = true };
         private readonly CheckedListBox _networks = new CheckedListBox { Height = 64, Width = 170, CheckOnClick = true };
-        private readonly TreeView _products = new TreeView { Name = "products", CheckBoxes = true, Height = 120, Width = 230 };
+        private readonly TreeView _products = new TreeView { Name = "products", CheckBoxes = true, Height = 64, Width = 200 };
         private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
         private readonly Label _status = new Label { Dock = DockStyle.Bottom, Height = 40 };
         private readonly HashSet<ISourceModel> _changed = new HashSet<ISourceModel>();
@@ -64,7 +64,7 @@ namespace SyraRix.Reports.PTRWprices
                 }
             };
 
-            var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 150 };
+            var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 180 };
             bar.Controls.AddRange(new Control[]
             {
                 Labelled("Регион", _regions), Labelled("Тип цен", _types), Labelled("С", _dateFrom), Labelled("По", _dateTo), _onlyActive,

@@ -17,12 +17,20 @@ namespace Tests
 {
     /// <summary>Route management (part 034): its controller with its screen against the database stand-in.</summary>
     [Collection("Database")]
-    public class RouteManagementTests
+    public class RouteManagementTests : IDisposable
     {
+        private Form _form;
+
         public RouteManagementTests(DatabaseFixture db)
         {
             FiltersHelper.LastShowTT = ShowTTEnum.M2;
             FiltersHelper.LastVisitFrequency = FiltersHelper.AnyFrequency;
+        }
+
+        public void Dispose()
+        {
+            if (_form != null)
+                _form.Dispose();
         }
 
         private static RouteManagementController Open(out AllerelUIControl view)
@@ -191,10 +199,10 @@ namespace Tests
         }
 
         /// <summary>The screen in a shown window, as the host shows it.</summary>
-        private static RouteManagementController Shown(out AllerelUIControl view)
+        private RouteManagementController Shown(out AllerelUIControl view)
         {
             RouteManagementController c = Open(out view);
-            var form = new Form { StartPosition = FormStartPosition.Manual, Bounds = new System.Drawing.Rectangle(300, 200, 1000, 700) };
+            var form = _form = new Form { StartPosition = FormStartPosition.Manual, Bounds = new System.Drawing.Rectangle(300, 200, 1000, 700) };
             form.Controls.Add(view);
             form.Show();
             return c;

@@ -74,7 +74,7 @@ namespace SyraRix.Reports.RouteManagement.View
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
-            Form host = Owner ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != this && f.Visible);
+            Form host = Owner ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f != this && f.Visible);
             if (host != null)
             {
                 StartPosition = FormStartPosition.Manual;

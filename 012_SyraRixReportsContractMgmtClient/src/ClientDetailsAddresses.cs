@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using Ixvonex.Reports.BaseReportControl.CommonControls;
 using Ixvonex.Reports.BaseReportControl.Utility;
 using SyraRix.Reports.Common.ValidationBusinessRules;
 
@@ -14,7 +15,7 @@ namespace SyraRix.Reports.ContractMgmtClients
 {
     /// <summary>
     /// The client's addresses (outlets): outlets are added by their codes (a list pasted from the
-    /// clipboard) and removed; the changes are written when the client is saved. Row STATUS holds
+    /// clipboard) or chosen in the addresses filter (by territory, staff, route or research filter), and removed; the changes are written when the client is saved. Row STATUS holds
     /// an AddressRowStatus.
     /// </summary>
     public class ClientDetailsAddresses : CommonBaseControl
@@ -25,6 +26,7 @@ namespace SyraRix.Reports.ContractMgmtClients
         internal TextBox textCodes;
         private SimpleButton buttonAdd;
         private SimpleButton buttonRemove;
+        internal ManageAddressesList manageAddresses;
 
         public ClientDetailsAddresses()
         {
@@ -74,6 +76,7 @@ namespace SyraRix.Reports.ContractMgmtClients
                 addresses.AcceptChanges();
             }
             gridControl.DataSource = addresses;
+            manageAddresses.LoadFilters();
             if (gridView.Columns["STATUS"] != null)
             {
                 gridView.Columns["STATUS"].Visible = false;
@@ -215,8 +218,11 @@ namespace SyraRix.Reports.ContractMgmtClients
             gridView = new GridView(gridControl);
             gridView.OptionsBehavior.Editable = false;
             gridControl.MainView = gridView;
-            Controls.Add(gridControl);
-            Controls.Add(buttons);
+            manageAddresses = new ManageAddressesList { Dock = DockStyle.Fill };
+            manageAddresses.OutletsChosen += (s, e) => { if (buttonAdd.Enabled) AddOutlets(e.OutletIds); };
+            manageAddresses.WorkingArea.Controls.Add(gridControl);
+            manageAddresses.WorkingArea.Controls.Add(buttons);
+            Controls.Add(manageAddresses);
             Size = new Size(900, 500);
         }
     }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using Ixvonex.Reports.BaseReportControl.CommonControls;
 using Ixvonex.Reports.BaseReportControl.Utility;
 
 namespace SyraRix.Reports.ContractMgmt.UserControls
@@ -27,6 +28,7 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         internal GridView viewAvailable;
         private SimpleButton buttonAdd;
         private SimpleButton buttonRemove;
+        internal ManageAddressesList manageAddresses;
         private DataTable addresses;
 
         public ContractDetailsAddresses(bool isControlGroup)
@@ -41,6 +43,9 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         }
 
         public bool IsSecondStepRequired { get; set; }
+
+        /// <summary> The other list of the contract (the control group for the promotional outlets and back) </summary>
+        internal ContractDetailsAddresses OtherList { get; set; }
 
         internal DataTable Addresses
         {
@@ -81,6 +86,8 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             }
             gridControl.DataSource = addresses;
             IsSecondStepRequired = false;
+            manageAddresses.Channel = (int)MainData.Channel;
+            manageAddresses.LoadFilters();
             LoadAvailable();
 
             bool canEdit = MainData.CheckAccessLevel(AccessLevelType.ReadWrite)
@@ -89,12 +96,18 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             buttonRemove.Enabled = canEdit;
         }
 
-        /// <summary> The client's outlets of the contract's channel that are not yet in the contract </summary>
+        /// <summary> The client's outlets of the contract's channel that are on neither list of the contract (this one and the other's too) </summary>
         private void LoadAvailable()
         {
             string listed = string.Join(",", AliveAddresses.Select(r => Convert.ToString(r["OL_ID"])).ToArray());
+            string other = OtherList == null ? string.Empty : string.Join(",", OtherList.AliveAddresses.Select(r => Convert.ToString(r["OL_ID"])).ToArray());
             gridAvailable.DataSource = DataProvider.GetClientOutlets(MainData.ClientId, (int)MainData.Channel,
-                isControlGroup ? string.Empty : listed, isControlGroup ? listed : string.Empty);
+                isControlGroup ? other : listed, isControlGroup ? listed : other);
+            if (OtherList != null && OtherList.gridAvailable.DataSource != null)
+            {
+                OtherList.gridAvailable.DataSource = DataProvider.GetClientOutlets(MainData.ClientId, (int)MainData.Channel,
+                    isControlGroup ? other : listed, isControlGroup ? listed : other);
+            }
         }
 
         private static void SetStatusName(DataRow row)
@@ -112,6 +125,49 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                 return;
             }
 
+            AddOutlet(outlet);
+            IsSecondStepRequired = true;
+            gridControl.DataSource = addresses;
+            LoadAvailable();
+        }
+
+        /// <summary>
+        /// Adds the outlets chosen in the addresses filter that are available (the client's, on
+        /// neither list); tells which were not.
+        /// </summary>
+        internal void AddChosenOutlets(string outletIds)
+        {
+            DataTable available = AvailableOutlets;
+            if (addresses == null || available == null)
+            {
+                return;
+            }
+
+            var skipped = new System.Collections.Generic.List<string>();
+            foreach (string id in outletIds.Split(','))
+            {
+                DataRow outlet = available.Rows.Cast<DataRow>().FirstOrDefault(r => Convert.ToString(r["OL_ID"]) == id);
+                if (outlet == null)
+                {
+                    skipped.Add(id);
+                }
+                else
+                {
+                    AddOutlet(outlet);
+                    IsSecondStepRequired = true;
+                }
+            }
+            gridControl.DataSource = addresses;
+            LoadAvailable();
+            if (skipped.Count > 0)
+            {
+                XtraMessageBox.Show("ТТ не клиента, другого канала или уже в договоре: " + string.Join(", ", skipped.ToArray()),
+                    Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+        }
+
+        private void AddOutlet(DataRow outlet)
+        {
             DataRow removed = addresses.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(Convert.ToString(r["OL_ID"]), Convert.ToString(outlet["OL_ID"])));
             if (removed != null)
             {
@@ -141,9 +197,6 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                     addresses.Rows.Add(added);
                 }
             }
-            IsSecondStepRequired = true;
-            gridControl.DataSource = addresses;
-            LoadAvailable();
         }
 
         /// <summary> An added outlet is dropped; a saved one is marked for removal </summary>
@@ -211,7 +264,10 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             gridAvailable = CreateGrid(split.Panel2, DockStyle.Fill, false, out viewAvailable);
             split.Panel2.Controls.Add(buttons);
             gridAvailable.BringToFront();
-            Controls.Add(split);
+            manageAddresses = new ManageAddressesList { Dock = DockStyle.Fill };
+            manageAddresses.OutletsChosen += (s, e) => { if (buttonAdd.Enabled) AddChosenOutlets(e.OutletIds); };
+            manageAddresses.WorkingArea.Controls.Add(split);
+            Controls.Add(manageAddresses);
         }
     }
 }

@@ -34,8 +34,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             AddTab(new ContractDetailsAdvert(), ContractDetailsTabType.Advert);
             AddTab(new ContractDetailsInvestments(), ContractDetailsTabType.Investments);
             AddTab(new ContractDetailsConditions(), ContractDetailsTabType.Conditions);
-            AddTab(new ContractDetailsAddresses(false), ContractDetailsTabType.Addresses);
-            AddTab(new ContractDetailsControlGroup(), ContractDetailsTabType.ControlGroup);
+            var promoOutlets = new ContractDetailsAddresses(false);
+            var controlGroup = new ContractDetailsControlGroup { OtherList = promoOutlets };
+            promoOutlets.OtherList = controlGroup;
+            AddTab(promoOutlets, ContractDetailsTabType.Addresses);
+            AddTab(controlGroup, ContractDetailsTabType.ControlGroup);
         }
 
         public int ContractId

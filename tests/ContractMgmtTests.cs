@@ -89,6 +89,15 @@ namespace Tests
         }
 
         [Fact]
+        public void OutletOfTheControlGroupIsNotOfferedAsPromoOutlet()
+        {
+            ContractDetailsControl details = OpenContract("ДС-2024/001").Content;
+
+            Assert.Empty(details.GetControl<ContractDetailsAddresses>().AvailableOutlets.Rows);
+            Assert.Empty(details.GetControl<ContractDetailsControlGroup>().AvailableOutlets.Rows);
+        }
+
+        [Fact]
         public void NewContractIsCreatedThenEditedAndSavedInTwoSteps()
         {
             List.comboClient.SelectedValue = 3;

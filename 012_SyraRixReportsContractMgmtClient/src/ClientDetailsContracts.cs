@@ -52,6 +52,8 @@ namespace SyraRix.Reports.ContractMgmtClients
             {
                 SetCaption(hidden, null);
             }
+            // Wide enough for the whole captions ("Действует до").
+            viewContracts.BestFitColumns();
             LoadContract();
         }
 
@@ -116,6 +118,9 @@ namespace SyraRix.Reports.ContractMgmtClients
             Controls.Add(labelTerms);
             Controls.Add(top);
             Size = new Size(900, 600);
+            // The figures keep room for several rows each; a smaller tab scrolls.
+            AutoScroll = true;
+            AutoScrollMinSize = new Size(0, 600);
         }
 
         private static GridControl Grid(Control parent, out GridView view)

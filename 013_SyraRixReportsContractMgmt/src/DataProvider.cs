@@ -340,6 +340,11 @@ namespace SyraRix.Reports.ContractMgmt
             return result;
         }
 
+        internal static DataTable GetExpensesPlan(int contractId)
+        {
+            return ExecuteStoredProcedure("spDW_CM_GetExpensesPlan", new SqlParameter("CONTRACT_ID", contractId));
+        }
+
         internal static DataTable GetIndicatorsTable(int contractId)
         {
             var result = ExecuteStoredProcedure("spDW_CM_GetContractInvestments", new SqlParameter("CONTRACT_ID", contractId));
@@ -455,6 +460,11 @@ namespace SyraRix.Reports.ContractMgmt
         {
             var result = ExecuteStoredProcedure("spDW_CM_CT_SetContractVolumeTerms", new SqlParameter("CONTRACT_ID", contractId), new SqlParameter("XML_DATA", sqlXml));
             return result;
+        }
+
+        internal static DataTable GetConditionsBySKU(int contractId)
+        {
+            return ExecuteStoredProcedure("spDW_CM_CT_GetContractVolumeTerms", new SqlParameter("CONTRACT_ID", contractId));
         }
 
         internal static DataTable GetAdvertMediums(int contractId)

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -61,6 +62,65 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             grid.MainView = view;
             parent.Controls.Add(grid);
             return grid;
+        }
+
+        /// <summary>
+        /// A captioned grid docked in parent; with addRow it is editable and has buttons that add a
+        /// row (filled by addRow) and delete the focused one, beside the optional choice control.
+        /// </summary>
+        protected static GridControl CreateList(Control parent, string caption, out GridView view, Action<DataRow> addRow = null, Control choice = null)
+        {
+            var panel = new Panel { Dock = DockStyle.Fill };
+            var bar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 30 };
+            bar.Controls.Add(new Label { Text = caption, AutoSize = true, Margin = new Padding(3, 8, 12, 0) });
+            GridControl grid = CreateGrid(panel, DockStyle.Fill, addRow != null, out view);
+            if (addRow != null)
+            {
+                GridView gridView = view;
+                var buttonAdd = new SimpleButton { Text = "Добавить", Width = 90 };
+                buttonAdd.Click += (s, e) =>
+                {
+                    var table = grid.DataSource as DataTable;
+                    if (table != null)
+                    {
+                        DataRow row = table.NewRow();
+                        addRow(row);
+                        table.Rows.Add(row);
+                    }
+                };
+                var buttonDelete = new SimpleButton { Text = "Удалить", Width = 90 };
+                buttonDelete.Click += (s, e) =>
+                {
+                    DataRow row = gridView.GetDataRow(gridView.FocusedRowHandle);
+                    if (row != null)
+                    {
+                        row.Delete();
+                    }
+                };
+                if (choice != null)
+                {
+                    bar.Controls.Add(choice);
+                }
+                bar.Controls.Add(buttonAdd);
+                bar.Controls.Add(buttonDelete);
+            }
+            panel.Controls.Add(bar);
+            parent.Controls.Add(panel);
+            return grid;
+        }
+
+        /// <summary> A copy of the table without its deleted rows, to be sent as XML </summary>
+        protected static DataTable Alive(DataTable table)
+        {
+            DataTable alive = table.Clone();
+            foreach (DataRow row in table.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted)
+                {
+                    alive.ImportRow(row);
+                }
+            }
+            return alive;
         }
 
         protected static void BindCombo(ComboBox combo, DataTable table, string valueMember, string displayMember)

@@ -12,7 +12,8 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
     /// The contract's outlets (promotional, or the control group): outlets of the client are added
-    /// and removed here and written in the second saving step, once the contract has its id.
+    /// and removed here, their comments set, and all written in the second saving step, once the
+    /// contract has its id.
     /// Row STATUS holds the codes of DataProvider.AddressStatusTable: 2 kept, 1 added, 9 removed.
     /// </summary>
     public class ContractDetailsAddresses : CommonBaseControl, ITwoStepSavingControl
@@ -29,6 +30,9 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private SimpleButton buttonAdd;
         private SimpleButton buttonRemove;
         internal ManageAddressesList manageAddresses;
+        internal TextBox textComment;
+        private SimpleButton buttonComment;
+        private readonly System.Collections.Generic.List<DataRow> commented = new System.Collections.Generic.List<DataRow>();
         private DataTable addresses;
 
         public ContractDetailsAddresses(bool isControlGroup)
@@ -85,6 +89,7 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                 addresses.AcceptChanges();
             }
             gridControl.DataSource = addresses;
+            commented.Clear();
             IsSecondStepRequired = false;
             manageAddresses.Channel = (int)MainData.Channel;
             manageAddresses.LoadFilters();
@@ -94,6 +99,20 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                            && (MainData.ContractId <= 0 || DataProvider.GetHasAccessToAddresses(MainData.ContractId) > 0);
             buttonAdd.Enabled = canEdit;
             buttonRemove.Enabled = canEdit;
+            buttonComment.Enabled = canEdit;
+        }
+
+        /// <summary> Sets the comment of the focused outlet, written when the contract is saved </summary>
+        internal void CommentFocusedOutlet(string comment)
+        {
+            DataRow row = gridView.GetDataRow(gridView.FocusedRowHandle);
+            if (row == null || !addresses.Columns.Contains("COMMENT"))
+            {
+                return;
+            }
+            row["COMMENT"] = comment;
+            commented.Add(row);
+            IsSecondStepRequired = true;
         }
 
         /// <summary> The client's outlets of the contract's channel that are on neither list of the contract (this one and the other's too) </summary>
@@ -237,6 +256,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             string toInsert = string.Join(",", addresses.Select("STATUS = " + StatusInserted).Select(r => Convert.ToString(r["OL_ID"])).ToArray());
             string toDelete = string.Join(",", addresses.Select("STATUS = " + StatusDeleted).Select(r => Convert.ToString(r["OL_ID"])).ToArray());
             DataProvider.SetPocAddressesList(MainData.ContractId, isControlGroup, toInsert, toDelete);
+            foreach (DataRow row in commented.Where(r => r.RowState != DataRowState.Detached && ConvertEx.ToInt(r["STATUS"]) != StatusDeleted))
+            {
+                DataProvider.SetOutletComment(MainData.ContractId, Convert.ToInt64(row["OL_ID"]), Convert.ToString(row["COMMENT"]));
+            }
+            commented.Clear();
             IsSecondStepRequired = false;
         }
 
@@ -254,6 +278,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private void InitializeComponent()
         {
             var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+            var commentBar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+            textComment = new TextBox { Width = 250 };
+            buttonComment = new SimpleButton { Text = "Комментарий ТТ", Width = 120 };
+            buttonComment.Click += (s, e) => CommentFocusedOutlet(textComment.Text);
+            commentBar.Controls.AddRange(new Control[] { new Label { Text = "Комментарий:", AutoSize = true, Margin = new Padding(3, 8, 0, 0) }, textComment, buttonComment });
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
             buttonAdd = new SimpleButton { Text = "Добавить ТТ", Width = 110 };
             buttonAdd.Click += (s, e) => AddFocusedOutlet();
@@ -261,6 +290,7 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             buttonRemove.Click += (s, e) => RemoveFocusedOutlet();
             buttons.Controls.AddRange(new Control[] { buttonRemove, buttonAdd, new Label { Text = "Доступные ТТ клиента:", AutoSize = true, Margin = new Padding(12, 8, 0, 0) } });
             gridControl = CreateGrid(split.Panel1, DockStyle.Fill, false, out gridView);
+            split.Panel1.Controls.Add(commentBar);
             gridAvailable = CreateGrid(split.Panel2, DockStyle.Fill, false, out viewAvailable);
             split.Panel2.Controls.Add(buttons);
             gridAvailable.BringToFront();

@@ -11,7 +11,8 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
     /// The advert tab: the advertisement description and sponsor, the contract's advert
-    /// activities (added from the available ones) and the mediums with their quantities.
+    /// activities (added from the available ones), the mediums with their quantities, the planned
+    /// changes of the mediums and the planned promotional activities by month of the term.
     /// </summary>
     public class ContractDetailsAdvert : CommonBaseControl
     {
@@ -24,6 +25,12 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private GridView viewMediums;
         private DataTable events;
         private DataTable mediums;
+        private GridControl gridChanges;
+        internal GridView viewChanges;
+        private GridControl gridPlanned;
+        internal GridView viewPlanned;
+        private ComboBox comboMedium;
+        private ComboBox comboPlannedActivity;
 
         public ContractDetailsAdvert()
         {
@@ -40,12 +47,26 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             get { return mediums; }
         }
 
+        internal DataTable PlannedChanges
+        {
+            get { return gridChanges.DataSource as DataTable; }
+        }
+
+        internal DataTable PlannedAdvert
+        {
+            get { return gridPlanned.DataSource as DataTable; }
+        }
+
         public override void LoadData()
         {
             if (comboActivity.DataSource == null)
             {
                 BindCombo(comboActivity, DataProvider.AdvertEventList, "ID", "NAME");
+                BindCombo(comboPlannedActivity, DataProvider.AdvertEventList, "ID", "NAME");
+                BindCombo(comboMedium, DataProvider.AdvertMediumList, "ID", "NAME");
             }
+            gridChanges.DataSource = DataProvider.GetAdvertPlannedChanges(MainData.ContractId);
+            gridPlanned.DataSource = DataProvider.GetAdvertPlannedAdvert(MainData.ContractId);
 
             DataTable info = DataProvider.GetAdvertDetails(MainData.ContractId);
             bool hasInfo = info != null && info.Rows.Count > 0;
@@ -118,6 +139,14 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             {
                 DataProvider.SetAdvertMedium(MainData.ContractId, ConvertEx.ToSqlXml(mediums, new[] { "MEDIUM_ID", "QTY" }));
             }
+            if (PlannedChanges != null)
+            {
+                DataProvider.SetAdvertPlannedChanges(MainData.ContractId, ConvertEx.ToSqlXml(Alive(PlannedChanges), new[] { "MEDIUM_ID", "PLANNED_DATE", "DESCRIPTION" }));
+            }
+            if (PlannedAdvert != null)
+            {
+                DataProvider.SetAdvertPlannedAdvert(MainData.ContractId, ConvertEx.ToSqlXml(Alive(PlannedAdvert), new[] { "ACTIVITY_ID", "MONTH_NUM", "EVENTS" }));
+            }
         }
 
         private void InitializeComponent()
@@ -138,7 +167,26 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             gridEvents = CreateGrid(split.Panel1, DockStyle.Fill, true, out viewEvents);
             gridMediums = CreateGrid(split.Panel2, DockStyle.Fill, true, out viewMediums);
+            var planned = new TableLayoutPanel { Dock = DockStyle.Bottom, Height = 200, ColumnCount = 2, RowCount = 1 };
+            planned.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+            planned.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+            comboMedium = new ComboBox { Width = 120 };
+            gridChanges = CreateList(planned, "Плановые изменения", out viewChanges, row =>
+            {
+                row["MEDIUM_ID"] = comboMedium.SelectedValue;
+                row["MEDIUM_NAME"] = comboMedium.Text;
+                row["PLANNED_DATE"] = DateTime.Today;
+            }, comboMedium);
+            comboPlannedActivity = new ComboBox { Width = 120 };
+            gridPlanned = CreateList(planned, "Плановые активности", out viewPlanned, row =>
+            {
+                row["ACTIVITY_ID"] = comboPlannedActivity.SelectedValue;
+                row["ACTIVITY_NAME"] = comboPlannedActivity.Text;
+                row["MONTH_NUM"] = 1;
+                row["EVENTS"] = 1;
+            }, comboPlannedActivity);
             Controls.Add(split);
+            Controls.Add(planned);
             Controls.Add(top);
         }
     }

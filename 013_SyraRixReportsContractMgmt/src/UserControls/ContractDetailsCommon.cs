@@ -1,12 +1,18 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using Ixvonex.Reports.BaseReportControl.Utility;
 
 namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
-    /// The "common" tab: the client, the contract number, dates, term, payment and budget settings.
+    /// The "common" tab: the client, the contract number, dates, term, payment and budget settings;
+    /// below them the competitors' sales and contracts (edited here), the past distributors, the
+    /// outlets' equipment, the client's previous contract and the contract's documents.
     /// </summary>
     public class ContractDetailsCommon : CommonBaseControl
     {
@@ -20,6 +26,15 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private ComboBox comboBudgetType;
         private ComboBox comboBudgetOwner;
         private string clientName;
+        private GridControl gridCompetitorSales;
+        private GridControl gridDistributors;
+        private GridControl gridEquipment;
+        private GridControl gridPrevious;
+        private GridControl gridCompetitors;
+        private GridControl gridDocuments;
+        internal GridView viewCompetitors;
+        internal GridView viewDocuments;
+        private ComboBox comboBrand;
 
         public ContractDetailsCommon()
         {
@@ -38,6 +53,21 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             set { numTerm.Value = Math.Max(numTerm.Minimum, Math.Min(numTerm.Maximum, value)); }
         }
 
+        internal DataTable CompetitorSales
+        {
+            get { return gridCompetitorSales.DataSource as DataTable; }
+        }
+
+        internal DataTable Competitors
+        {
+            get { return gridCompetitors.DataSource as DataTable; }
+        }
+
+        internal DataTable Documents
+        {
+            get { return gridDocuments.DataSource as DataTable; }
+        }
+
         internal string TabCaption
         {
             get { return string.Format("{0} {1}", ContractNumber, clientName); }
@@ -51,7 +81,16 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                 BindCombo(comboPaymentKind, DataProvider.PaymentTypeList, "ID", "NAME");
                 BindCombo(comboBudgetType, DataProvider.BudgetTypeList, "ID", "NAME");
                 BindCombo(comboBudgetOwner, DataProvider.BudgetOwnerList, "ID", "NAME");
+                BindCombo(comboBrand, DataProvider.CompetitorList, "ID", "NAME");
             }
+
+            // An unsaved contract has no outlets stored yet, so its lists stay empty until it is saved.
+            gridCompetitorSales.DataSource = DataProvider.GetDetailsSalesAvg(MainData.ContractId, string.Empty, true);
+            gridDistributors.DataSource = DataProvider.GetDetailsDistributorList(MainData.ContractId, string.Empty, (int)MainData.Channel);
+            gridEquipment.DataSource = DataProvider.GetDetailsPOCList(MainData.ContractId, string.Empty);
+            gridPrevious.DataSource = DataProvider.GePreviousContract(MainData.ClientId, MainData.ContractId);
+            gridCompetitors.DataSource = DataProvider.GetCompetitors(MainData.ContractId);
+            LoadDocuments();
 
             DataTable client = DataProvider.GetDetailsClientBreif(MainData.ClientId);
             if (client != null && client.Rows.Count > 0)
@@ -119,8 +158,84 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                 comboBudgetType.SelectedValue ?? DBNull.Value, comboBudgetOwner.SelectedValue ?? DBNull.Value);
 
             DataProvider.SetCommonDetails(ConvertEx.ToSqlXmlAll(table));
+            if (CompetitorSales != null)
+            {
+                DataProvider.SetDetailsSalesAvgCompetitors(MainData.ContractId, ConvertEx.ToSqlXml(CompetitorSales, new[] { "ID", "AVG_DAL" }));
+            }
+            if (Competitors != null)
+            {
+                DataProvider.SetCompetitors(MainData.ContractId, ConvertEx.ToSqlXml(Alive(Competitors), new[] { "BRAND_ID", "CONTRACT_END", "BONUS_SUM", "DESCRIPTION" }));
+            }
             MainData.DateSignPlanned = dateSignPlanned.Value.Date;
             MainData.ContractTerm = ContractTerm;
+        }
+
+        private void LoadDocuments()
+        {
+            gridDocuments.DataSource = MainData.ContractId > 0 ? DataProvider.GetPhotoList(MainData.ContractId) : null;
+        }
+
+        /// <summary> Stores a file as a document of the saved contract </summary>
+        internal bool UploadDocument(string path)
+        {
+            if (MainData.ContractId <= 0 || !File.Exists(path))
+            {
+                return false;
+            }
+            int id = DataProvider.InsertFile(MainData.ContractId, Path.GetFileName(path), File.ReadAllBytes(path));
+            LoadDocuments();
+            return id > 0;
+        }
+
+        /// <summary> Writes the focused document to a file </summary>
+        internal bool DownloadDocument(string path)
+        {
+            DataRow row = viewDocuments.GetDataRow(viewDocuments.FocusedRowHandle);
+            byte[] data = row == null ? null : DataProvider.GetPhoto(ConvertEx.ToInt(row["BINARYDATA_ID"]));
+            if (data == null)
+            {
+                return false;
+            }
+            File.WriteAllBytes(path, data);
+            return true;
+        }
+
+        internal void DeleteDocument()
+        {
+            DataRow row = viewDocuments.GetDataRow(viewDocuments.FocusedRowHandle);
+            if (row != null && XtraMessageBox.Show(string.Format(Resource.ConfirmDeleteDoc, row["BINARYDATA_NAME"]), Application.ProductName,
+                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                DataProvider.DeleteFile(ConvertEx.ToInt(row["BINARYDATA_ID"]));
+                LoadDocuments();
+            }
+        }
+
+        private void Upload()
+        {
+            using (var dialog = new OpenFileDialog { Title = Resource.UploadDocTitle })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    UploadDocument(dialog.FileName);
+                }
+            }
+        }
+
+        private void Download()
+        {
+            DataRow row = viewDocuments.GetDataRow(viewDocuments.FocusedRowHandle);
+            if (row == null)
+            {
+                return;
+            }
+            using (var dialog = new SaveFileDialog { Title = Resource.DownloadDocTitle, FileName = Convert.ToString(row["BINARYDATA_NAME"]) })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    DownloadDocument(dialog.FileName);
+                }
+            }
         }
 
         private void InitializeComponent()
@@ -145,7 +260,43 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             AddRow(layout, "Вид оплаты *", comboPaymentKind);
             AddRow(layout, Resource.LabelIsNotBudget, comboBudgetType);
             AddRow(layout, Resource.ContractBudget, comboBudgetOwner);
+
+            var pages = new TabControl { Dock = DockStyle.Fill };
+            GridView view;
+            gridCompetitorSales = CreateList(AddPage(pages, "Продажи конкурентов"), "Средние продажи конкурентов, дал/мес", out view);
+            view.OptionsBehavior.Editable = true;
+            gridDistributors = CreateList(AddPage(pages, "Дистрибьюторы"), "Поставки в ТТ договора", out view);
+            gridEquipment = CreateList(AddPage(pages, "Оборудование ТТ"), "Оборудование в ТТ договора", out view);
+            gridPrevious = CreateList(AddPage(pages, "Предыдущий договор"), "Предыдущий договор клиента", out view);
+            comboBrand = new ComboBox { Width = 150 };
+            gridCompetitors = CreateList(AddPage(pages, "Конкуренты"), "Договоры конкурентов с клиентом", out viewCompetitors, row =>
+            {
+                row["BRAND_ID"] = comboBrand.SelectedValue;
+                row["BRAND_NAME"] = comboBrand.Text;
+                row["CONTRACT_END"] = dateSignPlanned.Value.Date;
+                row["BONUS_SUM"] = 0m;
+            }, comboBrand);
+            TabPage documents = AddPage(pages, "Документы");
+            gridDocuments = CreateList(documents, "Документы и фото договора", out viewDocuments);
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32 };
+            var buttonUpload = new SimpleButton { Text = "Загрузить...", Width = 100 };
+            buttonUpload.Click += (s, e) => Upload();
+            var buttonDownload = new SimpleButton { Text = "Сохранить как...", Width = 120 };
+            buttonDownload.Click += (s, e) => Download();
+            var buttonDelete = new SimpleButton { Text = "Удалить", Width = 90 };
+            buttonDelete.Click += (s, e) => DeleteDocument();
+            buttons.Controls.AddRange(new Control[] { buttonUpload, buttonDownload, buttonDelete });
+            documents.Controls.Add(buttons);
+
+            Controls.Add(pages);
             Controls.Add(layout);
+        }
+
+        private static TabPage AddPage(TabControl pages, string caption)
+        {
+            var page = new TabPage(caption);
+            pages.TabPages.Add(page);
+            return page;
         }
 
         private static void AddRow(TableLayoutPanel layout, string caption, Control editor)

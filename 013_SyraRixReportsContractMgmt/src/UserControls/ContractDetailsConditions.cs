@@ -1,17 +1,22 @@
 using System.Data;
 using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
 using Ixvonex.Reports.BaseReportControl.Utility;
 
 namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
-    /// The conditions tab: the tree of the contract's conditions and whether SKUs may be added.
+    /// The conditions tab: the tree of the contract's conditions, whether SKUs may be added and the
+    /// volume terms by SKU, which are edited here.
     /// </summary>
     public class ContractDetailsConditions : CommonBaseControl
     {
         private TreeList treeList;
         private CheckBox checkAllowAddSku;
+        private GridControl gridSku;
+        internal GridView viewSku;
 
         public ContractDetailsConditions()
         {
@@ -21,6 +26,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         public TreeList TreeList
         {
             get { return treeList; }
+        }
+
+        internal DataTable SkuConditions
+        {
+            get { return gridSku.DataSource as DataTable; }
         }
 
         internal bool AllowAddSku
@@ -34,12 +44,18 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             DataTable conditions = DataProvider.GetConditionsFields(MainData.ContractId);
             treeList.DataSource = conditions;
             treeList.ExpandAll();
+            gridSku.DataSource = DataProvider.GetConditionsBySKU(MainData.ContractId);
             AllowAddSku = conditions != null && conditions.Rows.Count > 0 && ConvertEx.ToBool(conditions.Rows[0]["ALLOW_ADD_SKU"]);
         }
 
         public override void SaveData()
         {
             DataProvider.SetConditionsFields(MainData.ContractId, AllowAddSku);
+            if (SkuConditions != null)
+            {
+                // A contract that does not allow adding SKUs keeps only the SKUs it already had.
+                DataProvider.SetConditionsBySKU(MainData.ContractId, ConvertEx.ToSqlXml(Alive(SkuConditions), new[] { "SKU_NAME", "MONTH_DAL" }));
+            }
         }
 
         /// <summary> The whole tree is printed expanded </summary>
@@ -56,7 +72,14 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         {
             checkAllowAddSku = new CheckBox { Text = "Разрешено добавлять SKU", Dock = DockStyle.Top };
             treeList = new TreeList { Dock = DockStyle.Fill, KeyFieldName = "ID", ParentFieldName = "PARENT_ID" };
-            Controls.Add(treeList);
+            var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+            split.Panel1.Controls.Add(treeList);
+            gridSku = CreateList(split.Panel2, "Условия по объему SKU, дал/мес", out viewSku, row =>
+            {
+                row["SKU_NAME"] = "SKU";
+                row["MONTH_DAL"] = 0m;
+            });
+            Controls.Add(split);
             Controls.Add(checkAllowAddSku);
         }
     }

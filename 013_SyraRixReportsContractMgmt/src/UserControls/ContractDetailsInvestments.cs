@@ -1,4 +1,5 @@
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
@@ -8,8 +9,9 @@ using Ixvonex.Reports.BaseReportControl.Utility;
 namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
-    /// The investments tab: the contract's base investment indicators, its investments by period
-    /// and the monthly budget plan, which is edited here.
+    /// The investments tab: the contract's base investment indicators (its target volume edited
+    /// here), its investments by period, the monthly budget plan and the expenses plan, which are
+    /// edited here, and the state indicators of its outlets.
     /// </summary>
     public class ContractDetailsInvestments : CommonBaseControl
     {
@@ -21,6 +23,10 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private GridView viewBudget;
         private Label labelMaco;
         private DataTable budgetPlan;
+        private GridControl gridExpenses;
+        internal GridView viewExpenses;
+        private GridControl gridOutletIndicators;
+        private GridView viewOutletIndicators;
 
         public ContractDetailsInvestments()
         {
@@ -32,12 +38,25 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             get { return budgetPlan; }
         }
 
+        internal DataTable BaseIndicators
+        {
+            get { return gridIndicators.DataSource as DataTable; }
+        }
+
+        internal DataTable Expenses
+        {
+            get { return gridExpenses.DataSource as DataTable; }
+        }
+
         public override void LoadData()
         {
             gridIndicators.DataSource = DataProvider.GetInvestmentDetails(MainData.ContractId);
             gridInvestments.DataSource = DataProvider.GetIndicatorsTable(MainData.ContractId);
             budgetPlan = DataProvider.GetBudgetPlan(MainData.ContractId);
             gridBudget.DataSource = budgetPlan;
+            gridExpenses.DataSource = DataProvider.GetExpensesPlan(MainData.ContractId);
+            gridOutletIndicators.DataSource = DataProvider.GetIndicators(MainData.ContractId,
+                CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0], string.Empty);
             labelMaco.Text = string.Format("MACO / дал: {0:N2}", MainData.ContractId > 0 ? DataProvider.GetAverageMacoPerDal(MainData.ContractId) : 0m);
         }
 
@@ -58,19 +77,37 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             {
                 DataProvider.SetBudgetPlan(MainData.ContractId, ConvertEx.ToSqlXml(budgetPlan, new[] { "MONTH_NUM", "PLAN_SUM" }));
             }
+            if (BaseIndicators != null)
+            {
+                DataProvider.SetInvestmentsFields(MainData.ContractId, ConvertEx.ToSqlXml(BaseIndicators, new[] { "INDICATOR_ID", "VALUE" }));
+                DataProvider.SetIndicatorsSumTable(MainData.ContractId, ConvertEx.ToSqlXml(BaseIndicators, new[] { "INDICATOR_ID", "VALUE" }));
+            }
+            if (Expenses != null)
+            {
+                DataProvider.SetExpensesPlan(MainData.ContractId, ConvertEx.ToSqlXml(Alive(Expenses), new[] { "EXPENSE_NAME", "MONTH_NUM", "EXPENSE_SUM" }));
+            }
         }
 
         private void InitializeComponent()
         {
             labelMaco = new Label { Dock = DockStyle.Top, Height = 22 };
-            var layout = new TableLayoutPanel { Dock = DockStyle.Fill, RowCount = 3, ColumnCount = 1 };
+            var layout = new TableLayoutPanel { Dock = DockStyle.Fill, RowCount = 3, ColumnCount = 2 };
             for (int i = 0; i < 3; i++)
             {
                 layout.RowStyles.Add(new RowStyle(SizeType.Percent, 33.3f));
             }
-            gridIndicators = CreateGrid(layout, DockStyle.Fill, false, out viewIndicators);
+            layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+            layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
+            gridIndicators = CreateGrid(layout, DockStyle.Fill, true, out viewIndicators);
             gridInvestments = CreateGrid(layout, DockStyle.Fill, false, out viewInvestments);
             gridBudget = CreateGrid(layout, DockStyle.Fill, true, out viewBudget);
+            gridExpenses = CreateList(layout, "План расходов", out viewExpenses, row =>
+            {
+                row["EXPENSE_NAME"] = "Расход";
+                row["MONTH_NUM"] = 1;
+                row["EXPENSE_SUM"] = 0m;
+            });
+            gridOutletIndicators = CreateList(layout, "Показатели ТТ договора", out viewOutletIndicators);
             Controls.Add(layout);
             Controls.Add(labelMaco);
         }

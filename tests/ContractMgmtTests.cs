@@ -97,6 +97,97 @@ namespace Tests
             Assert.Empty(details.GetControl<ContractDetailsControlGroup>().AvailableOutlets.Rows);
         }
 
+        /// <summary> A new contract of client 3 (on trade, two months) with one outlet, saved, its budget plan filled </summary>
+        private static ContractDetailsControl NewSavedContract()
+        {
+            List.comboClient.SelectedValue = 3;
+            List.comboChannel.SelectedValue = 1;
+            List.numTerm.Value = 2;
+            List.NewContract();
+            ContractDetailsControl details = ((ContractDetailsTab)AllerelUIControl.Bruc.TabControl.SelectedTabPage).Content;
+            var common = details.GetControl<ContractDetailsCommon>();
+            common.ContractNumber = "ДС-T-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            common.comboPaymentSchema.SelectedValue = 1;
+            common.comboPaymentKind.SelectedValue = 3;
+            var addresses = details.GetControl<ContractDetailsAddresses>();
+            addresses.viewAvailable.FocusedRowHandle = 0;
+            addresses.AddFocusedOutlet();
+            Assert.True(details.SaveContract());
+            foreach (DataRow row in details.GetControl<ContractDetailsInvestments>().BudgetPlan.Rows)
+                row["PLAN_SUM"] = 5000m;
+            return details;
+        }
+
+        [Fact]
+        public void CommonPageSavesCompetitorsAndKeepsDocuments()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var common = details.GetControl<ContractDetailsCommon>();
+            common.CompetitorSales.Select("ID = 1")[0]["AVG_DAL"] = 33m;
+            common.Competitors.Rows.Add(2, "Жигулевское", new DateTime(2025, 3, 31), 7000m, "Разлив");
+            Assert.True(details.SaveContract());
+            Assert.Equal(33m, Convert.ToDecimal(Scalar("SELECT AVG_DAL FROM CM_ContractConcurrentSales WHERE CONTRACT_ID = {0} AND BRAND_ID = 1", details.ContractId)));
+            Assert.Equal(7000m, Convert.ToDecimal(common.Competitors.Rows.Cast<DataRow>().Single()["BONUS_SUM"]));
+
+            string file = System.IO.Path.GetTempFileName(), copy = file + ".copy";
+            System.IO.File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+            Assert.True(common.UploadDocument(file));
+            common.viewDocuments.FocusedRowHandle = 0;
+            Assert.True(common.DownloadDocument(copy));
+            Assert.Equal(new byte[] { 1, 2, 3 }, System.IO.File.ReadAllBytes(copy));
+            common.DeleteDocument();
+            Assert.Empty(common.Documents.Rows);
+        }
+
+        [Fact]
+        public void InvestmentsPageSavesExpensesPlanAndIndicatorsSummary()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var investments = details.GetControl<ContractDetailsInvestments>();
+            investments.Expenses.Rows.Add("Аренда витрины", 2, 500m);
+            Assert.True(details.SaveContract());
+            Assert.Equal("Аренда витрины", investments.Expenses.Rows.Cast<DataRow>().Single()["EXPENSE_NAME"]);
+            Assert.Equal(3L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM CM_ContractIndicatorSummary WHERE CONTRACT_ID = {0}", details.ContractId)));
+        }
+
+        [Fact]
+        public void ConditionsPageSavesVolumeTermsBySku()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var conditions = details.GetControl<ContractDetailsConditions>();
+            conditions.AllowAddSku = true;
+            conditions.SkuConditions.Rows.Add("Светлое 0,5 ст", 12.5m);
+            Assert.True(details.SaveContract());
+            Assert.Equal(12.5m, Convert.ToDecimal(conditions.SkuConditions.Rows.Cast<DataRow>().Single()["MONTH_DAL"]));
+        }
+
+        [Fact]
+        public void AdvertPageSavesPlannedChangesAndActivities()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var advert = details.GetControl<ContractDetailsAdvert>();
+            advert.PlannedChanges.Rows.Add(2, "Зонты", new DateTime(2025, 5, 1), "Новые зонты");
+            DataRow planned = advert.PlannedAdvert.NewRow();
+            planned["ACTIVITY_ID"] = 1;
+            planned["MONTH_NUM"] = 2;
+            planned["EVENTS"] = 3;
+            advert.PlannedAdvert.Rows.Add(planned);
+            Assert.True(details.SaveContract());
+            Assert.Equal("Новые зонты", advert.PlannedChanges.Rows.Cast<DataRow>().Single()["DESCRIPTION"]);
+            Assert.Equal(3, Convert.ToInt32(advert.PlannedAdvert.Rows.Cast<DataRow>().Single()["EVENTS"]));
+        }
+
+        [Fact]
+        public void AddressesPageSavesOutletComment()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var addresses = details.GetControl<ContractDetailsAddresses>();
+            addresses.gridView.FocusedRowHandle = 0;
+            addresses.CommentFocusedOutlet("Вход со двора");
+            Assert.True(details.SaveContract());
+            Assert.Equal("Вход со двора", Scalar("SELECT COMMENT FROM CM_ContractOutlet WHERE CONTRACT_ID = {0}", details.ContractId));
+        }
+
         [Fact]
         public void NewContractIsCreatedThenEditedAndSavedInTwoSteps()
         {

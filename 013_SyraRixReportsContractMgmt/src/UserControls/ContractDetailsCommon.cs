@@ -34,7 +34,7 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private GridControl gridDocuments;
         internal GridView viewCompetitors;
         internal GridView viewDocuments;
-        private ComboBox comboBrand;
+        internal ComboBox comboBrand;
 
         public ContractDetailsCommon()
         {

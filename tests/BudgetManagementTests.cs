@@ -162,6 +162,41 @@ namespace Tests
         }
 
         [Fact]
+        public void InWork_RefusedByTheProcedureShowsItsMessage()
+        {
+            BudgetManagementControl control = Open(2024, 0, -1);
+            control.tabControl.SelectedTabPageIndex = 1;
+            var grid = control.gridInitiatives.Controls.OfType<DataGridView>().Single();
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(control.viewInitiatives.GetRowCellValue(r.Index, "Initiative_id"), 4)).Selected = true;
+            string message = null;
+            var timer = new Timer { Interval = 100, Enabled = true };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box == null) return;
+                timer.Dispose();
+                message = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+                box.Close();
+            };
+            control.btnInWork.Enabled = true;
+            control.btnInWork.PerformClick();
+            Assert.StartsWith("Only initiatives counted in the budget can be set in work", message);
+        }
+
+        [Fact]
+        public void Import_KeepsTheChosenRegionFilter()
+        {
+            BudgetManagementControl control = Open(2024, 0, -1);
+            control.cmbRegion.SelectedValue = 12;
+            string file = MakeFile(YearRow("2024"), Header, BudgetRow("Moscow obl", "Zhiguli", 0.5, "Bottle", 1300, 110),
+                BudgetRow("Tula", "Baltika", 0.45, "can", 700, 60));
+            control.ImportFile(file);
+            Assert.Equal(1, control.viewMACO.RowCount);
+            File.Delete(file);
+        }
+
+        [Fact]
         public void Import_RejectsTheWholeFileForARowThatIsNoNumber()
         {
             BudgetManagementControl control = Open(2024, 0, -1);

@@ -191,6 +191,7 @@ namespace SyraRix.Reports.BudgetManagement
             Utility.Utility.MatchRecords(data, ToMapping(DataProvider.RegionMapping), ToMapping(DataProvider.SKUMapping));
             importedData = data;
             ShowMACO(data.Data);
+            FilterMACO();
             int unmatched = Unmatched.Count();
             lblStatus.Text = string.Format("Загружено строк: {0}, не сопоставлено: {1}", data.Data.Rows.Count, unmatched);
             return unmatched;
@@ -242,11 +243,13 @@ namespace SyraRix.Reports.BudgetManagement
             }
             catch (Exception ex)
             {
-                if (!(ex is WrongFormatException || ex is FormatException || ex is SqlException || ex is InvalidOperationException))
+                // The data access layer wraps the database's error in a plain Exception: the procedure's message is inside.
+                Exception shown = ex.InnerException is SqlException ? ex.InnerException : ex;
+                if (!(shown is WrongFormatException || shown is FormatException || shown is SqlException || shown is InvalidOperationException))
                 {
                     throw;
                 }
-                XtraMessageBox.Show(ex.Message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                XtraMessageBox.Show(shown.Message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

@@ -232,6 +232,66 @@ namespace Tests
         }
 
         [Fact]
+        public void PaymentWithoutDateIsRefusedAndRefreshKeepsTheColumnsInTheTablesOrder()
+        {
+            var control = Open(3, 1);
+            var form = new Form { Width = 1000, Height = 600 };
+            form.Controls.Add(control);
+            form.Show();
+            control.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
+            var buttons = control.PaymentsGrid.Parent.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().ToList();
+            var grid = control.PaymentsGrid;
+            buttons.Single(b => b.Text == "Добавить").PerformClick();
+            grid.CurrentCell = grid.CurrentRow.Cells["Comment"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = "Без даты";
+            string message = null;
+            var timer = new Timer { Interval = 100, Enabled = true };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box == null) return;
+                timer.Dispose();
+                message = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+                box.Close();
+            };
+            buttons.Single(b => b.Text == "Сохранить").PerformClick();
+            buttons.Single(b => b.Text == "Обновить").PerformClick();
+            grid.Refresh();
+
+            Assert.Equal("String was not recognized as a valid DateTime.", message);
+            Assert.DoesNotContain(Table(grid).Rows.Cast<DataRow>(), r => r["Comment"].Equals("Без даты"));
+            Assert.Equal(Table(grid).Columns.Cast<DataColumn>().Select(c => c.ColumnName),
+                grid.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex).Select(c => c.DataPropertyName));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void DropDownsShowNamesNotIds()
+        {
+            var control = Open(3, 1);
+            var payment = control.PaymentsGrid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["paymentPartner_id"].Value.Equals(1L));
+            Assert.Equal(new object[] { "Дистрибьютор Центр", "Москва", "Аренда транспорта" },
+                new[] { "distr_id", "Region_id", "agentPayment_id" }.Select(c => payment.Cells[c].FormattedValue));
+            var employee = control.EmployeesGrid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["Sector_id"].Value, 1003));
+            Assert.Equal("2/2", employee.Cells["WorkSchema"].FormattedValue);
+        }
+
+        [Fact]
+        public void SavedBaseRefreshesTheCosts()
+        {
+            var control = Open(3, 1);
+            object before = Row(Table(control.CostGrid), "Region_name", "Москва")["Total"];
+            Table(control.EmployeesGrid).Rows.Find(new object[] { 1001, 3 })["Salary1"] = 61000m;
+
+            control.SaveEmployees();
+
+            object after = Row(Table(control.CostGrid), "Region_name", "Москва")["Total"];
+            Assert.NotEqual(before, after);
+            Assert.Equal(Row(DataProvider.GetCostForecast(3, 10, "11,12,13"), "Region_name", "Москва")["Total"], after);
+        }
+
+        [Fact]
         public void LoginSwitchReadsTheAccessAgain()
         {
             string own = HostConfiguration.DBSqlConnection;

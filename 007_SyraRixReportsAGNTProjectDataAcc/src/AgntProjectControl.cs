@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Linq;
@@ -57,7 +58,10 @@ namespace SyraRix.Reports.AGNTProject
             _tabs.TabPages.Add(NewPage("База сотрудников", _employeesGrid,
                 NewEditButton("Сохранить", (s, e) => SaveEmployees()), NewEditButton("Пересчитать", (s, e) => RecalcEmployees())));
             _tabs.TabPages.Add(NewPage("Выплаты партнёрам", _paymentsGrid, _allHistoryBox,
-                NewButton("Обновить", (s, e) => LoadPayments()), NewEditButton("Сохранить", (s, e) => SavePayments()), _distribRegionsLabel));
+                NewButton("Обновить", (s, e) => LoadPayments()), NewEditButton("Добавить", (s, e) => AddPayment()), NewEditButton("Сохранить", (s, e) => SavePayments()),
+                _distribRegionsLabel));
+            // Mono's grid loses its rows when a row typed into its new-row line is committed: payments are added by the button.
+            _paymentsGrid.AllowUserToAddRows = false;
             _paymentsGrid.CurrentCellChanged += (s, e) => ShowDistribRegions();
 
             var settings = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 2 };
@@ -193,14 +197,14 @@ namespace SyraRix.Reports.AGNTProject
         private void LoadEmployees()
         {
             var table = DataProvider.GetEmployeesBase(CurrentPeriod.Id, RegionIdList);
-            _employeesGrid.Columns.Clear();
-            _employeesGrid.DataSource = table;
+            AddColumns(_employeesGrid, table);
             if (table == null)
                 return;
             SetLookup(_employeesGrid, "WorkSchema", new WorkSchemaList().WorkSchemata, "WorkSchemaId", "WorkSchemaName");
             SetLookup(_employeesGrid, "Status", new StatusSectorList().StatusSector, "StatusSectorId", "StatusSectorName");
             foreach (var code in CompensationCodes)
                 SetLookup(_employeesGrid, code + "Compensation_LimitID", DataProvider.GetLimitsOfSpendsByCode(CurrentPeriod.Id, code, 0), "limits_id", "value");
+            _employeesGrid.DataSource = table;
         }
 
         /// <summary>
@@ -221,6 +225,7 @@ namespace SyraRix.Reports.AGNTProject
             }
             var result = DataProvider.SaveEmployeesBase();
             LoadEmployees();
+            LoadCosts(_costForecast);
             if (result == null || result.Tables.Count == 0)
                 return null;
             var errors = result.Tables[0].Rows.Cast<DataRow>().Where(r => r["Error"] != DBNull.Value).ToList();
@@ -233,6 +238,7 @@ namespace SyraRix.Reports.AGNTProject
         {
             DataProvider.RecalcEmployeesBase(CurrentPeriod.Id);
             LoadEmployees();
+            LoadCosts(_costForecast);
         }
 
         #endregion
@@ -242,11 +248,21 @@ namespace SyraRix.Reports.AGNTProject
         public void LoadPayments()
         {
             var table = DataProvider.GetPartnerPayments(_allHistoryBox.Checked ? 1 : 0, CurrentPeriod.Id, RegionIdList);
-            _paymentsGrid.Columns.Clear();
-            _paymentsGrid.DataSource = table;
+            AddColumns(_paymentsGrid, table);
             SetLookup(_paymentsGrid, "distr_id", DataProvider.GetDistrib(CurrentPeriod.Id, 0, RegionIdList), "distr_id", "distr_name");
             SetLookup(_paymentsGrid, "Region_id", DataProvider.GetRegions(), "Id", "Name");
             SetLookup(_paymentsGrid, "agentPayment_id", DataProvider.GetAgentPaymentTypesDistrib(0), "agentPayment_id", "typeAgentPayment");
+            _paymentsGrid.DataSource = table;
+        }
+
+        /// <summary>Adds an empty payment row to the grid's table, to be filled in and saved.</summary>
+        public void AddPayment()
+        {
+            var table = _paymentsGrid.DataSource as DataTable;
+            if (table == null)
+                return;
+            table.Rows.Add(table.NewRow());
+            _paymentsGrid.CurrentCell = _paymentsGrid.Rows[_paymentsGrid.Rows.Count - 1].Cells["distr_id"];
         }
 
         private void ShowDistribRegions()
@@ -328,8 +344,12 @@ namespace SyraRix.Reports.AGNTProject
 
         #region Costs
 
+        /// <summary>Whether the costs tab shows the forecast (else the fact); a save of the base reloads the same.</summary>
+        private bool _costForecast = true;
+
         public void LoadCosts(bool forecast)
         {
+            _costForecast = forecast;
             _costGrid.DataSource = forecast
                 ? DataProvider.GetCostForecast(CurrentPeriod.Id, _bonusPercentBox.Value, RegionIdList)
                 : DataProvider.GetCostFact(CurrentPeriod.Id, RegionIdList);
@@ -346,6 +366,15 @@ namespace SyraRix.Reports.AGNTProject
         {
             var grid = new DataGridView { Dock = DockStyle.Fill };
             grid.DataError += (s, e) => e.ThrowException = false;
+            grid.CellFormatting += (s, e) =>
+            {
+                var lookup = grid.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn;
+                if (lookup != null && e.Value != null && e.Value != DBNull.Value)
+                {
+                    e.Value = DisplayText(lookup, e.Value);
+                    e.FormattingApplied = true;
+                }
+            };
             return grid;
         }
 
@@ -379,6 +408,39 @@ namespace SyraRix.Reports.AGNTProject
             var group = new GroupBox { Text = text, Dock = DockStyle.Fill };
             group.Controls.Add(body);
             return group;
+        }
+
+        /// <summary>
+        /// Unbinds the grid and makes a column for each column of the table, in the table's order. The columns are
+        /// made (and the id columns replaced by drop-downs) before the rows are bound again, so that no row holds
+        /// cells of a replaced column, and a later binding does not move them.
+        /// </summary>
+        private static void AddColumns(DataGridView grid, DataTable table)
+        {
+            grid.CancelEdit();
+            grid.DataSource = null;
+            grid.Columns.Clear();
+            grid.AutoGenerateColumns = false;
+            if (table == null)
+                return;
+            foreach (DataColumn column in table.Columns)
+            {
+                DataGridViewColumn gridColumn = column.DataType == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                gridColumn.Name = gridColumn.HeaderText = gridColumn.DataPropertyName = column.ColumnName;
+                grid.Columns.Add(gridColumn);
+            }
+        }
+
+        /// <summary>The display member's text of the drop-down's item whose value member is the given id.</summary>
+        private static string DisplayText(DataGridViewComboBoxColumn lookup, object value)
+        {
+            foreach (object item in ListBindingHelper.GetList(lookup.DataSource) as System.Collections.IList)
+            {
+                PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(item);
+                if (Convert.ToString(properties[lookup.ValueMember].GetValue(item)) == Convert.ToString(value))
+                    return Convert.ToString(properties[lookup.DisplayMember].GetValue(item));
+            }
+            return Convert.ToString(value);
         }
 
         /// <summary>Shows an id column as a drop-down of names from the given list.</summary>

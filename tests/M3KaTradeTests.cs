@@ -1,5 +1,6 @@
 extern alias M3KaTrade;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -127,6 +128,45 @@ namespace Tests
             Assert.DoesNotContain("Дмитриев М.1", text);
             foreach (string file in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(path) + "*")) File.Delete(file);
             foreach (string folder in Directory.GetDirectories(Path.GetTempPath(), Path.GetFileName(path) + "*")) Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void SettingsWithPlanInputReloadTheReportTabsForTheNewDate()
+        {
+            var control = Open(form => { form.SelectM2(201); form.SelectAllM1(); });
+            Forms.WhenShown<M3KaTradeSettingsForm>(form =>
+            {
+                form.chkPlanInput.Checked = true;
+                form.ReportDate = Day.AddDays(1);
+                form.btnOk.PerformClick();
+            });
+            ((DevExpress.XtraBars.BarButtonItem)typeof(BaseReportUserControl).GetField("btnSettings", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control)).PerformClick();
+            var m1 = control.TabControl.TabPages.OfType<BaseTab>().Single(t => t.Text == "M1 за день");
+            Assert.Equal(Day.AddDays(1), m1.SheetSettings.Single(p => p.SqlParamName == "@Date").Value);
+            Assert.NotNull(PlanTab<PlanTreeBase>(control, "Продукция"));
+        }
+
+        [Fact]
+        public void ClosingWithAnUnsavedPlanAsksAndSavesOnYes()
+        {
+            Forms.WhenShown<M3KaTradeSettingsForm>(form => { form.ReportDate = Day; form.SetDsmId(301); form.chkPlanInput.Checked = true; form.btnOk.PerformClick(); });
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(165, "M3 KA trade"));
+            var plan = PlanTab<PlanTreeBase>((AllerelUIControl)ui.ReportControl, "Сети");
+            plan.Plan.Rows[1]["TargetMixMonthly"] = 77m;
+            var answers = new Queue<DialogResult>(new[] { DialogResult.Cancel, DialogResult.Yes, DialogResult.OK });
+            var timer = new Timer { Interval = 100, Enabled = true };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box != null) box.DialogResult = answers.Dequeue();
+            };
+            Assert.False(ui.AllowClose());
+            Assert.True(ui.AllowClose());
+            timer.Dispose();
+            Assert.Empty(answers);
+            plan.LoadData(301, Day);
+            Assert.Equal(77m, Convert.ToDecimal(plan.Plan.Rows[1]["TargetMixMonthly"]));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using Ixvonex.Reports.Common;
 using ModularWinApp.Core.Interfaces;
 using SyraRix.Reports.M3KaTrade;
@@ -57,8 +58,23 @@ namespace CyvaLia
         {
         }
 
+        /// <summary>
+        /// Unsaved plans: Yes saves and closes, No closes without saving, Cancel keeps the report open.
+        /// </summary>
         public bool AllowClose()
         {
+            if (_reportControl != null && _reportControl.HasUnsavedData())
+            {
+                DialogResult result = XtraMessageBox.Show(Resource.SaveData, Resource.DataNotSaved, MessageBoxButtons.YesNoCancel);
+                if (result == DialogResult.Cancel)
+                {
+                    return false;
+                }
+                if (result == DialogResult.Yes && _reportControl.SaveUnsavedData())
+                {
+                    XtraMessageBox.Show(Resource.DataSaved);
+                }
+            }
             return true;
         }
     }

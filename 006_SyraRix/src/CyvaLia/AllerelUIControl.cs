@@ -285,6 +285,7 @@ namespace CyvaLia
         /// </summary>
         public bool HasUnsavedData()
         {
+            if (_skuPlanControl.IsChanged || _indicatorsPlanControl.IsChanged || _networkPlanControl.IsChanged || _paramConfig.IsChanged) return true;
             foreach (XtraTabPage page in tabManager.TabPages)
             {
                 if (page is BaseTab)
@@ -302,6 +303,10 @@ namespace CyvaLia
         public bool SaveUnsavedData()
         {
             bool result = true;
+            if (_skuPlanControl.IsChanged) _skuPlanControl.SaveChanges();
+            if (_indicatorsPlanControl.IsChanged) _indicatorsPlanControl.SaveChanges();
+            if (_networkPlanControl.IsChanged) _networkPlanControl.SaveChanges();
+            if (_paramConfig.IsChanged) _paramConfig.SaveChanges();
             foreach (XtraTabPage page in tabManager.TabPages)
             {
                 if (page is BaseTab)

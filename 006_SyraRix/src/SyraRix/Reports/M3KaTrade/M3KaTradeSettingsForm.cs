@@ -86,17 +86,13 @@ namespace SyraRix.Reports.M3KaTrade
         }
 
         /// <summary>
-        /// Вкладки отчета вида отчета; при вводе планов вкладок отчета нет
+        /// Вкладки отчета вида отчета; при вводе планов они остаются рядом с вкладками планов
         /// </summary>
         public List<SheetParamCollection> SheetParamsList
         {
             get
             {
                 var result = new List<SheetParamCollection>();
-                if (IsPlanInput)
-                {
-                    return result;
-                }
                 string m2Ids = String.Join(SqlConstants.DELIMITER_ID_LIST, M2List.Select(i => i.Value));
                 string m1Ids = String.Join(SqlConstants.DELIMITER_ID_LIST, M1List.Select(i => i.Value));
                 var tabs = ReportType == TableType.DailyMerch

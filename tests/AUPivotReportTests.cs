@@ -45,6 +45,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ToolbarExportWritesThePivotUnderTheReportsExcelName()
+        {
+            var control = (AllerelUIControl)Open("Летний бар 2019").ReportControl;
+            Assert.Equal(ALLERELConst.frptexlReport, control.TabControl.SelectedTabPage.Text + ".xls");
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, control.btnExportTo.Visibility);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            typeof(Ixvonex.Reports.BaseReportControl.BaseReportUserControl).GetMethod("ExportPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { control.TabControl.SelectedTabPage, Ixvonex.Reports.BaseReportControl.ExportToType.Xls, file });
+            using (var stream = File.OpenRead(file))
+            {
+                var sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(stream).GetSheetAt(0);
+                Assert.Equal("Grand Total||400|389|150|143|550|532", string.Join("|", sheet.GetRow(sheet.LastRowNum).Cells.Select(c => c.ToString())));
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
         public void DialogRefusesNoCampaignAndCancelOpensNothing()
         {
             string refusal = null;

@@ -1,17 +1,22 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 using DevExpress.XtraPivotGrid;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraPrintingLinks;
+using DevExpress.XtraTab;
+using Ixvonex.Reports.BaseReportControl;
 
 namespace CyvaLia
 {
     /// <summary>
     /// The campaign pivot: the chosen campaign's outlets, planned and sold quantities by M4, M3 and SKU; the
-    /// layout is read back from the last session and saved on close (ReportOptions).
+    /// layout is read back from the last session and saved on close (ReportOptions). The report toolbar exports the
+    /// pivot; its page is named after the Excel file (ALLERELConst.frptexlReport), which the Save As dialog proposes.
     /// </summary>
-    class AllerelUIControl : XtraUserControl
+    class AllerelUIControl : BaseReportUserControl
     {
         /// <summary>The campaigns, read by Prepare for the campaign dialog.</summary>
         public static DataTable Actions;
@@ -52,6 +57,15 @@ namespace CyvaLia
             }
             ReportOptions.reportControl = pivotGrid;
             ReportOptions.LoadOptions();
+            MenuButtonsRendering += (s, e) => e.ShowParametersBtn = e.ShowSaveBtn = e.ShowPrintBtn = e.ShowPrintAllBtn = e.ShowExportAllBtn = false;
+            PrepareExport += (s, page, type) =>
+            {
+                var link = new CompositeLink(new PrintingSystem());
+                link.Links.Add(new PrintableComponentLink { Component = pivotGrid });
+                return link;
+            };
+            btnClose.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
+            RenderMenuButtons();
         }
 
         internal PivotGridControl Pivot
@@ -69,6 +83,9 @@ namespace CyvaLia
             pivotGrid.BeginInit();
             SuspendLayout();
             pivotGrid.Dock = DockStyle.Fill;
+            var page = new XtraTabPage { Text = Path.GetFileNameWithoutExtension(ALLERELConst.frptexlReport) };
+            page.Controls.Add(pivotGrid);
+            tabManager.TabPages.Add(page);
             pivotGrid.Fields.AddRange(
                 new PivotGridField("M4", PivotArea.RowArea) { Caption = "M4" },
                 new PivotGridField("M3", PivotArea.RowArea) { Caption = "M3" },
@@ -78,7 +95,6 @@ namespace CyvaLia
                 new PivotGridField("SKU", PivotArea.ColumnArea) { Caption = "SKU" },
                 new PivotGridField("PlanQty", PivotArea.DataArea) { Caption = "План" },
                 new PivotGridField("FactQty", PivotArea.DataArea) { Caption = "Факт" });
-            Controls.Add(pivotGrid);
             Name = "AllerelUIControl";
             Size = new System.Drawing.Size(900, 500);
             pivotGrid.EndInit();

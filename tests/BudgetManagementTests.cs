@@ -181,7 +181,7 @@ namespace Tests
             };
             control.btnInWork.Enabled = true;
             control.btnInWork.PerformClick();
-            Assert.StartsWith("Only initiatives counted in the budget can be set in work", message);
+            Assert.Equal("Only initiatives counted in the budget can be set in work", message);
         }
 
         [Fact]

@@ -249,7 +249,8 @@ namespace SyraRix.Reports.BudgetManagement
                 {
                     throw;
                 }
-                XtraMessageBox.Show(shown.Message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                // A SqlException's Message repeats its error once per copy the client got: the first one is shown.
+                XtraMessageBox.Show(shown is SqlException ? ((SqlException)shown).Errors[0].Message : shown.Message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 

@@ -278,13 +278,21 @@ namespace Tests
         }
 
         [Fact]
-        public void SavedBaseRefreshesTheCosts()
+        public void SalaryTypedInTheBaseIsSavedAndRefreshesTheCosts()
         {
             var control = Open(3, 1);
+            var form = new Form { Width = 1000, Height = 600 };
+            form.Controls.Add(control);
+            form.Show();
             object before = Row(Table(control.CostGrid), "Region_name", "Москва")["Total"];
-            Table(control.EmployeesGrid).Rows.Find(new object[] { 1001, 3 })["Salary1"] = 61000m;
+            var grid = control.EmployeesGrid;
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["Sector_id"].Value, 1001)).Cells["Salary1"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = "61000";
+            grid.CurrentCell = grid.CurrentRow.Cells["ConstPart_sum"];
 
             control.SaveEmployees();
+            form.Dispose();
 
             object after = Row(Table(control.CostGrid), "Region_name", "Москва")["Total"];
             Assert.NotEqual(before, after);

@@ -217,6 +217,8 @@ namespace SyraRix.Reports.AGNTProject
             if (table == null)
                 return null;
             _employeesGrid.EndEdit();
+            // The current row's edit is committed too, so that its changes count as Modified.
+            _employeesGrid.BindingContext[table].EndCurrentEdit();
             DataProvider.InitBeforeSaveEmployeesBase();
             foreach (DataRow row in table.Rows)
             {
@@ -281,6 +283,7 @@ namespace SyraRix.Reports.AGNTProject
         {
             var table = _paymentsGrid.DataSource as DataTable;
             _paymentsGrid.EndEdit();
+            _paymentsGrid.BindingContext[table].EndCurrentEdit();
             DataProvider.InitBeforeSavePartnerPayment();
             foreach (DataRow row in table.Rows)
             {

@@ -140,6 +140,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ExportToHtmlWritesHtmlNotAWorkbook()
+        {
+            var info = new ReportInfo { ReportDates = new Ixvonex.Reports.BaseReportControl.CommonFunctionality.DateInterval { To = new DateTime(2020, 6, 30) } };
+            var tab = new MainTab(info, DataProvider.GetMainReportData(info));
+            string path = Path.Combine(Path.GetTempPath(), "equipment-" + Guid.NewGuid() + ".html");
+            tab.ExportToXls(path, ExportToType.Html);
+            string html = File.ReadAllText(path);
+            File.Delete(path);
+            Assert.StartsWith("<", html.TrimStart());
+            Assert.Contains("<td>INV-0004</td>", html);
+        }
+
+        [Fact]
+        public void SaveIsNotOffered()
+        {
+            WhenSettingsShown(form => form.btnOk.PerformClick());
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(178, "Учет оборудования"));
+            var save = (DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui.ReportControl);
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
+        }
+
+        [Fact]
         public void ExporterFillsTheTemplateWithTheEquipmentOfTheChosenRM()
         {
             // The exporter takes Template_178.xlsx from the working directory and fills a copy from ##final<@@SPID>.

@@ -104,6 +104,57 @@ namespace Tests
             File.Delete(file);
         }
 
+        private static DevExpress.XtraBars.BarItemVisibility SaveButton(MainTab tab)
+        {
+            var control = (BaseReportUserControl)tab.Parent.Parent;
+            return ((DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control)).Visibility;
+        }
+
+        [Fact]
+        public void ReadWriteUserCorrectsStatusSerialAndCommentOnly()
+        {
+            // The stand-in's login "tester" has the right 'RW'.
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)Open().MainControl.Grid.MainView;
+            Assert.True(view.Columns["InventoryStatus"].OptionsColumn.AllowEdit);
+            Assert.True(view.Columns["Serial_No_Found"].OptionsColumn.AllowEdit);
+            Assert.False(view.Columns["Invent_No"].OptionsColumn.AllowEdit);
+        }
+
+        [Fact]
+        public void ReadUserGetsNoEditingAndNoSaveButtonOnFirstLoad()
+        {
+            string connection = HostConfiguration.DBSqlConnection;
+            HostConfiguration.DBSqlConnection = connection.Replace("User ID=tester", "User ID=guest_user");
+            DataAccessLayer.SetConnectionStringToDefault();
+            DataAccessLayer.OpenConnection();
+            try
+            {
+                MainTab tab = Open();
+                Assert.False(((DevExpress.XtraGrid.Views.Grid.GridView)tab.MainControl.Grid.MainView).Columns["Comment"].OptionsColumn.AllowEdit);
+                Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, SaveButton(tab));
+            }
+            finally
+            {
+                HostConfiguration.DBSqlConnection = connection;
+                DataAccessLayer.SetConnectionStringToDefault();
+                DataAccessLayer.OpenConnection();
+            }
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, SaveButton(Open()));
+        }
+
+        [Fact]
+        public void ExportToRtfWritesTheRowsAsText()
+        {
+            MainTab tab = Open();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rtf");
+            tab.ExportToXls(file, ExportToType.Rtf);
+            byte[] bytes = File.ReadAllBytes(file);
+            File.Delete(file);
+            // Not a workbook (xls starts with 0xD0, xlsx with "PK"), but the rows as text.
+            Assert.NotEqual(0xD0, bytes[0]);
+            Assert.Contains("INV-0005", System.Text.Encoding.UTF8.GetString(bytes));
+        }
+
         [Fact]
         public void SavedStatusIsLoadedAgain()
         {

@@ -102,6 +102,29 @@ namespace Tests
         }
 
         [Fact]
+        public void TabExport_WritesTheGridRowsInTheChosenFormat_AndSaveIsNotOffered()
+        {
+            Forms.WhenShown<SettingsForm>(form =>
+            {
+                form.UncheckAll();
+                form.CheckSelectedIds(new List<int> { 1011 });
+                form.btnOk.PerformClick();
+            });
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(188, "Every visit inventory"));
+            var control = (AllerelUIControl)ui.ReportControl;
+            string file = Path.Combine(Path.GetTempPath(), "evi_" + Guid.NewGuid().ToString("N") + ".csv");
+            typeof(BaseReportUserControl).GetMethod("ExportPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { control.TabControl.TabPages[0], ExportToType.Csv, file });
+            string csv = File.ReadAllText(file);
+            File.Delete(file);
+            Assert.Contains("Лебедева Л.Л.", csv);
+            Assert.DoesNotContain("Иванов И.И.", csv);
+            var save = (DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
+        }
+
+        [Fact]
         public void Settings_NeedAManagerAndAnOrderedPeriod()
         {
             var form = new SettingsForm();

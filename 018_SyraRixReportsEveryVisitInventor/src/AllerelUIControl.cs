@@ -1,5 +1,7 @@
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraTab;
 using Ixvonex.Reports.BaseReportControl;
 using SyraRix.Reports.EveryVisitInventory.DataAccess;
@@ -23,6 +25,15 @@ namespace SyraRix.Reports.EveryVisitInventory
             TabControl.TabPages.Add(page);
             SettingsFormClick += (s, p) => ReportInit();
             RefreshClick += (s, p) => LoadReport();
+            // The report saves nothing; its page is not a BaseTab, so its export goes through a link of the grid.
+            MenuButtonsRendering += (s, e) => e.ShowSaveBtn = false;
+            PrepareExport += (s, p, type) =>
+            {
+                var link = new CompositeLink(new PrintingSystem());
+                link.Links.Add(new PrintableComponentLink { Component = _grid });
+                return link;
+            };
+            RenderMenuButtons();
         }
 
         internal GridControl Grid
@@ -40,7 +51,8 @@ namespace SyraRix.Reports.EveryVisitInventory
         {
             if (_settingsForm.Settings == null)
                 _settingsForm.LoadDataSources(true);
-            if (_settingsForm.ShowDialog() != DialogResult.OK)
+            // Centred on the host's window, which is active while the report opens or its settings are asked for.
+            if (_settingsForm.ShowDialog(Form.ActiveForm) != DialogResult.OK)
                 return 1;
             LoadReport();
             return 0;

@@ -250,6 +250,7 @@ namespace SqlServerStub
                 else
                     results = _db.ExecProc(name, ps, this);
                 int status = 0;
+                object fnValue = null;
                 var outputs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                 foreach (var res in results)
                 {
@@ -259,8 +260,9 @@ namespace SqlServerStub
                             for (int i = 0; i < res.Columns.Count; i++)
                             {
                                 // "@RETURN_VALUE" is the return status unless the client sent an output parameter of that name (sp_executesql).
+                                // A text "@RETURN_VALUE" is a scalar function's value (fn<name>.sql called as a procedure).
                                 if (res.Columns[i].Name.Equals("@RETURN_VALUE", StringComparison.OrdinalIgnoreCase) && !ps.Any(p => p.IsOutput && p.Name.Equals(res.Columns[i].Name, StringComparison.OrdinalIgnoreCase)))
-                                    status = Convert.ToInt32(res.Rows[0][i]);
+                                    if (res.Rows[0][i] is string) fnValue = res.Rows[0][i]; else status = Convert.ToInt32(res.Rows[0][i]);
                                 else
                                     outputs[res.Columns[i].Name] = res.Rows[0][i];
                             }
@@ -271,6 +273,19 @@ namespace SqlServerStub
                 }
                 w.Write((byte)0x79);
                 w.Write(status);
+                if (fnValue != null)
+                {
+                    // RETURNVALUE without a name: the client gives it to its ReturnValue parameter.
+                    var type = TdsType.FromName("nvarchar", new[] { fnValue });
+                    w.Write((byte)0xAC);
+                    w.Write((ushort)0);
+                    w.Write((byte)0);
+                    w.Write((byte)2);
+                    w.Write(0);
+                    w.Write((ushort)0);
+                    type.WriteInfo(w);
+                    type.WriteValue(w, fnValue);
+                }
                 for (int i = 0; i < ps.Count; i++)
                 {
                     if (!ps[i].IsOutput)

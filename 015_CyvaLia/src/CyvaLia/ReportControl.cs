@@ -42,6 +42,7 @@ namespace CyvaLia
             SettingsFormClick += new MenuClickHandler(AllerelUIControl_SettingsFormClick);
             CustomExport += OnCustomExport;
             RefreshClick += new BaseReportUserControl.MenuClickHandler(AllerelUIControl_RefreshClick);
+            RenderMenuButtons();
         }
 
         // Метод, вызываемый при загрузке отчета
@@ -110,6 +111,8 @@ namespace CyvaLia
             eventArgs.ShowPrintAllBtn = false;
             eventArgs.ShowPrintBtn = false;
             eventArgs.ShowExportBtn = true;
+            // The report has nothing to save.
+            eventArgs.ShowSaveBtn = false;
         }
 
         // Обработчик при нажатии кнопки Параметры в меню отчета

@@ -49,6 +49,8 @@ namespace CyvaLia
             CustomExport += OnCustomExport;
             RefreshClick += AllerelUIControl_RefreshClick;
             SaveClick += AllerelUIControl_SaveClick;
+            // The buttons were first laid out before this control's rendering handler was attached.
+            RenderMenuButtons();
 
             // These localizers are set process-wide, so every DevExpress grid and editor shown
             // afterwards uses the Russian texts.

@@ -71,3 +71,31 @@ INSERT INTO EQ_Repair VALUES
  (4, 4, '2019-05-20', '2019-05-21', 2, 'СЦ Тула', 3, 'Выполнена', 'Вызов без поломки', 0, 0, 0, 1),
  (5, 5, '2019-10-15', '2019-10-30', 2, 'СЦ Тула', 3, 'Выполнена', 'Течь хладагента', 9100, 0, 1, 0),
  (6, 6, '2019-11-11', NULL, 3, 'СЦ Краснодар', 2, 'В работе', 'Не работает кран', 2600, 0, 0, 0);
+
+-- Where a unit stands (the equipment report's status filter): at a customer, or in a warehouse.
+CREATE TABLE EQ_POSStatus (POSStatusID INT PRIMARY KEY, POSStatus NVARCHAR(50));
+INSERT INTO EQ_POSStatus VALUES (1, 'У клиента'), (2, 'На складе');
+
+-- Dates of the equipment's invoice, reservation and contract (the equipment report's date filters).
+CREATE TABLE EQ_EquipmentDates (POS_ID INT PRIMARY KEY, DateInvoice DATE, ReservationDate DATE, ContractDate DATE);
+INSERT INTO EQ_EquipmentDates VALUES
+ (1, '2018-01-20', '2018-02-15', '2018-02-25'), (2, '2018-04-02', '2018-05-01', '2018-05-10'),
+ (3, '2017-03-11', '2017-05-20', '2017-05-25'), (4, '2018-12-05', '2019-01-25', '2019-02-01'),
+ (5, '2018-06-14', '2018-08-10', '2018-08-20'), (6, '2019-04-22', '2019-06-15', '2019-06-20'),
+ (7, '2014-05-30', NULL, NULL), (8, '2020-02-17', NULL, NULL);
+
+-- Service centres under the regions they serve (the reparation report's service centre tree).
+CREATE TABLE EQ_ServiceCentre (ServiceCentreID INT PRIMARY KEY, RegionID INT, Name NVARCHAR(50));
+INSERT INTO EQ_ServiceCentre VALUES (1, 11, 'СЦ Москва'), (2, 12, 'СЦ Тула'), (3, 21, 'СЦ Краснодар');
+
+-- The type of each breakage, and the works done and spare parts used in the repairs (the reparation report's details).
+CREATE TABLE EQ_BreakageType (Breakage NVARCHAR(100) PRIMARY KEY, BreakageType NVARCHAR(50));
+INSERT INTO EQ_BreakageType VALUES ('Не охлаждает', 'Холодильный контур'), ('Течь хладагента', 'Холодильный контур'),
+ ('Не работает кран', 'Разливная система'), ('Вызов без поломки', 'Без поломки');
+CREATE TABLE EQ_RepairDetail (POSRepairs_ID INT, Kind NVARCHAR(1), Name NVARCHAR(100), Cost DECIMAL(18,2));
+INSERT INTO EQ_RepairDetail VALUES
+ (1, 'W', 'Заправка хладагентом', 3000), (1, 'P', 'Фильтр-осушитель', 1500),
+ (2, 'W', 'Заправка хладагентом', 3800),
+ (3, 'W', 'Замена крана', 700), (3, 'P', 'Кран разливной', 500),
+ (5, 'W', 'Пайка контура', 5100), (5, 'P', 'Компрессор', 4000),
+ (6, 'P', 'Кран разливной', 2600);

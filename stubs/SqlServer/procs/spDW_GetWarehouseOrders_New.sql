@@ -1,7 +1,9 @@
 -- Equipment report: the equipment as it stood on @DateEnd (@JustForDateEnd = 1), or the equipment set up or returned
 -- between @DateStart and @DateEnd, with its outlet, distributor's warehouse and staff. Xml lists (<ids><id>n</id>...</ids>)
 -- narrow it: @Staff, @Customer and @Warehouse when sent, @Model, @Brand, @Manufacturer, @TechCondition and @ContractStatus
--- when they hold an id. The rows are its result set; @IsExportMode = 1 also keeps them in ##final<@@SPID>.
+-- when they hold an id, @OrderStatus (1 at a customer, 2 in a warehouse) likewise; each date range (From/To, either may be
+-- NULL) keeps the units whose date lies in it: production year, a repair's recovery, invoice, reservation, contract,
+-- set-up and return. The rows are its result set; @IsExportMode = 1 also keeps them in ##final<@@SPID>.
 CREATE TABLE #orders AS
 WITH e AS (
   SELECT eq.*, CASE WHEN eq.SystemDateSetup <= date(@DateEnd) AND (eq.SystemDateReturn IS NULL OR eq.SystemDateReturn > date(@DateEnd))
@@ -19,6 +21,7 @@ SELECT e.POS_ID AS "POS_ID:int", e.Invent_No, e.Serial_No, m.GroupName AS POSGro
   JOIN EQ_Model m ON m.ModelID = e.ModelID
   JOIN EQ_Distributor d ON d.DistrID = e.DistrID
   LEFT JOIN EQ_TechCondition t ON t.TechConditionID = e.TechConditionID
+  LEFT JOIN EQ_EquipmentDates dt ON dt.POS_ID = e.POS_ID
   LEFT JOIN EQ_Geography ol ON ol.GeographyID = e.OL_id AND (e.AtOutlet = 1 OR @JustForDateEnd = 0)
   LEFT JOIN EQ_Geography city ON city.GeographyID = ol.ParentID
   LEFT JOIN EQ_Geography reg ON reg.GeographyID = city.ParentID
@@ -38,6 +41,17 @@ SELECT e.POS_ID AS "POS_ID:int", e.Invent_No, e.Serial_No, m.GroupName AS POSGro
    AND (@ContractStatus IS NULL OR instr(@ContractStatus, '<id>' || e.ContractStatusID || '</id>') > 0)
    AND (@DateProductionFrom IS NULL OR e.YearProduction >= CAST(strftime('%Y', @DateProductionFrom) AS INT))
    AND (@DateProductionTo IS NULL OR e.YearProduction <= CAST(strftime('%Y', @DateProductionTo) AS INT))
+   AND (@OrderStatus IS NULL OR instr(@OrderStatus, '<id>') = 0
+        OR instr(@OrderStatus, '<id>' || CASE WHEN ol.GeographyID IS NULL THEN 2 ELSE 1 END || '</id>') > 0)
+   AND (@RecoveryDateFrom IS NULL AND @RecoveryDateTo IS NULL OR EXISTS (SELECT 1 FROM EQ_Repair r WHERE r.POS_ID = e.POS_ID
+        AND r.RecoveryDate >= date(IFNULL(@RecoveryDateFrom, '1900-01-01')) AND r.RecoveryDate <= date(IFNULL(@RecoveryDateTo, '9999-12-31'))))
+   AND (@DateInvoiceFrom IS NULL OR dt.DateInvoice >= date(@DateInvoiceFrom)) AND (@DateInvoiceTo IS NULL OR dt.DateInvoice <= date(@DateInvoiceTo))
+   AND (@ReservationDateFrom IS NULL OR dt.ReservationDate >= date(@ReservationDateFrom))
+   AND (@ReservationDateTo IS NULL OR dt.ReservationDate <= date(@ReservationDateTo))
+   AND (@ContractDateFrom IS NULL OR dt.ContractDate >= date(@ContractDateFrom)) AND (@ContractDateTo IS NULL OR dt.ContractDate <= date(@ContractDateTo))
+   AND (@SystemDateFrom IS NULL OR e.SystemDateSetup >= date(@SystemDateFrom)) AND (@SystemDateTo IS NULL OR e.SystemDateSetup <= date(@SystemDateTo))
+   AND (@ReturnSystemDateFrom IS NULL OR e.SystemDateReturn >= date(@ReturnSystemDateFrom))
+   AND (@ReturnSystemDateTo IS NULL OR e.SystemDateReturn <= date(@ReturnSystemDateTo))
  ORDER BY d.DistrName, ol.GeographyName, e.Invent_No;
 -- Export mode (@IsExportMode = 1) also keeps the rows in the global temp table ##final<@@SPID>, with every column the
 -- exporter reads (those this report has no data for stay NULL).

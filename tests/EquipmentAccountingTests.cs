@@ -102,6 +102,55 @@ namespace Tests
             Assert.Equal("Орлова О.О.", rows.Rows.Cast<DataRow>().Single(r => (string)r["Invent_No"] == "INV-0001")["MerchName"]);
         }
 
+        private static string InventNos(DataTable rows)
+        {
+            return string.Join(",", rows.Rows.Cast<DataRow>().Select(r => ((string)r["Invent_No"]).Substring(7)).OrderBy(n => n));
+        }
+
+        // On 30.06.2020 units 1, 2, 4 and 6 stand at customers; 3, 5, 7 and 8 in warehouses.
+        [Theory]
+        [InlineData("tWarehouses", "FieldName", "Склад Тула", "4,5,8")]
+        [InlineData("tModels", "Name", "Кега-охладитель", "3,6")]
+        [InlineData("tBrands", "Name", "Жигулевское", "1,4,7")]
+        [InlineData("tManufacturers", "Name", "Lindr", "3,6")]
+        [InlineData("tTechConditions", "Name", "Требует ремонта", "3,5")]
+        [InlineData("tStatuses", "Name", "На складе", "3,5,7,8")]
+        public void CheckedListItemNarrowsTheReport(string tree, string nameField, string name, string expected)
+        {
+            DataTable rows = Open(form =>
+            {
+                form.dateTo.Value = new DateTime(2020, 6, 30);
+                var list = (CheckTree)typeof(SettingsForm).GetField(tree, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                Check(list, Node(list, name, nameField));
+            });
+            Assert.Equal(expected, InventNos(rows));
+        }
+
+        // Production years, repairs' recovery, invoice, reservation, contract, set-up and return dates.
+        [Theory]
+        [InlineData(0, "2018-01-01", "2020-12-31", "4,6,8")]
+        [InlineData(1, "2019-08-01", "2019-12-31", "1,5")]
+        [InlineData(2, "2018-01-01", "2018-12-31", "1,2,4,5")]
+        [InlineData(3, "2019-01-01", "2019-12-31", "4,6")]
+        [InlineData(4, "2018-01-01", "2018-06-30", "1,2")]
+        [InlineData(5, "2019-01-01", "2019-06-30", "4")]
+        [InlineData(6, "2020-01-01", null, "5")]
+        public void DateRangeNarrowsTheReport(int range, string from, string to, string expected)
+        {
+            DataTable rows = Open(form =>
+            {
+                form.dateTo.Value = new DateTime(2020, 6, 30);
+                form.rangeFrom[range].Checked = true;
+                form.rangeFrom[range].Value = DateTime.Parse(from);
+                if (to != null)
+                {
+                    form.rangeTo[range].Checked = true;
+                    form.rangeTo[range].Value = DateTime.Parse(to);
+                }
+            });
+            Assert.Equal(expected, InventNos(rows));
+        }
+
         [Fact]
         public void TransitionsShowTheEquipmentSetUpOrReturnedInThePeriod()
         {
@@ -212,6 +261,11 @@ namespace Tests
                 form.dateFrom.Checked = true;
                 form.dateFrom.Value = new DateTime(2020, 2, 1);
                 Assert.NotNull(form.CheckSettings());
+                form.dateFrom.Checked = false;
+                form.rangeFrom[1].Checked = form.rangeTo[1].Checked = true;
+                form.rangeFrom[1].Value = new DateTime(2019, 2, 1);
+                form.rangeTo[1].Value = new DateTime(2019, 1, 1);
+                Assert.Equal("Дата ремонта: начало позже окончания", form.CheckSettings());
             }
         }
 

@@ -85,6 +85,65 @@ namespace Tests
             Assert.Equal(new[] { 1, 2 }, Load(control));
         }
 
+        private static T Field<T>(ReparationControl control, string name)
+        {
+            return (T)typeof(ReparationControl).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
+        }
+
+        [Theory]
+        [InlineData("tWarehouses", "FieldName", "Склад Тула", new[] { 4, 5 })]
+        [InlineData("tServiceCentres", "Name", "СЦ Краснодар", new[] { 6 })]
+        [InlineData("tModels", "Name", "Кега-охладитель", new[] { 3, 6 })]
+        [InlineData("tBrands", "Name", "Жигулевское", new[] { 1, 2, 4 })]
+        [InlineData("tManufacturers", "Name", "Lindr", new[] { 3, 6 })]
+        [InlineData("tStatuses", "Name", "Выполнена", new[] { 1, 2, 4, 5 })]
+        public void CheckedListItemNarrowsTheRepairs(string tree, string nameField, string name, int[] expected)
+        {
+            ReparationControl control = Open();
+            Check(Field<CheckTree>(control, tree), name, nameField);
+            Assert.Equal(expected, Load(control));
+        }
+
+        [Theory]
+        [InlineData("chkRepeated", 2)]
+        [InlineData("chkDiagnostic", 5)]
+        [InlineData("chkFalseAlarm", 4)]
+        public void KindOfApplicationKeepsOnlySuchRepairs(string box, int expected)
+        {
+            ReparationControl control = Open();
+            Field<CheckBox>(control, box).Checked = true;
+            Assert.Equal(new[] { expected }, Load(control));
+        }
+
+        [Theory]
+        [InlineData("productionFrom", "2018-01-01", new[] { 4, 6 })]
+        [InlineData("repairFrom", "2019-08-01", new[] { 2, 5 })]
+        [InlineData("repairTo", "2019-05-01", new[] { 1 })]
+        public void ProductionAndRepairDatesNarrowTheRepairs(string picker, string date, int[] expected)
+        {
+            ReparationControl control = Open();
+            DateTimePicker box = Field<DateTimePicker>(control, picker);
+            box.Checked = true;
+            box.Value = DateTime.Parse(date);
+            Assert.Equal(expected, Load(control));
+        }
+
+        [Fact]
+        public void DetailsAddTheWorksAndTheBreakageTypeAsAsked()
+        {
+            ReparationControl control = Open();
+            Assert.Equal(new[] { 1 }, Load(control).Where(id => id == 1));
+            control.chkWorks.Checked = control.chkBreakageTypes.Checked = true;
+            Check(control.tServiceCentres, "СЦ Москва", "Name");
+            Assert.Equal(new[] { 1, 2, 3 }, Load(control));
+            control.chkSpareParts.Checked = true;
+            Assert.Equal(new[] { 1, 1, 2, 3, 3 }, Load(control));
+            DataRowView first = ((DataView)control.gridControl.DataSource).Cast<DataRowView>().First(r => (string)r["DetailKind"] == "Работа");
+            Assert.Equal("Заправка хладагентом", first["DetailName"]);
+            Assert.Equal("Холодильный контур", first["BreakageType"]);
+            Assert.Equal(DBNull.Value, first["Breakage"]);
+        }
+
         [Fact]
         public void PeriodStartingAfterItsEndIsRejected()
         {

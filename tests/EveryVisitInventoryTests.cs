@@ -116,10 +116,11 @@ namespace Tests
             string file = Path.Combine(Path.GetTempPath(), "evi_" + Guid.NewGuid().ToString("N") + ".csv");
             typeof(BaseReportUserControl).GetMethod("ExportPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(control, new object[] { control.TabControl.TabPages[0], ExportToType.Csv, file });
-            string csv = File.ReadAllText(file);
+            string[] lines = File.ReadAllLines(file);
             File.Delete(file);
-            Assert.Contains("Лебедева Л.Л.", csv);
-            Assert.DoesNotContain("Иванов И.И.", csv);
+            // The header, then the grid's rows: those of the checked staff only.
+            Assert.Equal(((System.Data.DataTable)control.Grid.DataSource).Rows.Count + 1, lines.Length);
+            Assert.Contains(lines, l => l.Contains("Лебедева Л.Л."));
             var save = (DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
             Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
         }

@@ -126,6 +126,24 @@ namespace Tests
         }
 
         [Fact]
+        public void Settings_OpenCentredOnTheHostWindow()
+        {
+            using (var host = new Form { StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(100, 50), Size = new System.Drawing.Size(900, 700) })
+            {
+                host.Show();
+                System.Drawing.Point centre = System.Drawing.Point.Empty;
+                Forms.WhenShown<SettingsForm>(form =>
+                {
+                    centre = new System.Drawing.Point(form.Left + form.Width / 2, form.Top + form.Height / 2);
+                    form.DialogResult = DialogResult.Cancel;
+                });
+                Assert.Equal(1, new AllerelUI().ShowUI(188, "Every visit inventory"));
+                Assert.InRange(centre.X, 548, 552);
+                Assert.InRange(centre.Y, 398, 402);
+            }
+        }
+
+        [Fact]
         public void Settings_NeedAManagerAndAnOrderedPeriod()
         {
             var form = new SettingsForm();

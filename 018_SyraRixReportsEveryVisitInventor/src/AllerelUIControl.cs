@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraPrinting;
@@ -51,8 +52,9 @@ namespace SyraRix.Reports.EveryVisitInventory
         {
             if (_settingsForm.Settings == null)
                 _settingsForm.LoadDataSources(true);
-            // Centred on the host's window, which is active while the report opens or its settings are asked for.
-            if (_settingsForm.ShowDialog(Form.ActiveForm) != DialogResult.OK)
+            // Centred on the host's window (the visible form the dialog is not).
+            Form host = FindForm() ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f != _settingsForm);
+            if (_settingsForm.ShowDialog(host) != DialogResult.OK)
                 return 1;
             LoadReport();
             return 0;

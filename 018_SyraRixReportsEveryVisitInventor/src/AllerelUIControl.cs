@@ -52,8 +52,8 @@ namespace SyraRix.Reports.EveryVisitInventory
         {
             if (_settingsForm.Settings == null)
                 _settingsForm.LoadDataSources(true);
-            // Centred on the host's window (the visible form the dialog is not).
-            Form host = FindForm() ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f != _settingsForm);
+            // Centred on the host's window (the form holding this control, else the last visible form shown).
+            Form host = FindForm() ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != _settingsForm);
             if (_settingsForm.ShowDialog(host) != DialogResult.OK)
                 return 1;
             LoadReport();

@@ -102,6 +102,48 @@ namespace Tests
         }
 
         [Fact]
+        public void TabExport_WritesTheGridRowsInTheChosenFormat_AndSaveIsNotOffered()
+        {
+            Forms.WhenShown<SettingsForm>(form =>
+            {
+                form.UncheckAll();
+                form.CheckSelectedIds(new List<int> { 1011 });
+                form.btnOk.PerformClick();
+            });
+            var ui = new AllerelUI();
+            Assert.Equal(0, ui.ShowUI(188, "Every visit inventory"));
+            var control = (AllerelUIControl)ui.ReportControl;
+            string file = Path.Combine(Path.GetTempPath(), "evi_" + Guid.NewGuid().ToString("N") + ".csv");
+            typeof(BaseReportUserControl).GetMethod("ExportPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { control.TabControl.TabPages[0], ExportToType.Csv, file });
+            string[] lines = File.ReadAllLines(file);
+            File.Delete(file);
+            // The header, then the grid's rows: those of the checked staff only.
+            Assert.Equal(((System.Data.DataTable)control.Grid.DataSource).Rows.Count + 1, lines.Length);
+            Assert.Contains(lines, l => l.Contains("Лебедева Л.Л."));
+            var save = (DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
+        }
+
+        [Fact]
+        public void Settings_OpenCentredOnTheHostWindow()
+        {
+            using (var host = new Form { StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(100, 50), Size = new System.Drawing.Size(900, 700) })
+            {
+                host.Show();
+                System.Drawing.Point centre = System.Drawing.Point.Empty;
+                Forms.WhenShown<SettingsForm>(form =>
+                {
+                    centre = new System.Drawing.Point(form.Left + form.Width / 2, form.Top + form.Height / 2);
+                    form.DialogResult = DialogResult.Cancel;
+                });
+                Assert.Equal(1, new AllerelUI().ShowUI(188, "Every visit inventory"));
+                Assert.InRange(centre.X, 548, 552);
+                Assert.InRange(centre.Y, 398, 402);
+            }
+        }
+
+        [Fact]
         public void Settings_NeedAManagerAndAnOrderedPeriod()
         {
             var form = new SettingsForm();

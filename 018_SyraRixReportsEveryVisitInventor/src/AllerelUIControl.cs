@@ -1,5 +1,8 @@
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraTab;
 using Ixvonex.Reports.BaseReportControl;
 using SyraRix.Reports.EveryVisitInventory.DataAccess;
@@ -23,6 +26,15 @@ namespace SyraRix.Reports.EveryVisitInventory
             TabControl.TabPages.Add(page);
             SettingsFormClick += (s, p) => ReportInit();
             RefreshClick += (s, p) => LoadReport();
+            // The report saves nothing; its page is not a BaseTab, so its export goes through a link of the grid.
+            MenuButtonsRendering += (s, e) => e.ShowSaveBtn = false;
+            PrepareExport += (s, p, type) =>
+            {
+                var link = new CompositeLink(new PrintingSystem());
+                link.Links.Add(new PrintableComponentLink { Component = _grid });
+                return link;
+            };
+            RenderMenuButtons();
         }
 
         internal GridControl Grid
@@ -40,7 +52,9 @@ namespace SyraRix.Reports.EveryVisitInventory
         {
             if (_settingsForm.Settings == null)
                 _settingsForm.LoadDataSources(true);
-            if (_settingsForm.ShowDialog() != DialogResult.OK)
+            // Centred on the host's window (the form holding this control, else the last visible form shown).
+            Form host = FindForm() ?? Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f != _settingsForm);
+            if (_settingsForm.ShowDialog(host) != DialogResult.OK)
                 return 1;
             LoadReport();
             return 0;

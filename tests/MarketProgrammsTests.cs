@@ -1,8 +1,11 @@
 extern alias MarketProgramms;
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Ixvonex.Reports.BaseReportControl.Utility;
 using Ixvonex.Reports.DataAccess;
 using MarketProgramms::CyvaLia;
 using MarketProgramms::SyraRix.Reports.MarketProgramms;
@@ -81,7 +84,7 @@ namespace Tests
 
             Assert.True(details.ActivityId > 0);
             Assert.Equal(common.textName.Text, details.ParentTab.Text);
-            Assert.Equal(4, details.tabControl.TabPages.Count);
+            Assert.Equal(6, details.tabControl.TabPages.Count);
             Assert.Equal(3L, Convert.ToInt64(Scalar("SELECT Action_Level FROM MP_Action WHERE Action_ID = {0}", details.ActivityId)));
         }
 
@@ -161,6 +164,94 @@ namespace Tests
             ActivityDetailsDTO result = List.DeleteActivity(3);
             Assert.Equal(2, result.ErrorCode);
             Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MP_Action WHERE Action_ID = 3")));
+        }
+
+        [Fact]
+        public void MechanicIsAddedEditedAndDeleted()
+        {
+            ActivityDetailsMechanics mechanics = Open("Бонус Тула").controlMechanics;
+            Assert.Null(mechanics.SaveMechanic(new MechanicInfo { ProductCnID = 1, PriceTypeID = 1, Price = 900, BonusProductID = 3, CorrectionVCoef = 1.2m, MaxDiscount = 5 }));
+            int id = Convert.ToInt32(Scalar("SELECT MAX(ID) FROM PG_Mechanics WHERE Action_ID = 2 AND isBonus = 1 AND BonusProduct_ID = 3"));
+            Assert.Contains(((DataTable)mechanics.gridView.GridControl.DataSource).Rows.Cast<DataRow>(), r => Convert.ToInt32(r["ID"]) == id);
+
+            var edited = new MechanicInfo { ID = id, ProductCnID = 2, PriceTypeID = 3, Price = 950, BonusProductID = 4 };
+            Assert.StartsWith("Не указан продукт конкурента", mechanics.SaveMechanic(edited));
+            edited.ConcurrentCnID = 1;
+            Assert.Null(mechanics.SaveMechanic(edited));
+            Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT ConcurrentCn_ID FROM PG_Mechanics WHERE ID = {0} AND PriceType_ID = 3", id)));
+
+            mechanics.DeleteMechanic(id);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM PG_Mechanics WHERE ID = {0}", id)));
+        }
+
+        [Fact]
+        public void DocumentIsUploadedDownloadedAndDeleted()
+        {
+            ActivityDetailsDocuments documents = Open("Накладная Химки").controlDocuments;
+            string file = Path.Combine(Path.GetTempPath(), "Условия " + Guid.NewGuid().ToString("N") + ".txt"), copy = file + ".copy";
+            File.WriteAllText(file, "скидка 5%");
+            documents.Upload(file);
+            DataRow row = ((DataTable)documents.gridView.GridControl.DataSource).Rows.Cast<DataRow>().Single(r => (string)r["Presentation_FileName"] == Path.GetFileName(file));
+            int id = Convert.ToInt32(row["Presentation_ID"]);
+
+            documents.Download(id, copy);
+            Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(copy));
+            documents.Delete(id);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MPT_Presentation WHERE Presentation_ID = {0}", id)));
+            File.Delete(file);
+            File.Delete(copy);
+        }
+
+        [Fact]
+        public void PlanFileIsCheckedAndItsGoodRowsLoaded()
+        {
+            ActivityDetailsGoals goals = Open("Весна в Подмосковье").controlGoals;
+            Assert.Null(ActivityDetailsGoals.PlanXml(new[] { "5001" }));
+            string xml = ActivityDetailsGoals.PlanXml(new[] { "5001;60", "", "5003\t10", "5002;30,5" });
+
+            Assert.Equal(new[] { "ТТ не входит в промо группу" }, goals.CheckPlan("2027-01", xml).Select(r => (string)r["ErrorMessage"]));
+            DataRow counts = goals.LoadPlan("2027-01", xml);
+            Assert.Equal(new[] { 2, 1 }, new[] { Convert.ToInt32(counts["Loaded"]), Convert.ToInt32(counts["Skipped"]) });
+            Assert.Equal(30.5m, Convert.ToDecimal(Scalar("SELECT PlanVolume FROM MP_AimPlan WHERE Action_ID = 1 AND OL_id = 5002 AND PlanMonth = '2027-01-01'")));
+        }
+
+        [Fact]
+        public void AddressStatusIsChangedWithDeclineReason()
+        {
+            ActivityDetailsAddresses addresses = Open("Накладная Химки").controlAddresses;
+            ErrorableDTO result = addresses.SetStatus(new List<string> { "5003", "5005" }, 3, 1);
+            Assert.Equal(1, result.ErrorCode);
+            DataRow row = ((DataTable)addresses.Grid.DataSource).Rows.Cast<DataRow>().Single(r => Convert.ToInt64(r["OL_id"]) == 5003);
+            Assert.Equal(new object[] { "Отказ", "Нет интереса у владельца" }, new[] { row["ActivationStatus"], row["DeclineReason"] });
+        }
+
+        [Fact]
+        public void OnInvoiceItemsAreImportedAndExported()
+        {
+            ActivityDetailsOnInvoice onInvoice = Open("Накладная Химки").controlOnInvoice;
+            List<string> refused = onInvoice.Import(new[] { onInvoice.ExportLines()[0], "5003;Магазин;41;2026-12-01;2026-12-15;700;0", "5005;Кафе;41;2026-12-01;2026-12-15;100;0" });
+            Assert.Equal(1, refused.Count);
+            Assert.StartsWith("3: ", refused[0]);
+            Assert.Contains(onInvoice.items, i => i.OutletId == 5003 && i.DiscountSum == 700);
+            Assert.Contains(onInvoice.ExportLines(), l => l.StartsWith("5003;Магазин Продукты;41;2026-12-01;2026-12-15;700"));
+        }
+
+        [Fact]
+        public void UserWithoutWriteAccessSeesTheActivityReadOnly()
+        {
+            // The tests' login is an M2 (LDB) user, who holds no position.
+            ActivityDetailsControl details = Open("Бонус Тула");
+            Assert.Equal("Off trade", details.controlCommon.comboChanel.Text);
+            foreach (CommonBaseTab page in details.tabControl.TabPages)
+            {
+                Assert.All(Editors(page.UserControl), editor => Assert.True(editor.ReadOnly));
+            }
+            Assert.NotEmpty(Editors(details.controlDocuments));
+        }
+
+        private static IEnumerable<IControlReadOnly> Editors(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => c is IControlReadOnly ? new[] { (IControlReadOnly)c } : Editors(c));
         }
 
         private static string MarketProgrammsResource(string key)

@@ -155,6 +155,12 @@ namespace SyraRix.Reports.MarketProgramms
             get { return UserLevel == 2; }
         }
 
+        /// <summary> An xml parameter from its text </summary>
+        public static SqlXml ToSqlXml(string xml)
+        {
+            return new SqlXml(System.Xml.XmlReader.Create(new System.IO.StringReader(xml)));
+        }
+
         # endregion Общие методы доступа
 
         #region Activity list

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
@@ -12,7 +13,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 {
     /// <summary>
     /// Outlets (addresses) of an activity: added by a list of outlet ids with a comment, deleted by
-    /// selection; a confirmed outlet is kept, as the procedure answers.
+    /// selection; a confirmed outlet is kept, as the procedure answers. The selected outlets are given
+    /// an activation status and a decline reason.
     /// </summary>
     [System.ComponentModel.ToolboxItem(false)]
     public class ActivityDetailsAddresses : CommonBaseControl
@@ -21,7 +23,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         private GridControl gridControl;
         internal GridView gridView;
         internal TextBox textOutlets, textComment;
-        private SimpleButton buttonAdd, buttonDelete;
+        internal ComboBox comboStatus, comboReason;
+        private SimpleButton buttonAdd, buttonDelete, buttonStatus;
         private string savedFilter;
 
         public ActivityDetailsAddresses(ActivityDetailsControl owner)
@@ -37,6 +40,14 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 
         public void LoadData()
         {
+            if (comboStatus.DataSource == null)
+            {
+                SetList(comboStatus, DataProvider.GetActivationStatuses(), "ActivationStatus_ID", "ActivationStatusName");
+                DataTable reasons = DataProvider.GetDeclineReasons();
+                // The first choice is no reason.
+                reasons.Rows.InsertAt(reasons.NewRow(), 0);
+                SetList(comboReason, reasons, "DeclineReason_ID", "DeclineReasonName");
+            }
             gridControl.DataSource = DataProvider.GetActivityAddresses(owner.ActivityId, false);
             WasControlLoaded = true;
         }
@@ -59,6 +70,29 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             return dto;
         }
 
+        /// <summary> Gives the known outlets of the list the status and the reason (0: none) </summary>
+        internal ErrorableDTO SetStatus(List<string> outlets, int statusId, int reasonId)
+        {
+            DataTable known = DataProvider.GetAddressesListByOLIDs(owner.ActivityId, string.Join(",", outlets));
+            var xml = new StringBuilder("<root>");
+            foreach (DataRow row in known.Rows)
+            {
+                xml.Append("<row><OL_id>").Append(row["OL_id"]).Append("</OL_id><ActivationStatus_ID>").Append(statusId)
+                   .Append("</ActivationStatus_ID><DeclineReason_ID>").Append(reasonId > 0 ? reasonId.ToString() : string.Empty)
+                   .Append("</DeclineReason_ID></row>");
+            }
+            var dto = new ErrorableDTO();
+            DataProvider.UpdateAddresses(owner.ActivityId, DataProvider.ToSqlXml(xml.Append("</root>").ToString()), dto);
+            LoadData();
+            return dto;
+        }
+
+        private List<string> SelectedOutlets()
+        {
+            return gridView.GetSelectedRows().Select(h => gridView.GetDataRow(h)).Where(r => r != null)
+                .Select(r => ConvertEx.ToString(r["OL_id"])).ToList();
+        }
+
         public void PrepareToExport()
         {
             savedFilter = gridView.ActiveFilterString;
@@ -70,7 +104,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             gridView.ActiveFilterString = savedFilter;
         }
 
-        private void ShowResult(AddressDTO dto)
+        private void ShowResult(ErrorableDTO dto)
         {
             if (dto.HasError)
             {
@@ -80,7 +114,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 
         private void InitializeComponent()
         {
-            var panel = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 34, Padding = new Padding(4) };
+            var panel = new EditPanel { Dock = DockStyle.Top, Height = 64, Padding = new Padding(4) };
             textOutlets = new TextBox { Width = 220 };
             textComment = new TextBox { Width = 200 };
             buttonAdd = new SimpleButton { Text = "Добавить ТТ", Width = 100 };
@@ -96,15 +130,27 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             buttonDelete = new SimpleButton { Text = "Удалить ТТ", Width = 100 };
             buttonDelete.Click += (s, e) =>
             {
-                var ids = gridView.GetSelectedRows().Select(h => gridView.GetDataRow(h)).Where(r => r != null)
-                    .Select(r => ConvertEx.ToString(r["OL_id"])).ToList();
+                var ids = SelectedOutlets();
                 if (ids.Count > 0 && XtraMessageBox.Show(Resource.DeleteConfirmation, Resource.Warning, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     ShowResult(DeleteAddresses(ids));
                 }
             };
+            comboStatus = new ComboBox { Width = 150, DropDownStyle = ComboBoxStyle.DropDownList };
+            comboReason = new ComboBox { Width = 200, DropDownStyle = ComboBoxStyle.DropDownList };
+            buttonStatus = new SimpleButton { Text = "Изменить статус", Width = 120 };
+            buttonStatus.Click += (s, e) =>
+            {
+                var ids = SelectedOutlets();
+                if (ids.Count > 0)
+                {
+                    ShowResult(SetStatus(ids, ConvertEx.ToInt(comboStatus.SelectedValue), ConvertEx.ToInt(comboReason.SelectedValue)));
+                }
+            };
             panel.Controls.AddRange(new Control[] {
-                ActivityListControl.Caption("Коды ТТ"), textOutlets, ActivityListControl.Caption("Комментарий"), textComment, buttonAdd, buttonDelete });
+                ActivityListControl.Caption("Коды ТТ"), textOutlets, ActivityListControl.Caption("Комментарий"), textComment, buttonAdd, buttonDelete,
+                ActivityListControl.Caption("Статус выбранных ТТ"), comboStatus, ActivityListControl.Caption("Причина отказа"), comboReason, buttonStatus });
+            panel.SetFlowBreak(buttonDelete, true);
 
             gridControl = new GridControl { Dock = DockStyle.Fill };
             gridView = new GridView(gridControl);
@@ -112,6 +158,13 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             gridControl.MainView = gridView;
             Controls.Add(gridControl);
             Controls.Add(panel);
+        }
+    
+        private static void SetList(ComboBox combo, DataTable list, string valueMember, string displayMember)
+        {
+            combo.DisplayMember = displayMember;
+            combo.ValueMember = valueMember;
+            combo.DataSource = list;
         }
     }
 }

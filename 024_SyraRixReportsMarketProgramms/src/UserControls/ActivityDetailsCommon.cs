@@ -22,6 +22,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         internal NumericUpDown numMonitoring;
         internal CheckBox checkApproved;
         internal TextBox textDescription;
+        internal ComboBox comboChanel;
         private SimpleButton buttonSave;
 
         public ActivityDetailsCommon(ActivityDetailsControl owner)
@@ -41,6 +42,19 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             // An activity opened from the list knows its template only from its own row.
             templateId = ConvertEx.ToInt(details["Template_ID"]);
             levelSelector.SetLevels(DataProvider.GetActivityLevels(templateId));
+            if (comboChanel.DataSource == null)
+            {
+                DataTable chanels = DataProvider.GetChanels();
+                foreach (DataRow row in chanels.Select("ChanelType_id IS NULL"))
+                {
+                    row["ChanelType_id"] = 0;
+                    row["ChanelType"] = Resource.AllChannels;
+                }
+                comboChanel.DisplayMember = "ChanelType";
+                comboChanel.ValueMember = "ChanelType_id";
+                comboChanel.DataSource = chanels;
+            }
+            comboChanel.SelectedValue = ConvertEx.ToInt(details["ChanelType_ID"]);
             if (owner.ActivityId > 0)
             {
                 textName.Text = ConvertEx.ToString(details["Action_Name"]);
@@ -142,7 +156,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 
         private void InitializeComponent()
         {
-            var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 4, AutoScroll = true, Padding = new Padding(6) };
+            var table = new EditTable { Dock = DockStyle.Fill, ColumnCount = 4, AutoScroll = true, Padding = new Padding(6) };
             textName = new TextBox { Width = 400 };
             levelSelector = new UCSelectCustomerLevel { Width = 200 };
             dateStart = new DateEdit { Width = 120 };
@@ -154,11 +168,13 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             numMonitoring = new NumericUpDown { Width = 60, Maximum = 24 };
             checkApproved = new CheckBox { Text = "Утверждена", AutoSize = true };
             textDescription = new TextBox { Width = 400, Height = 60, Multiline = true };
+            // The channel is the template's: shown, not edited.
+            comboChanel = new ComboBox { Width = 200, DropDownStyle = ComboBoxStyle.DropDownList, Enabled = false };
             buttonSave = new SimpleButton { Text = "Сохранить", Width = 110 };
             buttonSave.Click += buttonSave_Click;
 
             AddRow(table, "Название", textName, null, null);
-            AddRow(table, "Уровень", levelSelector, null, null);
+            AddRow(table, "Уровень", levelSelector, "Канал", comboChanel);
             AddRow(table, "Начало", dateStart, "Окончание", dateEnd);
             AddRow(table, "Базовый период 1 с", dateBase1Start, "по", dateBase1End);
             AddRow(table, "Базовый период 2 с", dateBase2Start, "по", dateBase2End);

@@ -5,8 +5,9 @@ using SyraRix.Reports.MarketProgramms.Tabs;
 namespace SyraRix.Reports.MarketProgramms.UserControls
 {
     /// <summary>
-    /// One activity in its pages: common settings, on-invoice items, goals and addresses. A new
-    /// activity (id 0, made from a template) shows only the common page until it is saved.
+    /// One activity in its pages: common settings, on-invoice items, goals, addresses, mechanics and
+    /// documents. A new activity (id 0, made from a template) shows only the common page until it is
+    /// saved. A page is read-only to a user who does not hold its position (spDW_CheckUserPosition).
     /// </summary>
     [System.ComponentModel.ToolboxItem(false)]
     public class ActivityDetailsControl : CommonBaseControl
@@ -16,6 +17,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         internal ActivityDetailsOnInvoice controlOnInvoice;
         internal ActivityDetailsGoals controlGoals;
         internal ActivityDetailsAddresses controlAddresses;
+        internal ActivityDetailsMechanics controlMechanics;
+        internal ActivityDetailsDocuments controlDocuments;
 
         public ActivityDetailsControl(ActivityDetailsTab parentTab, int activityId, int templateId, string actionName)
             : base(parentTab)
@@ -26,7 +29,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             tabControl = new XtraTabControl { Dock = DockStyle.Fill };
             Controls.Add(tabControl);
             controlCommon = new ActivityDetailsCommon(this);
-            AddPage(controlCommon, Resource.TabCommon);
+            AddPage(controlCommon, Resource.TabCommon, "Common");
             if (activityId > 0)
             {
                 AddActivityPages();
@@ -57,7 +60,10 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 controlOnInvoice.LoadData();
                 controlGoals.LoadData();
                 controlAddresses.LoadData();
+                controlMechanics.LoadData();
+                controlDocuments.LoadData();
             }
+            ApplyAccess();
             WasControlLoaded = true;
         }
 
@@ -74,24 +80,44 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 controlOnInvoice.LoadData();
                 controlGoals.LoadData();
                 controlAddresses.LoadData();
+                controlMechanics.LoadData();
+                controlDocuments.LoadData();
+                ApplyAccess();
             }
         }
 
         private void AddActivityPages()
         {
             controlOnInvoice = new ActivityDetailsOnInvoice(this);
-            AddPage(controlOnInvoice, Resource.TabOnInvoice);
+            AddPage(controlOnInvoice, Resource.TabOnInvoice, "OnInvoice");
             controlGoals = new ActivityDetailsGoals(this);
-            AddPage(controlGoals, Resource.TabGoals);
+            AddPage(controlGoals, Resource.TabGoals, "Goals");
             controlAddresses = new ActivityDetailsAddresses(this);
-            AddPage(controlAddresses, Resource.TabPromoGroup);
+            AddPage(controlAddresses, Resource.TabPromoGroup, "Addresses");
+            controlMechanics = new ActivityDetailsMechanics(this);
+            AddPage(controlMechanics, "Механики", "Mechanics");
+            controlDocuments = new ActivityDetailsDocuments(this);
+            AddPage(controlDocuments, "Документы", "Documents");
         }
 
-        private void AddPage(CommonBaseControl control, string caption)
+        /// <summary> The page's position is kept in its Tag </summary>
+        private void AddPage(CommonBaseControl control, string caption, string position)
         {
-            var page = new CommonBaseTab();
+            var page = new CommonBaseTab { Tag = position };
             page.Init(ParentTab.Bruc, control, caption);
             tabControl.TabPages.Add(page);
+        }
+
+        /// <summary> Locks the loaded pages whose position the user does not hold </summary>
+        private void ApplyAccess()
+        {
+            foreach (CommonBaseTab page in tabControl.TabPages)
+            {
+                if (!DataProvider.CheckPosition((string)page.Tag))
+                {
+                    page.UserControl.SetReadOnlyModeRecursively(page.UserControl);
+                }
+            }
         }
     }
 }

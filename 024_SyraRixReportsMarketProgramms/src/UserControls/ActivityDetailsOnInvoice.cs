@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
@@ -12,7 +16,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 {
     /// <summary>
     /// On-invoice compensation of an activity: periods of discount per promo outlet, added after the
-    /// row rules (ErrorTypes) and deleted one by one.
+    /// row rules (ErrorTypes) and deleted one by one; the periods of every promo outlet written to a file
+    /// and read back from it, and exported to SW.
     /// </summary>
     [System.ComponentModel.ToolboxItem(false)]
     public class ActivityDetailsOnInvoice : CommonBaseControl
@@ -25,7 +30,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         internal ComboBox comboOutlet;
         internal DateEdit dateFrom, dateTo;
         internal NumericUpDown numSum, numPercent;
-        private SimpleButton buttonAdd, buttonDelete;
+        private SimpleButton buttonAdd, buttonDelete, buttonToFile, buttonFromFile, buttonToSW;
 
         /// <summary> Whether the row's outlet is in the activity's promo group </summary>
         internal ValidateRow IsInPromoGroup;
@@ -123,6 +128,72 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             items.Remove(model);
         }
 
+        /// <summary> The file of the promo outlets' periods: a header, then "outlet;name;goal;from;to;sum;percent" per period </summary>
+        internal List<string> ExportLines()
+        {
+            var lines = new List<string> { "OL_id;ТТ;Aim_Id;С;По;Сумма;%" };
+            lines.AddRange(DataProvider.GetOnInvoiceOutkets(owner.ActivityId).Select(i => string.Join(";", i.OutletId, i.OutletName, i.AimId,
+                i.DateFrom.ToString("yyyy-MM-dd"), i.DateTo.ToString("yyyy-MM-dd"), i.DiscountSum.ToString(CultureInfo.InvariantCulture),
+                i.DiscountPercent.ToString(CultureInfo.InvariantCulture))));
+            return lines;
+        }
+
+        /// <summary> Imports the periods of the file's lines (after its header); the lines refused, with their reason </summary>
+        internal List<string> Import(string[] lines)
+        {
+            var refused = new List<string>();
+            for (int i = 1; i < lines.Length; i++)
+            {
+                string[] cells = lines[i].Split(';');
+                if (lines[i].Trim().Length == 0)
+                {
+                    continue;
+                }
+                try
+                {
+                    DataProvider.ImportOnInvoiceItem(new OnInvoiceModel
+                    {
+                        OutletId = long.Parse(cells[0]), AimId = int.Parse(cells[2]),
+                        DateFrom = DateTime.Parse(cells[3], CultureInfo.InvariantCulture), DateTo = DateTime.Parse(cells[4], CultureInfo.InvariantCulture),
+                        DiscountSum = decimal.Parse(cells[5], CultureInfo.InvariantCulture), DiscountPercent = decimal.Parse(cells[6], CultureInfo.InvariantCulture)
+                    });
+                }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is SqlException)
+                {
+                    refused.Add((i + 1) + ": " + e.Message);
+                }
+            }
+            LoadData();
+            return refused;
+        }
+
+        private void buttonToFile_Click(object sender, EventArgs e)
+        {
+            using (var dialog = new SaveFileDialog { FileName = owner.ActionName + ".csv" })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK) File.WriteAllLines(dialog.FileName, ExportLines(), Encoding.UTF8);
+            }
+        }
+
+        private void buttonFromFile_Click(object sender, EventArgs e)
+        {
+            using (var dialog = new OpenFileDialog())
+            {
+                if (dialog.ShowDialog() != DialogResult.OK) return;
+                List<string> refused = Import(File.ReadAllLines(dialog.FileName, Encoding.UTF8));
+                if (refused.Count > 0)
+                {
+                    XtraMessageBox.Show(string.Join(Environment.NewLine, refused), Resource.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+            }
+        }
+
+        private void buttonToSW_Click(object sender, EventArgs e)
+        {
+            DataProvider.ExportOnInvoiceToSW(owner.ActivityId);
+            XtraMessageBox.Show(Resource.SavedSuccessfull, Resource.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
         private void buttonAdd_Click(object sender, EventArgs e)
         {
             var outlet = comboOutlet.SelectedItem as PromoOutletModel;
@@ -154,7 +225,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 
         private void InitializeComponent()
         {
-            var panel = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 34, Padding = new Padding(4) };
+            var panel = new EditPanel { Dock = DockStyle.Top, Height = 64, Padding = new Padding(4) };
             comboOutlet = new ComboBox { Width = 200, DropDownStyle = ComboBoxStyle.DropDownList };
             dateFrom = new DateEdit { Width = 110 };
             dateTo = new DateEdit { Width = 110 };
@@ -164,9 +235,17 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             buttonAdd.Click += buttonAdd_Click;
             buttonDelete = new SimpleButton { Text = "Удалить", Width = 90 };
             buttonDelete.Click += buttonDelete_Click;
+            buttonToFile = new SimpleButton { Text = "Выгрузить в файл", Width = 130 };
+            buttonToFile.Click += buttonToFile_Click;
+            buttonFromFile = new SimpleButton { Text = "Загрузить из файла", Width = 130 };
+            buttonFromFile.Click += buttonFromFile_Click;
+            buttonToSW = new SimpleButton { Text = "Выгрузить в SW", Width = 130 };
+            buttonToSW.Click += buttonToSW_Click;
             panel.Controls.AddRange(new Control[] {
                 ActivityListControl.Caption("ТТ"), comboOutlet, ActivityListControl.Caption("с"), dateFrom, ActivityListControl.Caption("по"), dateTo,
-                ActivityListControl.Caption("Сумма"), numSum, ActivityListControl.Caption("%"), numPercent, buttonAdd, buttonDelete });
+                ActivityListControl.Caption("Сумма"), numSum, ActivityListControl.Caption("%"), numPercent, buttonAdd, buttonDelete,
+                buttonToFile, buttonFromFile, buttonToSW });
+            panel.SetFlowBreak(buttonDelete, true);
 
             gridControl = new GridControl { Dock = DockStyle.Fill };
             gridView = new GridView(gridControl);

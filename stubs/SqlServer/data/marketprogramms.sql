@@ -3,9 +3,10 @@
 CREATE TABLE MP_ActionType (ActionType_ID int PRIMARY KEY, ActionTypeName nvarchar(100));
 INSERT INTO MP_ActionType VALUES (1, 'Ценовая'), (2, 'Бонусная'), (3, 'Компенсация на накладной');
 
+-- MechanicPriceType_ID: 1 discount mechanics, 2 bonus mechanics; ChanelType_ID NULL for all channels.
 CREATE TABLE MP_ActionTemplate (Template_ID int PRIMARY KEY, TemplateName nvarchar(100), ActionType_ID int, MechanicPriceType_ID int,
- Monitoring_After_Action_Month int);
-INSERT INTO MP_ActionTemplate VALUES (1, 'Скидка в ТТ', 1, 1, 2), (2, 'Бонус за объём', 2, 2, 3), (3, 'Скидка на накладной', 3, 1, 1);
+ Monitoring_After_Action_Month int, ChanelType_ID int);
+INSERT INTO MP_ActionTemplate VALUES (1, 'Скидка в ТТ', 1, 1, 2, 1), (2, 'Бонус за объём', 2, 2, 3, 2), (3, 'Скидка на накладной', 3, 1, 1, NULL);
 
 -- Customer levels (LevelType: 3 M3, 4 region, 5 country) and the levels each template allows.
 CREATE TABLE MP_Level (Level_ID int PRIMARY KEY, LevelName nvarchar(50));
@@ -53,10 +54,12 @@ CREATE TABLE MP_OnInvoiceItem (Item_id integer PRIMARY KEY, Aim_Id int, OL_id bi
 INSERT INTO MP_OnInvoiceItem VALUES (1, 31, 5005, '2025-06-01', '2025-06-30', 1500, 0), (2, 31, 5006, '2025-06-01', '2025-08-31', 0, 5),
  (3, 41, 5002, '2026-12-01', '2026-12-31', 2000, 0), (4, 11, 5001, '2026-11-01', '2026-12-31', 0, 3);
 
--- Pages (positions) of the module open to a login.
+-- Pages (positions) of an activity that a login may edit; the other pages it sees read-only. The host's login (reports) edits
+-- every page; a login without rows (e.g. viewer) and an M2 login (tester, see DW_Staff) see every page read-only.
 CREATE TABLE MP_PositionAccess (UserPosition nvarchar(100), Login nvarchar(128));
 INSERT INTO MP_PositionAccess VALUES ('Addresses', 'admin'), ('Goals', 'admin'), ('OnInvoice', 'admin'), ('Mechanics', 'admin'),
- ('Addresses', 'ivanov'), ('Goals', 'ivanov');
+ ('Common', 'admin'), ('Documents', 'admin'), ('Addresses', 'ivanov'), ('Goals', 'ivanov'),
+ ('Common', 'reports'), ('OnInvoice', 'reports'), ('Goals', 'reports'), ('Addresses', 'reports'), ('Mechanics', 'reports'), ('Documents', 'reports');
 
 -- Activation statuses and decline reasons of an activity's outlets, and the state each outlet was given on the ADDR page.
 CREATE TABLE MP_ActivationStatus (ActivationStatus_ID int PRIMARY KEY, ActivationStatusName nvarchar(100));

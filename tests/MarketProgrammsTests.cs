@@ -229,11 +229,12 @@ namespace Tests
         public void OnInvoiceItemsAreImportedAndExported()
         {
             ActivityDetailsOnInvoice onInvoice = Open("Накладная Химки").controlOnInvoice;
-            List<string> refused = onInvoice.Import(new[] { onInvoice.ExportLines()[0], "5003;Магазин;41;2026-12-01;2026-12-15;700;0", "5005;Кафе;41;2026-12-01;2026-12-15;100;0" });
+            List<string> refused = onInvoice.Import(new[] { onInvoice.ExportLines()[0], "5003;Магазин;41;2026-12-01;2026-12-15;700;0", "5005;Кафе;41;2026-12-01;2026-12-15;100;0", "5002;Бар;41;2027-01-01;2027-01-31;0;0" });
             Assert.Equal(1, refused.Count);
             Assert.StartsWith("3: ", refused[0]);
             Assert.Contains(onInvoice.items, i => i.OutletId == 5003 && i.DiscountSum == 700);
             Assert.Contains(onInvoice.ExportLines(), l => l.StartsWith("5003;Магазин Продукты;41;2026-12-01;2026-12-15;700"));
+            Assert.DoesNotContain(onInvoice.items, i => i.OutletId == 5002 && i.DateFrom == new DateTime(2027, 1, 1));
         }
 
         [Fact]

@@ -19,7 +19,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         private readonly ActivityDetailsControl owner;
         private GridControl gridControl;
         internal GridView gridView;
-        internal NumericUpDown numProduct, numPrice, numOvervalue, numCorrection, numMaxDiscount;
+        internal TextBox textProduct;
+        internal NumericUpDown numPrice, numOvervalue, numCorrection, numMaxDiscount;
         internal ComboBox comboPriceType, comboConcurrent, comboBonusProduct;
         private Control[] bonusEditors;
         private SimpleButton buttonAdd, buttonSave, buttonDelete;
@@ -76,10 +77,12 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         /// <summary> The mechanic the editors show, under the given id </summary>
         private MechanicInfo EditedMechanic(int id)
         {
+            int product;
+            int.TryParse(textProduct.Text.Trim(), out product);
             return new MechanicInfo
             {
                 ID = id,
-                ProductCnID = (int)numProduct.Value,
+                ProductCnID = product,
                 PriceTypeID = ConvertEx.ToInt(comboPriceType.SelectedValue),
                 ConcurrentCnID = ConvertEx.ToInt(comboConcurrent.SelectedValue),
                 Price = numPrice.Value,
@@ -103,7 +106,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             {
                 return;
             }
-            numProduct.Value = ConvertEx.ToInt(row["ProductCn_ID"]);
+            textProduct.Text = ConvertEx.ToString(row["ProductCn_ID"]);
             comboPriceType.SelectedValue = ConvertEx.ToInt(row["PriceType_ID"]);
             comboConcurrent.SelectedValue = ConvertEx.ToInt(row["ConcurrentCn_ID"]);
             numPrice.Value = ConvertEx.ToDecimal(row["Price"]);
@@ -128,7 +131,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         private void InitializeComponent()
         {
             var panel = new EditPanel { Dock = DockStyle.Top, Height = 64, Padding = new Padding(4) };
-            numProduct = new NumericUpDown { Width = 60, Maximum = 1000000 };
+            textProduct = new TextBox { Width = 60 };
             comboPriceType = new ComboBox { Width = 160, DropDownStyle = ComboBoxStyle.DropDownList };
             comboConcurrent = new ComboBox { Width = 180, DropDownStyle = ComboBoxStyle.DropDownList };
             numPrice = new NumericUpDown { Width = 80, Maximum = 1000000, DecimalPlaces = 2 };
@@ -155,7 +158,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 maxCaption = ActivityListControl.Caption("Макс. скидка, %");
             bonusEditors = new Control[] { bonusCaption, comboBonusProduct, correctionCaption, numCorrection, maxCaption, numMaxDiscount };
             panel.Controls.AddRange(new Control[] {
-                ActivityListControl.Caption("Код продукта"), numProduct, ActivityListControl.Caption("Тип цены"), comboPriceType,
+                ActivityListControl.Caption("Код продукта"), textProduct, ActivityListControl.Caption("Тип цены"), comboPriceType,
                 ActivityListControl.Caption("Конкурент"), comboConcurrent, ActivityListControl.Caption("Цена"), numPrice,
                 ActivityListControl.Caption("Превышение"), numOvervalue, bonusCaption, comboBonusProduct, correctionCaption, numCorrection,
                 maxCaption, numMaxDiscount, buttonAdd, buttonSave, buttonDelete });

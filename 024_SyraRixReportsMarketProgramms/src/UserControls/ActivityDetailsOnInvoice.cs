@@ -138,7 +138,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             return lines;
         }
 
-        /// <summary> Imports the periods of the file's lines (after its header); the lines refused, with their reason </summary>
+        /// <summary> Imports the periods of the file's lines (after its header) that have a discount; the lines refused, with their reason </summary>
         internal List<string> Import(string[] lines)
         {
             var refused = new List<string>();
@@ -151,12 +151,17 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 }
                 try
                 {
-                    DataProvider.ImportOnInvoiceItem(new OnInvoiceModel
+                    var model = new OnInvoiceModel
                     {
                         OutletId = long.Parse(cells[0]), AimId = int.Parse(cells[2]),
                         DateFrom = DateTime.Parse(cells[3], CultureInfo.InvariantCulture), DateTo = DateTime.Parse(cells[4], CultureInfo.InvariantCulture),
                         DiscountSum = decimal.Parse(cells[5], CultureInfo.InvariantCulture), DiscountPercent = decimal.Parse(cells[6], CultureInfo.InvariantCulture)
-                    });
+                    };
+                    // A line left without a discount is not filled in.
+                    if (model.DiscountSum != 0 || model.DiscountPercent != 0)
+                    {
+                        DataProvider.ImportOnInvoiceItem(model);
+                    }
                 }
                 catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is SqlException)
                 {

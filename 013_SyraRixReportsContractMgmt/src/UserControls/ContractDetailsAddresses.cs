@@ -5,13 +5,15 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using Ixvonex.Reports.BaseReportControl.CommonControls;
 using Ixvonex.Reports.BaseReportControl.Utility;
 
 namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
     /// The contract's outlets (promotional, or the control group): outlets of the client are added
-    /// and removed here and written in the second saving step, once the contract has its id.
+    /// and removed here, their comments set, and all written in the second saving step, once the
+    /// contract has its id.
     /// Row STATUS holds the codes of DataProvider.AddressStatusTable: 2 kept, 1 added, 9 removed.
     /// </summary>
     public class ContractDetailsAddresses : CommonBaseControl, ITwoStepSavingControl
@@ -27,6 +29,10 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         internal GridView viewAvailable;
         private SimpleButton buttonAdd;
         private SimpleButton buttonRemove;
+        internal ManageAddressesList manageAddresses;
+        internal TextBox textComment;
+        private SimpleButton buttonComment;
+        private readonly System.Collections.Generic.List<DataRow> commented = new System.Collections.Generic.List<DataRow>();
         private DataTable addresses;
 
         public ContractDetailsAddresses(bool isControlGroup)
@@ -41,6 +47,9 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         }
 
         public bool IsSecondStepRequired { get; set; }
+
+        /// <summary> The other list of the contract (the control group for the promotional outlets and back) </summary>
+        internal ContractDetailsAddresses OtherList { get; set; }
 
         internal DataTable Addresses
         {
@@ -80,21 +89,44 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                 addresses.AcceptChanges();
             }
             gridControl.DataSource = addresses;
+            commented.Clear();
             IsSecondStepRequired = false;
+            manageAddresses.Channel = (int)MainData.Channel;
+            manageAddresses.LoadFilters();
             LoadAvailable();
 
             bool canEdit = MainData.CheckAccessLevel(AccessLevelType.ReadWrite)
                            && (MainData.ContractId <= 0 || DataProvider.GetHasAccessToAddresses(MainData.ContractId) > 0);
             buttonAdd.Enabled = canEdit;
             buttonRemove.Enabled = canEdit;
+            buttonComment.Enabled = canEdit;
         }
 
-        /// <summary> The client's outlets of the contract's channel that are not yet in the contract </summary>
+        /// <summary> Sets the comment of the focused outlet, written when the contract is saved </summary>
+        internal void CommentFocusedOutlet(string comment)
+        {
+            DataRow row = gridView.GetDataRow(gridView.FocusedRowHandle);
+            if (row == null || !addresses.Columns.Contains("COMMENT"))
+            {
+                return;
+            }
+            row["COMMENT"] = comment;
+            commented.Add(row);
+            IsSecondStepRequired = true;
+        }
+
+        /// <summary> The client's outlets of the contract's channel that are on neither list of the contract (this one and the other's too) </summary>
         private void LoadAvailable()
         {
             string listed = string.Join(",", AliveAddresses.Select(r => Convert.ToString(r["OL_ID"])).ToArray());
+            string other = OtherList == null ? string.Empty : string.Join(",", OtherList.AliveAddresses.Select(r => Convert.ToString(r["OL_ID"])).ToArray());
             gridAvailable.DataSource = DataProvider.GetClientOutlets(MainData.ClientId, (int)MainData.Channel,
-                isControlGroup ? string.Empty : listed, isControlGroup ? listed : string.Empty);
+                isControlGroup ? other : listed, isControlGroup ? listed : other);
+            if (OtherList != null && OtherList.gridAvailable.DataSource != null)
+            {
+                OtherList.gridAvailable.DataSource = DataProvider.GetClientOutlets(MainData.ClientId, (int)MainData.Channel,
+                    isControlGroup ? other : listed, isControlGroup ? listed : other);
+            }
         }
 
         private static void SetStatusName(DataRow row)
@@ -112,6 +144,49 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                 return;
             }
 
+            AddOutlet(outlet);
+            IsSecondStepRequired = true;
+            gridControl.DataSource = addresses;
+            LoadAvailable();
+        }
+
+        /// <summary>
+        /// Adds the outlets chosen in the addresses filter that are available (the client's, on
+        /// neither list); tells which were not.
+        /// </summary>
+        internal void AddChosenOutlets(string outletIds)
+        {
+            DataTable available = AvailableOutlets;
+            if (addresses == null || available == null)
+            {
+                return;
+            }
+
+            var skipped = new System.Collections.Generic.List<string>();
+            foreach (string id in outletIds.Split(','))
+            {
+                DataRow outlet = available.Rows.Cast<DataRow>().FirstOrDefault(r => Convert.ToString(r["OL_ID"]) == id);
+                if (outlet == null)
+                {
+                    skipped.Add(id);
+                }
+                else
+                {
+                    AddOutlet(outlet);
+                    IsSecondStepRequired = true;
+                }
+            }
+            gridControl.DataSource = addresses;
+            LoadAvailable();
+            if (skipped.Count > 0)
+            {
+                XtraMessageBox.Show("ТТ не клиента, другого канала или уже в договоре: " + string.Join(", ", skipped.ToArray()),
+                    Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+        }
+
+        private void AddOutlet(DataRow outlet)
+        {
             DataRow removed = addresses.Rows.Cast<DataRow>().FirstOrDefault(r => Equals(Convert.ToString(r["OL_ID"]), Convert.ToString(outlet["OL_ID"])));
             if (removed != null)
             {
@@ -141,9 +216,6 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
                     addresses.Rows.Add(added);
                 }
             }
-            IsSecondStepRequired = true;
-            gridControl.DataSource = addresses;
-            LoadAvailable();
         }
 
         /// <summary> An added outlet is dropped; a saved one is marked for removal </summary>
@@ -184,6 +256,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             string toInsert = string.Join(",", addresses.Select("STATUS = " + StatusInserted).Select(r => Convert.ToString(r["OL_ID"])).ToArray());
             string toDelete = string.Join(",", addresses.Select("STATUS = " + StatusDeleted).Select(r => Convert.ToString(r["OL_ID"])).ToArray());
             DataProvider.SetPocAddressesList(MainData.ContractId, isControlGroup, toInsert, toDelete);
+            foreach (DataRow row in commented.Where(r => r.RowState != DataRowState.Detached && ConvertEx.ToInt(r["STATUS"]) != StatusDeleted))
+            {
+                DataProvider.SetOutletComment(MainData.ContractId, Convert.ToInt64(row["OL_ID"]), Convert.ToString(row["COMMENT"]));
+            }
+            commented.Clear();
             IsSecondStepRequired = false;
         }
 
@@ -201,6 +278,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         private void InitializeComponent()
         {
             var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+            var commentBar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+            textComment = new TextBox { Width = 250 };
+            buttonComment = new SimpleButton { Text = "Комментарий ТТ", Width = 120 };
+            buttonComment.Click += (s, e) => CommentFocusedOutlet(textComment.Text);
+            commentBar.Controls.AddRange(new Control[] { new Label { Text = "Комментарий:", AutoSize = true, Margin = new Padding(3, 8, 0, 0) }, textComment, buttonComment });
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
             buttonAdd = new SimpleButton { Text = "Добавить ТТ", Width = 110 };
             buttonAdd.Click += (s, e) => AddFocusedOutlet();
@@ -208,10 +290,14 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             buttonRemove.Click += (s, e) => RemoveFocusedOutlet();
             buttons.Controls.AddRange(new Control[] { buttonRemove, buttonAdd, new Label { Text = "Доступные ТТ клиента:", AutoSize = true, Margin = new Padding(12, 8, 0, 0) } });
             gridControl = CreateGrid(split.Panel1, DockStyle.Fill, false, out gridView);
+            split.Panel1.Controls.Add(commentBar);
             gridAvailable = CreateGrid(split.Panel2, DockStyle.Fill, false, out viewAvailable);
             split.Panel2.Controls.Add(buttons);
             gridAvailable.BringToFront();
-            Controls.Add(split);
+            manageAddresses = new ManageAddressesList { Dock = DockStyle.Fill };
+            manageAddresses.OutletsChosen += (s, e) => { if (buttonAdd.Enabled) AddChosenOutlets(e.OutletIds); };
+            manageAddresses.WorkingArea.Controls.Add(split);
+            Controls.Add(manageAddresses);
         }
     }
 }

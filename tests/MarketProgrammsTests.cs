@@ -226,6 +226,18 @@ namespace Tests
         }
 
         [Fact]
+        public void OutletsChosenInTheAddressesFilterAreAdded()
+        {
+            ActivityDetailsAddresses addresses = Open("Накладная Химки").controlAddresses;
+            addresses.panel.ReadOnly = false;   // as for a user who may edit the page
+            ComboBox research = addresses.manageAddresses.comboResearch;
+            research.SelectedIndex = research.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "Пивные бары и кафе");
+            addresses.manageAddresses.PreviewResearch();
+            addresses.manageAddresses.ChooseOutlets(true);
+            Assert.Contains(((DataTable)addresses.Grid.DataSource).Rows.Cast<DataRow>(), r => Convert.ToInt64(r["OL_id"]) == 5007);
+        }
+
+        [Fact]
         public void OnInvoiceItemsAreImportedAndExported()
         {
             ActivityDetailsOnInvoice onInvoice = Open("Накладная Химки").controlOnInvoice;

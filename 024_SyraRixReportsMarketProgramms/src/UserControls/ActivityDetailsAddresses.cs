@@ -7,12 +7,14 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using Ixvonex.Reports.BaseReportControl.CommonControls;
 using Ixvonex.Reports.BaseReportControl.Utility;
 
 namespace SyraRix.Reports.MarketProgramms.UserControls
 {
     /// <summary>
-    /// Outlets (addresses) of an activity: added by a list of outlet ids with a comment, deleted by
+    /// Outlets (addresses) of an activity: added by a list of outlet ids with a comment, or chosen in the
+    /// addresses filter (by territory and staff, route or research filter) of the activity's channel, deleted by
     /// selection; a confirmed outlet is kept, as the procedure answers. The selected outlets are given
     /// an activation status and a decline reason.
     /// </summary>
@@ -24,6 +26,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         internal GridView gridView;
         internal TextBox textOutlets, textComment;
         internal ComboBox comboStatus, comboReason;
+        internal ManageAddressesList manageAddresses;
+        internal EditPanel panel;
         private SimpleButton buttonAdd, buttonDelete, buttonStatus;
         private string savedFilter;
 
@@ -47,6 +51,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 // The first choice is no reason.
                 reasons.Rows.InsertAt(reasons.NewRow(), 0);
                 SetList(comboReason, reasons, "DeclineReason_ID", "DeclineReasonName");
+                manageAddresses.Channel = owner.controlCommon.ChanelId;
+                manageAddresses.LoadFilters();
             }
             gridControl.DataSource = DataProvider.GetActivityAddresses(owner.ActivityId, false);
             WasControlLoaded = true;
@@ -114,7 +120,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
 
         private void InitializeComponent()
         {
-            var panel = new EditPanel { Dock = DockStyle.Top, Height = 64, Padding = new Padding(4) };
+            panel = new EditPanel { Dock = DockStyle.Top, Height = 64, Padding = new Padding(4) };
             textOutlets = new TextBox { Width = 220 };
             textComment = new TextBox { Width = 200 };
             buttonAdd = new SimpleButton { Text = "Добавить ТТ", Width = 100 };
@@ -156,8 +162,15 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             gridView = new GridView(gridControl);
             gridView.OptionsBehavior.Editable = false;
             gridControl.MainView = gridView;
-            Controls.Add(gridControl);
-            Controls.Add(panel);
+            // The outlets chosen in the filter are added as typed codes are, with the comment typed.
+            manageAddresses = new ManageAddressesList { Dock = DockStyle.Fill };
+            manageAddresses.OutletsChosen += (s, e) =>
+            {
+                if (!panel.ReadOnly) ShowResult(AddAddresses(e.OutletIds, textComment.Text));
+            };
+            manageAddresses.WorkingArea.Controls.Add(gridControl);
+            manageAddresses.WorkingArea.Controls.Add(panel);
+            Controls.Add(manageAddresses);
         }
     
         private static void SetList(ComboBox combo, DataTable list, string valueMember, string displayMember)

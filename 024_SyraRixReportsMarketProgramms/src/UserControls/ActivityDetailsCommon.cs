@@ -54,7 +54,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 comboChanel.ValueMember = "ChanelType_id";
                 comboChanel.DataSource = chanels;
             }
-            comboChanel.SelectedValue = ConvertEx.ToInt(details["ChanelType_ID"]);
+            ChanelId = ConvertEx.ToInt(details["ChanelType_ID"]);
+            comboChanel.SelectedValue = ChanelId;
             if (owner.ActivityId > 0)
             {
                 textName.Text = ConvertEx.ToString(details["Action_Name"]);
@@ -71,6 +72,9 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             numMonitoring.Value = ConvertEx.ToInt(details["Monitoring_After_Action_Month"]);
             WasControlLoaded = true;
         }
+
+        /// <summary> The channel of the activity's template; 0 for all channels </summary>
+        internal int ChanelId { get; private set; }
 
         /// <summary> The activity as the editors show it </summary>
         internal ActivityDetailsDTO Activity

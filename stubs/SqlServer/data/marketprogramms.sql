@@ -30,6 +30,12 @@ CREATE TABLE MP_Outlet (OL_id bigint PRIMARY KEY, OL_Name nvarchar(100), OL_Addr
 INSERT INTO MP_Outlet VALUES (5001, 'Кафе Ромашка', 'Подольск, ул. Ленина, 1', 11), (5002, 'Бар Пивной двор', 'Подольск, пр. Мира, 7', 11),
  (5003, 'Магазин Продукты', 'Химки, ул. Московская, 3', 11), (5004, 'Супермаркет Тула', 'Тула, ул. Советская, 12', 12),
  (5005, 'Кафе Море', 'Сочи, Курортный пр., 5', 21), (5006, 'Бар Причал', 'Сочи, ул. Морская, 2', 21);
+-- The other outlets that part 002's addresses filter finds (outletroutines.sql, urm_contractmgmt.sql), known to activities too.
+INSERT INTO MP_Outlet VALUES (5007, 'Волга-летник', 'Химки, наб. Волги, 2а', 11), (5008, 'Южный-1', 'Сочи, Курортный пр., 100', 21),
+ (5009, 'Пинта-магазин', 'Подольск, ул. Ленина, 7', 11), (5010, 'Кафе "Уют"', 'Климовск, ул. Кирова, 3', 11),
+ (5011, 'Магазин "Ромашка"', 'Ясная Поляна, ул. Мира, 8', 12), (5012, 'Бар "Якорь"', 'Адлер, ул. Морская, 1', 21),
+ (100001, 'Harbour bar', '1 Quay St', 11), (100002, 'Corner shop', '5 Main St', 11), (100003, 'Lake cafe', '2 Shore Rd', 12),
+ (100004, 'Mega market', '10 Ring Rd', 21), (100005, 'Old kiosk', '3 Mill Ln', 21), (100006, 'Sea view pub', '8 Beach Rd', 11);
 
 -- Outlets of an activity: isCnt marks the control group; a confirmed outlet (the distributor confirmed it) is not deleted.
 CREATE TABLE MP_ActionOutlet (Action_ID int, OL_id bigint, isCnt bit, Comment nvarchar(200), Filter_ID bigint, isConfirmed bit, Volume decimal(12,2));

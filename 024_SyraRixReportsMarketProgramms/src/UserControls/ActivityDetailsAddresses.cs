@@ -172,7 +172,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             manageAddresses.WorkingArea.Controls.Add(panel);
             Controls.Add(manageAddresses);
         }
-    
+
         private static void SetList(ComboBox combo, DataTable list, string valueMember, string displayMember)
         {
             combo.DisplayMember = displayMember;

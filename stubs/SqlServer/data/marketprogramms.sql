@@ -3,9 +3,10 @@
 CREATE TABLE MP_ActionType (ActionType_ID int PRIMARY KEY, ActionTypeName nvarchar(100));
 INSERT INTO MP_ActionType VALUES (1, 'Ценовая'), (2, 'Бонусная'), (3, 'Компенсация на накладной');
 
+-- MechanicPriceType_ID: 1 discount mechanics, 2 bonus mechanics; ChanelType_ID NULL for all channels.
 CREATE TABLE MP_ActionTemplate (Template_ID int PRIMARY KEY, TemplateName nvarchar(100), ActionType_ID int, MechanicPriceType_ID int,
- Monitoring_After_Action_Month int);
-INSERT INTO MP_ActionTemplate VALUES (1, 'Скидка в ТТ', 1, 1, 2), (2, 'Бонус за объём', 2, 2, 3), (3, 'Скидка на накладной', 3, 1, 1);
+ Monitoring_After_Action_Month int, ChanelType_ID int);
+INSERT INTO MP_ActionTemplate VALUES (1, 'Скидка в ТТ', 1, 1, 2, 1), (2, 'Бонус за объём', 2, 2, 3, 2), (3, 'Скидка на накладной', 3, 1, 1, NULL);
 
 -- Customer levels (LevelType: 3 M3, 4 region, 5 country) and the levels each template allows.
 CREATE TABLE MP_Level (Level_ID int PRIMARY KEY, LevelName nvarchar(50));
@@ -29,6 +30,12 @@ CREATE TABLE MP_Outlet (OL_id bigint PRIMARY KEY, OL_Name nvarchar(100), OL_Addr
 INSERT INTO MP_Outlet VALUES (5001, 'Кафе Ромашка', 'Подольск, ул. Ленина, 1', 11), (5002, 'Бар Пивной двор', 'Подольск, пр. Мира, 7', 11),
  (5003, 'Магазин Продукты', 'Химки, ул. Московская, 3', 11), (5004, 'Супермаркет Тула', 'Тула, ул. Советская, 12', 12),
  (5005, 'Кафе Море', 'Сочи, Курортный пр., 5', 21), (5006, 'Бар Причал', 'Сочи, ул. Морская, 2', 21);
+-- The other outlets that part 002's addresses filter finds (outletroutines.sql, urm_contractmgmt.sql), known to activities too.
+INSERT INTO MP_Outlet VALUES (5007, 'Волга-летник', 'Химки, наб. Волги, 2а', 11), (5008, 'Южный-1', 'Сочи, Курортный пр., 100', 21),
+ (5009, 'Пинта-магазин', 'Подольск, ул. Ленина, 7', 11), (5010, 'Кафе "Уют"', 'Климовск, ул. Кирова, 3', 11),
+ (5011, 'Магазин "Ромашка"', 'Ясная Поляна, ул. Мира, 8', 12), (5012, 'Бар "Якорь"', 'Адлер, ул. Морская, 1', 21),
+ (100001, 'Harbour bar', '1 Quay St', 11), (100002, 'Corner shop', '5 Main St', 11), (100003, 'Lake cafe', '2 Shore Rd', 12),
+ (100004, 'Mega market', '10 Ring Rd', 21), (100005, 'Old kiosk', '3 Mill Ln', 21), (100006, 'Sea view pub', '8 Beach Rd', 11);
 
 -- Outlets of an activity: isCnt marks the control group; a confirmed outlet (the distributor confirmed it) is not deleted.
 CREATE TABLE MP_ActionOutlet (Action_ID int, OL_id bigint, isCnt bit, Comment nvarchar(200), Filter_ID bigint, isConfirmed bit, Volume decimal(12,2));
@@ -53,10 +60,12 @@ CREATE TABLE MP_OnInvoiceItem (Item_id integer PRIMARY KEY, Aim_Id int, OL_id bi
 INSERT INTO MP_OnInvoiceItem VALUES (1, 31, 5005, '2025-06-01', '2025-06-30', 1500, 0), (2, 31, 5006, '2025-06-01', '2025-08-31', 0, 5),
  (3, 41, 5002, '2026-12-01', '2026-12-31', 2000, 0), (4, 11, 5001, '2026-11-01', '2026-12-31', 0, 3);
 
--- Pages (positions) of the module open to a login.
+-- Pages (positions) of an activity that a login may edit; the other pages it sees read-only. The host's login (reports) edits
+-- every page; a login without rows (e.g. viewer) and an M2 login (tester, see DW_Staff) see every page read-only.
 CREATE TABLE MP_PositionAccess (UserPosition nvarchar(100), Login nvarchar(128));
 INSERT INTO MP_PositionAccess VALUES ('Addresses', 'admin'), ('Goals', 'admin'), ('OnInvoice', 'admin'), ('Mechanics', 'admin'),
- ('Addresses', 'ivanov'), ('Goals', 'ivanov');
+ ('Common', 'admin'), ('Documents', 'admin'), ('Addresses', 'ivanov'), ('Goals', 'ivanov'),
+ ('Common', 'reports'), ('OnInvoice', 'reports'), ('Goals', 'reports'), ('Addresses', 'reports'), ('Mechanics', 'reports'), ('Documents', 'reports');
 
 -- Activation statuses and decline reasons of an activity's outlets, and the state each outlet was given on the ADDR page.
 CREATE TABLE MP_ActivationStatus (ActivationStatus_ID int PRIMARY KEY, ActivationStatusName nvarchar(100));

@@ -151,6 +151,26 @@ namespace Tests
         }
 
         [Fact]
+        public void InvestmentsPageSavesTheTargetVolumePlanOfTheIndicatorsGrid()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var investments = details.GetControl<ContractDetailsInvestments>();
+            investments.Indicators.Select("INDICATOR_ID = 2").Single()["PERIOD_PLAN2"] = 75.5m;
+            Assert.True(details.SaveContract());
+            Assert.Contains("<PERIOD_PLAN2>75.5", investments.indicatorsGrid.SelectedIndicatorsXml.Value);
+        }
+
+        [Fact]
+        public void InvestmentsPageRefusesAMonthWithoutTargetVolumePlan()
+        {
+            ContractDetailsControl details = NewSavedContract();
+            var investments = details.GetControl<ContractDetailsInvestments>();
+            investments.Indicators.Select("INDICATOR_ID = 2").Single()["PERIOD_PLAN1"] = 0m;
+            Assert.False(details.SaveContract());
+            Assert.True(investments.indicatorsGrid.HasErrors);
+        }
+
+        [Fact]
         public void ConditionsPageSavesVolumeTermsBySku()
         {
             ContractDetailsControl details = NewSavedContract();

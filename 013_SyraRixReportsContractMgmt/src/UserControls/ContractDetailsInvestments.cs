@@ -4,21 +4,23 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using Ixvonex.Reports.BaseReportControl.CommonControls.IndicatorsGrid;
+using Ixvonex.Reports.BaseReportControl.CommonControls.IndicatorsGrid.DataAccess;
 using Ixvonex.Reports.BaseReportControl.Utility;
 
 namespace SyraRix.Reports.ContractMgmt.UserControls
 {
     /// <summary>
     /// The investments tab: the contract's base investment indicators (its target volume edited
-    /// here), its investments by period, the monthly budget plan and the expenses plan, which are
+    /// here), its investment indicators by month (the target volume plan edited here), the monthly budget plan and the expenses plan, which are
     /// edited here, and the state indicators of its outlets.
     /// </summary>
     public class ContractDetailsInvestments : CommonBaseControl
     {
         private GridControl gridIndicators;
         private GridView viewIndicators;
-        private GridControl gridInvestments;
-        private GridView viewInvestments;
+        internal IndicatorsGrid indicatorsGrid;
+        private DataTable indicators;
         private GridControl gridBudget;
         private GridView viewBudget;
         private Label labelMaco;
@@ -43,6 +45,11 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             get { return gridIndicators.DataSource as DataTable; }
         }
 
+        internal DataTable Indicators
+        {
+            get { return indicators; }
+        }
+
         internal DataTable Expenses
         {
             get { return gridExpenses.DataSource as DataTable; }
@@ -51,7 +58,8 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
         public override void LoadData()
         {
             gridIndicators.DataSource = DataProvider.GetInvestmentDetails(MainData.ContractId);
-            gridInvestments.DataSource = DataProvider.GetIndicatorsTable(MainData.ContractId);
+            indicators = DataProvider.GetIndicatorsTable(MainData.ContractId);
+            indicatorsGrid.LoadIndicators(indicators, MainData.DateSignPlanned);
             budgetPlan = DataProvider.GetBudgetPlan(MainData.ContractId);
             gridBudget.DataSource = budgetPlan;
             gridExpenses.DataSource = DataProvider.GetExpensesPlan(MainData.ContractId);
@@ -60,15 +68,24 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             labelMaco.Text = string.Format("MACO / дал: {0:N2}", MainData.ContractId > 0 ? DataProvider.GetAverageMacoPerDal(MainData.ContractId) : 0m);
         }
 
-        /// <summary> Every month within the contract's term needs a planned cost above zero </summary>
+        /// <summary>
+        /// Every month within the contract's term needs a planned cost above zero, and a target volume
+        /// plan above zero (the indicator is marked in the grid otherwise)
+        /// </summary>
         public override string ValidateData()
         {
+            indicatorsGrid.ClearErrorIndicators();
+            if (indicators != null && indicators.Select("INDICATOR_ID = " + (int)IndicatorType.TargetV).Any(r => indicators.Columns.Cast<DataColumn>()
+                .Any(c => c.ColumnName.StartsWith("PERIOD_PLAN") && ConvertEx.ToDecimal(r[c]) <= 0)))
+            {
+                indicatorsGrid.AddInvalidIndicators(IndicatorType.TargetV);
+            }
             if (budgetPlan != null && budgetPlan.Rows.Cast<DataRow>()
                 .Any(r => ConvertEx.ToInt(r["MONTH_NUM"]) <= MainData.ContractTerm && ConvertEx.ToDecimal(r["PLAN_SUM"]) <= 0))
             {
                 return Resource.InvalidCommonTabBudgetPlan;
             }
-            return null;
+            return indicatorsGrid.HasErrors ? Resource.InvalidInvestmentsTab : null;
         }
 
         public override void SaveData()
@@ -76,6 +93,10 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             if (budgetPlan != null)
             {
                 DataProvider.SetBudgetPlan(MainData.ContractId, ConvertEx.ToSqlXml(budgetPlan, new[] { "MONTH_NUM", "PLAN_SUM" }));
+            }
+            if (indicators != null)
+            {
+                DataProvider.SetIndicatorsTable(MainData.ContractId, indicatorsGrid.SelectedIndicatorsXml);
             }
             if (BaseIndicators != null)
             {
@@ -99,7 +120,8 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
             layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
             gridIndicators = CreateGrid(layout, DockStyle.Fill, true, out viewIndicators);
-            gridInvestments = CreateGrid(layout, DockStyle.Fill, false, out viewInvestments);
+            indicatorsGrid = new IndicatorsGrid { Dock = DockStyle.Fill };
+            layout.Controls.Add(indicatorsGrid);
             gridBudget = CreateGrid(layout, DockStyle.Fill, true, out viewBudget);
             gridExpenses = CreateList(layout, "План расходов", out viewExpenses, row =>
             {

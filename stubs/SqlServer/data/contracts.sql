@@ -108,3 +108,5 @@ CREATE TABLE CM_ContractExpense (CONTRACT_ID int, EXPENSE_NAME nvarchar(100), MO
 INSERT INTO CM_ContractExpense VALUES (1, 'Брендирование', 1, 15000), (1, 'Бонус за объем', 3, 5000), (2, 'Промо-стойка', 1, 8000);
 CREATE TABLE CM_ContractIndicatorSummary (CONTRACT_ID int, INDICATOR_ID int, VALUE decimal(14,2));
 INSERT INTO CM_ContractIndicatorSummary VALUES (1, 1, 120000), (1, 2, 1773), (1, 3, 67.68);
+-- Monthly plans of the investment indicators entered on the investments page (INDICATOR_ID as in IndicatorType, 2 target volume).
+CREATE TABLE CM_ContractIndicatorPlan (CONTRACT_ID int, INDICATOR_ID int, MONTH_NUM int, PLAN_VALUE decimal(14,3));

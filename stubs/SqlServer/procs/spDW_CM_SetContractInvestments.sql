@@ -1,17 +1,16 @@
--- Replaces the contract's planned costs with the quarter sums sent as <root><row><QUARTER/><PLAN_SUM/></row>...</root> (as
--- spDW_CM_GetContractInvestments returns them), split evenly over the quarter's months within the term; the contract's sum is the total.
--- No XML (NULL) leaves the plan as it is.
-DELETE FROM CM_ContractBudgetPlan WHERE CONTRACT_ID = @CONTRACT_ID AND @XML_DATA IS NOT NULL;
+-- Replaces the contract's saved indicator plans with the monthly plans of the rows sent whose plan is entered (IS_EDITABLE 1 or 3),
+-- as spDW_CM_GetContractInvestments returns them: <root><row><INDICATOR_ID/><IS_EDITABLE/>...<PERIOD_PLANn/>...</row>...</root>,
+-- for each month of the term (a month sent without a plan is 0). No XML (NULL) leaves the plans as they are.
+DELETE FROM CM_ContractIndicatorPlan WHERE CONTRACT_ID = @CONTRACT_ID AND @XML_DATA IS NOT NULL;
 WITH RECURSIVE r(row, rest) AS (SELECT NULL, @XML_DATA
   UNION ALL SELECT substr(rest, instr(rest, '<row>') + 5, instr(rest, '</row>') - instr(rest, '<row>') - 5), substr(rest, instr(rest, '</row>') + 6)
   FROM r WHERE instr(rest, '<row>') > 0),
-q(quarter, total) AS (SELECT CAST(substr(row, instr(row, '<QUARTER>') + 9, instr(row, '</QUARTER>') - instr(row, '<QUARTER>') - 9) AS int),
-  CASE WHEN instr(row, '<PLAN_SUM>') > 0 THEN CAST(substr(row, instr(row, '<PLAN_SUM>') + 10, instr(row, '</PLAN_SUM>') - instr(row, '<PLAN_SUM>') - 10) AS real) ELSE 0 END
-  FROM r WHERE row IS NOT NULL AND instr(row, '<QUARTER>') > 0),
-m(quarter, total, month, months) AS (SELECT quarter, total, (quarter - 1) * 3 + k.n,
-    MIN(3, (SELECT CONTRACT_LENGTH FROM CM_Contract WHERE ID = @CONTRACT_ID) - (quarter - 1) * 3)
-  FROM q, (SELECT 1 AS n UNION ALL SELECT 2 UNION ALL SELECT 3) k)
-INSERT INTO CM_ContractBudgetPlan (CONTRACT_ID, MONTH_NUM, PLAN_SUM)
-SELECT @CONTRACT_ID, month, round(total / months, 2) FROM m WHERE month - (quarter - 1) * 3 <= months;
-UPDATE CM_Contract SET CONTRACT_SUM = (SELECT IFNULL(SUM(PLAN_SUM), 0) FROM CM_ContractBudgetPlan WHERE CONTRACT_ID = @CONTRACT_ID)
-WHERE ID = @CONTRACT_ID AND @XML_DATA IS NOT NULL;
+v(row, id) AS (SELECT row, CAST(substr(row, instr(row, '<INDICATOR_ID>') + 14, instr(row, '</INDICATOR_ID>') - instr(row, '<INDICATOR_ID>') - 14) AS int)
+  FROM r WHERE row IS NOT NULL AND instr(row, '<INDICATOR_ID>') > 0 AND (instr(row, '<IS_EDITABLE>1<') > 0 OR instr(row, '<IS_EDITABLE>3<') > 0)),
+m(n) AS (SELECT 1 UNION ALL SELECT n + 1 FROM m WHERE n < 60),
+p(id, n, tag, row) AS (SELECT v.id, m.n, '<PERIOD_PLAN' || m.n || '>', v.row FROM v
+  JOIN CM_Contract c ON c.ID = @CONTRACT_ID JOIN m ON m.n <= c.CONTRACT_LENGTH)
+INSERT INTO CM_ContractIndicatorPlan (CONTRACT_ID, INDICATOR_ID, MONTH_NUM, PLAN_VALUE)
+SELECT @CONTRACT_ID, id, n, CASE WHEN instr(row, tag) > 0
+  THEN CAST(substr(row, instr(row, tag) + length(tag), instr(row, '</' || substr(tag, 2)) - instr(row, tag) - length(tag)) AS real) ELSE 0 END
+FROM p;

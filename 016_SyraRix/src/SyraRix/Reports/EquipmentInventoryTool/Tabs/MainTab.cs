@@ -85,29 +85,7 @@ namespace SyraRix.Reports.EquipmentInventoryTool.Tabs
 
         public void ExportToXls(string path, ExportToType exportType)
         {
-            if (exportType == ExportToType.Xlsx)
-                MainControl.Grid.ExportToXlsx(path);
-            else if (exportType == ExportToType.Xls)
-                MainControl.Grid.ExportToXls(path);
-            else
-                ExportThroughLink(path, exportType);
-        }
-
-        // The other formats go through a link of the grid, whose printing system writes each of them.
-        private void ExportThroughLink(string path, ExportToType exportType)
-        {
-            var link = new PrintableComponentLink(new PrintingSystem()) { Component = MainControl.Grid };
-            link.CreateDocument();
-            switch (exportType)
-            {
-                case ExportToType.Rtf: link.PrintingSystem.ExportToRtf(path); break;
-                case ExportToType.Html: link.PrintingSystem.ExportToHtml(path); break;
-                case ExportToType.Mht: link.PrintingSystem.ExportToMht(path); break;
-                case ExportToType.Csv: link.PrintingSystem.ExportToCsv(path); break;
-                case ExportToType.Pdf: link.PrintingSystem.ExportToPdf(path); break;
-                case ExportToType.Bmp: link.PrintingSystem.ExportToImage(path); break;
-                default: link.PrintingSystem.ExportToText(path); break;
-            }
+            MainControl.Export(path, exportType);
         }
     }
 }

@@ -246,15 +246,7 @@ namespace Tests
             grid.BeginEdit(true);
             grid.EditingControl.Text = "Без даты";
             string message = null;
-            var timer = new Timer { Interval = 100, Enabled = true };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
-                if (box == null) return;
-                timer.Dispose();
-                message = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
-                box.Close();
-            };
+            Forms.WhenMessageShown(m => message = m);
             buttons.Single(b => b.Text == "Сохранить").PerformClick();
             buttons.Single(b => b.Text == "Обновить").PerformClick();
             grid.Refresh();

@@ -170,15 +170,7 @@ namespace Tests
             grid.ClearSelection();
             grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(control.viewInitiatives.GetRowCellValue(r.Index, "Initiative_id"), 4)).Selected = true;
             string message = null;
-            var timer = new Timer { Interval = 100, Enabled = true };
-            timer.Tick += (s, e) =>
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
-                if (box == null) return;
-                timer.Dispose();
-                message = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
-                box.Close();
-            };
+            Forms.WhenMessageShown(m => message = m);
             control.btnInWork.Enabled = true;
             control.btnInWork.PerformClick();
             Assert.Equal("Only initiatives counted in the budget can be set in work", message);

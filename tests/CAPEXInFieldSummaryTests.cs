@@ -123,7 +123,7 @@ namespace Tests
             {
                 var form = (SettingsForm)f;
                 for (int i = 0; i < form.clbPosGroups.Items.Count; i++) form.clbPosGroups.SetItemChecked(i, false);
-                WhenShown(box => { message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box); box.Close(); });
+                Forms.WhenMessageShown(m => message = m);
                 form.btnOk.PerformClick();
                 kept = form.ListSheetParams;
                 result = form.DialogResult;

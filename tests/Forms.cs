@@ -21,5 +21,21 @@ namespace Tests
             };
             timer.Start();
         }
+
+        /// <summary>Hands the text of the next message box that the code under test shows to the action, and closes the box.</summary>
+        internal static void WhenMessageShown(Action<string> read)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box == null) return;
+                timer.Stop();
+                timer.Dispose();
+                read((string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));
+                box.Close();
+            };
+            timer.Start();
+        }
     }
 }

@@ -185,6 +185,16 @@ namespace Tests
         }
 
         [Fact]
+        public void MechanicEditorsShowTheFocusedMechanic()
+        {
+            ActivityDetailsMechanics mechanics = Open("Весна в Подмосковье").controlMechanics;
+            Assert.Equal(new object[] { "1", 950m }, new object[] { mechanics.textProduct.Text, mechanics.numPrice.Value });
+            mechanics.gridView.FocusedRowHandle = 1;
+            mechanics.DeleteMechanic(2);
+            Assert.Equal(new object[] { "1", 950m }, new object[] { mechanics.textProduct.Text, mechanics.numPrice.Value });
+        }
+
+        [Fact]
         public void DocumentIsUploadedDownloadedAndDeleted()
         {
             ActivityDetailsDocuments documents = Open("Накладная Химки").controlDocuments;

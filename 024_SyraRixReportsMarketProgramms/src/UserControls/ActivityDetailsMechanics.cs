@@ -49,6 +49,9 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 editor.Visible = MechanicsType == DataProvider.MechanicsType.Bonus;
             }
             gridControl.DataSource = DataProvider.GetMechanics(MechanicsType, owner.ActivityId);
+            // The focus stays on a row that is still there, and the editors show its mechanic.
+            gridView.FocusedRowHandle = Math.Max(0, Math.Min(gridView.FocusedRowHandle, gridView.RowCount - 1));
+            gridView_FocusedRowChanged(gridView, null);
             WasControlLoaded = true;
         }
 

@@ -270,6 +270,7 @@ namespace Tests
                 Assert.All(Editors(page.UserControl), editor => Assert.True(editor.ReadOnly));
             }
             Assert.NotEmpty(Editors(details.controlDocuments));
+            Assert.False(List.buttonDelete.Enabled);
         }
 
         private static IEnumerable<IControlReadOnly> Editors(Control control)

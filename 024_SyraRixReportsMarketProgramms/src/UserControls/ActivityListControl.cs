@@ -27,7 +27,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         internal ComboBox comboTemplate;
         private SimpleButton buttonOpen;
         private SimpleButton buttonNew;
-        private SimpleButton buttonDelete;
+        internal SimpleButton buttonDelete;
 
         public ActivityListControl(ActivityListTab parentTab)
             : base(parentTab)
@@ -52,6 +52,8 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             if (comboRegion.DataSource == null)
             {
                 LoadFilters();
+                // Deleting is offered to whom the activity's common page is not read-only.
+                buttonDelete.Enabled = DataProvider.CheckPosition("Common");
             }
             ApplyFilter();
             WasControlLoaded = true;

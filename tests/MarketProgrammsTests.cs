@@ -85,6 +85,7 @@ namespace Tests
             Assert.True(details.ActivityId > 0);
             Assert.Equal(common.textName.Text, details.ParentTab.Text);
             Assert.Equal(6, details.tabControl.TabPages.Count);
+            Assert.Contains(((DataView)List.GridControl.DataSource).Cast<DataRowView>(), r => Equals(r["Action_Name"], common.textName.Text));
             Assert.Equal(3L, Convert.ToInt64(Scalar("SELECT Action_Level FROM MP_Action WHERE Action_ID = {0}", details.ActivityId)));
         }
 
@@ -142,6 +143,9 @@ namespace Tests
             AddressDTO added = addresses.AddAddresses("5004, 9999", "новые");
             Assert.Equal(1, added.ErrorCode);
             Assert.Equal(1L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM MP_ActionOutlet WHERE Action_ID = 1 AND OL_id = 5004")));
+            Assert.True(details.controlOnInvoice.IsInPromoGroup(new OnInvoiceModel { OutletId = 5004 }));
+            Assert.Equal(3, ((DataTable)details.controlGoals.BandedGrid.DataSource).Rows[0]["Outlets"]);
+            Assert.Equal(3, List.ActivityList.Select("Action_ID = 1")[0]["Outlet_Qnt"]);
 
             AddressDTO deleted = addresses.DeleteAddresses(new[] { "5001", "5004" }.ToList());
             Assert.Equal(2, deleted.ErrorCode);

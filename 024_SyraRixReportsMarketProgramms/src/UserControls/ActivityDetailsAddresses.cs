@@ -64,7 +64,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             var dto = new AddressDTO { Data = new AddressesInformation { Comment = comment } };
             dto.AddressesList = outlets.Split(new[] { ',', ' ', ';', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries).ToList();
             DataProvider.AddAddresses(owner.ActivityId, dto, false);
-            LoadData();
+            owner.OutletsChanged();
             return dto;
         }
 
@@ -72,7 +72,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
         {
             var dto = new AddressDTO { Data = new AddressesInformation { AddressesList = outlets } };
             DataProvider.DeleteAddresses(owner.ActivityId, dto, true);
-            LoadData();
+            owner.OutletsChanged();
             return dto;
         }
 

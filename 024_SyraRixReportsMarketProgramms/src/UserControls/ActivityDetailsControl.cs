@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraTab;
 using SyraRix.Reports.MarketProgramms.Tabs;
@@ -74,6 +75,7 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             ActivityId = activityId;
             ActionName = name;
             ParentTab.Text = name;
+            RefreshList();
             if (isNew)
             {
                 AddActivityPages();
@@ -83,6 +85,23 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
                 controlMechanics.LoadData();
                 controlDocuments.LoadData();
                 ApplyAccess();
+            }
+        }
+
+        /// <summary> After the activity's outlets change, the pages that show them and the list show what was saved </summary>
+        internal void OutletsChanged()
+        {
+            controlAddresses.LoadData();
+            controlOnInvoice.LoadData();
+            controlGoals.LoadData();
+            RefreshList();
+        }
+
+        private void RefreshList()
+        {
+            foreach (ActivityListTab list in ParentTab.Bruc.TabControl.TabPages.OfType<ActivityListTab>())
+            {
+                list.LoadData();
             }
         }
 

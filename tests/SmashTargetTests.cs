@@ -83,7 +83,9 @@ namespace Tests
             Assert.Equal(0, ui.ShowUI(136, "SMASH"));
 
             DataTable report = ((SmashReportControl)ui.ReportControl).Report;
-            Assert.Equal(new[] { "Февраль 2024", "Январь 2024" }, report.Rows.Cast<DataRow>().Select(r => (string)r["Month"]).Distinct().OrderBy(m => m));
+            // The staff pivot's period columns follow the three row fields in calendar order.
+            var staff = (DataGridView)((SmashReportControl)ui.ReportControl).Pivots[2].Controls[0];
+            Assert.Equal(new[] { "2024-01", "2024-02", "Grand Total" }, staff.Columns.Cast<DataGridViewColumn>().Skip(3).Select(c => c.HeaderText));
             Assert.Equal(new[] { "Кузнецов К.К. (M3 Off trade)", "Сидоров С.С. (M3 On trade)" }, report.Rows.Cast<DataRow>().Select(r => (string)r["M3"]).Distinct().OrderBy(m => m));
             // Orlova, Volkov and their two M1s under M3 101, Zaitseva and her M1 under 102: six people in each of two months.
             Assert.Equal(12, report.Rows.Count);

@@ -6,7 +6,7 @@ SELECT Year AS "Year:int", Month, Region, M3, M2, M1, FIO, PersonalLevel, Channe
  ROUND(100.0 * FactZP / MaxZP, 1) AS "SalaryAchivementPercent:float",
  CASE WHEN FactZP < 0.8 * MaxZP THEN '0-80%' WHEN FactZP < MaxZP THEN '80-100%' ELSE '100%+' END AS SalaryAchivementPercentRange,
  1 AS "PersonalCount:int"
-FROM (SELECT p.Target_start, strftime('%Y', p.Target_start) AS Year, p.DateName AS Month, t.TerritoryName AS Region,
+FROM (SELECT p.Target_start, strftime('%Y', p.Target_start) AS Year, strftime('%Y-%m', p.Target_start) AS Month, t.TerritoryName AS Region,
  m3.StaffName AS M3, CASE WHEN s.StaffLevel_ID = 2 THEN s.StaffName ELSE par.StaffName END AS M2,
  CASE WHEN s.StaffLevel_ID = 1 THEN s.StaffName END AS M1, s.StaffName AS FIO, s.StaffLevel_ID,
  'M' || s.StaffLevel_ID AS PersonalLevel, cm3.ChannelName AS ChannelM3, cs.ChannelName AS ChannelPersonal,

@@ -240,13 +240,23 @@ namespace Tests
             string path = Path.Combine(Path.GetTempPath(), "rpi-" + Guid.NewGuid() + ".xls");
             try
             {
-                RPIMainControl.ExportToExcel(grid, path);
-                using (var file = File.OpenRead(path))
+                control.LoadAims(false);
+                var aims = control.Controls.OfType<TabControl>().Single().TabPages[0].Controls.OfType<DataGridView>().Single();
+                foreach (var shown in new[] { grid, aims })
                 {
-                    var sheet = new HSSFWorkbook(file).GetSheetAt(0);
-                    Assert.Equal(7, sheet.LastRowNum);
-                    Assert.Equal(grid.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible), sheet.GetRow(0).LastCellNum);
-                    Assert.Contains(LocalizationProvider.GetText("RPTCColumn"), sheet.GetRow(0).Cells.Select(c => c.StringCellValue));
+                    RPIMainControl.ExportToExcel(shown, path);
+                    using (var file = File.OpenRead(path))
+                    {
+                        var sheet = new HSSFWorkbook(file).GetSheetAt(0);
+                        Assert.Equal(shown.Rows.Count, sheet.LastRowNum);
+                        Assert.Equal(shown.Columns.Cast<DataGridViewColumn>().Count(c => c.Visible), sheet.GetRow(0).LastCellNum);
+                        // Each column has its own header; numbers and dates are written as such, so that the sheet sums them.
+                        var headers = sheet.GetRow(0).Cells.Select(c => c.StringCellValue).ToList();
+                        Assert.Equal(headers.Distinct(), headers);
+                        string column = shown == grid ? "RPTCColumn" : "DateStartPeriodColumn";
+                        var cell = sheet.GetRow(1).GetCell(headers.IndexOf(LocalizationProvider.GetText(column)));
+                        Assert.Equal(shown.Rows[0].Cells[column].Value, shown == grid ? (object)(decimal)cell.NumericCellValue : cell.DateCellValue);
+                    }
                 }
             }
             finally { File.Delete(path); }

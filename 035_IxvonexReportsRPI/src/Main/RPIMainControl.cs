@@ -494,12 +494,30 @@ namespace Ixvonex.Reports.RPI.Main
             HSSFWorkbook book = new HSSFWorkbook();
             ISheet sheet = book.CreateSheet("Report");
             List<string[]> rows = VisibleRows(grid);
+            List<DataGridViewColumn> columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+            ICellStyle dateStyle = book.CreateCellStyle();
+            dateStyle.DataFormat = HSSFDataFormat.GetBuiltinFormat("m/d/yy");
             for (int i = 0; i < rows.Count; i++)
             {
                 IRow row = sheet.CreateRow(i);
                 for (int j = 0; j < rows[i].Length; j++)
                 {
-                    row.CreateCell(j).SetCellValue(rows[i][j]);
+                    // Numbers and dates are written as such, the rest as shown
+                    ICell cell = row.CreateCell(j);
+                    object value = i == 0 ? null : grid.Rows[i - 1].Cells[columns[j].Index].Value;
+                    if (value is DateTime)
+                    {
+                        cell.SetCellValue((DateTime)value);
+                        cell.CellStyle = dateStyle;
+                    }
+                    else if (value is int || value is decimal)
+                    {
+                        cell.SetCellValue(Convert.ToDouble(value));
+                    }
+                    else
+                    {
+                        cell.SetCellValue(rows[i][j]);
+                    }
                 }
             }
             using (FileStream file = File.Create(path))

@@ -148,12 +148,15 @@ namespace Tests
             var control = Open();
             Choose(control, "Московская обл.", 2);
             CheckMonths(control, 202401);
+            Assert.Null(control.BuildReport());
             string own = HostConfiguration.DBSqlConnection;
             try
             {
                 HostConfiguration.DBSqlConnection = own.Replace("User ID=tester", "User ID=rpi_viewer");
                 DataAccessLayer.SetConnectionStringToDefault();
                 Assert.StartsWith("Построение отчетов EVDATRA недоступно пользователю rpi_viewer", control.BuildReport());
+                // The refused run leaves no tab showing the previous login's report.
+                Assert.All(new[] { control.gridExecution, control.gridTTBase, control.gridRecommendedPrice, control.gridKPIDescriptions }, g => Assert.Null(g.DataSource));
             }
             finally
             {

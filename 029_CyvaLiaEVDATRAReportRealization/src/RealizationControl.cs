@@ -160,7 +160,12 @@ namespace CyvaLia.EVDATRAReportRealization
             DataAccessLayer.OpenConnection();
             error = DataAccessProvider.IsExecutionAllowed();
             if (error != null)
+            {
+                // A refused run shows no report, not the previous one.
+                foreach (GridControl grid in new[] { gridExecution, gridTTBase, gridRecommendedPrice, gridKPIDescriptions })
+                    Show(grid, null);
                 return error;
+            }
 
             TreeNode region = treeRegions.SelectedNode;
             int channel = Convert.ToInt32(cmbChannel.SelectedValue);

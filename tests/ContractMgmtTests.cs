@@ -175,8 +175,12 @@ namespace Tests
         {
             ContractDetailsControl details = NewSavedContract();
             var conditions = details.GetControl<ContractDetailsConditions>();
-            conditions.AllowAddSku = true;
             conditions.SkuConditions.Rows.Add("Светлое 0,5 ст", 12.5m);
+            // Not allowed to add SKUs: the save is refused with a message, and the new SKU stays.
+            Assert.False(details.SaveContract());
+            Assert.Contains("не разрешает добавлять SKU", details.ValidateContract());
+            Assert.Single(conditions.SkuConditions.Rows);
+            conditions.AllowAddSku = true;
             Assert.True(details.SaveContract());
             Assert.Equal(12.5m, Convert.ToDecimal(conditions.SkuConditions.Rows.Cast<DataRow>().Single()["MONTH_DAL"]));
         }

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
@@ -48,12 +49,22 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
             AllowAddSku = conditions != null && conditions.Rows.Count > 0 && ConvertEx.ToBool(conditions.Rows[0]["ALLOW_ADD_SKU"]);
         }
 
+        /// <summary> A contract that does not allow adding SKUs keeps only the SKUs it already had: another one refuses the save </summary>
+        public override string ValidateData()
+        {
+            if (AllowAddSku || SkuConditions == null)
+            {
+                return null;
+            }
+            var had = SkuConditions.Rows.Cast<DataRow>().Where(r => r.HasVersion(DataRowVersion.Original)).Select(r => r["SKU_NAME", DataRowVersion.Original]).ToList();
+            return Alive(SkuConditions).Rows.Cast<DataRow>().Any(r => !had.Contains(r["SKU_NAME"])) ? "Договор не разрешает добавлять SKU: отметьте «Разрешено добавлять SKU» или удалите новые SKU на вкладке \"" + Resource.TabConditions + "\"" : null;
+        }
+
         public override void SaveData()
         {
             DataProvider.SetConditionsFields(MainData.ContractId, AllowAddSku);
             if (SkuConditions != null)
             {
-                // A contract that does not allow adding SKUs keeps only the SKUs it already had.
                 DataProvider.SetConditionsBySKU(MainData.ContractId, ConvertEx.ToSqlXml(Alive(SkuConditions), new[] { "SKU_NAME", "MONTH_DAL" }));
             }
         }

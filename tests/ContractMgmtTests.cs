@@ -186,6 +186,13 @@ namespace Tests
         }
 
         [Fact]
+        public void PreviousContractShowsItsPlannedDalPerMonthWithItsFraction()
+        {
+            // Client 1's contract: 1773 dal over 6 months.
+            Assert.Equal(295.5m, DataProvider.GePreviousContract(1, 0).Rows[0]["PLAN_DAL_MONTH"]);
+        }
+
+        [Fact]
         public void AdvertPageSavesPlannedChangesAndActivities()
         {
             ContractDetailsControl details = NewSavedContract();

@@ -175,10 +175,21 @@ namespace Tests
         {
             ContractDetailsControl details = NewSavedContract();
             var conditions = details.GetControl<ContractDetailsConditions>();
-            conditions.AllowAddSku = true;
             conditions.SkuConditions.Rows.Add("Светлое 0,5 ст", 12.5m);
+            // Not allowed to add SKUs: the save is refused with a message, and the new SKU stays.
+            Assert.False(details.SaveContract());
+            Assert.Contains("не разрешает добавлять SKU", details.ValidateContract());
+            Assert.Single(conditions.SkuConditions.Rows);
+            conditions.AllowAddSku = true;
             Assert.True(details.SaveContract());
             Assert.Equal(12.5m, Convert.ToDecimal(conditions.SkuConditions.Rows.Cast<DataRow>().Single()["MONTH_DAL"]));
+        }
+
+        [Fact]
+        public void PreviousContractShowsItsPlannedDalPerMonthWithItsFraction()
+        {
+            // Client 1's contract: 1773 dal over 6 months.
+            Assert.Equal(295.5m, DataProvider.GePreviousContract(1, 0).Rows[0]["PLAN_DAL_MONTH"]);
         }
 
         [Fact]

@@ -151,16 +151,16 @@ namespace Tests
         }
 
         [Fact]
-        public void ExportToRtfWritesTheRowsAsText()
+        public void ExportToRtfWritesTheRowsAsAnRtfTable()
         {
             MainTab tab = Open();
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rtf");
             tab.ExportToXls(file, ExportToType.Rtf);
-            byte[] bytes = File.ReadAllBytes(file);
+            string rtf = File.ReadAllText(file);
             File.Delete(file);
-            // Not a workbook (xls starts with 0xD0, xlsx with "PK"), but the rows as text.
-            Assert.NotEqual(0xD0, bytes[0]);
-            Assert.Contains("INV-0005", System.Text.Encoding.UTF8.GetString(bytes));
+            Assert.StartsWith(@"{\rtf1", rtf);
+            Assert.Contains(@"\trowd", rtf);
+            Assert.Contains(@" INV-0005\cell ", rtf);
         }
 
         [Fact]

@@ -102,7 +102,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TabExport_WritesTheGridRowsInTheChosenFormat_AndSaveIsNotOffered()
+        public void TabExport_WritesTheGridRowsInEachChosenFormat_AndSaveIsNotOffered()
         {
             Forms.WhenShown<SettingsForm>(form =>
             {
@@ -121,6 +121,16 @@ namespace Tests
             // The header, then the grid's rows: those of the checked staff only.
             Assert.Equal(((System.Data.DataTable)control.Grid.DataSource).Rows.Count + 1, lines.Length);
             Assert.Contains(lines, l => l.Contains("Лебедева Л.Л."));
+            foreach (var type in new[] { ExportToType.Pdf, ExportToType.Mht })
+                typeof(BaseReportUserControl).GetMethod("ExportPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(control, new object[] { control.TabControl.TabPages[0], type, Path.ChangeExtension(file, type.ToString()) });
+            Assert.Contains("Лебедева Л.Л.", Pdf.Text(Path.ChangeExtension(file, "Pdf")));
+            // The archive's one part is the page's html in base64.
+            string mht = File.ReadAllText(Path.ChangeExtension(file, "Mht")), body = mht.Substring(mht.IndexOf("\r\n\r\n", mht.IndexOf("base64")));
+            Assert.Contains("Content-Type: multipart/related", mht);
+            Assert.Contains("Лебедева Л.Л.", System.Net.WebUtility.HtmlDecode(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(body.Remove(body.IndexOf("--"))))));
+            File.Delete(Path.ChangeExtension(file, "Pdf"));
+            File.Delete(Path.ChangeExtension(file, "Mht"));
             var save = (DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
             Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
         }

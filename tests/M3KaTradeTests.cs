@@ -123,7 +123,7 @@ namespace Tests
             string supervisorFile = path + "\\502201\\202403\\05\\M3 PriviNex.pdf";
             Assert.True(File.Exists(merchFile), merchFile);
             Assert.True(File.Exists(supervisorFile), supervisorFile);
-            string text = File.ReadAllText(merchFile);
+            string text = Pdf.Text(merchFile);
             Assert.Contains("Григорьев М.1", text);
             Assert.DoesNotContain("Дмитриев М.1", text);
             foreach (string file in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(path) + "*")) File.Delete(file);

@@ -325,8 +325,16 @@ namespace Ixvonex.Reports.BaseReportControl
                     link.PrintingSystem.ExportToCsv(fName);
                     break;
                 case ExportToType.Html:
-                case ExportToType.Mht:
                     link.PrintingSystem.ExportToHtml(fName);
+                    break;
+                case ExportToType.Mht:
+                    link.PrintingSystem.ExportToMht(fName);
+                    break;
+                case ExportToType.Pdf:
+                    link.PrintingSystem.ExportToPdf(fName);
+                    break;
+                case ExportToType.Rtf:
+                    link.PrintingSystem.ExportToRtf(fName);
                     break;
                 case ExportToType.Bmp:
                     link.PrintingSystem.ExportToImage(fName);

@@ -1,5 +1,5 @@
 // Stands in for the export formats of DevExpress.XtraPrinting.PrintingSystemBase's ExportTo* methods.
 namespace DevExpress.XtraPrinting
 {
-    internal enum ExportFormat { Xls, Xlsx, Csv, Text, Html, Image }
+    internal enum ExportFormat { Xls, Xlsx, Csv, Text, Html, Image, Pdf, Rtf, Mht }
 }

@@ -21,13 +21,13 @@ namespace DevExpress.XtraPrinting
         public void ExportToXls(string filePath, XlsExportOptions options) { Write(filePath, ExportFormat.Xls, options.SheetName); }
         public void ExportToXlsx(string filePath) { ExportToXlsx(filePath, new XlsxExportOptions()); }
         public void ExportToXlsx(string filePath, XlsxExportOptions options) { Write(filePath, ExportFormat.Xlsx, options.SheetName); }
-        public void ExportToPdf(string filePath) { Write(filePath, ExportFormat.Text, null); }
-        public void ExportToPdf(string filePath, PdfExportOptions options) { Write(filePath, ExportFormat.Text, null); }
-        public void ExportToRtf(string filePath) { Write(filePath, ExportFormat.Text, null); }
+        public void ExportToPdf(string filePath) { Write(filePath, ExportFormat.Pdf, null); }
+        public void ExportToPdf(string filePath, PdfExportOptions options) { Write(filePath, ExportFormat.Pdf, null); }
+        public void ExportToRtf(string filePath) { Write(filePath, ExportFormat.Rtf, null); }
         public void ExportToText(string filePath) { Write(filePath, ExportFormat.Text, null); }
         public void ExportToCsv(string filePath) { Write(filePath, ExportFormat.Csv, null); }
         public void ExportToHtml(string filePath) { Write(filePath, ExportFormat.Html, null); }
-        public void ExportToMht(string filePath) { Write(filePath, ExportFormat.Html, null); }
+        public void ExportToMht(string filePath) { Write(filePath, ExportFormat.Mht, null); }
         public void ExportToImage(string filePath) { Write(filePath, ExportFormat.Image, null); }
 
         private void Write(string filePath, ExportFormat format, string sheetName)

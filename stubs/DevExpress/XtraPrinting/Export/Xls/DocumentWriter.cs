@@ -1,4 +1,4 @@
-// Stands in for DevExpress.XtraPrinting.Export.Xls's exporters: writes a document's rows to xls/xlsx through NPOI, or as plain text, html or an image.
+// Stands in for DevExpress.XtraPrinting.Export.Xls's exporters: writes a document's rows to xls/xlsx through NPOI, to pdf through PDFsharp, as an rtf table, an mht archive, or as plain text, html or an image.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -38,10 +38,25 @@ namespace DevExpress.XtraPrinting.Export.Xls
                     book.Write(stream, true);
                     break;
                 case ExportFormat.Html:
-                    var html = new StringBuilder("<html><body><table>");
+                    WriteText(stream, Html(rows));
+                    break;
+                case ExportFormat.Mht:
+                    WriteText(stream, "MIME-Version: 1.0\r\nContent-Type: multipart/related; boundary=\"part\"; type=\"text/html\"\r\n\r\n--part\r\n"
+                        + "Content-Type: text/html; charset=\"utf-8\"\r\nContent-Transfer-Encoding: base64\r\nContent-Location: file:///report.htm\r\n\r\n"
+                        + Convert.ToBase64String(Encoding.UTF8.GetBytes(Html(rows)), Base64FormattingOptions.InsertLineBreaks) + "\r\n--part--\r\n");
+                    break;
+                case ExportFormat.Rtf:
+                    var rtf = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\fs18 ");
                     foreach (var row in rows)
-                        html.Append("<tr>").Append(string.Concat(row.Select(c => "<td>" + WebUtility.HtmlEncode(c) + "</td>"))).Append("</tr>");
-                    WriteText(stream, html.Append("</table></body></html>").ToString());
+                    {
+                        rtf.Append(@"\trowd\trgaph60");
+                        for (int c = 1; c <= row.Length; c++) rtf.Append(@"\clbrdrt\brdrs\clbrdrl\brdrs\clbrdrb\brdrs\clbrdrr\brdrs\cellx").Append(c * 1800);
+                        rtf.Append(@"\pard\intbl ").Append(string.Concat(row.Select(c => Rtf(c) + @"\cell "))).Append(@"\row ");
+                    }
+                    WriteText(stream, rtf.Append(@"\pard}").ToString());
+                    break;
+                case ExportFormat.Pdf:
+                    WritePdf(rows, stream);
                     break;
                 case ExportFormat.Image:
                     var lines = rows.Select(r => string.Join("  ", r)).ToList();
@@ -58,6 +73,20 @@ namespace DevExpress.XtraPrinting.Export.Xls
                     WriteText(stream, string.Join(Environment.NewLine, rows.Select(r => string.Join(separator, r))));
                     break;
             }
+        }
+
+        private static string Html(List<string[]> rows)
+        {
+            var html = new StringBuilder("<html><body><table>");
+            foreach (var row in rows)
+                html.Append("<tr>").Append(string.Concat(row.Select(c => "<td>" + WebUtility.HtmlEncode(c) + "</td>"))).Append("</tr>");
+            return html.Append("</table></body></html>").ToString();
+        }
+
+        /// <summary>A cell's text in RTF: its braces and backslashes escaped, every character past ASCII as \u.</summary>
+        private static string Rtf(string text)
+        {
+            return string.Concat((text ?? string.Empty).Select(ch => ch == '\\' || ch == '{' || ch == '}' ? "\\" + ch : ch > 127 ? @"\u" + (short)ch + "?" : ch.ToString()));
         }
 
         private static void WriteText(Stream stream, string text)

@@ -158,6 +158,18 @@ namespace Tests
         }
 
         [Fact]
+        public void SaveIsShownOnThePlanSheetWithItsSaveQueryAndHiddenOnTheAnalysis()
+        {
+            var control = Open();
+            var save = (DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnSave", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+            control.TabControl.SelectedTabPage = Tab(control, "M2 План");
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, save.Visibility);
+            control.TabControl.SelectedTabPage = Tab(control, "M1 Анализ");
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
+            control.FindForm().Dispose();
+        }
+
+        [Fact]
         public void SheetIsExportedToEachTypeAndAllSheetsArePrintedInOnePreview()
         {
             var control = Open();

@@ -41,6 +41,9 @@ namespace Tests
             Assert.Equal(2, templates.Select("Action_ID = 1")[0]["AimCount"]);
             Assert.Equal(AccessLevelType.ReadWrite, (AccessLevelType)control.ExternalData.AccessLevel);
             Assert.True(control.TemplateList.buttonNew.Enabled);
+            // The template list has nothing for the toolbar's Save: it is not shown.
+            var save = (DevExpress.XtraBars.BarItem)typeof(Ixvonex.Reports.BaseReportControl.BaseReportUserControl).GetField("btnSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(control);
+            Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Never, save.Visibility);
 
             // The list page exports its rows.
             string file = Path.Combine(Path.GetTempPath(), "templates-" + System.Guid.NewGuid() + ".csv");

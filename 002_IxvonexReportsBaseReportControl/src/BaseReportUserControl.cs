@@ -30,14 +30,17 @@ namespace Ixvonex.Reports.BaseReportControl
         public delegate void MenuButtonsRenderingHandler(object sender, MenuButtonsRenderingEventArgs eventArgs);
 
         /// <summary>
-        /// Which toolbar buttons the selected page shows; handlers switch them off.
+        /// Which toolbar buttons the selected page shows; handlers switch them off, and Save on where
+        /// a report saves on its own.
         /// </summary>
         public class MenuButtonsRenderingEventArgs : EventArgs
         {
             public MenuButtonsRenderingEventArgs(XtraTabPage selectedPage)
             {
                 SelectedPage = selectedPage;
-                ShowParametersBtn = ShowSaveBtn = ShowExportBtn = ShowExportAllBtn = ShowPrintBtn = ShowPrintAllBtn = true;
+                ShowParametersBtn = ShowExportBtn = ShowExportAllBtn = ShowPrintBtn = ShowPrintAllBtn = true;
+                // Save starts shown only on a sheet with a save query.
+                ShowSaveBtn = selectedPage is BaseTab && !((BaseTab)selectedPage).IsReadOnlyReport;
             }
 
             public XtraTabPage SelectedPage { get; private set; }
@@ -110,6 +113,7 @@ namespace Ixvonex.Reports.BaseReportControl
             btnSettings = AddButton(Resource.ReportSettings, (s, e) => SettingsFormClick?.Invoke(this, tabManager.SelectedTabPage));
             btnRefresh = AddButton(Resource.Refresh, (s, e) => OnRefresh());
             btnSave = AddButton(Resource.Save, (s, e) => OnSave());
+            btnSave.Visibility = BarItemVisibility.Never;
             btnSaveForPDA = AddButton(Resource.Save + " PDA", (s, e) => SaveForPDAClick?.Invoke(this, tabManager.SelectedTabPage));
             btnSaveForPDA.Visibility = BarItemVisibility.Never;
             btnExportTo = AddButton(Resource.ExportTo, (s, e) => ExportSelected(ExportToType.Xls));

@@ -26,8 +26,7 @@ namespace SyraRix.Reports.EveryVisitInventory
             TabControl.TabPages.Add(page);
             SettingsFormClick += (s, p) => ReportInit();
             RefreshClick += (s, p) => LoadReport();
-            // The report saves nothing; its page is not a BaseTab, so its export goes through a link of the grid.
-            MenuButtonsRendering += (s, e) => e.ShowSaveBtn = false;
+            // Its page is not a BaseTab, so its export goes through a link of the grid.
             PrepareExport += (s, p, type) =>
             {
                 var link = new CompositeLink(new PrintingSystem());

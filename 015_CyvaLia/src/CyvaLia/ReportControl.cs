@@ -111,8 +111,6 @@ namespace CyvaLia
             eventArgs.ShowPrintAllBtn = false;
             eventArgs.ShowPrintBtn = false;
             eventArgs.ShowExportBtn = true;
-            // The report has nothing to save.
-            eventArgs.ShowSaveBtn = false;
         }
 
         // Обработчик при нажатии кнопки Параметры в меню отчета

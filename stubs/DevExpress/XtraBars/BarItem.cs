@@ -91,6 +91,8 @@ namespace DevExpress.XtraBars
             link.Enabled = _enabled;
             link.Available = _visibility == BarItemVisibility.Always || _visibility == BarItemVisibility.OnlyInRuntime;
             link.Alignment = _alignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
+            // Mono's strip does not lay out an item made available again by itself.
+            link.Owner?.PerformLayout();
         }
     }
 }

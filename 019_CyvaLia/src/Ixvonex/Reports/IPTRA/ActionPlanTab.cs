@@ -44,6 +44,7 @@ namespace Ixvonex.Reports.IPTRA
             lkPOC.Properties.DataSource = DataProvider.ReallocationPOCTable;
             lkResponsible.Properties.DataSource = DataProvider.M2ListLookUp(reportId);
             parent.SaveClick += Parent_SaveClick;
+            parent.MenuButtonsRendering += (s, e) => e.ShowSaveBtn |= e.SelectedPage == this;
             parent.RefreshClick += Parent_RefreshClick;
         }
 

@@ -128,13 +128,22 @@ namespace Tests
             Assert.False(view.Columns["Invent_No"].OptionsColumn.AllowEdit);
         }
 
-        [Fact]
-        public void ReadUserGetsNoEditingAndNoSaveButtonOnFirstLoad()
+        /// <summary>The login chosen as with the host's "Connection..."; the profile it saves goes to a temporary folder.</summary>
+        private static void Connect(string login)
         {
-            string connection = HostConfiguration.DBSqlConnection;
-            HostConfiguration.DBSqlConnection = connection.Replace("User ID=tester", "User ID=guest_user");
-            DataAccessLayer.SetConnectionStringToDefault();
-            DataAccessLayer.OpenConnection();
+            string server = new System.Data.SqlClient.SqlConnectionStringBuilder(HostConfiguration.DBSqlConnection).DataSource;
+            ModularWinApp.HostConnectionSettings.Servers.Add(server); // a known server: the runner's config is not rewritten
+            ModularWinApp.HostConnectionSettings.TestConnectionSettings = new SyraRix.HostApplication.Host.Models.ConnectionSettings { ServerName = server, DatabaseName = "LDB", UserName = login, Password = login };
+            Assert.True(ModularWinApp.HostConnectionSettings.TestConnection());
+        }
+
+        [Fact]
+        public void ReadUserChosenWithConnectGetsNoEditingAndNoSaveButtonOnFirstLoad()
+        {
+            string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME"), profile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", profile);
+            Open();
+            Connect("guest_user");
             try
             {
                 MainTab tab = Open();
@@ -143,9 +152,9 @@ namespace Tests
             }
             finally
             {
-                HostConfiguration.DBSqlConnection = connection;
-                DataAccessLayer.SetConnectionStringToDefault();
-                DataAccessLayer.OpenConnection();
+                Connect("tester");
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
+                Directory.Delete(profile, true);
             }
             Assert.Equal(DevExpress.XtraBars.BarItemVisibility.Always, SaveButton(Open()));
         }

@@ -91,6 +91,7 @@ namespace ModularWinApp
                 ActiveConnectionSettings = TestConnectionSettings.CreateCopy();
                 Ixvonex.Reports.DataAccess.HostConfiguration.DBSqlConnection = ActiveConnectionSettings.ConnectionString;
                 Ixvonex.Reports.DataAccess.DataAccessLayer.SetConnectionStringToDefault();
+                Ixvonex.Reports.DataAccess.DataAccessLayer.OpenConnection();
                 // The directories must exist before SaveDataToProfile, because FileMode.Create
                 // does not create folders.
                 PrepareWriting();

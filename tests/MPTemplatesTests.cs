@@ -64,6 +64,30 @@ namespace Tests
             Assert.Equal(6, details.aimTree.Nodes.Cast<TreeListNode>().Sum(n => 1 + n.Nodes.Count));
         }
 
+        /// <summary>The toolbar's buttons on the strip, left to right: none drawn over another.</summary>
+        private static void AssertToolbarSideBySide(AllerelUIControl control)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            var shown = control.Controls.OfType<System.Windows.Forms.ToolStrip>().Single().Items.Cast<System.Windows.Forms.ToolStripItem>()
+                .Where(i => i.Available && i.Placement == System.Windows.Forms.ToolStripItemPlacement.Main).Select(i => i.Bounds).ToList();
+            Assert.All(shown.Zip(shown.Skip(1), (left, right) => right.Left - left.Right), gap => Assert.True(gap >= 0));
+        }
+
+        [Fact]
+        public void TheToolbarIsLaidOutWhenShownAndOnATemplatePage()
+        {
+            var control = Open();
+            using (var form = new System.Windows.Forms.Form { Width = 1092 })
+            {
+                control.Dock = System.Windows.Forms.DockStyle.Fill;
+                form.Controls.Add(control);
+                form.Show();
+                AssertToolbarSideBySide(control);
+                control.OpenTemplate(1, "Скидка");
+                AssertToolbarSideBySide(control);
+            }
+        }
+
         [Fact]
         public void AnAimIsAddedEditedAndDeleted()
         {

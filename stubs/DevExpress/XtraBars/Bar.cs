@@ -17,6 +17,9 @@ namespace DevExpress.XtraBars
         internal ToolStrip CreateToolStrip()
         {
             var toolStrip = new ToolStrip { Text = Text, GripStyle = ToolStripGripStyle.Hidden, Dock = System.Windows.Forms.DockStyle.Fill };
+            // Mono lays out the overflow drop-down again when an item leaves it for the strip, over the place the strip
+            // had just given that item: the strip is laid out once more, with every item's parent now settled.
+            toolStrip.LayoutCompleted += (s, e) => toolStrip.LayoutEngine.Layout(toolStrip, new LayoutEventArgs(toolStrip, null));
             foreach (LinkPersistInfo info in LinksPersistInfo)
             {
                 if (info.BeginGroup && toolStrip.Items.Count > 0)

@@ -209,6 +209,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AtTheHostsOpeningSizeTheAddressesPageShowsRowsOfBothGrids()
+        {
+            form.ClientSize = Forms.HostReportArea;
+            ContractDetailsControl details = OpenContract("ДС-2024/003").Content;
+            var addresses = details.GetControl<ContractDetailsAddresses>();
+            details.TabControl.SelectedTabPage = (DevExpress.XtraTab.XtraTabPage)addresses.Parent;
+            Application.DoEvents();
+            // Room for the header and two rows of 22 pixels: the contract's outlets and the client's available ones.
+            Assert.InRange(addresses.GridControl.Height, 66, int.MaxValue);
+            Assert.InRange(addresses.viewAvailable.GridControl.Height, 66, int.MaxValue);
+        }
+
+        [Fact]
         public void NewContractIsCreatedThenEditedAndSavedInTwoSteps()
         {
             List.comboClient.SelectedValue = 3;

@@ -7,6 +7,9 @@ namespace Tests
     /// <summary>Acts on a dialog that the code under test shows with ShowDialog, from a timer of its message loop.</summary>
     internal static class Forms
     {
+        /// <summary>The report area of the host at the size it opens with (1092x733), below its ribbon of all modules.</summary>
+        internal static readonly System.Drawing.Size HostReportArea = new System.Drawing.Size(1085, 335);
+
         /// <summary>Runs the action on the dialog of type T once ShowDialog has shown it.</summary>
         internal static void WhenShown<T>(Action<T> action) where T : Form
         {

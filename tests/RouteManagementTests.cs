@@ -208,6 +208,20 @@ namespace Tests
             return c;
         }
 
+        [Fact]
+        public void AtTheHostsOpeningSizeBothOutletListsShowThreeRows()
+        {
+            AllerelUIControl view;
+            Shown(out view);
+            _form.ClientSize = Forms.HostReportArea;
+            Application.DoEvents();
+            foreach (string name in new[] { "routeOutlets", "otherOutlets" })
+            {
+                var list = Find<ListBox>(view, name);
+                Assert.True(list.ClientSize.Height >= 3 * list.ItemHeight, name + " is " + list.ClientSize.Height + " pixels high");
+            }
+        }
+
         private static Button Button(Control view, string text)
         {
             return Find<Button>(view, b => b.Text == text);

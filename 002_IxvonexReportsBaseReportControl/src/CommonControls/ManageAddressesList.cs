@@ -242,7 +242,7 @@ namespace Ixvonex.Reports.BaseReportControl.CommonControls
 			viewPreview.OptionsSelection.MultiSelect = true;
 			gridPreview.MainView = viewPreview;
 
-			var filter = new Panel { Dock = DockStyle.Top, Height = 170 };
+			var filter = new Panel { Dock = DockStyle.Top, Height = 110 };
 			filter.Controls.Add(lists);
 			filter.Controls.Add(gridPreview);
 			filter.Controls.Add(buttons);

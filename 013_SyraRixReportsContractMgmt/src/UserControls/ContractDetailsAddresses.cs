@@ -277,7 +277,8 @@ namespace SyraRix.Reports.ContractMgmt.UserControls
 
         private void InitializeComponent()
         {
-            var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+            // The two grids side by side, each half of the default width 150 and so of any width.
+            var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Vertical, SplitterDistance = 75 };
             var commentBar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
             textComment = new TextBox { Width = 250 };
             buttonComment = new SimpleButton { Text = "Комментарий ТТ", Width = 120 };

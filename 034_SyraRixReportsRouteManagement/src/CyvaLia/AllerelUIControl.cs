@@ -41,7 +41,7 @@ namespace CyvaLia
         private readonly ListBox _otherOutlets = new ListBox { Name = "otherOutlets", Dock = DockStyle.Fill, DisplayMember = "OutletInfo", IntegralHeight = false };
         private readonly Label _routeCaption = new Label { Dock = DockStyle.Top, Height = 20, Font = new Font(SystemFonts.DefaultFont, FontStyle.Bold) };
         private readonly Label _distance = new Label { Dock = DockStyle.Top, Height = 20 };
-        private readonly Label _info = new Label { Dock = DockStyle.Fill, BorderStyle = BorderStyle.FixedSingle };
+        private readonly Label _info = new Label { Dock = DockStyle.Bottom, Height = 60, BorderStyle = BorderStyle.FixedSingle };
         private readonly GMapControl _map = new GMapControl { Dock = DockStyle.Fill };
         private readonly GMapOverlay _outletsOverlay = new GMapOverlay("outlets");
         private readonly GMapOverlay _routeOverlay = new GMapOverlay("route");
@@ -90,19 +90,18 @@ namespace CyvaLia
             otherPanel.Controls.Add(otherButtons);
             otherPanel.Controls.Add(new Label { Dock = DockStyle.Top, Height = 20, Text = "Другие ТТ мерчендайзера", Font = _routeCaption.Font });
 
-            var left = new TableLayoutPanel { Dock = DockStyle.Left, Width = 380, RowCount = 3, ColumnCount = 1 };
-            left.RowStyles.Add(new RowStyle(SizeType.Percent, 45));
-            left.RowStyles.Add(new RowStyle(SizeType.Percent, 30));
-            left.RowStyles.Add(new RowStyle(SizeType.Percent, 25));
+            var left = new TableLayoutPanel { Dock = DockStyle.Left, Width = 380, RowCount = 2, ColumnCount = 1 };
+            left.RowStyles.Add(new RowStyle(SizeType.Percent, 60));
+            left.RowStyles.Add(new RowStyle(SizeType.Percent, 40));
             left.Controls.Add(routePanel, 0, 0);
             left.Controls.Add(otherPanel, 0, 1);
-            left.Controls.Add(_info, 0, 2);
 
             _map.Overlays.Add(_outletsOverlay);
             _map.Overlays.Add(_routeOverlay);
             _map.OnMarkerClick += (marker, e) => SelectOutlet(marker.Tag as OutletModel);
 
             Controls.Add(_map);
+            Controls.Add(_info);
             Controls.Add(left);
             Controls.Add(filters);
 

@@ -329,6 +329,25 @@ namespace Tests
         }
 
         [Fact]
+        public void FocusGoals_ALookupLeftUnchosenKeepsItsValue()
+        {
+            UserContext.Roles = new List<RoleModel> { new RoleModel { RoleId = 1, RoleName = "MM_Admin" } };
+            var view = new SettingsView();
+            var controller = Open(new FocusGoalsController(view));
+            view.FindForm().Show();
+            var loaded = controller.Items.Select(g => g.KpiId).ToList();
+
+            foreach (var row in new[] { 1, 0 })
+            {
+                view.Grid.CurrentCell = view.Grid.Rows[row].Cells["KpiId"];
+                view.Grid.BeginEdit(true);
+                view.Grid.EndEdit();
+            }
+
+            Assert.Equal(loaded, controller.Items.Select(g => g.KpiId));
+        }
+
+        [Fact]
         public void Ratings_AreAddedSavedAndDeleted()
         {
             var view = new SettingsView();

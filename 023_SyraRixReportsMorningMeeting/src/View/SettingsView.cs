@@ -146,10 +146,21 @@ namespace SyraRix.Reports.MorningMeeting.View
 
 		/// <summary>
 		/// A lookup cell that shows the name of its value and stores the value of the name chosen in
-		/// it (Mono's cell would show the value and try to store the name).
+		/// it (Mono's cell would show the value and try to store the name); its list opens on the
+		/// cell's name, not on the first item, which Mono would store when nothing is chosen.
 		/// </summary>
 		private class LookupCell : DataGridViewComboBoxCell
 		{
+			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+			{
+				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				var comboBox = (ComboBox)DataGridView.EditingControl;
+				// Set twice: for an empty cell Mono's list first moves back to its first item.
+				var index = comboBox.FindStringExact(initialFormattedValue as string);
+				comboBox.SelectedIndex = index;
+				comboBox.SelectedIndex = index;
+			}
+
 			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
 			{
 				return Translate((IList)DataSource, ValueMember, value, DisplayMember)

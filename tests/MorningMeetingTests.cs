@@ -368,6 +368,21 @@ namespace Tests
         }
 
         [Fact]
+        public void Ratings_DeleteTakesTheRowChosenByItsHeader()
+        {
+            var view = new SettingsView();
+            var controller = Open(new RatingsController(view));
+            var loaded = controller.Items.ToList();
+            controller.AddItem();
+            view.Grid.CurrentCell = view.Grid.Rows[0].Cells[0];
+            view.Grid.Rows[loaded.Count].Selected = true;
+
+            controller.DeleteItem();
+
+            Assert.Equal(loaded, controller.Items);
+        }
+
+        [Fact]
         public void CapsSubtargets_AreBoundOnSaveAndByAutoMapping()
         {
             var controller = Open(new CapsSubtargetsController(new SettingsView()));

@@ -61,9 +61,17 @@ namespace SyraRix.Reports.MorningMeeting.View
 			get { return _grid; }
 		}
 
+		/// <summary>
+		/// The item of the row chosen by its header, else of the current row (Mono's header click
+		/// selects a row without making it current).
+		/// </summary>
 		public object CurrentItem
 		{
-			get { return _grid.CurrentRow == null ? null : _grid.CurrentRow.DataBoundItem; }
+			get
+			{
+				var row = _grid.SelectedRows.Count > 0 ? _grid.SelectedRows[0] : _grid.CurrentRow;
+				return row == null ? null : row.DataBoundItem;
+			}
 		}
 
 		public void AddButton(string text, Action action)

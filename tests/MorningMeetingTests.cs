@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SyraRix.Context;
 using SyraRix.Core.Common.Controller;
@@ -383,9 +384,11 @@ namespace Tests
         }
 
         [Fact]
-        public void CapsSubtargets_AreBoundOnSaveAndByAutoMapping()
+        public void CapsSubtargets_AreBoundOnSaveAndByAutoMappingAndUnboundByDelete()
         {
-            var controller = Open(new CapsSubtargetsController(new SettingsView()));
+            UserContext.Roles = new List<RoleModel> { new RoleModel { RoleId = 1, RoleName = "MM_Admin" } };
+            var view = new SettingsView();
+            var controller = Open(new CapsSubtargetsController(view));
             Assert.Equal(new int?[] { 1, null, null }, controller.Items.Select(s => s.ColumnId));
 
             controller.Items[0].ColumnId = 2;
@@ -394,6 +397,11 @@ namespace Tests
             controller.AutoMapping();
 
             Assert.Equal(new int?[] { 2, 2, 3 }, controller.Items.Select(s => s.ColumnId));
+
+            view.Grid.CurrentCell = view.Grid.Rows[1].Cells["ColumnId"];
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view.Grid, new object[] { new KeyEventArgs(Keys.Delete) });
+            controller.SaveData();
+            Assert.Equal(new int?[] { 2, null, 3 }, controller.Items.Select(s => s.ColumnId));
         }
     }
 }

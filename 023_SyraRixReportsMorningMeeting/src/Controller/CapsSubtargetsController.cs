@@ -26,7 +26,7 @@ namespace SyraRix.Reports.MorningMeeting.Controller
 			var countryId = FilterController.CurrentCountry.Id;
 			SettingsView.AddColumn("SubtargetId", "Подцель CAPS", true);
 			SettingsView.AddColumn("Name", "Название", true);
-			SettingsView.AddLookupColumn("ColumnId", "Столбец плана", DataProvider.GetRatingsColumnsList(date, countryId), "ColumnId", "ColumnName");
+			SettingsView.AddLookupColumn("ColumnId", "Столбец плана", DataProvider.GetRatingsColumnsList(date, countryId), "ColumnId", "ColumnName", canClear: true);
 			var subtargets = DataProvider.GetCapsSubtargets(countryId, date);
 			_loadedColumns = subtargets.ToDictionary(s => s.SubtargetId, s => s.ColumnId);
 			return subtargets;

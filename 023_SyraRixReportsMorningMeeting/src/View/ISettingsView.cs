@@ -19,7 +19,7 @@ namespace SyraRix.Reports.MorningMeeting.View
 		void ClearView();
 		void AddColumn(string propertyName, string caption, bool readOnly = false, string format = null);
 		void AddCheckColumn(string propertyName, string caption);
-		void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false);
+		void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false, bool canClear = false);
 		void AddList(string caption, IEnumerable<string> lines);
 		void AssignDataSource(IList items);
 	}

@@ -20,6 +20,7 @@ namespace SyraRix.Reports.MorningMeeting.View
 		private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, MultiSelect = false };
 		private readonly FlowLayoutPanel _toolbar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
 		private readonly FlowLayoutPanel _lists = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 250, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true, Visible = false };
+		private readonly HashSet<string> _clearableColumns = new HashSet<string>();
 
 		#endregion
 
@@ -33,6 +34,15 @@ namespace SyraRix.Reports.MorningMeeting.View
 			Controls.Add(_filterView);
 			Dock = DockStyle.Fill;
 			_grid.DataError += (sender, e) => e.ThrowException = false;
+			// Delete or Backspace empties a lookup cell that may be left empty.
+			_grid.KeyDown += (sender, e) =>
+			{
+				var cell = _grid.CurrentCell;
+				if ((e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back) && cell != null && !cell.ReadOnly && _clearableColumns.Contains(cell.OwningColumn.Name))
+				{
+					cell.Value = null;
+				}
+			};
 		}
 
 		#endregion
@@ -112,8 +122,12 @@ namespace SyraRix.Reports.MorningMeeting.View
 			_grid.Columns.Add(new DataGridViewCheckBoxColumn { Name = propertyName, DataPropertyName = propertyName, HeaderText = caption });
 		}
 
-		public void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false)
+		public void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false, bool canClear = false)
 		{
+			if (canClear)
+			{
+				_clearableColumns.Add(propertyName);
+			}
 			_grid.Columns.Add(new DataGridViewComboBoxColumn { CellTemplate = new LookupCell(), Name = propertyName, DataPropertyName = propertyName, HeaderText = caption, DataSource = items, ValueMember = valueMember, DisplayMember = displayMember, ReadOnly = readOnly, Width = 200 });
 		}
 

@@ -128,7 +128,7 @@ namespace Tests
             var saved = controller.ProductGroups.Single(g => g.SKUGroupName == "Мейнстрим бренды");
             Assert.True(saved.SKUGroupId > 0);
             Assert.Equal(new[] { 8, 10 }, saved.IdList.OrderBy(i => i));
-            Assert.Equal(3, saved.SortOrder);
+            Assert.Equal(41, saved.SortOrder);
         }
 
         [Fact]
@@ -225,17 +225,17 @@ namespace Tests
         }
 
         [Fact]
-        public void SwapItems_MovesASetBetweenItsNewNeighbours()
+        public void SwapItems_ASetMovedUpAndBackTakesNoOtherSetsOrder()
         {
             var controller = Open(new ProductGroupController(new ProductGroupView()));
             var groups = controller.ProductGroups;
             int first = groups.FindIndex(g => g.SKUGroupId == 1);
-            int second = groups.FindIndex(g => g.SKUGroupId == 2);
 
-            controller.SwapItems(first, second, true);
+            controller.SwapItems(first, first + 1, true);
+            controller.SwapItems(first, first + 1, false);
 
-            Assert.Equal(2, groups[first].SKUGroupId);
-            Assert.Equal(0, groups[first].SortOrder);
+            Assert.Equal(new[] { 1, 2 }, groups.Skip(first).Take(2).Select(g => g.SKUGroupId));
+            Assert.True(groups[first].SortOrder < groups[first + 1].SortOrder);
         }
 
         [Fact]

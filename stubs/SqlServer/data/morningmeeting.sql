@@ -50,11 +50,11 @@ INSERT INTO MM_MonthlyPlan VALUES
 -- Product sets (ListType 1 products, 2 average SKU, 3 in pieces) and their products (Item_ID at Level).
 CREATE TABLE MM_ProductGroup (SKUGroupId integer PRIMARY KEY, Date date, ListType int, Country_ID int, M3_ID int, SetId int, SKUGroupName nvarchar(200), SortOrder float, ChannelMask int);
 INSERT INTO MM_ProductGroup VALUES
-  (1, date('now', 'start of month'), 1, 1, 10, 1, 'Премиум', 1, 3),
-  (2, date('now', 'start of month'), 1, 1, 10, 2, 'Мейнстрим', 2, 3),
-  (3, date('now', 'start of month'), 2, 1, 10, 3, 'Стелла СКЮ', 1, 1),
-  (4, date('now', 'start of month'), 1, 1, 11, 4, 'Премиум', 1, 3),
-  (5, date('now', 'start of month', '-1 month'), 1, 1, 10, 1, 'Премиум', 1, 3);
+  (1, date('now', 'start of month'), 1, 1, 10, 1, 'Премиум', 10, 3),
+  (2, date('now', 'start of month'), 1, 1, 10, 2, 'Мейнстрим', 20, 3),
+  (3, date('now', 'start of month'), 2, 1, 10, 3, 'Стелла СКЮ', 30, 1),
+  (4, date('now', 'start of month'), 1, 1, 11, 4, 'Премиум', 40, 3),
+  (5, date('now', 'start of month', '-1 month'), 1, 1, 10, 1, 'Премиум', 10, 3);
 CREATE TABLE MM_ProductGroupDetail (SKUGroupId int, Item_ID int, Level int);
 INSERT INTO MM_ProductGroupDetail VALUES (1, 501, 2), (1, 502, 2), (2, 2, 1), (3, 9001, 3), (3, 9002, 3), (4, 1, 1), (5, 501, 2);
 -- Plan columns counted for a product set, by month: deleting a set with plans is refused or needs confirmation.

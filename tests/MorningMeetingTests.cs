@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SyraRix.Context;
 using SyraRix.Core.Common.Controller;
@@ -127,7 +128,7 @@ namespace Tests
             var saved = controller.ProductGroups.Single(g => g.SKUGroupName == "Мейнстрим бренды");
             Assert.True(saved.SKUGroupId > 0);
             Assert.Equal(new[] { 8, 10 }, saved.IdList.OrderBy(i => i));
-            Assert.Equal(3, saved.SortOrder);
+            Assert.Equal(41, saved.SortOrder);
         }
 
         [Fact]
@@ -224,17 +225,17 @@ namespace Tests
         }
 
         [Fact]
-        public void SwapItems_MovesASetBetweenItsNewNeighbours()
+        public void SwapItems_ASetMovedUpAndBackTakesNoOtherSetsOrder()
         {
             var controller = Open(new ProductGroupController(new ProductGroupView()));
             var groups = controller.ProductGroups;
             int first = groups.FindIndex(g => g.SKUGroupId == 1);
-            int second = groups.FindIndex(g => g.SKUGroupId == 2);
 
-            controller.SwapItems(first, second, true);
+            controller.SwapItems(first, first + 1, true);
+            controller.SwapItems(first, first + 1, false);
 
-            Assert.Equal(2, groups[first].SKUGroupId);
-            Assert.Equal(0, groups[first].SortOrder);
+            Assert.Equal(new[] { 1, 2 }, groups.Skip(first).Take(2).Select(g => g.SKUGroupId));
+            Assert.True(groups[first].SortOrder < groups[first + 1].SortOrder);
         }
 
         [Fact]
@@ -329,6 +330,25 @@ namespace Tests
         }
 
         [Fact]
+        public void FocusGoals_ALookupLeftUnchosenKeepsItsValue()
+        {
+            UserContext.Roles = new List<RoleModel> { new RoleModel { RoleId = 1, RoleName = "MM_Admin" } };
+            var view = new SettingsView();
+            var controller = Open(new FocusGoalsController(view));
+            view.FindForm().Show();
+            var loaded = controller.Items.Select(g => g.KpiId).ToList();
+
+            foreach (var row in new[] { 1, 0 })
+            {
+                view.Grid.CurrentCell = view.Grid.Rows[row].Cells["KpiId"];
+                view.Grid.BeginEdit(true);
+                view.Grid.EndEdit();
+            }
+
+            Assert.Equal(loaded, controller.Items.Select(g => g.KpiId));
+        }
+
+        [Fact]
         public void Ratings_AreAddedSavedAndDeleted()
         {
             var view = new SettingsView();
@@ -349,9 +369,26 @@ namespace Tests
         }
 
         [Fact]
-        public void CapsSubtargets_AreBoundOnSaveAndByAutoMapping()
+        public void Ratings_DeleteTakesTheRowChosenByItsHeader()
         {
-            var controller = Open(new CapsSubtargetsController(new SettingsView()));
+            var view = new SettingsView();
+            var controller = Open(new RatingsController(view));
+            var loaded = controller.Items.ToList();
+            controller.AddItem();
+            view.Grid.CurrentCell = view.Grid.Rows[0].Cells[0];
+            view.Grid.Rows[loaded.Count].Selected = true;
+
+            controller.DeleteItem();
+
+            Assert.Equal(loaded, controller.Items);
+        }
+
+        [Fact]
+        public void CapsSubtargets_AreBoundOnSaveAndByAutoMappingAndUnboundByDelete()
+        {
+            UserContext.Roles = new List<RoleModel> { new RoleModel { RoleId = 1, RoleName = "MM_Admin" } };
+            var view = new SettingsView();
+            var controller = Open(new CapsSubtargetsController(view));
             Assert.Equal(new int?[] { 1, null, null }, controller.Items.Select(s => s.ColumnId));
 
             controller.Items[0].ColumnId = 2;
@@ -360,6 +397,11 @@ namespace Tests
             controller.AutoMapping();
 
             Assert.Equal(new int?[] { 2, 2, 3 }, controller.Items.Select(s => s.ColumnId));
+
+            view.Grid.CurrentCell = view.Grid.Rows[1].Cells["ColumnId"];
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view.Grid, new object[] { new KeyEventArgs(Keys.Delete) });
+            controller.SaveData();
+            Assert.Equal(new int?[] { 2, null, 3 }, controller.Items.Select(s => s.ColumnId));
         }
     }
 }

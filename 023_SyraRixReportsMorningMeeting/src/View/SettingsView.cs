@@ -20,6 +20,7 @@ namespace SyraRix.Reports.MorningMeeting.View
 		private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = false, AllowUserToAddRows = false, AllowUserToDeleteRows = false, MultiSelect = false };
 		private readonly FlowLayoutPanel _toolbar = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
 		private readonly FlowLayoutPanel _lists = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 250, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true, Visible = false };
+		private readonly HashSet<string> _clearableColumns = new HashSet<string>();
 
 		#endregion
 
@@ -33,6 +34,15 @@ namespace SyraRix.Reports.MorningMeeting.View
 			Controls.Add(_filterView);
 			Dock = DockStyle.Fill;
 			_grid.DataError += (sender, e) => e.ThrowException = false;
+			// Delete or Backspace empties a lookup cell that may be left empty.
+			_grid.KeyDown += (sender, e) =>
+			{
+				var cell = _grid.CurrentCell;
+				if ((e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back) && cell != null && !cell.ReadOnly && _clearableColumns.Contains(cell.OwningColumn.Name))
+				{
+					cell.Value = null;
+				}
+			};
 		}
 
 		#endregion
@@ -61,9 +71,17 @@ namespace SyraRix.Reports.MorningMeeting.View
 			get { return _grid; }
 		}
 
+		/// <summary>
+		/// The item of the row chosen by its header, else of the current row (Mono's header click
+		/// selects a row without making it current).
+		/// </summary>
 		public object CurrentItem
 		{
-			get { return _grid.CurrentRow == null ? null : _grid.CurrentRow.DataBoundItem; }
+			get
+			{
+				var row = _grid.SelectedRows.Count > 0 ? _grid.SelectedRows[0] : _grid.CurrentRow;
+				return row == null ? null : row.DataBoundItem;
+			}
 		}
 
 		public void AddButton(string text, Action action)
@@ -104,8 +122,12 @@ namespace SyraRix.Reports.MorningMeeting.View
 			_grid.Columns.Add(new DataGridViewCheckBoxColumn { Name = propertyName, DataPropertyName = propertyName, HeaderText = caption });
 		}
 
-		public void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false)
+		public void AddLookupColumn(string propertyName, string caption, IList items, string valueMember = "Id", string displayMember = "Name", bool readOnly = false, bool canClear = false)
 		{
+			if (canClear)
+			{
+				_clearableColumns.Add(propertyName);
+			}
 			_grid.Columns.Add(new DataGridViewComboBoxColumn { CellTemplate = new LookupCell(), Name = propertyName, DataPropertyName = propertyName, HeaderText = caption, DataSource = items, ValueMember = valueMember, DisplayMember = displayMember, ReadOnly = readOnly, Width = 200 });
 		}
 
@@ -146,10 +168,21 @@ namespace SyraRix.Reports.MorningMeeting.View
 
 		/// <summary>
 		/// A lookup cell that shows the name of its value and stores the value of the name chosen in
-		/// it (Mono's cell would show the value and try to store the name).
+		/// it (Mono's cell would show the value and try to store the name); its list opens on the
+		/// cell's name, not on the first item, which Mono would store when nothing is chosen.
 		/// </summary>
 		private class LookupCell : DataGridViewComboBoxCell
 		{
+			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+			{
+				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				var comboBox = (ComboBox)DataGridView.EditingControl;
+				// Set twice: for an empty cell Mono's list first moves back to its first item.
+				var index = comboBox.FindStringExact(initialFormattedValue as string);
+				comboBox.SelectedIndex = index;
+				comboBox.SelectedIndex = index;
+			}
+
 			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
 			{
 				return Translate((IList)DataSource, ValueMember, value, DisplayMember)

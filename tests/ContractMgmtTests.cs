@@ -233,6 +233,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterTheSecondOutletIsAddedTheRemainingOneIsFocusedAndAddedNext()
+        {
+            ContractDetailsControl details = OpenContract("ДС-2024/003").Content;
+            var addresses = details.GetControl<ContractDetailsAddresses>();
+            details.TabControl.SelectedTabPage = (DevExpress.XtraTab.XtraTabPage)addresses.Parent;
+            Application.DoEvents();
+            addresses.viewAvailable.FocusedRowHandle = 1;
+            addresses.AddFocusedOutlet();
+            Assert.Equal(0, addresses.viewAvailable.FocusedRowHandle);
+            addresses.AddFocusedOutlet();
+            Assert.Equal(new[] { "5006", "5007" }, addresses.AliveAddresses.Select(r => Convert.ToString(r["OL_ID"])).OrderBy(i => i));
+        }
+
+        [Fact]
         public void NewContractIsCreatedThenEditedAndSavedInTwoSteps()
         {
             List.comboClient.SelectedValue = 3;

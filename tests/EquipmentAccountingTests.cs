@@ -202,6 +202,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ExportToCsvQuotesFieldsHoldingACommaOrAQuote()
+        {
+            var info = new ReportInfo { ReportDates = new Ixvonex.Reports.BaseReportControl.CommonFunctionality.DateInterval { To = DateTime.Today } };
+            var tab = new MainTab(info, DataProvider.GetMainReportData(info));
+            string path = Path.Combine(Path.GetTempPath(), "equipment-" + Guid.NewGuid() + ".csv");
+            tab.ExportToXls(path, ExportToType.Csv);
+            string line = File.ReadAllLines(path).Single(l => l.StartsWith("2,"));
+            File.Delete(path);
+            Assert.Contains(",\"Бар \"\"Пинта\"\"\",\"Подольск, ул. Садовая 7\",Подольск,", line);
+        }
+
+        [Fact]
         public void SaveIsNotOffered()
         {
             WhenSettingsShown(form => form.btnOk.PerformClick());

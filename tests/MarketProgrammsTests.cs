@@ -136,6 +136,26 @@ namespace Tests
         }
 
         [Fact]
+        public void OnInvoicePeriodAddedToANewActivityShowsAtOnce()
+        {
+            List.comboTemplate.SelectedValue = 3;
+            List.NewActivity();
+            ActivityDetailsControl details = ((ActivityDetailsTab)control.TabControl.SelectedTabPage).Content;
+            details.controlCommon.textName.Text = "Накладная " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            details.controlCommon.levelSelector.SelectedLevelId = 3;
+            Assert.Null(details.controlCommon.SaveActivity());
+            details.controlAddresses.AddAddresses("5004,5006", string.Empty);
+            ActivityDetailsOnInvoice onInvoice = details.controlOnInvoice;
+            var outlet = (PromoOutletModel)onInvoice.comboOutlet.Items[0];
+
+            Assert.Null(onInvoice.AddItem(new OnInvoiceModel { AimId = outlet.AimId, OutletId = outlet.OutletId, DateFrom = DateTime.Today, DateTo = DateTime.Today, DiscountSum = 500 }));
+
+            var shown = onInvoice.Grid.Controls.OfType<DataGridView>().Single();
+            Assert.Equal(1, shown.RowCount);
+            Assert.Contains("OutletName", shown.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+        }
+
+        [Fact]
         public void AddressesAreAddedAndConfirmedOnesKept()
         {
             ActivityDetailsControl details = Open("Весна в Подмосковье");

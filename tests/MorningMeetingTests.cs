@@ -144,7 +144,7 @@ namespace Tests
             controller.SaveData();
             controller.LoadData(true);
 
-            var saved = controller.SKUListItems.Single(s => s.M3Id == 10 && s.SortOrder == 3 && s.ListType == 1);
+            var saved = controller.SKUListItems.Single(s => s.M3Id == 10 && s.SortOrder == 41 && s.ListType == 1);
             Assert.Equal(502, saved.ProductCnId);
             Assert.Equal("Бад", saved.SKUGroupName);
         }
@@ -236,6 +236,20 @@ namespace Tests
 
             Assert.Equal(new[] { 1, 2 }, groups.Skip(first).Take(2).Select(g => g.SKUGroupId));
             Assert.True(groups[first].SortOrder < groups[first + 1].SortOrder);
+        }
+
+        [Fact]
+        public void SwapItems_AnSkuMovedUpAndBackKeepsItsPlace()
+        {
+            var controller = Open(new SKUListController(new SKUListView()));
+            var items = controller.SKUListItems;
+            int first = items.FindIndex(s => s.SKUGroupId == 1);
+
+            controller.SwapItems(first, first + 1, true);
+            controller.SwapItems(first, first + 1, false);
+
+            Assert.Equal(new[] { 1, 2 }, items.Skip(first).Take(2).Select(s => s.SKUGroupId));
+            Assert.True(items[first].SortOrder < items[first + 1].SortOrder);
         }
 
         [Fact]

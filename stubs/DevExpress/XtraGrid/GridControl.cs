@@ -125,6 +125,8 @@ namespace DevExpress.XtraGrid
                 footer.Invalidate();
             }
             finally { refreshing = false; }
+            // A focused row past the end of the new rows moves to the one the grid highlights (none when there are no rows).
+            if (view.FocusedRowHandle >= view.RowCount) view.FocusedRowHandle = grid.CurrentCell != null ? grid.CurrentCell.RowIndex : InvalidRowHandle;
         }
 
         /// <summary>Draws each shown column's summary text in bold under the column.</summary>

@@ -64,10 +64,10 @@ INSERT INTO MM_ProductGroupColumn VALUES (1, 21), (1, 22), (2, 7), (5, 6);
 -- SKU lists (ListType 1 DistrPush, 2 focus SKU): one product (ProductCn_ID) per item.
 CREATE TABLE MM_SKUListItem (SKUGroupId integer PRIMARY KEY, Date date, ListType int, Country_ID int, M3_ID int, SetId int, SortOrder int, ChannelMask int, ProductCn_ID int, InPackage bit);
 INSERT INTO MM_SKUListItem VALUES
-  (1, date('now', 'start of month'), 1, 1, 10, 1, 1, 3, 501, 0),
-  (2, date('now', 'start of month'), 1, 1, 10, 2, 2, 3, 503, 1),
-  (3, date('now', 'start of month'), 2, 1, 10, 3, 1, 1, 502, 0),
-  (4, date('now', 'start of month'), 1, 1, 11, 4, 1, 3, 504, 0);
+  (1, date('now', 'start of month'), 1, 1, 10, 1, 10, 3, 501, 0),
+  (2, date('now', 'start of month'), 1, 1, 10, 2, 20, 3, 503, 1),
+  (3, date('now', 'start of month'), 2, 1, 10, 3, 30, 1, 502, 0),
+  (4, date('now', 'start of month'), 1, 1, 11, 4, 40, 3, 504, 0);
 -- Facts counted for an SKU list item: deleting one with facts needs confirmation.
 CREATE TABLE MM_SKUListFact (SKUGroupId int, Date date, Value decimal(15,3));
 INSERT INTO MM_SKUListFact VALUES (2, date('now', 'start of month'), 14);

@@ -272,6 +272,9 @@ namespace DevExpress.XtraGrid.Views.Base
             var list = List;
             if (list is ITypedList) return ((ITypedList)list).GetItemProperties(null);
             if (list != null && list.Count > 0) return TypeDescriptor.GetProperties(list[0]);
+            // An empty typed list (BindingList<T>, List<T>) still names its item type by its indexer.
+            var indexer = list == null ? null : list.GetType().GetProperty("Item", new[] { typeof(int) });
+            if (indexer != null && indexer.PropertyType != typeof(object)) return TypeDescriptor.GetProperties(indexer.PropertyType);
             return PropertyDescriptorCollection.Empty;
         }
 

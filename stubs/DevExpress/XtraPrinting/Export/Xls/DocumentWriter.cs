@@ -70,7 +70,9 @@ namespace DevExpress.XtraPrinting.Export.Xls
                     break;
                 default:
                     string separator = format == ExportFormat.Csv ? "," : "\t";
-                    WriteText(stream, string.Join(Environment.NewLine, rows.Select(r => string.Join(separator, r))));
+                    // A csv field holding the separator, a quote or a line break is quoted, its quotes doubled (RFC 4180).
+                    Func<string, string> field = c => format == ExportFormat.Csv && c != null && c.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + c.Replace("\"", "\"\"") + "\"" : c;
+                    WriteText(stream, string.Join(Environment.NewLine, rows.Select(r => string.Join(separator, r.Select(field)))));
                     break;
             }
         }

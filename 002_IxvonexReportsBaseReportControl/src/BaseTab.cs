@@ -421,8 +421,8 @@ namespace Ixvonex.Reports.BaseReportControl
 
                                     generated = true;
                                     // Clones are inserted at the template's position offset by the
-                                    // clones already added, so they stay in order ahead of the
-                                    // template. The template is removed afterwards.
+                                    // net count of tables already added, so they stay in order
+                                    // ahead of the template. The template is removed afterwards.
                                     tablesTemp.Insert(generatedTablesCount + i, tableClone);
                                     ++generatedTablesCount;
                                 }
@@ -433,6 +433,7 @@ namespace Ixvonex.Reports.BaseReportControl
                     if (generated)
                     {
                         tablesTemp.Remove(t);
+                        --generatedTablesCount;
                     }
                 }
             }

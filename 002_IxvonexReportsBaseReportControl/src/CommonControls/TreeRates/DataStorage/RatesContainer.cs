@@ -346,7 +346,7 @@ namespace Ixvonex.Reports.BaseReportControl.CommonControls.TreeRates.DataStorage
         /// </summary>
         private static void repositoryItemSpinEdit_EditValueChanging(object sender, ChangingEventArgs e)
         {
-            if (e.NewValue.ToString().StartsWith("-"))
+            if ((e.NewValue != null) && e.NewValue.ToString().StartsWith("-"))
             {
                 e.Cancel = true;
             }

@@ -103,6 +103,7 @@ namespace Ixvonex.Reports.BaseReportControl
                                                 arg.Appearance.BackColor,
                                                 arg.Appearance.ForeColor);
             textBrick.Rect = rect;
+            textBrick.Text = displayText;
             return textBrick;
         }
         protected override void PrintBandHeader(IBrickGraphics graph)

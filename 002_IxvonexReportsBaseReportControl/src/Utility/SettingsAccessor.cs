@@ -78,12 +78,9 @@ namespace Ixvonex.Reports.BaseReportControl.Utility
 			{
 				if (String.Compare(child.Name, param_name, false) == 0)
 				{
-					if (String.Compare(child.InnerText, reportID.ToString(), false) != 0)
-					{
-						child.InnerText = param_value;
-						return_val = true;
-						break;
-					}
+					child.InnerText = param_value;
+					return_val = true;
+					break;
 				}
 			}
 

@@ -130,7 +130,7 @@ namespace Ixvonex.Reports.ConfigXmlParser.GridExtension
 
             foreach (var band in bands)
             {
-                if (!string.IsNullOrEmpty(band.GroupCaptionColumn) && !band.CreateDynamicBands && dataSource.Columns.Contains(band.GroupCaptionColumn))
+                if (!string.IsNullOrEmpty(band.GroupCaptionColumn) && !band.CreateDynamicBands && dataSource.Columns.Contains(band.GroupCaptionColumn) && dataSource.DefaultView.Count > 0)
                 {
                     // For a fixed band, the caption comes from the first row of the source view.
                     string caption = dataSource.DefaultView[0][band.GroupCaptionColumn] as string;

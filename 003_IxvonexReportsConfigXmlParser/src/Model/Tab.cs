@@ -83,7 +83,7 @@ namespace Ixvonex.Reports.ConfigXmlParser.Model
         }
 
         /// <summary>
-        /// Copies header, id and order, and clones each table.
+        /// Copies header, id, order and fit-to-page printing, and clones each table.
         /// </summary>
         public object Clone()
         {
@@ -93,7 +93,8 @@ namespace Ixvonex.Reports.ConfigXmlParser.Model
             {
                 Header = this.Header,
                 Id = this.Id,
-                Order = this.Order
+                Order = this.Order,
+                PrintingFitToPage = this.PrintingFitToPage
             };
 
             // A null table list becomes an empty array on the copy.

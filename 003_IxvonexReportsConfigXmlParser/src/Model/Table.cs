@@ -189,6 +189,7 @@ namespace Ixvonex.Reports.ConfigXmlParser.Model
             {
                 Body = this.Body,
                 Mode = this.Mode,
+                Display = this.Display,
                 Position = this.Position,
                 TabIndex = this.TabIndex,
                 Id = this.Id,

@@ -90,6 +90,11 @@ namespace Ixvonex.Reports.DataAccess
                 throw exception;
 
             _connectionString = connectionString;
+            if (_conn != null)
+            {
+                _conn.Close();
+                OpenConnection();
+            }
         }
 
         /// <summary>
@@ -100,6 +105,11 @@ namespace Ixvonex.Reports.DataAccess
             // This reads the host setting again, so it picks up any change made to it since
             // startup.
             _connectionString = HostConfiguration.DBSqlConnection;
+            if (_conn != null)
+            {
+                _conn.Close();
+                OpenConnection();
+            }
         }
 
         /// <summary>
@@ -164,11 +174,11 @@ namespace Ixvonex.Reports.DataAccess
             if (_conn == null)
                 OpenConnection();
 
-            // The connectionString argument is used only when the shared connection has no string.
-            // A connection created from _connectionString keeps that string and ignores the
-            // argument.
-            if (String.IsNullOrEmpty(_conn.ConnectionString))
+            // The connectionString argument is used when the shared connection has no string or
+            // when the argument differs from the default string.
+            if (String.IsNullOrEmpty(_conn.ConnectionString) || connectionString != _connectionString)
             {
+                _conn.Close();
                 // A string borrowed this way is marked local, so the finally block closes the
                 // connection and clears the string, leaving _conn ready for the next caller's
                 // string.
@@ -506,8 +516,10 @@ namespace Ixvonex.Reports.DataAccess
         {
             
             SqlParameterCollection outputParams = null;
-            // This uses _conn as it is, with no lazy creation and no check of its connection
-            // string. The connection must already exist with a string set.
+            // The shared connection is created with the default string if it is missing or has
+            // no string set.
+            if (_conn == null || String.IsNullOrEmpty(_conn.ConnectionString))
+                OpenConnection();
             using (SqlCommand sqlcmd = new SqlCommand(name, _conn))
             {
                 try

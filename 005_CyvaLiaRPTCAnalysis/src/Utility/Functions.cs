@@ -47,19 +47,29 @@ namespace CyvaLia.RPTCAnalysis.Utility
         }
 
         /// <summary>
-        /// Splits on " And " and rewrites each part, treating a part with " In " as a value list
-        /// and any other part as an Or group, then joins them again with " And ".
+        /// Splits on top-level " Or " first, then on top-level " And ", and rewrites each part,
+        /// treating a part in parentheses as a whole filter, a part with " In " as a value list
+        /// and any other part as an Or group.
         /// </summary>
         private static string NormalizeFilter(string sourceFilter)
         {
             string tagetFilter = String.Empty;
-            var filterparts = sourceFilter.Split(new string[] { " And " }, System.StringSplitOptions.RemoveEmptyEntries);
+            if (IsWrapped(sourceFilter))
+                return "(" + NormalizeFilter(sourceFilter.Substring(1, sourceFilter.Length - 2)) + ")";
+            var orParts = SplitTopLevel(sourceFilter, " Or ");
+            if (orParts.Length > 1)
+                return String.Join(" Or ", orParts.Select(NormalizeFilter).ToArray());
+            var filterparts = SplitTopLevel(sourceFilter, " And ");
             bool isFirst = true;
             string filterpart;
             foreach (var filterppart in filterparts)
             {
                 filterpart = String.Empty;
-                if (filterppart.Contains(" In "))
+                if (IsWrapped(filterppart))
+                {
+                    filterpart = NormalizeFilter(filterppart);
+                }
+                else if (filterppart.Contains(" In "))
                 {
                     filterpart = NormalizeFilterPart_IN(filterppart);
                 }
@@ -78,6 +88,44 @@ namespace CyvaLia.RPTCAnalysis.Utility
                 tagetFilter += filterpart;
             }
             return tagetFilter;
+        }
+
+        private static string[] SplitTopLevel(string text, string separator)
+        {
+            var parts = new System.Collections.Generic.List<string>();
+            int depth = 0, start = 0;
+            bool inQuote = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c == '\'') inQuote = !inQuote;
+                else if (!inQuote && c == '(') depth++;
+                else if (!inQuote && c == ')') depth--;
+                else if (!inQuote && depth == 0 && String.CompareOrdinal(text, i, separator, 0, separator.Length) == 0)
+                {
+                    parts.Add(text.Substring(start, i - start));
+                    start = i + separator.Length;
+                    i = start - 1;
+                }
+            }
+            parts.Add(text.Substring(start));
+            return parts.Where(p => p.Length > 0).ToArray();
+        }
+
+        private static bool IsWrapped(string text)
+        {
+            if (!text.StartsWith("(") || !text.EndsWith(")"))
+                return false;
+            int depth = 0;
+            bool inQuote = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c == '\'') inQuote = !inQuote;
+                else if (!inQuote && c == '(') depth++;
+                else if (!inQuote && c == ')' && --depth == 0 && i < text.Length - 1) return false;
+            }
+            return true;
         }
 
         private static string NormalizeFilterPart_IN(string filterLogicalPart)

@@ -270,7 +270,7 @@ namespace CyvaLia
 
         void AllerelUIControl_SettingsFormClick(object sender, XtraTabPage selectedPage)
         {
-            if (setForm.ShowDialog() == DialogResult.OK)
+            if (setForm != null && setForm.ShowDialog() == DialogResult.OK)
             {
                 PreparePlanTabs();
                 // PreparePlanTabs must run first: if plan input was off at construction, the plan
@@ -366,7 +366,10 @@ namespace CyvaLia
         {
             // Takes this control's form out of the shared list, so a later control does not pick
             // it up again through getForm.
-            Forms.Remove(setForm);
+            if (Forms != null)
+            {
+                Forms.Remove(setForm);
+            }
             base.OnControlRemoved(e);
         }
 

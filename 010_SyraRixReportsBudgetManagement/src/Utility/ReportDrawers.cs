@@ -192,7 +192,7 @@ namespace SyraRix.Reports.BudgetManagement.Utility
                                          string displayString, Rectangle bounds)
         {
             decimal maxValue = 100;
-            decimal value = Convert.ToDecimal(columnValue);
+            decimal value = ConvertEx.ToDecimal(columnValue);
 
             if (value > maxValue)
             {

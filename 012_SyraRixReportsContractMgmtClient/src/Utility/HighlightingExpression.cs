@@ -12,10 +12,10 @@ namespace SyraRix.Reports.ContractMgmtClients.Utility
 		{
 			string highlightExpression = string.Empty;
 			highlightExpression = string.Format("[{0}] != ?", conditionField);
-			// Dates are written in the current UI culture, so the text follows the user's locale
+			// Dates are written in the invariant culture, so the text does not depend on the user's locale
 			// settings.
-			highlightExpression += string.Format(" And [{0}] >= #{1}#", conditionField, from.ToString(CultureInfo.CurrentUICulture));
-			highlightExpression += string.Format(" And [{0}] <= #{1}#", conditionField, to.ToString(CultureInfo.CurrentUICulture));
+			highlightExpression += string.Format(" And [{0}] >= #{1}#", conditionField, from.ToString(CultureInfo.InvariantCulture));
+			highlightExpression += string.Format(" And [{0}] <= #{1}#", conditionField, to.ToString(CultureInfo.InvariantCulture));
 
 			// A null or empty condition list leaves only the date checks.
 			if (additionalConditions != null)

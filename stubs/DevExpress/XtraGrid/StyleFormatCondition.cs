@@ -14,12 +14,12 @@ namespace DevExpress.XtraGrid
         public bool ApplyToRow { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
-        /// <summary> Whether the row fits the expression, read as a System.Data filter ("[F] != ?" is "IS NOT NULL", #dates# in the UI culture) </summary>
+        /// <summary> Whether the row fits the expression, read as a System.Data filter ("[F] != ?" is "IS NOT NULL", #dates# in the invariant culture) </summary>
         public bool Fits(DataRow row)
         {
             if (Condition != FormatConditionEnum.Expression || string.IsNullOrEmpty(Expression) || row == null) return false;
             string filter = Regex.Replace(Expression, @"(\[[^\]]+\])\s*!=\s*\?", "$1 IS NOT NULL");
-            filter = Regex.Replace(filter, "#([^#]+)#", m => "#" + DateTime.Parse(m.Groups[1].Value, CultureInfo.CurrentUICulture).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
+            filter = Regex.Replace(filter, "#([^#]+)#", m => "#" + DateTime.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#");
             filter = filter.Replace("!=", "<>");
             DataTable copy = row.Table.Clone();
             copy.ImportRow(row);

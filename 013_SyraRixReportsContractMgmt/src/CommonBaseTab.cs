@@ -195,9 +195,9 @@ namespace SyraRix.Reports.ContractMgmt {
             }
 
             // Each new parameter must match some old one by name and value; with equal counts and
-            // duplicate names this can report equal for sets that differ. Value.Equals throws on a
-            // null old value.
-            return settings.All(par => SheetSettings.Exists(p => (p.SqlParamName.Equals(par.SqlParamName) && p.Value.Equals(par.Value))));
+            // duplicate names this can report equal for sets that differ. Null values compare equal
+            // only to null.
+            return settings.All(par => SheetSettings.Exists(p => (p.SqlParamName.Equals(par.SqlParamName) && object.Equals(p.Value, par.Value))));
         }
 
         /// <summary> Event handler for Report's Refresh Button </summary>   

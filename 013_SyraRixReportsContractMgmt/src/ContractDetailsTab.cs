@@ -11,8 +11,8 @@ using ExportToType = Ixvonex.Reports.BaseReportControl.ExportToType;
 namespace SyraRix.Reports.ContractMgmt {
     public class ContractDetailsTab : CommonBaseTab, IPrint {
         /// <summary>
-        /// Every details tab subscribes to the shared export and close events and never
-        /// unsubscribes, so handlers stay attached after the page is removed.
+        /// Every details tab subscribes to the shared export and close events and
+        /// unsubscribes when its page is closed.
         /// </summary>
         public ContractDetailsTab(string tabName, CommonBaseExternalData data) {
             if (!DesignMode) {
@@ -135,6 +135,8 @@ namespace SyraRix.Reports.ContractMgmt {
             // The close event fires on the shared tab control for any page, so only the page whose
             // button was clicked removes itself.
             if (arg != null && arg.Page == this) {
+                AllerelUIControl.Bruc.ExportClick -= parent_ExportClick;
+                AllerelUIControl.Bruc.TabControl.CloseButtonClick -= TabControl_CloseButtonClick;
                 AllerelUIControl.Bruc.TabControl.TabPages.Remove(this);
             }
         }

@@ -226,12 +226,13 @@ namespace Tests
         [Fact]
         public void ExporterFillsTheTemplateWithTheEquipmentOfTheChosenRM()
         {
-            // The exporter takes Template_178.xlsx from the working directory and fills a copy from ##final<@@SPID>.
+            // The exporter takes Template_178.xlsx from the program's folder, whatever the working directory, and fills a copy from ##final<@@SPID>.
             string work = Path.Combine(Path.GetTempPath(), "eqexp_" + Guid.NewGuid().ToString("N")), dir = Path.Combine(work, "out");
             Directory.CreateDirectory(dir);
             var template = new XSSFWorkbook();
             template.CreateSheet("EquipmentAccaunting").CreateRow(0).CreateCell(0).SetCellValue("Invent_No");
-            using (var file = File.Create(Path.Combine(work, "Template_178.xlsx")))
+            string templatePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template_178.xlsx");
+            using (var file = File.Create(templatePath))
                 template.Write(file);
             string cwd = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(work);
@@ -242,7 +243,7 @@ namespace Tests
                 exporter.SetRMsIds(new System.Collections.Generic.List<int> { 10 });
                 exporter.ExportRun();
             }
-            finally { Directory.SetCurrentDirectory(cwd); }
+            finally { Directory.SetCurrentDirectory(cwd); File.Delete(templatePath); }
 
             using (var file = File.OpenRead(Directory.GetFiles(dir, "Report_*.xlsx").Single()))
             {

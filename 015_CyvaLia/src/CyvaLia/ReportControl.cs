@@ -357,7 +357,7 @@ namespace CyvaLia
 
         private void ExportData(string path)
         { 
-            string exePath = Directory.GetCurrentDirectory();
+            string exePath = AppDomain.CurrentDomain.BaseDirectory;
             var spath = path;
             // All earlier Report_* and Template_* files in the top level of the export folder are
             // removed, so only this run's workbook remains. It also keeps the File.Move below from

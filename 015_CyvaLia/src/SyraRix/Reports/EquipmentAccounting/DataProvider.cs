@@ -699,7 +699,7 @@ FROM ##final{0};", GetSPID())).Tables[0];
                     }
                 }
             }
-            using (var file = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Write))
+            using (var file = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write))
             {
                 workBook.Write(file);
             }

@@ -220,11 +220,11 @@ namespace CyvaLia
             try
             {
                 // With no items, Items[0] throws ArgumentOutOfRangeException, which this catch
-                // does not handle.
+                // ignores.
                 cmbTab.Text = ((ComboBoxItem)cmbTab.Properties.Items[0]).Text;
             }
 
-            catch (IndexOutOfRangeException) { }
+            catch (ArgumentOutOfRangeException) { }
         }
 
 
@@ -257,6 +257,8 @@ namespace CyvaLia
                         var saveRes = sheet.SaveChanges();
                         if (saveRes == true)
                             DevExpress.XtraEditors.XtraMessageBox.Show(Resources.DataSaved);
+                        else
+                            return false;
                     }
                     else
                         if (res == System.Windows.Forms.DialogResult.Cancel)
@@ -330,7 +332,7 @@ namespace CyvaLia
                 // The dialog has only Yes and No buttons, so the Cancel branch below never runs.
                 var res = DevExpress.XtraEditors.XtraMessageBox.Show(Resources.SaveBeforeModifySettings, Resources.DataNotSaved, MessageBoxButtons.YesNo);
                 if (res == System.Windows.Forms.DialogResult.Yes)
-                    if (ReportControl.SaveUnsavedData())
+                    if (SaveUnsavedData())
                         DevExpress.XtraEditors.XtraMessageBox.Show(Resources.DataSaved);
 
                 if (res == System.Windows.Forms.DialogResult.Cancel)
@@ -391,6 +393,7 @@ namespace CyvaLia
 
         void AllerelUIControl_SaveForPDAClick(object sender, XtraTabPage selectedPage)
         {
+            bool saved = true;
             try
             {
                 foreach (Object tab in tabManager.TabPages)
@@ -398,16 +401,21 @@ namespace CyvaLia
                     if (tab is BaseTab)
                     {
                         BaseTab t = (BaseTab)tab;
-                        // Each tab is saved whether it was modified or not; an exception stops the
-                        // remaining tabs, but the daily plan is still saved.
-                        t.SaveChanges();
+                        // Each modified tab is saved; a failed save or an exception (which also
+                        // stops the remaining tabs) keeps the daily plan from being saved.
+                        if (t.DataModified && !t.SaveChanges())
+                            saved = false;
                     }
                 }
             }
             catch (Exception ex)
             {
+                saved = false;
                 Ixvonex.Reports.Common.ErrorManager.ShowErrorBox("AllerelUIControl_SaveForPDAClick: " + ex.Message);
             }
+
+            if (!saved)
+                return;
 
             DateTime date = setForm.ReportDate;
             int svId = setForm.SupervisorId;
@@ -419,9 +427,10 @@ namespace CyvaLia
             catch (Exception ex)
             {
                 Ixvonex.Reports.Common.ErrorManager.ShowErrorBox(ex.Message);
+                return;
             }
 
-            // This message shows even when one of the steps above reported an error.
+            // This message shows only when every step above succeeded.
             DevExpress.XtraEditors.XtraMessageBox.Show("Данные успешно сохранены");
         }
 

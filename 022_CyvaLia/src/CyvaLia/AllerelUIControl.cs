@@ -166,6 +166,8 @@ namespace CyvaLia
         /// </summary>
         void AllerelUIControl_SettingsFormClick(object sender, XtraTabPage selectedPage)
         {
+            if (setForm == null)
+                return;
             if (setForm.ShowDialog() == DialogResult.OK)
             {
                 // If the ratings page is not already shown, a new page is built around the same
@@ -192,6 +194,8 @@ namespace CyvaLia
                         this.TabControl.TabPages.Remove(ratingsReportPage);
                 }
                 UpdateTabs();
+                if (use_Ratings)
+                    getRateHeader(ratingsReportPage);
                 // Pages are sorted after the update, so added or re-added pages appear in text
                 // order.
                 SortPages();
@@ -278,9 +282,10 @@ namespace CyvaLia
 
         protected override void OnControlRemoved(ControlEventArgs e)
         {
-            // Removing any child control drops this control's form from the shared list; Forms
-            // must not be null here.
-            Forms.Remove(setForm);
+            // Removing any child control drops this control's form from the shared list, if the
+            // list exists.
+            if (Forms != null)
+                Forms.Remove(setForm);
             base.OnControlRemoved(e);
         }
 

@@ -14,22 +14,26 @@ namespace Ixvonex.Reports.M3FSMReport.DataProvider
         internal static DataTable GetRating(bool byProd, int dsmId, DateTime reportDate)
         {
             DataTable dataTable = null;
-            // The connection is opened before the call and closed after it; if the stored
-            // procedure throws, the close step is skipped.
+            // The connection is opened before the call and closed after it, even if the stored
+            // procedure throws.
             DataAccessLayer.OpenConnection();
-            
-            DataSet ds = DataAccessLayer.ExecuteStoredProcedure(
-                byProd ? SqlConstants.ProcRatingByProduct : SqlConstants.ProcRatingByM1,
-                new SqlParameter(SqlConstants.ParamDsmId, dsmId),
-                new SqlParameter(SqlConstants.ParamReportDate, reportDate)
-                );
-            // Only the first result table is used; any other tables are dropped.
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                dataTable = ds.Tables[0];
+                DataSet ds = DataAccessLayer.ExecuteStoredProcedure(
+                    byProd ? SqlConstants.ProcRatingByProduct : SqlConstants.ProcRatingByM1,
+                    new SqlParameter(SqlConstants.ParamDsmId, dsmId),
+                    new SqlParameter(SqlConstants.ParamReportDate, reportDate)
+                    );
+                // Only the first result table is used; any other tables are dropped.
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    dataTable = ds.Tables[0];
+                }
             }
-
-            DataAccessLayer.CloseConnection();
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return dataTable;
         }
 

@@ -285,8 +285,9 @@ namespace SyraRix.Reports.MorningMeeting.Controller
         public override void SwapItems(int index1, int index2, bool isUp = false)
         {
             // Items at the two indexes trade places first, so the neighbour reads below see the
-            // list after the swap. With isUp only item2 (now at index1) gets a new SortOrder, and
-            // otherwise only item1 (now at index2) does. The other item keeps its value.
+            // list after the swap. With isUp item2 (now at index1) gets a new SortOrder, and
+            // otherwise item1 (now at index2) does. The other item keeps its value unless there is
+            // no free value between the neighbours, in which case the two items trade SortOrders.
             SKUListItemModel item1 = _skuListItems[index1];
             SKUListItemModel item2 = _skuListItems[index2];
             // Swap collection list
@@ -299,18 +300,30 @@ namespace SyraRix.Reports.MorningMeeting.Controller
                 // Moving up puts item2 between item1's SortOrder and the one above index1. If that
                 // slot is missing or out of order, it goes to item1.SortOrder - 1. Example: 3
                 // above and 5 at index1 give (5 + 3) / 2 = 4.
-                if ((index1 - 1) >= 0 && item1.SortOrder >= _skuListItems[index1 - 1].SortOrder)
+                if ((index1 - 1) >= 0 && item1.SortOrder > _skuListItems[index1 - 1].SortOrder + 1)
                     item2.SortOrder = (item1.SortOrder + _skuListItems[index1 - 1].SortOrder) / 2;
+                else if ((index1 - 1) >= 0 && item1.SortOrder >= _skuListItems[index1 - 1].SortOrder && item2.SortOrder > item1.SortOrder)
+                {
+                    int sortOrder = item1.SortOrder;
+                    item1.SortOrder = item2.SortOrder;
+                    item2.SortOrder = sortOrder;
+                }
                 else
                     item2.SortOrder = (item1.SortOrder - 1);
             }
             else
             {
                 // Moving down puts item1 between item2's SortOrder and the one below index2, or at
-                // item2.SortOrder + 1 if that slot is missing or out of order. Integer division
-                // can give a tie: 4 and 5 give 4.
-                if ((index2 + 1) <= (_skuListItems.Count - 1) && item2.SortOrder <= _skuListItems[index2 + 1].SortOrder)
+                // item2.SortOrder + 1 if that slot is missing or out of order. When no value lies
+                // between them (4 and 5), the two items trade SortOrders instead.
+                if ((index2 + 1) <= (_skuListItems.Count - 1) && item2.SortOrder + 1 < _skuListItems[index2 + 1].SortOrder)
                     item1.SortOrder = (item2.SortOrder + _skuListItems[index2 + 1].SortOrder) / 2;
+                else if ((index2 + 1) <= (_skuListItems.Count - 1) && item2.SortOrder <= _skuListItems[index2 + 1].SortOrder && item1.SortOrder < item2.SortOrder)
+                {
+                    int sortOrder = item2.SortOrder;
+                    item2.SortOrder = item1.SortOrder;
+                    item1.SortOrder = sortOrder;
+                }
                 else
                     item1.SortOrder = (item2.SortOrder + 1);
             }

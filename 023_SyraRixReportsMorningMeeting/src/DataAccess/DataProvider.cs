@@ -632,10 +632,11 @@ namespace SyraRix.Reports.MorningMeeting.DataAccess
             foreach (var item in items)
             {
                 // The band is the text before the first '-', minus the one character in front of
-                // it: "North - Beer" gives band "North". A name with no '-' makes IndexOf return
-                // -1, so Substring(0, -2) throws; every name from this procedure must contain a
-                // dash.
-                item.BandName = item.Name.Substring(0, item.Name.IndexOf('-') - 1);
+                // it: "North - Beer" gives band "North". A name with no '-' is used whole as its
+                // band.
+                item.BandName = item.Name.Contains("-")
+                                ? item.Name.Substring(0, item.Name.IndexOf('-') - 1)
+                                : item.Name;
                 // After the band is cut off, the column keeps only what follows "- ", skipping the
                 // dash and one space: "North - Beer" becomes "Beer".
                 item.Name = item.Name.Contains("-")

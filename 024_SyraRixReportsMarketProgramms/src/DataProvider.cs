@@ -301,23 +301,18 @@ namespace SyraRix.Reports.MarketProgramms
             return ConvertEx.ToBytesArray(obj);
         }
         /// <summary>
-        /// Any failure, including a timeout or oversized data, is swallowed. The caller cannot tell
-        /// that the document was not stored.
+        /// Any failure, including a timeout or oversized data, is passed on to the caller.
         /// </summary>
         public static void InsertDocument(int activityId, string filePath, byte[] fileData)
         {
-            try
-            {
-                Db.SetSpCommand("spDW_MPT_InsertPresentation"
-                    , Db.Parameter("@Action_ID", activityId)
-                    , Db.Parameter("Presentation_FileName", filePath)
-                    , Db.Parameter("Presentation_Data", fileData))
-                    .ExecuteScalar();
-            }
-            catch (Exception) { }
+            Db.SetSpCommand("spDW_MPT_InsertPresentation"
+                , Db.Parameter("@Action_ID", activityId)
+                , Db.Parameter("Presentation_FileName", filePath)
+                , Db.Parameter("Presentation_Data", fileData))
+                .ExecuteScalar();
         }
         /// <summary>
-        /// Failures are swallowed, as in InsertDocument.
+        /// Failures are swallowed.
         /// </summary>
         public static void DeleteDocument(int id)
         {

@@ -63,7 +63,17 @@ namespace SyraRix.Reports.MarketProgramms.UserControls
             {
                 using (var dialog = new OpenFileDialog())
                 {
-                    if (dialog.ShowDialog() == DialogResult.OK) Upload(dialog.FileName);
+                    if (dialog.ShowDialog() == DialogResult.OK)
+                    {
+                        try
+                        {
+                            Upload(dialog.FileName);
+                        }
+                        catch (System.Exception ex)
+                        {
+                            XtraMessageBox.Show(ex.Message, Resource.Error, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        }
+                    }
                 }
             };
             buttonDelete = new SimpleButton { Text = "Удалить", Width = 100 };

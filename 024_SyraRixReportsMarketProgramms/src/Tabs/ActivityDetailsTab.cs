@@ -199,6 +199,8 @@ namespace SyraRix.Reports.MarketProgramms.Tabs
             if (args != null)
                 if (args.Page == this)
                 {
+                    Bruc.ExportClick -= new BaseReportUserControl.ExportMenuClickHandler(parent_ExportClick);
+                    Bruc.TabControl.CloseButtonClick -= new EventHandler(TabControl_CloseButtonClick);
                     Bruc.TabControl.TabPages.Remove(this);
                 }
 

@@ -86,7 +86,11 @@ namespace CyvaLia
         /// </param>
         protected override void OnControlRemoved(ControlEventArgs e)
         {
-            forms.Remove(setForm);
+            if (forms != null)
+            {
+                forms.Remove(setForm);
+            }
+
             base.OnControlRemoved(e);
         }
 
@@ -399,7 +403,7 @@ namespace CyvaLia
         /// <param name="selectedPage">The selected page.</param>
         private void AllerelUIControl_SettingsFormClick(object sender, XtraTabPage selectedPage)
         {
-            bool result = true;
+            bool result = this.setForm != null;
 
             if (result)
             {

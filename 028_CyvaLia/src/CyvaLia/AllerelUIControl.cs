@@ -490,10 +490,10 @@ namespace CyvaLia
             try
             {
                 // Items[0] on an empty list throws ArgumentOutOfRangeException, which this catch
-                // does not handle.
+                // handles.
                 cmbTab.Text = ((ComboBoxItem)cmbTab.Properties.Items[0]).Text;
             }
-            catch (IndexOutOfRangeException)
+            catch (ArgumentOutOfRangeException)
             { }
         }
 
@@ -641,9 +641,8 @@ namespace CyvaLia
                 var dr = XtraMessageBox.Show(Resources.SaveBeforeModifySettings, Resources.DataNotSaved, MessageBoxButtons.YesNo);
                 if (dr == DialogResult.Yes)
                 {
-                    // ReportControl is the most recently created instance, which is not
-                    // necessarily this one.
-                    if (ReportControl.SaveUnsavedData())
+                    // The edits of this instance are saved.
+                    if (SaveUnsavedData())
                         XtraMessageBox.Show(Resources.DataSaved);
                 }
                 // The dialog has only Yes and No buttons, so Cancel never comes back and the form

@@ -259,8 +259,7 @@ Else
                 new SqlParameter("ChanelType_ID", channelType),
                 new SqlParameter("KPIChanelType_ID", standardChannelType)
                 );
-            // On success the connection is left open and only the empty-result path closes it, so
-            // callers get the table while the connection stays open.
+            // The connection is closed on both the success and the empty-result path.
             if (ds != null && ds.Tables.Count > 0)
             {
                 DataTable result = ds.Tables[0];
@@ -270,6 +269,7 @@ Else
                 var dups = result.Select(string.Format("[{0}] AND [{1}] NOT LIKE [{2}]", "IS_OffTradeAchivements", "Standart", "KPIName"));
                 var group = dups.GroupBy(row => row["Standart"]);
                 StandartKPI = group.ToDictionary(item => item.Key.ToString(),item=>item.Select(row=>row["KPIName"].ToString()).Distinct().ToList());
+                DataAccessLayer.CloseConnection();
                 return result;
             }
             else

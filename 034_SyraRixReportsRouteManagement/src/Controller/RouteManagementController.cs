@@ -359,7 +359,7 @@ namespace SyraRix.Reports.RouteManagement.Controller
                 if (loading || FiltersHelper.LastShowTT != ShowTTEnum.Cust)
                     supervisorList = new List<SupervisorModel>() { _currentSupervisor };
                 else
-                    supervisorList = _custIdSupervisors[_currentSupervisor.CustId];
+                    supervisorList = _custIdSupervisors[_currentCustomer.Id];
 
                 foreach (SupervisorModel sm in supervisorList)
                 {
@@ -388,10 +388,10 @@ namespace SyraRix.Reports.RouteManagement.Controller
             // Both queries are run before either result is applied. Today's routes are merged
             // first, then the empty routes, then the merchandisers' known routes that still lack
             // stores.
-            DataTable dt = DataProvider.GetRouteView(typeOfRoute, DateTime.Today, _currentSupervisor.CustId, sm.Id, 2);
+            DataTable dt = DataProvider.GetRouteView(typeOfRoute, DateTime.Today, sm.CustId, sm.Id, 2);
 
             typeOfRoute = 2;
-            DataTable dtEmptyRoute = DataProvider.GetRouteView(typeOfRoute, DateTime.Today, _currentSupervisor.CustId, sm.Id, 2);
+            DataTable dtEmptyRoute = DataProvider.GetRouteView(typeOfRoute, DateTime.Today, sm.CustId, sm.Id, 2);
             typeOfRoute = 1;
             // DataSetToM2Model returns early once the model is loaded, so IsLoaded is set only
             // after all three passes, in FillM2Model.
@@ -517,6 +517,8 @@ namespace SyraRix.Reports.RouteManagement.Controller
                     m1.SetParentModel(m2);
                     _m1Cache.Add(m.Id, m1);
                 }
+                if (!m2.M1List.Contains(m1))
+                    m2.AddM1(m1);
 
                 // Adds every known route of the merchandiser that was not already filled from
                 // route rows, so routes without stores still appear.
@@ -1191,6 +1193,8 @@ namespace SyraRix.Reports.RouteManagement.Controller
                             Cursor.Current = Cursors.Default;
                         }
                     }
+                    else
+                        return false;
                 }
             }
             catch (Exception ex)
@@ -1502,13 +1506,14 @@ namespace SyraRix.Reports.RouteManagement.Controller
         {
             bool exists = CurrentRoute.OutletExists(outlet);
             // The stored distances are invalidated even when the store is already present, and
-            // membership is recorded before the duplicate check. This keeps the outlet's route
-            // list up to date.
+            // membership on a real route is recorded before the duplicate check. This keeps the
+            // outlet's route list up to date.
             CurrentRoute.HasPreDistance = CurrentRoute.HasPreOptDistance = false;
 
             RouteModel route = new RouteModel(CurrentRoute.RouteId);
             route.Assign(CurrentRoute);
-            outlet.AddMerchRoute(_currentMerch, route);
+            if (CurrentRoute.RouteId != 0)
+                outlet.AddMerchRoute(_currentMerch, route);
 
             if (exists)
                 return false;
@@ -1516,7 +1521,8 @@ namespace SyraRix.Reports.RouteManagement.Controller
             OutletInRoute oir = new OutletInRoute(outlet);
             CurrentRoute.InsertOutlet(index, oir);
             // A store placed on a real route leaves the merchandiser's "other stores" route.
-            RemoveOutletFromRoute(oir, OtherRoute);
+            if (CurrentRoute.RouteId != 0)
+                RemoveOutletFromRoute(oir, OtherRoute);
             return true;
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ServiceModel;
 using System.ServiceModel.Description;
 
 namespace SyraRix.Reports.RouteManagement.WcfRouterService
@@ -66,7 +67,17 @@ namespace SyraRix.Reports.RouteManagement.WcfRouterService
             return result;
         }
 
+        public CommunicationState State
+        {
+            get { return _closed ? CommunicationState.Closed : CommunicationState.Opened; }
+        }
+
         public void Close()
+        {
+            _closed = true;
+        }
+
+        public void Abort()
         {
             _closed = true;
         }

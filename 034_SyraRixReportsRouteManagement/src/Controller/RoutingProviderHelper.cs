@@ -95,9 +95,16 @@ namespace SyraRix.Reports.RouteManagement.Controller
                 }
                 finally
                 {
-                    // Closed even when the call throws, so a failed request does not leave the
-                    // channel open.
-                    client.Close();
+                    // Closed even when the call throws (aborted if faulted), so a failed request
+                    // does not leave the channel open.
+                    if (client.State == CommunicationState.Faulted)
+                    {
+                        client.Abort();
+                    }
+                    else
+                    {
+                        client.Close();
+                    }
                 }
 
                 if (result == null)

@@ -62,8 +62,7 @@ namespace SyraRix.Reports.RouteManagement.Model.Merch
         #region Constructors and Destructors
 
         /// <summary>
-        /// The name starts as an empty string, not null, because SetName calls _name.Equals and
-        /// would throw on null.
+        /// The name starts as an empty string, not null.
         /// </summary>
         public M1Model()
             : this(0, string.Empty)
@@ -107,7 +106,7 @@ namespace SyraRix.Reports.RouteManagement.Model.Merch
 
             set
             {
-                _name = value;
+                this.SetName(value);
             }
         }
 
@@ -197,9 +196,8 @@ namespace SyraRix.Reports.RouteManagement.Model.Merch
 
         public void SetName(string name)
         {
-            // A null name stored through the Name property makes this call throw, because Equals
-            // is called on the current value.
-            if (_name.Equals(name))
+            // The static string.Equals is used so that a null current or new name does not throw.
+            if (string.Equals(_name, name))
             {
                 return;
             }

@@ -53,9 +53,8 @@ namespace SyraRix.Reports.RouteManagement.Model.Merch
         {
             get
             {
-                // The suffix is rebuilt only by AddRoute and RemoveRoute, so routes placed in the
-                // list by Assign or through the Routes getter do not appear here until one of
-                // those runs.
+                // The suffix is rebuilt by AddRoute, RemoveRoute and Assign, so routes placed in
+                // the list through the Routes getter do not appear here until one of those runs.
                 return this.Name + ": " + _merchRoutesInfo;
             }
         }
@@ -145,13 +144,14 @@ namespace SyraRix.Reports.RouteManagement.Model.Merch
             // Assign copies route references, not the routes, so the source and this model share
             // the same RouteModel objects afterwards.
             this._routes.Clear();
-            // _merchRoutesInfo is not refreshed here, so after Assign (and so after Clone)
-            // MerchRoutesInfo shows only the name and an empty list until a route is added or
-            // removed.
+            // _merchRoutesInfo is rebuilt once the routes are copied, so Assign and Clone keep
+            // MerchRoutesInfo in step with the route list.
             for (var i = 0; i < routeModel.Routes.Count; ++i)
             {
                 this._routes.Add(routeModel.Routes[i]);
             }
+
+            this.UpdateRouteInfo();
 
             return true;
         }

@@ -234,9 +234,9 @@ namespace SyraRix.Reports.RouteManagement.Model.Outlet
 
         public void SetTypeName(string typeName)
         {
-            // Throws if typeName is null, because Equals is called on the current value; the same
-            // applies to SetCategory.
-            if (_typeName.Equals(typeName))
+            // Compared with the static string.Equals, so a null current value or argument is
+            // allowed; the same applies to SetCategory.
+            if (string.Equals(_typeName, typeName))
             {
                 return;
             }
@@ -262,7 +262,7 @@ namespace SyraRix.Reports.RouteManagement.Model.Outlet
         /// </param>
         public void SetCategory(string category)
         {
-            if (this._category.Equals(category))
+            if (string.Equals(this._category, category))
             {
                 return;
             }

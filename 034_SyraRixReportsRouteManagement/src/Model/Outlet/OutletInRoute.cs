@@ -48,8 +48,8 @@ namespace SyraRix.Reports.RouteManagement.Model.Outlet
         public OutletInRoute(IUpdatableParentModel parentModel)
             : this((OutletModel)null)
         {
-            // The outlet is null after this constructor, so Id, OutletInfo, Equals and the Outlet
-            // setter throw until one is set.
+            // The outlet is null after this constructor, so Id, OutletInfo and Equals throw
+            // until one is set through the Outlet setter.
             this.SetParentModel(parentModel);
         }
 
@@ -109,9 +109,9 @@ namespace SyraRix.Reports.RouteManagement.Model.Outlet
 
             set
             {
-                // The setter calls Equals on the current outlet, so it throws when the outlet is
-                // still null. Swapping the outlet does not call MakeModified.
-                if (this._outlet.Equals(value))
+                // The setter compares the current outlet with the new one, and a null current
+                // outlet is allowed. Swapping the outlet does not call MakeModified.
+                if (object.Equals(this._outlet, value))
                 {
                     return;
                 }

@@ -82,11 +82,14 @@ namespace Ixvonex.Reports.RPI.Authentication
                 if (_currentUserLevel == int.MinValue)
                 {
                     // will get user level from DB
-                     _currentUserLevel = int.Parse(DataAccessLayer.ExecuteScalarQuery(ScriptProvider.CurrentUserLevel).ToString());
+                    object userLevel = DataAccessLayer.ExecuteScalarQuery(ScriptProvider.CurrentUserLevel);
+                    if (userLevel != null && userLevel != DBNull.Value)
+                    {
+                        _currentUserLevel = int.Parse(userLevel.ToString());
+                    }
                 }
 
-                // Reached only if the database itself returned int.MinValue; a null result fails
-                // on ToString above instead of falling back here.
+                // Reached if the database returned no value or returned int.MinValue itself.
                 if (_currentUserLevel == int.MinValue)
                 {
                     // in case user wasn't found in database will get it from congifuration file

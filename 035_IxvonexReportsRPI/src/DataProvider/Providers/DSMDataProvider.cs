@@ -63,7 +63,7 @@
           dataAdapter.SelectCommand = selectCommand;
           // The mapping must be added before Fill so source columns land in the typed DSM table's
           // columns.
-          dataAdapter.TableMappings.Add(TableMapping[DSM.DataSetTable]);
+          dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[DSM.DataSetTable]).Clone());
           dataAdapter.Fill(dataSet, DSM.SourceTable);
         }
         catch (SystemException systemException)

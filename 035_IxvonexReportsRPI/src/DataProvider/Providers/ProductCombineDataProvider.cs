@@ -53,7 +53,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
             get
             {
                 // The mapping is built once on first access and cached in _tableMapping, so every
-                // later GetData call reuses the same DataTableMapping instance.
+                // later GetData call copies the same DataTableMapping instance.
                 if (_tableMapping == null)
                 {
                     _tableMapping = new Dictionary<string, DataTableMapping>();
@@ -100,7 +100,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 da.SelectCommand = command;
 
                 //setting up table mapping
-                da.TableMappings.Add(TableMapping[ProductCombine.DataSetTable]);
+                da.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[ProductCombine.DataSetTable]).Clone());
 
                 // Filling with the source table name lets the adapter's mapping route the rows
                 // into the ProductCombine table of the typed dataset.

@@ -147,28 +147,28 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 command.CommandTimeout = 30;
                 command.CommandType = CommandType.StoredProcedure;
                 sda.SelectCommand = command;
-                sda.TableMappings.Add(TableMapping[Country.DataSetTable]);
-                // If any fill throws, _dataSet is already assigned and stays partly loaded, and
-                // later calls return it as though it were complete.
+                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Country.DataSetTable]).Clone());
+                // If any fill throws, _dataSet is cleared so the next call loads it again.
                 sda.Fill(_dataSet, Country.SourceTable);
 
                 command.CommandText = ScriptProvider.RegionsRegions;
 
-                sda.TableMappings.Add(TableMapping[Region.DataSetTable]);
+                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Region.DataSetTable]).Clone());
                 sda.Fill(_dataSet, Region.SourceTable);
 
                 command.CommandText = ScriptProvider.RegionsDistricts;
 
-                sda.TableMappings.Add(TableMapping[District.DataSetTable]);
+                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[District.DataSetTable]).Clone());
                 sda.Fill(_dataSet, District.SourceTable);
 
                 command.CommandText = ScriptProvider.RegionsCities;
 
-                sda.TableMappings.Add(TableMapping[City.DataSetTable]);
+                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[City.DataSetTable]).Clone());
                 sda.Fill(_dataSet, City.SourceTable);
             }
             catch (SystemException e)
             {
+                _dataSet = null;
                 throw new SystemException(String.Format(Resource.ReportBuildingError, ModuleName, e.Message));
             }
             finally
@@ -191,11 +191,11 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 return _territoryData.TerritoryTable;
             }
 
-            _territoryData = new TerritoryData();
-
             // GetData is called for its side effect of filling _dataSet, which the loops below
             // read directly.
             GetData();
+
+            _territoryData = new TerritoryData();
             int productId;
             int parentId = 0;
             string name;

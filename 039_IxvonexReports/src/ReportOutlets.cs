@@ -339,7 +339,7 @@ namespace Ixvonex.Reports
         /// </summary>
         private void parent_RefreshClick(object sender, XtraTabPage selectedPage)
         {
-            if (this != selectedPage)
+            if (this != selectedPage || sheetSettings == null)
             {
                 return;
             }
@@ -365,31 +365,35 @@ namespace Ixvonex.Reports
             }
 
             WaitManager.StartWait();
-
-            List<SqlParameter> prmtrs = new List<SqlParameter>();
-
-            foreach (var param in (List<SheetParam>)parameters)
+            try
             {
-                SqlParameter prmtr = new SqlParameter(param.SqlParamName, param.Value);
-                prmtrs.Add(prmtr);
-            }
+                List<SqlParameter> prmtrs = new List<SqlParameter>();
 
-            var ds = DataAccessLayer.ExecuteStoredProcedure("spDW_AU_ReportOutlets_New", prmtrs.ToArray());
+                foreach (var param in (List<SheetParam>)parameters)
+                {
+                    SqlParameter prmtr = new SqlParameter(param.SqlParamName, param.Value);
+                    prmtrs.Add(prmtr);
+                }
+
+                var ds = DataAccessLayer.ExecuteStoredProcedure("spDW_AU_ReportOutlets_New", prmtrs.ToArray());
             
-            // The pivot grid binds to the first result table, which the DataSet names "Table" by
-            // default.
-            pivotGrid.DataSource = ds;
-            pivotGrid.DataMember = "Table";
-            pivotGrid.BestFit();
+                // The pivot grid binds to the first result table, which the DataSet names "Table" by
+                // default.
+                pivotGrid.DataSource = ds;
+                pivotGrid.DataMember = "Table";
+                pivotGrid.BestFit();
 
-            // The settings are stored only after the data has loaded, so the next comparison
-            // matches against what is actually shown.
-            sheetSettings = parameters;
+                // The settings are stored only after the data has loaded, so the next comparison
+                // matches against what is actually shown.
+                sheetSettings = parameters;
 
-            CreateSettingSection(parameters);
-
-            // If the query throws, this line is never reached and the wait window stays open.
-            WaitManager.StopWait();
+                CreateSettingSection(parameters);
+            }
+            finally
+            {
+                // The wait window closes whether the query succeeds or throws.
+                WaitManager.StopWait();
+            }
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 dataAdapter.SelectCommand = selectCommand;
 
                 // The mapping must be registered before Fill so the rows reach the typed table.
-                dataAdapter.TableMappings.Add(TableMapping[OutletType.DataSetTable]);
+                dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[OutletType.DataSetTable]).Clone());
 
                 dataAdapter.Fill(dataSet, OutletType.SourceTable);
 

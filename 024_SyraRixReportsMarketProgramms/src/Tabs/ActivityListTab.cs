@@ -40,10 +40,15 @@ namespace SyraRix.Reports.MarketProgramms.Tabs
         #region Methods
         public override void LoadData()
         {
-            // If Content.LoadData throws, StopWait is not called and the wait window stays open.
             Ixvonex.Reports.Common.WaitWindow.WaitManager.StartWait();
-            Content.LoadData();
-            Ixvonex.Reports.Common.WaitWindow.WaitManager.StopWait();
+            try
+            {
+                Content.LoadData();
+            }
+            finally
+            {
+                Ixvonex.Reports.Common.WaitWindow.WaitManager.StopWait();
+            }
         }
 
         /// <summary>

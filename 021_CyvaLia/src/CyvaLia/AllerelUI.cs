@@ -66,7 +66,7 @@ namespace CyvaLia
         {
             // Only the unsaved-data check gates the prompt. Answering No or closing the box
             // discards changes without a further message.
-            if (AllerelUIControl.ReportControl.HasUnsavedData())
+            if (_reportControl.HasUnsavedData())
             {
                 // The second argument is the caption and the first is the text, so the question
                 // appears in the title bar.
@@ -77,7 +77,7 @@ namespace CyvaLia
                 {
                     // The confirmation appears only when the save reports success; a failed save
                     // shows nothing here.
-                    if (AllerelUIControl.ReportControl.SaveUnsavedData())
+                    if (_reportControl.SaveUnsavedData())
                     {
                         XtraMessageBox.Show(Ixvonex.Reports.allerelM1M2OnTrade.Properties.Resources.DataSaved);
                     }

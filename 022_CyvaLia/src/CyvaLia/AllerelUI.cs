@@ -57,11 +57,11 @@ namespace CyvaLia
 
         public void CloseUI()
         {
-            if (AllerelUIControl.ReportControl.HasUnsavedData())
+            if (_reportControl.HasUnsavedData())
             {
                 if (XtraMessageBox.Show(Ixvonex.Reports.Resource.SaveData, Ixvonex.Reports.Resource.DataNotSaved, MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
-                    if (AllerelUIControl.ReportControl.SaveUnsavedData())
+                    if (_reportControl.SaveUnsavedData())
                     {
                         XtraMessageBox.Show(Ixvonex.Reports.Resource.DataSaved);
                     }

@@ -334,12 +334,13 @@ namespace CyvaLia
 
                     if (result == DialogResult.Yes)
                     {
-                        // If the save fails the close still goes ahead; only the confirmation is
-                        // skipped.
+                        // If the save fails the report stays open.
                         if (baseTab.SaveChanges())
                         {
                             DevExpress.XtraEditors.XtraMessageBox.Show(Resource.DataSaved);
                         }
+                        else
+                            return false;
                     }
                     else if (result == DialogResult.Cancel)
                     {

@@ -147,7 +147,8 @@ namespace CyvaLia
         {
             // Drops this control's settings form from the shared list so getForm does not return
             // it for a later control.
-            Forms.Remove(setForm);
+            if (Forms != null)
+                Forms.Remove(setForm);
             base.OnControlRemoved(e);
         }
 
@@ -341,7 +342,7 @@ namespace CyvaLia
             // Editor handlers are detached while the settings dialog may rebuild the sheets, then
             // attached again to the current pages.
             Attach_DetachShowingEditorEvent(false);
-            if (flg && setForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (flg && setForm != null && setForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 this.UpdateSheets(setForm.SheetParamsList);
                 FillComboBox();

@@ -248,8 +248,8 @@ namespace CyvaLia
                 BaseTab bt = selectedPage as BaseTab;
                 if (bt.DataModified)
                 {
-                    // Yes saves and then closes even if the save fails; No closes without saving;
-                    // only Cancel keeps the page open.
+                    // Yes saves and then closes, or keeps the page open if the save fails; No closes
+                    // without saving; Cancel keeps the page open.
                     DialogResult dr = MessageBox.Show(Ixvonex.Reports.Resource.SaveData, Ixvonex.Reports.Resource.DataNotSaved, MessageBoxButtons.YesNoCancel);
                     if (dr == DialogResult.Yes) // - Save data and close
                     {
@@ -257,6 +257,8 @@ namespace CyvaLia
                         {
                             XtraMessageBox.Show(Ixvonex.Reports.Resource.DataSaved);
                         }
+                        else
+                            return false;
                     }
                     else if (dr == DialogResult.Cancel) // - Do not close
                         return false;

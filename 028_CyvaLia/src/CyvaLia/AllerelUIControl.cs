@@ -115,7 +115,8 @@ namespace CyvaLia
         {
             // Removes this control's settings form from the shared static list whenever any child
             // control is removed.
-            forms.Remove(setForm);
+            if (forms != null)
+                forms.Remove(setForm);
             base.OnControlRemoved(e);
         }
 
@@ -554,6 +555,8 @@ namespace CyvaLia
                         {
                             XtraMessageBox.Show(Resources.DataSaved);
                         }
+                        else
+                            return false;
                     }
                     else if (dr == DialogResult.Cancel)
                     {
@@ -653,7 +656,7 @@ namespace CyvaLia
                 }
             }
 
-            if (showForm)
+            if (showForm && setForm != null)
             {
                 if (setForm.ShowDialog() == DialogResult.OK)
                 {

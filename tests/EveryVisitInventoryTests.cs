@@ -24,13 +24,14 @@ namespace Tests
             return root;
         }
 
-        /// <summary>Runs the exporter from a fresh working directory (holding the template when asked) into a folder, and returns that folder.</summary>
+        /// <summary>Runs the exporter from a fresh working directory (with the template beside the program when asked) into a folder, and returns that folder.</summary>
         private static string Export(bool withTemplate, ExportToType type, params int[] rmIds)
         {
             string work = Path.Combine(Path.GetTempPath(), "evi_" + Guid.NewGuid().ToString("N")), dir = Path.Combine(work, "out");
             Directory.CreateDirectory(dir);
+            string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Template_188.xlsx");
             if (withTemplate)
-                File.Copy(Path.Combine(Root(), "018_SyraRixReportsEveryVisitInventor", "Template_188.xlsx"), Path.Combine(work, "Template_188.xlsx"));
+                File.Copy(Path.Combine(Root(), "018_SyraRixReportsEveryVisitInventor", "Template_188.xlsx"), template);
             string cwd = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(work);
             try
@@ -45,6 +46,7 @@ namespace Tests
             finally
             {
                 Directory.SetCurrentDirectory(cwd);
+                File.Delete(template);
             }
             return dir;
         }

@@ -92,7 +92,7 @@ namespace SyraRix.Reports.EveryVisitInventory
         }
         private void ExportData(string path)
         {
-            string appPath = Directory.GetCurrentDirectory();
+            string appPath = System.AppDomain.CurrentDomain.BaseDirectory;
             string reportSavePath = path;
 
             // Earlier exports and leftover templates are deleted first so File.Copy and File.Move

@@ -398,8 +398,8 @@ namespace Ixvonex.Reports
 
         /// <summary>
         /// True when both collections have the same count and every new parameter has a stored one
-        /// with the same name and an equal value; order does not matter. Value.Equals throws if a
-        /// stored value is null.
+        /// with the same name and an equal value; order does not matter. A null value equals only
+        /// null.
         /// </summary>
         private bool CompareSettings(SheetParamCollection settings)
         {
@@ -410,7 +410,7 @@ namespace Ixvonex.Reports
 
             foreach (var param in settings)
             {
-                if (!sheetSettings.Exists(p => p.SqlParamName.Equals(param.SqlParamName) && p.Value.Equals(param.Value)))
+                if (!sheetSettings.Exists(p => p.SqlParamName.Equals(param.SqlParamName) && object.Equals(p.Value, param.Value)))
                 {
                     return false;
                 }

@@ -237,8 +237,7 @@ namespace SyraRix.Reports.MarketProgramms.Tabs
 
             foreach (SheetParam param in settings)
             {
-                // A null Value in the stored parameter throws here rather than comparing unequal.
-                if (!SheetSettings.Exists(p => p.SqlParamName.Equals(param.SqlParamName) && p.Value.Equals(param.Value)))
+                if (!SheetSettings.Exists(p => p.SqlParamName.Equals(param.SqlParamName) && object.Equals(p.Value, param.Value)))
                 {
                     return false;
                 }

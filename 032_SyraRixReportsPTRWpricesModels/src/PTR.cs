@@ -142,12 +142,11 @@ namespace SyraRix.Reports.PTRWprices.Models
 		[MapField("ErrorMessage")]
 		public String ErrorMessage { get; set; }
 		
-		/// <summary>
-		/// Called only after EnablePropetyNotify(true), so a listener must be subscribed by then.
-		/// </summary>
 		private void OnNotify(string propName)
 		{
-			PropertyChanged(this, new PropertyChangedEventArgs(propName));
+			PropertyChangedEventHandler handler = PropertyChanged;
+			if (handler != null)
+				handler(this, new PropertyChangedEventArgs(propName));
 		}
 		
 		void SaveOriginals()

@@ -132,7 +132,9 @@ namespace SyraRix.Reports.PTRWprices.Models
 
 		private void OnNotify(string propName)
 		{
-			PropertyChanged(this, new PropertyChangedEventArgs(propName));
+			PropertyChangedEventHandler handler = PropertyChanged;
+			if (handler != null)
+				handler(this, new PropertyChangedEventArgs(propName));
 		}
 		
 		void SaveOriginals()

@@ -10,6 +10,7 @@ using Ixvonex.Reports.BaseReportControl;
 using Ixvonex.Reports.BaseReportControl.CommonFunctionality;
 using Ixvonex.Reports.BaseReportControl.Utility;
 using Ixvonex.Reports.ConfigXmlParser;
+using Ixvonex.Reports.ConfigXmlParser.Model;
 using NPOI.HSSF.UserModel;
 using Xunit;
 
@@ -90,6 +91,23 @@ namespace Tests
                 Assert.Equal("Sales on {0}", chart.Titles[0].Text);
                 Assert.Equal(new object[] { "North", "South" }, chart.Series[0].Points.Select(p => p.Argument));
                 Assert.Equal(80d, chart.Series[0].Points[1].Values[0]);
+            }
+        }
+
+        [Fact]
+        public void NumberedParameterReplacesEachTableByItsCloneInPlace()
+        {
+            using (var control = OpenSalesReport())
+            {
+                var tab = (BaseTab)control.TabControl.TabPages.Single();
+                Table t = control.Report.Tabs[0].Tables[0], last = (Table)t.Clone();
+                last.HideHeader = true;
+                control.Report.Tabs[0].Tables = new[] { t, (Table)t.Clone(), last };
+                var settings = new SheetParamCollection { TabId = tab.SheetSettings.TabId, TableDataType = tab.SheetSettings.TableDataType };
+                settings.AddRange(tab.SheetSettings);
+                settings.Add(new SheetParam { SqlParamName = "@REGION_ID1", Value = 2 });
+                control.UpdateSheets(new List<SheetParamCollection> { settings });
+                Assert.Equal(new[] { true, true, false }, Enumerable.Range(0, tab.Length).Select(i => tab.GetGrid(i).DefaultView.OptionsView.ShowBands));
             }
         }
 

@@ -93,6 +93,22 @@ namespace Tests
         }
 
         [Fact]
+        public void SwitchedConnectionStringIsUsedUntilSetBackToDefault()
+        {
+            string admin = new SqlConnectionStringBuilder(_db.ConnectionString) { UserID = "admin", Password = "admin" }.ConnectionString;
+            DataAccessLayer.OpenConnection();
+            Assert.False(AdminReportProvider.GetUserReportWriteAccess(102));
+            try
+            {
+                DataAccessLayer.SetConnectionString(admin);
+                Assert.True(AdminReportProvider.GetUserReportWriteAccess(102));
+            }
+            finally { DataAccessLayer.SetConnectionStringToDefault(); }
+            Assert.False(AdminReportProvider.GetUserReportWriteAccess(102));
+            Assert.True(Convert.ToBoolean(DataAccessLayer.ExecuteScalarStoredProcedure("[dbo].[spDW_URM_Report_Write_Access]", admin, new SqlParameter("@Object_ID", 102))));
+        }
+
+        [Fact]
         public void SetReportActiveActivatesAndNamesTheReport()
         {
             Assert.Equal("Report PTRW prices is active", AdminReportProvider.SetReportActive(106));

@@ -283,6 +283,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ProviderLoadsItsListAgain()
+        {
+            var provider = new KPIDataProvider();
+            int count = provider.GetData().KPI.Rows.Count;
+            Assert.Equal(count, provider.GetData().KPI.Rows.Count);
+        }
+
+        [Fact]
         public void TerritoryTreeAndTableJoinLevels()
         {
             var provider = new RegionsDataProvider();

@@ -35,11 +35,18 @@ namespace CyvaLia.EVDATRAReportRealization.DataProvider
         {
             get
             {
+                int result;
                 DataAccessLayer.OpenConnection();
-                // The cast assumes the function returns a non-null int; a NULL result makes the
-                // unboxing throw.
-                int result = (int)DataAccessLayer.ExecuteScalarQuery("SELECT dbo.fnDW_URM_GetUserLevel(SUSER_SNAME())");
-                DataAccessLayer.CloseConnection();
+                try
+                {
+                    // The cast assumes the function returns a non-null int; a NULL result makes the
+                    // unboxing throw.
+                    result = (int)DataAccessLayer.ExecuteScalarQuery("SELECT dbo.fnDW_URM_GetUserLevel(SUSER_SNAME())");
+                }
+                finally
+                {
+                    DataAccessLayer.CloseConnection();
+                }
                 return result;
             }
         }
@@ -54,24 +61,30 @@ namespace CyvaLia.EVDATRAReportRealization.DataProvider
                 {
                     DataTable res = null;
                     DataAccessLayer.OpenConnection();
-                    DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_EVDATRA_GetRegion");
-
-                    if (null != ds && ds.Tables.Count > 0)
+                    try
                     {
-                        res = ds.Tables[0];
-                        res.Columns.Add("Parent_Id", typeof(int));
-                        foreach (DataRow row in res.Rows)
-                        {
-                            row["Parent_Id"] = COUNTRY_PARENT_ID;
-                        }
+                        DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_EVDATRA_GetRegion");
 
-                        // The country row is added after the loop so it keeps a DBNull parent and
-                        // becomes the single root; every region gets COUNTRY_PARENT_ID as parent
-                        // and hangs under it.
-                        res.Rows.Add(new object[] { COUNTRY_PARENT_ID, Resources.Settings_AllCountry, DBNull.Value });
+                        if (null != ds && ds.Tables.Count > 0)
+                        {
+                            res = ds.Tables[0];
+                            res.Columns.Add("Parent_Id", typeof(int));
+                            foreach (DataRow row in res.Rows)
+                            {
+                                row["Parent_Id"] = COUNTRY_PARENT_ID;
+                            }
+
+                            // The country row is added after the loop so it keeps a DBNull parent and
+                            // becomes the single root; every region gets COUNTRY_PARENT_ID as parent
+                            // and hangs under it.
+                            res.Rows.Add(new object[] { COUNTRY_PARENT_ID, Resources.Settings_AllCountry, DBNull.Value });
+                        }
+                        regions = res;
                     }
-                    regions = res;
-                    DataAccessLayer.CloseConnection();
+                    finally
+                    {
+                        DataAccessLayer.CloseConnection();
+                    }
                 }
                 return regions;
             }
@@ -140,12 +153,18 @@ namespace CyvaLia.EVDATRAReportRealization.DataProvider
                 if (channels == null)
                 {
                     DataAccessLayer.OpenConnection();
-                    DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_ChannelList");
-                    if (null != ds && ds.Tables.Count > 0)
+                    try
                     {
-                        channels = ds.Tables[0];
+                        DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_ChannelList");
+                        if (null != ds && ds.Tables.Count > 0)
+                        {
+                            channels = ds.Tables[0];
+                        }
                     }
-                    DataAccessLayer.CloseConnection();
+                    finally
+                    {
+                        DataAccessLayer.CloseConnection();
+                    }
                 }
                 return channels;
             }
@@ -232,17 +251,22 @@ Else
 
         internal static DataSet GetRecommendedPriceData(int staffLevelId, int staffId, IEnumerable<int> month, object typeOfPersonal)
         {
+            DataSet ds;
             DataAccessLayer.OpenConnection();
-
-            // Months are sent as one comma-separated string of the selected month IDs.
-            DataSet ds = DataAccessLayer.ExecuteStoredProcedure(
-                "EVDATRA.RecommendedPrice",
-                new SqlParameter("StaffLevel_ID", staffLevelId),
-                new SqlParameter("ID", staffId),
-                new SqlParameter("Months", month.ToString(",")),
-                new SqlParameter("Is_Merch", typeOfPersonal));
-
-            DataAccessLayer.CloseConnection();
+            try
+            {
+                // Months are sent as one comma-separated string of the selected month IDs.
+                ds = DataAccessLayer.ExecuteStoredProcedure(
+                    "EVDATRA.RecommendedPrice",
+                    new SqlParameter("StaffLevel_ID", staffLevelId),
+                    new SqlParameter("ID", staffId),
+                    new SqlParameter("Months", month.ToString(",")),
+                    new SqlParameter("Is_Merch", typeOfPersonal));
+            }
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return ds;
         }
 
@@ -280,17 +304,21 @@ Else
 
         internal static DataTable GetTTBaseData(int staffLevelId, int staffId, IEnumerable<int> month, object typeOfPersonal, int channelType)
         {
+            DataSet ds;
             DataAccessLayer.OpenConnection();
-
-
-            DataSet ds = DataAccessLayer.ExecuteStoredProcedure("EVDATRA.GetTTBase",
-                new SqlParameter("StaffLevel_ID", staffLevelId),
-                new SqlParameter("ID", staffId),
-                new SqlParameter("Months", month.ToString(",")),
-                new SqlParameter("Is_Merch", typeOfPersonal),
-                new SqlParameter("ChanelType_ID", channelType));
-
-            DataAccessLayer.CloseConnection();
+            try
+            {
+                ds = DataAccessLayer.ExecuteStoredProcedure("EVDATRA.GetTTBase",
+                    new SqlParameter("StaffLevel_ID", staffLevelId),
+                    new SqlParameter("ID", staffId),
+                    new SqlParameter("Months", month.ToString(",")),
+                    new SqlParameter("Is_Merch", typeOfPersonal),
+                    new SqlParameter("ChanelType_ID", channelType));
+            }
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
 
             // Throws if the procedure returns no result set, unlike the other loaders which return
             // null.
@@ -314,12 +342,17 @@ Else
 
         internal static DataTable GetKPIDescriptions(int channelType)
         {
+            DataSet ds;
             DataAccessLayer.OpenConnection();
-
-            DataSet ds = DataAccessLayer.ExecuteStoredProcedure("EVDATRA.KPI_Descriptions_GetList",
-                new SqlParameter("ChannelType_ID", channelType));
-
-            DataAccessLayer.CloseConnection();
+            try
+            {
+                ds = DataAccessLayer.ExecuteStoredProcedure("EVDATRA.KPI_Descriptions_GetList",
+                    new SqlParameter("ChannelType_ID", channelType));
+            }
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
 
             if (ds != null && ds.Tables.Count > 0)
                 return ds.Tables[0];

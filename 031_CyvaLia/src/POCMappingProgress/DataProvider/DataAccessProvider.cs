@@ -11,23 +11,27 @@ namespace CyvaLia.POCMappingProgress.DataProvider
         {
             DataTable dt = null;
             DataAccessLayer.OpenConnection();
-            const string spName = "DW_POC_Mapping_Questionnaire_Fill";
-            // The staff and channel strings are wrapped in parentheses before being sent, so
-            // callers pass the bare list contents. For example, "1,2" arrives as "(1,2)".
-            SqlParameter[] pars = new[] {new SqlParameter("wave_ID", waveId),
-                                         new SqlParameter("Staff_M4", "(" + staff + ")"),
-                                         new SqlParameter("Channel_TypeM3", "(" + chanel + ")"),
-                                         new SqlParameter("NotAccntUncovTerr", doNotAccTerrCover)};
-            var ds = DataAccessLayer.ExecuteStoredProcedure(spName, pars);
-            // Returns null when the procedure yields no dataset or no tables, so callers must
-            // handle null as well as an empty table.
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                dt = ds.Tables[0];
+                const string spName = "DW_POC_Mapping_Questionnaire_Fill";
+                // The staff and channel strings are wrapped in parentheses before being sent, so
+                // callers pass the bare list contents. For example, "1,2" arrives as "(1,2)".
+                SqlParameter[] pars = new[] {new SqlParameter("wave_ID", waveId),
+                                             new SqlParameter("Staff_M4", "(" + staff + ")"),
+                                             new SqlParameter("Channel_TypeM3", "(" + chanel + ")"),
+                                             new SqlParameter("NotAccntUncovTerr", doNotAccTerrCover)};
+                var ds = DataAccessLayer.ExecuteStoredProcedure(spName, pars);
+                // Returns null when the procedure yields no dataset or no tables, so callers must
+                // handle null as well as an empty table.
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    dt = ds.Tables[0];
+                }
             }
-            // If ExecuteStoredProcedure throws, this line is skipped and the connection is left
-            // open.
-            DataAccessLayer.CloseConnection();
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return dt;
         }
 
@@ -35,19 +39,25 @@ namespace CyvaLia.POCMappingProgress.DataProvider
         {
             DataTable dt = null;
             DataAccessLayer.OpenConnection();
-            const string spName = "dw_poc_mapping_fields_val";
-            // Takes the same four parameters in the same parenthesised form as the questionnaire
-            // query, so both reports filter the same way.
-            SqlParameter[] pars = new[] {new SqlParameter("wave_ID", waveId),
-                                         new SqlParameter("Staff_M4", "(" + staff + ")"),
-                                         new SqlParameter("Channel_TypeM3", "(" + chanel + ")"),
-                                         new SqlParameter("NotAccntUncovTerr", doNotAccTerrCover)};
-            var ds = DataAccessLayer.ExecuteStoredProcedure(spName, pars);
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                dt = ds.Tables[0];
+                const string spName = "dw_poc_mapping_fields_val";
+                // Takes the same four parameters in the same parenthesised form as the questionnaire
+                // query, so both reports filter the same way.
+                SqlParameter[] pars = new[] {new SqlParameter("wave_ID", waveId),
+                                             new SqlParameter("Staff_M4", "(" + staff + ")"),
+                                             new SqlParameter("Channel_TypeM3", "(" + chanel + ")"),
+                                             new SqlParameter("NotAccntUncovTerr", doNotAccTerrCover)};
+                var ds = DataAccessLayer.ExecuteStoredProcedure(spName, pars);
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    dt = ds.Tables[0];
+                }
             }
-            DataAccessLayer.CloseConnection();
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return dt;
         }
 
@@ -59,12 +69,18 @@ namespace CyvaLia.POCMappingProgress.DataProvider
         {
             DataTable dt = null;
             DataAccessLayer.OpenConnection();
-            var ds = DataAccessLayer.ExecuteStoredProcedure("sp_POCMappingWave");
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                dt = ds.Tables[0];
+                var ds = DataAccessLayer.ExecuteStoredProcedure("sp_POCMappingWave");
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    dt = ds.Tables[0];
+                }
             }
-            DataAccessLayer.CloseConnection();
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return dt;
         }
 
@@ -72,12 +88,18 @@ namespace CyvaLia.POCMappingProgress.DataProvider
         {
             DataTable dt = null;
             DataAccessLayer.OpenConnection();
-            var ds = DataAccessLayer.ExecuteStoredProcedure("sp_StaffM4");
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                dt = ds.Tables[0];
+                var ds = DataAccessLayer.ExecuteStoredProcedure("sp_StaffM4");
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    dt = ds.Tables[0];
+                }
             }
-            DataAccessLayer.CloseConnection();
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return dt;
         }
 
@@ -85,12 +107,18 @@ namespace CyvaLia.POCMappingProgress.DataProvider
         {
             DataTable dt = null;
             DataAccessLayer.OpenConnection();
-            var ds = DataAccessLayer.ExecuteStoredProcedure("spDW_ChannelList");
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                dt = ds.Tables[0];
+                var ds = DataAccessLayer.ExecuteStoredProcedure("spDW_ChannelList");
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    dt = ds.Tables[0];
+                }
             }
-            DataAccessLayer.CloseConnection();
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return dt;
         }
     }

@@ -250,16 +250,20 @@ namespace Ixvonex.Reports.BaseReportControl.CommonControls.Addresses.DataAccess
             try
             {
                 DataAccessLayer.OpenConnection();
-                DataSet dsAddressesInfo = DataAccessLayer.ExecuteStoredProcedure(
-                    "spDW_ChanelTypeList");
-
-                if (dsAddressesInfo != null && dsAddressesInfo.Tables.Count > 0)
+                try
                 {
-                    outlets = dsAddressesInfo.Tables[0];
+                    DataSet dsAddressesInfo = DataAccessLayer.ExecuteStoredProcedure(
+                        "spDW_ChanelTypeList");
+
+                    if (dsAddressesInfo != null && dsAddressesInfo.Tables.Count > 0)
+                    {
+                        outlets = dsAddressesInfo.Tables[0];
+                    }
                 }
-                // Close runs only on success. If the procedure throws, control skips to the catch
-                // and the connection opened above stays open.
-                DataAccessLayer.CloseConnection();
+                finally
+                {
+                    DataAccessLayer.CloseConnection();
+                }
             }
             catch (Exception e)
             {

@@ -14,16 +14,22 @@ namespace SyraRix.Reports.CAPEXInFieldSummary.DataProvider
         {
             DataTable regions = null;
             DataAccessLayer.OpenConnection();
-
-            DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_GetUserAccesibleRegions");
-            // Returns null when the procedure yields no result set, so callers must check for
-            // null.
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                regions = ds.Tables[0];
-            }
 
-            DataAccessLayer.CloseConnection();
+                DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_GetUserAccesibleRegions");
+                // Returns null when the procedure yields no result set, so callers must check for
+                // null.
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    regions = ds.Tables[0];
+                }
+
+            }
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return regions;
         }
 
@@ -31,14 +37,20 @@ namespace SyraRix.Reports.CAPEXInFieldSummary.DataProvider
         {
             DataTable qe = null;
             DataAccessLayer.OpenConnection();
-
-            DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_IPTR_GetPosGroups");
-            if (ds != null && ds.Tables.Count > 0)
+            try
             {
-                qe = ds.Tables[0];
-            }
 
-            DataAccessLayer.CloseConnection();
+                DataSet ds = DataAccessLayer.ExecuteStoredProcedure("spDW_IPTR_GetPosGroups");
+                if (ds != null && ds.Tables.Count > 0)
+                {
+                    qe = ds.Tables[0];
+                }
+
+            }
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return qe;
         }
     }

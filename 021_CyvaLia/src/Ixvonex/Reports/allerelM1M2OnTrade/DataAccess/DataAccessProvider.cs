@@ -70,15 +70,19 @@ namespace Ixvonex.Reports.allerelM1M2OnTrade.DataAccess
                 if (String.IsNullOrEmpty(distributorName))
                 {
                     Ixvonex.Reports.DataAccess.DataAccessLayer.OpenConnection();
-                    DataSet ds = Ixvonex.Reports.DataAccess.DataAccessLayer.ExecuteStoredProcedure("spDW_M_GetDistributorName",
-                        new SqlParameter[0]);
-                    if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
+                    try
                     {
-                        distributorName = (String)ds.Tables[0].Rows[0]["DISTR_NAME"];
+                        DataSet ds = Ixvonex.Reports.DataAccess.DataAccessLayer.ExecuteStoredProcedure("spDW_M_GetDistributorName",
+                            new SqlParameter[0]);
+                        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
+                        {
+                            distributorName = (String)ds.Tables[0].Rows[0]["DISTR_NAME"];
+                        }
                     }
-                    // No finally here, so an exception from the procedure leaves the connection
-                    // open.
-                    Ixvonex.Reports.DataAccess.DataAccessLayer.CloseConnection();
+                    finally
+                    {
+                        Ixvonex.Reports.DataAccess.DataAccessLayer.CloseConnection();
+                    }
                 }
 
                 return distributorName;
@@ -94,17 +98,22 @@ namespace Ixvonex.Reports.allerelM1M2OnTrade.DataAccess
         {
             DataTable result = null;
             DataAccessLayer.OpenConnection();
-            // Entity type 2 is passed with the supervisor id; unlike AllM1, an exception here
-            // skips CloseConnection.
-            DataSet dataSet = DataAccessLayer.ExecuteStoredProcedure(
-                "spDW_M1M2_getMerch",
-                    new SqlParameter[] { 
-                        new SqlParameter("@Supervisor_id", supervisorId),
-                        new SqlParameter("@entityType", 2)
-            });
-            if (dataSet != null && dataSet.Tables.Count > 0)
-                result = dataSet.Tables[0];
-            DataAccessLayer.CloseConnection();
+            try
+            {
+                // Entity type 2 is passed with the supervisor id.
+                DataSet dataSet = DataAccessLayer.ExecuteStoredProcedure(
+                    "spDW_M1M2_getMerch",
+                        new SqlParameter[] { 
+                            new SqlParameter("@Supervisor_id", supervisorId),
+                            new SqlParameter("@entityType", 2)
+                });
+                if (dataSet != null && dataSet.Tables.Count > 0)
+                    result = dataSet.Tables[0];
+            }
+            finally
+            {
+                DataAccessLayer.CloseConnection();
+            }
             return result;
         }
 

@@ -237,6 +237,13 @@ namespace Tests
         }
 
         [Fact]
+        public void DocumentOfAnUnknownActivityIsRefused()
+        {
+            var error = Assert.ThrowsAny<Exception>(() => DataProvider.InsertDocument(-1, "x.txt", new byte[] { 1 }));
+            Assert.Contains("Шаблон не найден", error.Message);
+        }
+
+        [Fact]
         public void PlanFileIsCheckedAndItsGoodRowsLoaded()
         {
             ActivityDetailsGoals goals = Open("Весна в Подмосковье").controlGoals;

@@ -253,6 +253,19 @@ namespace Tests
         }
 
         [Fact]
+        public void SwapItems_AnSkuMovedUpBetweenConsecutiveOrdersKeepsItsPlace()
+        {
+            var controller = Open(new SKUListController(new SKUListView()));
+            var items = controller.SKUListItems;
+            for (int i = 0; i < 3; i++)
+                items[i].SortOrder = i + 1;
+
+            controller.SwapItems(1, 2, true);
+
+            Assert.Equal(new[] { 1, 2, 3 }, items.Take(3).Select(s => s.SortOrder));
+        }
+
+        [Fact]
         public void PlanImport_SavesTheValidRowsAndReportsTheBadOne()
         {
             var view = new GeneralPlanView();

@@ -104,6 +104,32 @@ namespace Tests
         }
 
         [Fact]
+        public void AllCustomers_ListsAMerchandiserWithoutRoutes()
+        {
+            AllerelUIControl view;
+            RouteManagementController c = Open(out view);
+
+            c.ChangeCurrentCustomer(-1);
+
+            Assert.Contains(102, c.GetMerchList().Select(m => m.Id));
+        }
+
+        [Fact]
+        public void CancellingTheSavePrompt_KeepsTheSupervisorAndItsEdits()
+        {
+            AllerelUIControl view;
+            RouteManagementController c = Open(out view);
+            c.ChangeCurrentRoute(1000);
+            c.RemoveOutletFromRoute(c.CurrentRoute.Outlets[0]);
+            Answer(f => { f.DialogResult = DialogResult.Cancel; });
+
+            c.ChangeCurrentSupervisor(11);
+
+            Assert.Equal(10, c.GetCurrentSupervisor().Id);
+            Assert.True(c.CurrentM2.IsModified());
+        }
+
+        [Fact]
         public void CustomerWithoutSupervisors_IsReportedAndShowsNothing()
         {
             AllerelUIControl view;
@@ -142,6 +168,18 @@ namespace Tests
 
             Assert.Equal(new long[] { 5003, 5007, 5001, 5004, 5002, 5005 }, Ids(c.CurrentRoute));
             Assert.Equal(new long[] { 5008 }, Ids(c.OtherRoute));
+        }
+
+        [Fact]
+        public void OutletIsAddedToTheOtherOutletsRoute()
+        {
+            AllerelUIControl view;
+            RouteManagementController c = Open(out view);
+            c.ChangeCurrentRoute(0);
+
+            Assert.True(c.AddOutletToRoute(c.OLCache[5006]));
+
+            Assert.Equal(new long[] { 5007, 5008, 5006 }, Ids(c.OtherRoute));
         }
 
         [Fact]

@@ -339,7 +339,7 @@ namespace Ixvonex.Reports
         /// </summary>
         private void parent_RefreshClick(object sender, XtraTabPage selectedPage)
         {
-            if (this != selectedPage)
+            if (this != selectedPage || sheetSettings == null)
             {
                 return;
             }
@@ -365,37 +365,41 @@ namespace Ixvonex.Reports
             }
 
             WaitManager.StartWait();
-
-            List<SqlParameter> prmtrs = new List<SqlParameter>();
-
-            foreach (var param in (List<SheetParam>)parameters)
+            try
             {
-                SqlParameter prmtr = new SqlParameter(param.SqlParamName, param.Value);
-                prmtrs.Add(prmtr);
-            }
+                List<SqlParameter> prmtrs = new List<SqlParameter>();
 
-            var ds = DataAccessLayer.ExecuteStoredProcedure("spDW_AU_ReportOutlets_New", prmtrs.ToArray());
+                foreach (var param in (List<SheetParam>)parameters)
+                {
+                    SqlParameter prmtr = new SqlParameter(param.SqlParamName, param.Value);
+                    prmtrs.Add(prmtr);
+                }
+
+                var ds = DataAccessLayer.ExecuteStoredProcedure("spDW_AU_ReportOutlets_New", prmtrs.ToArray());
             
-            // The pivot grid binds to the first result table, which the DataSet names "Table" by
-            // default.
-            pivotGrid.DataSource = ds;
-            pivotGrid.DataMember = "Table";
-            pivotGrid.BestFit();
+                // The pivot grid binds to the first result table, which the DataSet names "Table" by
+                // default.
+                pivotGrid.DataSource = ds;
+                pivotGrid.DataMember = "Table";
+                pivotGrid.BestFit();
 
-            // The settings are stored only after the data has loaded, so the next comparison
-            // matches against what is actually shown.
-            sheetSettings = parameters;
+                // The settings are stored only after the data has loaded, so the next comparison
+                // matches against what is actually shown.
+                sheetSettings = parameters;
 
-            CreateSettingSection(parameters);
-
-            // If the query throws, this line is never reached and the wait window stays open.
-            WaitManager.StopWait();
+                CreateSettingSection(parameters);
+            }
+            finally
+            {
+                // The wait window closes whether the query succeeds or throws.
+                WaitManager.StopWait();
+            }
         }
 
         /// <summary>
         /// True when both collections have the same count and every new parameter has a stored one
-        /// with the same name and an equal value; order does not matter. Value.Equals throws if a
-        /// stored value is null.
+        /// with the same name and an equal value; order does not matter. A null value equals only
+        /// null.
         /// </summary>
         private bool CompareSettings(SheetParamCollection settings)
         {
@@ -406,7 +410,7 @@ namespace Ixvonex.Reports
 
             foreach (var param in settings)
             {
-                if (!sheetSettings.Exists(p => p.SqlParamName.Equals(param.SqlParamName) && p.Value.Equals(param.Value)))
+                if (!sheetSettings.Exists(p => p.SqlParamName.Equals(param.SqlParamName) && object.Equals(p.Value, param.Value)))
                 {
                     return false;
                 }

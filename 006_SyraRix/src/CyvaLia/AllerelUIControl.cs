@@ -270,7 +270,7 @@ namespace CyvaLia
 
         void AllerelUIControl_SettingsFormClick(object sender, XtraTabPage selectedPage)
         {
-            if (setForm.ShowDialog() == DialogResult.OK)
+            if (setForm != null && setForm.ShowDialog() == DialogResult.OK)
             {
                 PreparePlanTabs();
                 // PreparePlanTabs must run first: if plan input was off at construction, the plan
@@ -334,12 +334,13 @@ namespace CyvaLia
 
                     if (result == DialogResult.Yes)
                     {
-                        // If the save fails the close still goes ahead; only the confirmation is
-                        // skipped.
+                        // If the save fails the report stays open.
                         if (baseTab.SaveChanges())
                         {
                             DevExpress.XtraEditors.XtraMessageBox.Show(Resource.DataSaved);
                         }
+                        else
+                            return false;
                     }
                     else if (result == DialogResult.Cancel)
                     {
@@ -366,7 +367,10 @@ namespace CyvaLia
         {
             // Takes this control's form out of the shared list, so a later control does not pick
             // it up again through getForm.
-            Forms.Remove(setForm);
+            if (Forms != null)
+            {
+                Forms.Remove(setForm);
+            }
             base.OnControlRemoved(e);
         }
 

@@ -147,7 +147,8 @@ namespace CyvaLia
         {
             // Drops this control's settings form from the shared list so getForm does not return
             // it for a later control.
-            Forms.Remove(setForm);
+            if (Forms != null)
+                Forms.Remove(setForm);
             base.OnControlRemoved(e);
         }
 
@@ -220,11 +221,11 @@ namespace CyvaLia
             try
             {
                 // With no items, Items[0] throws ArgumentOutOfRangeException, which this catch
-                // does not handle.
+                // ignores.
                 cmbTab.Text = ((ComboBoxItem)cmbTab.Properties.Items[0]).Text;
             }
 
-            catch (IndexOutOfRangeException) { }
+            catch (ArgumentOutOfRangeException) { }
         }
 
 
@@ -257,6 +258,8 @@ namespace CyvaLia
                         var saveRes = sheet.SaveChanges();
                         if (saveRes == true)
                             DevExpress.XtraEditors.XtraMessageBox.Show(Resources.DataSaved);
+                        else
+                            return false;
                     }
                     else
                         if (res == System.Windows.Forms.DialogResult.Cancel)
@@ -330,7 +333,7 @@ namespace CyvaLia
                 // The dialog has only Yes and No buttons, so the Cancel branch below never runs.
                 var res = DevExpress.XtraEditors.XtraMessageBox.Show(Resources.SaveBeforeModifySettings, Resources.DataNotSaved, MessageBoxButtons.YesNo);
                 if (res == System.Windows.Forms.DialogResult.Yes)
-                    if (ReportControl.SaveUnsavedData())
+                    if (SaveUnsavedData())
                         DevExpress.XtraEditors.XtraMessageBox.Show(Resources.DataSaved);
 
                 if (res == System.Windows.Forms.DialogResult.Cancel)
@@ -339,7 +342,7 @@ namespace CyvaLia
             // Editor handlers are detached while the settings dialog may rebuild the sheets, then
             // attached again to the current pages.
             Attach_DetachShowingEditorEvent(false);
-            if (flg && setForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (flg && setForm != null && setForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 this.UpdateSheets(setForm.SheetParamsList);
                 FillComboBox();
@@ -391,6 +394,7 @@ namespace CyvaLia
 
         void AllerelUIControl_SaveForPDAClick(object sender, XtraTabPage selectedPage)
         {
+            bool saved = true;
             try
             {
                 foreach (Object tab in tabManager.TabPages)
@@ -398,16 +402,21 @@ namespace CyvaLia
                     if (tab is BaseTab)
                     {
                         BaseTab t = (BaseTab)tab;
-                        // Each tab is saved whether it was modified or not; an exception stops the
-                        // remaining tabs, but the daily plan is still saved.
-                        t.SaveChanges();
+                        // Each modified tab is saved; a failed save or an exception (which also
+                        // stops the remaining tabs) keeps the daily plan from being saved.
+                        if (t.DataModified && !t.SaveChanges())
+                            saved = false;
                     }
                 }
             }
             catch (Exception ex)
             {
+                saved = false;
                 Ixvonex.Reports.Common.ErrorManager.ShowErrorBox("AllerelUIControl_SaveForPDAClick: " + ex.Message);
             }
+
+            if (!saved)
+                return;
 
             DateTime date = setForm.ReportDate;
             int svId = setForm.SupervisorId;
@@ -419,9 +428,10 @@ namespace CyvaLia
             catch (Exception ex)
             {
                 Ixvonex.Reports.Common.ErrorManager.ShowErrorBox(ex.Message);
+                return;
             }
 
-            // This message shows even when one of the steps above reported an error.
+            // This message shows only when every step above succeeded.
             DevExpress.XtraEditors.XtraMessageBox.Show("Данные успешно сохранены");
         }
 

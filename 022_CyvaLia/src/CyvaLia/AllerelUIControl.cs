@@ -166,6 +166,8 @@ namespace CyvaLia
         /// </summary>
         void AllerelUIControl_SettingsFormClick(object sender, XtraTabPage selectedPage)
         {
+            if (setForm == null)
+                return;
             if (setForm.ShowDialog() == DialogResult.OK)
             {
                 // If the ratings page is not already shown, a new page is built around the same
@@ -192,6 +194,8 @@ namespace CyvaLia
                         this.TabControl.TabPages.Remove(ratingsReportPage);
                 }
                 UpdateTabs();
+                if (use_Ratings)
+                    getRateHeader(ratingsReportPage);
                 // Pages are sorted after the update, so added or re-added pages appear in text
                 // order.
                 SortPages();
@@ -244,8 +248,8 @@ namespace CyvaLia
                 BaseTab bt = selectedPage as BaseTab;
                 if (bt.DataModified)
                 {
-                    // Yes saves and then closes even if the save fails; No closes without saving;
-                    // only Cancel keeps the page open.
+                    // Yes saves and then closes, or keeps the page open if the save fails; No closes
+                    // without saving; Cancel keeps the page open.
                     DialogResult dr = MessageBox.Show(Ixvonex.Reports.Resource.SaveData, Ixvonex.Reports.Resource.DataNotSaved, MessageBoxButtons.YesNoCancel);
                     if (dr == DialogResult.Yes) // - Save data and close
                     {
@@ -253,6 +257,8 @@ namespace CyvaLia
                         {
                             XtraMessageBox.Show(Ixvonex.Reports.Resource.DataSaved);
                         }
+                        else
+                            return false;
                     }
                     else if (dr == DialogResult.Cancel) // - Do not close
                         return false;
@@ -278,9 +284,10 @@ namespace CyvaLia
 
         protected override void OnControlRemoved(ControlEventArgs e)
         {
-            // Removing any child control drops this control's form from the shared list; Forms
-            // must not be null here.
-            Forms.Remove(setForm);
+            // Removing any child control drops this control's form from the shared list, if the
+            // list exists.
+            if (Forms != null)
+                Forms.Remove(setForm);
             base.OnControlRemoved(e);
         }
 

@@ -115,7 +115,8 @@ namespace CyvaLia
         {
             // Removes this control's settings form from the shared static list whenever any child
             // control is removed.
-            forms.Remove(setForm);
+            if (forms != null)
+                forms.Remove(setForm);
             base.OnControlRemoved(e);
         }
 
@@ -490,10 +491,10 @@ namespace CyvaLia
             try
             {
                 // Items[0] on an empty list throws ArgumentOutOfRangeException, which this catch
-                // does not handle.
+                // handles.
                 cmbTab.Text = ((ComboBoxItem)cmbTab.Properties.Items[0]).Text;
             }
-            catch (IndexOutOfRangeException)
+            catch (ArgumentOutOfRangeException)
             { }
         }
 
@@ -554,6 +555,8 @@ namespace CyvaLia
                         {
                             XtraMessageBox.Show(Resources.DataSaved);
                         }
+                        else
+                            return false;
                     }
                     else if (dr == DialogResult.Cancel)
                     {
@@ -641,9 +644,8 @@ namespace CyvaLia
                 var dr = XtraMessageBox.Show(Resources.SaveBeforeModifySettings, Resources.DataNotSaved, MessageBoxButtons.YesNo);
                 if (dr == DialogResult.Yes)
                 {
-                    // ReportControl is the most recently created instance, which is not
-                    // necessarily this one.
-                    if (ReportControl.SaveUnsavedData())
+                    // The edits of this instance are saved.
+                    if (SaveUnsavedData())
                         XtraMessageBox.Show(Resources.DataSaved);
                 }
                 // The dialog has only Yes and No buttons, so Cancel never comes back and the form
@@ -654,7 +656,7 @@ namespace CyvaLia
                 }
             }
 
-            if (showForm)
+            if (showForm && setForm != null)
             {
                 if (setForm.ShowDialog() == DialogResult.OK)
                 {

@@ -110,29 +110,29 @@ namespace CyvaLia.RPTCAnalysis.UserControls
             viewData.Rows.Clear();
 
             bool result = false;
-            decimal? minPTC = null;
             decimal? maxPTC = null;
-            Functions.FindMinMaxDecimal(newSource, ref minPTC, ref maxPTC, "PTC1SKU1");
-            Functions.FindMinMaxDecimal(newSource, ref minPTC, ref maxPTC, "PTC1SKU2");
-            Functions.FindMinMaxDecimal(newSource, ref minPTC, ref maxPTC, "PTC2SKU1");
-            Functions.FindMinMaxDecimal(newSource, ref minPTC, ref maxPTC, "PTC2SKU2");
+            decimal? minPTC = null;
+            Functions.FindMinMaxDecimal(newSource, ref maxPTC, ref minPTC, "PTC1SKU1");
+            Functions.FindMinMaxDecimal(newSource, ref maxPTC, ref minPTC, "PTC1SKU2");
+            Functions.FindMinMaxDecimal(newSource, ref maxPTC, ref minPTC, "PTC2SKU1");
+            Functions.FindMinMaxDecimal(newSource, ref maxPTC, ref minPTC, "PTC2SKU2");
 
-            if (minPTC.HasValue && maxPTC.HasValue)
+            if (maxPTC.HasValue && minPTC.HasValue)
             {
-                // Rounds down to a multiple of Step. With Step 5, 27.3 gives 25.
-                int intmaxval = (int)(maxPTC / reportSettings.Step);
-                maxPTC = reportSettings.Step * intmaxval;
-                // Rounds up to a multiple of Step when there is a positive remainder. With Step 5,
-                // 12.1 gives 15, while 10 stays 10.
-                int intminval = (int)(minPTC / reportSettings.Step) + (minPTC % reportSettings.Step > 0 ? 1 : 0);
+                // Rounds down to a multiple of Step. With Step 5, 12.1 gives 10.
+                int intminval = (int)(minPTC / reportSettings.Step);
                 minPTC = reportSettings.Step * intminval;
-                int linesCount = (int)((minPTC - maxPTC) / reportSettings.Step);
+                // Rounds up to a multiple of Step when there is a positive remainder. With Step 5,
+                // 27.3 gives 30, while 25 stays 25.
+                int intmaxval = (int)(maxPTC / reportSettings.Step) + (maxPTC % reportSettings.Step > 0 ? 1 : 0);
+                maxPTC = reportSettings.Step * intmaxval;
+                int linesCount = (int)((maxPTC - minPTC) / reportSettings.Step);
 
-                // Adds linesCount + 1 rows, starting at maxPTC and rising by Step.
+                // Adds linesCount + 1 rows, starting at minPTC and rising by Step.
                 for (int i = 0; i <= linesCount; ++i)
                 {
                     DataRow row = viewData.NewRow();
-                    row["PTC"] = maxPTC + reportSettings.Step * i;
+                    row["PTC"] = minPTC + reportSettings.Step * i;
                     viewData.Rows.Add(row);
                 }
                 result = true;

@@ -278,7 +278,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
 
                 // TableMappings is a fresh collection on each new adapter, so adding the shared
                 // mapping here cannot cause a duplicate-key error.
-                sqlAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Aim.SourceTable]).Clone());
+                sqlAdapter.TableMappings.Add(CopyOfTableMapping(Aim.SourceTable));
                 // Fill opens the connection itself if it is closed and leaves it in the state it
                 // found it. The finally block below closes it either way.
                 sqlAdapter.Fill(retVal, Aim.DataSetTable);
@@ -362,7 +362,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 sqlAdapter.SelectCommand = cmd;
                 // The Aim mapping has to be registered before Fill, so that the result columns
                 // arrive under the "...Column" names the typed AimDataTable defines.
-                sqlAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Aim.SourceTable]).Clone());
+                sqlAdapter.TableMappings.Add(CopyOfTableMapping(Aim.SourceTable));
                 sqlAdapter.Fill(retVal, Aim.DataSetTable);
             }
             catch (SystemException x)
@@ -431,7 +431,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 // missing value would need DBNull.Value instead.
                 cmd.Parameters["@KPIValue"].Value = aim.KPIValue;
                 sqlAdapter.SelectCommand = cmd;
-                sqlAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Aim.SourceTable]).Clone());
+                sqlAdapter.TableMappings.Add(CopyOfTableMapping(Aim.SourceTable));
                 sqlAdapter.Fill(retVal, Aim.DataSetTable);
             }
             catch (SystemException x)
@@ -459,7 +459,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 cmd.CommandTimeout = 30;
                 cmd.CommandType = CommandType.StoredProcedure;
                 sqlAdapter.SelectCommand = cmd;
-                sqlAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Aim.SourceTable]).Clone());
+                sqlAdapter.TableMappings.Add(CopyOfTableMapping(Aim.SourceTable));
                 sqlAdapter.Fill(retVal, Aim.DataSetTable);
             }
             catch (SystemException x)

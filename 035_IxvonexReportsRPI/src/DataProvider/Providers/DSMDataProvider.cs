@@ -63,7 +63,7 @@
           dataAdapter.SelectCommand = selectCommand;
           // The mapping must be added before Fill so source columns land in the typed DSM table's
           // columns.
-          dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[DSM.DataSetTable]).Clone());
+          dataAdapter.TableMappings.Add(CopyOfTableMapping(DSM.DataSetTable));
           dataAdapter.Fill(dataSet, DSM.SourceTable);
         }
         catch (SystemException systemException)

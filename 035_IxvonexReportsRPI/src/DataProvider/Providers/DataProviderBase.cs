@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SqlClient;
@@ -46,6 +47,19 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 }
                 return _databaseConnection;
             }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// A copy of the cached mapping for a new adapter: a mapping that already belongs to one
+        /// adapter's collection cannot be added to another.
+        /// </summary>
+        protected DataTableMapping CopyOfTableMapping(string table)
+        {
+            return (DataTableMapping)((ICloneable)TableMapping[table]).Clone();
         }
 
         #endregion

@@ -57,7 +57,7 @@
           dataAdapter.SelectCommand = selectCommand;
           // The mapping must be added before Fill so source columns land in the typed GlobalLookup
           // table's columns.
-          dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[GlobalLookup.DataSetTable]).Clone());
+          dataAdapter.TableMappings.Add(CopyOfTableMapping(GlobalLookup.DataSetTable));
           dataAdapter.Fill(dataSet, GlobalLookup.SourceTable);
         }
         catch (SystemException systemException)

@@ -51,7 +51,7 @@
           dataAdapter.SelectCommand = selectCommand;
           // The mapping must be added before Fill so RPI_KPI_ID and KPIName land in TypeIdColumn
           // and TypeNameColumn.
-          dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[KPI.DataSetTable]).Clone());
+          dataAdapter.TableMappings.Add(CopyOfTableMapping(KPI.DataSetTable));
           dataAdapter.Fill(dataSet, KPI.SourceTable);
         }
         catch (SystemException systemException)

@@ -73,7 +73,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
 
 				// Without this mapping the rows would go into a table named after the source table
 				// rather than into the typed table.
-				dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Merchandiser.DataSetTable]).Clone());
+				dataAdapter.TableMappings.Add(CopyOfTableMapping(Merchandiser.DataSetTable));
 
 				dataAdapter.Fill(dataSet, Merchandiser.SourceTable);
 

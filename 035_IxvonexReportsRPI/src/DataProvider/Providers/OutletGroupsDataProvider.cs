@@ -70,7 +70,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
 
 				// The mapping must be added before Fill, or the rows land in a table named after
 				// the source table.
-				dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[OutletGroup.DataSetTable]).Clone());
+				dataAdapter.TableMappings.Add(CopyOfTableMapping(OutletGroup.DataSetTable));
 
 				dataAdapter.Fill(dataSet, OutletGroup.SourceTable);
 

@@ -69,7 +69,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
 
 				// This is keyed by the dataset table name, which matches the key used when the
 				// dictionary is built.
-				dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[OutletSubType.DataSetTable]).Clone());
+				dataAdapter.TableMappings.Add(CopyOfTableMapping(OutletSubType.DataSetTable));
 
 				dataAdapter.Fill(dataSet, OutletSubType.SourceTable);
 

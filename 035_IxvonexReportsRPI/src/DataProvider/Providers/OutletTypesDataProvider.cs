@@ -69,7 +69,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 dataAdapter.SelectCommand = selectCommand;
 
                 // The mapping must be registered before Fill so the rows reach the typed table.
-                dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[OutletType.DataSetTable]).Clone());
+                dataAdapter.TableMappings.Add(CopyOfTableMapping(OutletType.DataSetTable));
 
                 dataAdapter.Fill(dataSet, OutletType.SourceTable);
 

@@ -72,7 +72,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
 
                 // The lookup key "POC" matches because POC uses the same name for the source and
                 // dataset tables.
-                dataAdapter.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping["POC"]).Clone());
+                dataAdapter.TableMappings.Add(CopyOfTableMapping("POC"));
 
                 dataAdapter.Fill(dataSet, "POC");
                 

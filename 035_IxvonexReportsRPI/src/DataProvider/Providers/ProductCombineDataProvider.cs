@@ -100,7 +100,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 da.SelectCommand = command;
 
                 //setting up table mapping
-                da.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[ProductCombine.DataSetTable]).Clone());
+                da.TableMappings.Add(CopyOfTableMapping(ProductCombine.DataSetTable));
 
                 // Filling with the source table name lets the adapter's mapping route the rows
                 // into the ProductCombine table of the typed dataset.

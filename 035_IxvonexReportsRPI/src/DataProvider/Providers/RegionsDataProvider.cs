@@ -147,23 +147,23 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 command.CommandTimeout = 30;
                 command.CommandType = CommandType.StoredProcedure;
                 sda.SelectCommand = command;
-                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Country.DataSetTable]).Clone());
+                sda.TableMappings.Add(CopyOfTableMapping(Country.DataSetTable));
                 // If any fill throws, _dataSet is cleared so the next call loads it again.
                 sda.Fill(_dataSet, Country.SourceTable);
 
                 command.CommandText = ScriptProvider.RegionsRegions;
 
-                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Region.DataSetTable]).Clone());
+                sda.TableMappings.Add(CopyOfTableMapping(Region.DataSetTable));
                 sda.Fill(_dataSet, Region.SourceTable);
 
                 command.CommandText = ScriptProvider.RegionsDistricts;
 
-                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[District.DataSetTable]).Clone());
+                sda.TableMappings.Add(CopyOfTableMapping(District.DataSetTable));
                 sda.Fill(_dataSet, District.SourceTable);
 
                 command.CommandText = ScriptProvider.RegionsCities;
 
-                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[City.DataSetTable]).Clone());
+                sda.TableMappings.Add(CopyOfTableMapping(City.DataSetTable));
                 sda.Fill(_dataSet, City.SourceTable);
             }
             catch (SystemException e)

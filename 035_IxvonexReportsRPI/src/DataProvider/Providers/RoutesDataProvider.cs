@@ -92,7 +92,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 command.CommandType = CommandType.Text;
                 sda.SelectCommand = command;
 
-                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Route.DataSetTable]).Clone());
+                sda.TableMappings.Add(CopyOfTableMapping(Route.DataSetTable));
                 sda.Fill(dataSet, Route.SourceTable);
             }
             catch (SystemException e)
@@ -124,7 +124,7 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 command.CommandType = CommandType.Text;
                 sda.SelectCommand = command;
 
-                sda.TableMappings.Add((DataTableMapping)((ICloneable)TableMapping[Route.DataSetTable]).Clone());
+                sda.TableMappings.Add(CopyOfTableMapping(Route.DataSetTable));
                 sda.Fill(dataSet, Route.SourceTable);
             }
             catch (SystemException e)

@@ -101,5 +101,29 @@ namespace Tests
             // Without a null/zero transformation a group with no rows for the key stays empty.
             Assert.Equal(DBNull.Value, view.GetRowCellValue(1, "AMOUNT_0"));
         }
+
+        [Fact]
+        public void FormulaColumnTotalTakesBracedAndBracketedFieldsAlike()
+        {
+            var grid = new GridControl();
+            var view = new GroupBandedView(grid);
+            grid.MainView = view;
+            view.ConfigureGridView(@"<layout>
+  <band Caption=""Sales"">
+    <column FieldName=""AMOUNT"" Visible=""true""><SummaryItem SummaryType=""Sum"" FieldName=""AMOUNT"" /></column>
+    <column FieldName=""PLAN"" Visible=""true""><SummaryItem SummaryType=""Sum"" FieldName=""PLAN"" /></column>
+    <column FieldName=""SHARE"" Visible=""true"" UnboundType=""Decimal"" UnboundExpression=""{AMOUNT} / [PLAN]""><SummaryItem SummaryType=""Custom"" FieldName=""SHARE"" /></column>
+  </band>
+</layout>");
+            var data = new DataTable();
+            data.Columns.Add("AMOUNT", typeof(double));
+            data.Columns.Add("PLAN", typeof(double));
+            data.Rows.Add(10.0, 4.0);
+            data.Rows.Add(20.0, 6.0);
+
+            view.FillData(data);
+
+            Assert.Equal(3.0, Convert.ToDouble(view.Columns.ColumnByFieldName("SHARE").SummaryItem.SummaryValue));
+        }
     }
 }

@@ -261,7 +261,11 @@ namespace Tests
         public void CancelledSettingsOpenNothing()
         {
             WhenSettingsShown(form => form.DialogResult = DialogResult.Cancel);
-            Assert.Equal(1, new AllerelUI().ShowUI(178, "Учет оборудования"));
+            var ui = new AllerelUI();
+            Assert.Equal(1, ui.ShowUI(178, "Учет оборудования"));
+            // Refresh with no report loaded does nothing.
+            ((DevExpress.XtraBars.BarItem)typeof(BaseReportUserControl).GetField("btnRefresh", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui.ReportControl)).PerformClick();
+            Assert.Empty(((AllerelUIControl)ui.ReportControl).TabControl.TabPages);
         }
 
         [Fact]

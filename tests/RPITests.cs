@@ -302,9 +302,27 @@ namespace Tests
             Assert.Equal(new[] { "Центр", "Юг" }, russia.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text).OrderBy(t => t));
             Assert.Equal(15, territory.Rows.Count);
             DataRow tula = territory.Select("Name = 'Тула'").Single();
-            Assert.Equal(100121, tula["Id"]);
-            Assert.Equal(112, tula["ParentId"]);
-            Assert.Equal("Тульская обл.", territory.Select("Id = 112").Single()["Name"]);
+            Assert.Equal(300000121, tula["Id"]);
+            Assert.Equal(200000012, tula["ParentId"]);
+            Assert.Equal("Тульская обл.", territory.Select("Id = 200000012").Single()["Name"]);
+        }
+
+        [Fact]
+        public void TerritoryKeysOfACountryAboveTenAndARegionAboveNinetyStayApart()
+        {
+            DataAccessLayer.ExecuteNonQuery("INSERT INTO tblCountry VALUES (11, 'Армения', 4, 20, 2, '2026-01-10', 'sa'); INSERT INTO tblRegions VALUES (101, 'Ереван', 11, 401, 2, '2026-01-10', 'sa')");
+            try
+            {
+                DataTable territory = new RegionsDataProvider().GetTerritoryData();
+
+                Assert.Equal(territory.Rows.Count, territory.Rows.Cast<DataRow>().Select(r => r["Id"]).Distinct().Count());
+                DataRow moscow = territory.Select("Name = 'Московская обл.'").Single();
+                Assert.Equal("Центр", territory.Select("Id = " + moscow["ParentId"]).Single()["Name"]);
+            }
+            finally
+            {
+                DataAccessLayer.ExecuteNonQuery("DELETE FROM tblRegions WHERE Region_Id = 101; DELETE FROM tblCountry WHERE Country_id = 11");
+            }
         }
 
         [Fact]

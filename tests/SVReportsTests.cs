@@ -213,11 +213,11 @@ namespace Tests
         }
 
         [Fact]
-        public void TurnoverByMoneyCoversEveryOutletOfThePeriod()
+        public void TurnoverByMoneyKeepsToTheChosenMerchandisers()
         {
-            var table = new TurnoverByMoneyDataProvider().GetReportData(From, new DateTime(2024, 3, 7), Merchs(101));
+            var table = new TurnoverByMoneyDataProvider().GetReportData(From, new DateTime(2024, 3, 7), Merchs(101, 103));
 
-            Assert.True(Rows(table).Select(r => r["OutletIDColumn"]).Distinct().Count() > 1);
+            Assert.Equal(new long[] { 5001, 5005, 5006 }, Rows(table).Select(r => (long)r["OutletIDColumn"]).Distinct().OrderBy(id => id));
             Assert.All(Rows(table), r => Assert.Equal(Math.Round((decimal)r["DZColumn"] / (decimal)r["SalesInMoneyColumn"], 2), r["TurnoverDZColumn"]));
         }
 

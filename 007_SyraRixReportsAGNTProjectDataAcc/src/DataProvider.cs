@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
@@ -89,8 +90,8 @@ namespace SyraRix.Reports.AGNTProject.DataAccess
             // Clearing the default configuration makes the connection string added next the one
             // new DbManager instances use.
             DbManager.DefaultConfiguration = string.Empty;
-            // When the host gives no connection string, the literal written here is used.
-            DbManager.AddConnectionString(HostConfiguration.DBSqlConnection ?? "Server = dbserver.example; Database = SalesWorks; User Id = <user>;Password = <password>;");
+            // When the host gives no connection string, the host setting AGNTProjectConnectionString is used.
+            DbManager.AddConnectionString(HostConfiguration.DBSqlConnection ?? ConfigurationManager.AppSettings["AGNTProjectConnectionString"]);
             _db = new DbManager();
             // Timeout in seconds (900 = 15 minutes). It is set because the recalculation and save
             // procedures can run far longer than the default command timeout.

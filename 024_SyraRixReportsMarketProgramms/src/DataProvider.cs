@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
@@ -818,13 +819,13 @@ namespace SyraRix.Reports.MarketProgramms
 
         public static void ExportOnInvoiceToSW(int actionId)
         {
-            // Export runs on a separate DbManager under fixed SQL credentials with a 20-minute
-            // timeout, outside the shared command. The connection string is registered again on
-            // each call.
+            // Export runs on a separate DbManager under the SQL login of the host's settings
+            // (OnInvoiceExportUserId, OnInvoiceExportPassword) with a 20-minute timeout, outside the
+            // shared command. The connection string is registered again on each call.
             var builder = new SqlConnectionStringBuilder(DataAccessLayer.ConnectionString.ConnectionString)
             {
-                UserID = "osd",
-                Password = "<db-password>",
+                UserID = ConfigurationManager.AppSettings["OnInvoiceExportUserId"],
+                Password = ConfigurationManager.AppSettings["OnInvoiceExportPassword"],
                 IntegratedSecurity = false
             };
             DbManager.AddConnectionString(builder.ConnectionString);

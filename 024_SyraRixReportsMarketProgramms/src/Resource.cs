@@ -1150,7 +1150,7 @@ namespace SyraRix.Reports.MarketProgramms {
         }
         
         /// <summary>
-        ///   Ищет локализованную строку, похожую на Не Или.
+        ///   Ищет локализованную строку, похожую на Не И.
         /// </summary>
         internal static string FilterGroupNotAnd {
             get {
@@ -1159,7 +1159,7 @@ namespace SyraRix.Reports.MarketProgramms {
         }
         
         /// <summary>
-        ///   Ищет локализованную строку, похожую на Не И.
+        ///   Ищет локализованную строку, похожую на Не Или.
         /// </summary>
         internal static string FilterGroupNotOr {
             get {

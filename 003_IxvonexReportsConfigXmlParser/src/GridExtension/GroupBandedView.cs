@@ -1058,7 +1058,7 @@ namespace Ixvonex.Reports.ConfigXmlParser.GridExtension
                 foreach (Match match in matches)
                 {
                     expressionPart = match.Groups[0].Value;
-                    fieldName = expressionPart.Trim(new char[] { '[', ']' });
+                    fieldName = expressionPart.Trim(new char[] { '[', ']', '{', '}' });
                     value = 0;
 
                     GridColumn summaryColumn = this.Columns.ColumnByFieldName(fieldName);

@@ -183,7 +183,7 @@ namespace CyvaLia
 
         #region Properties
 
-        private bool WasReportLoaded { get { return _mainTab.MainControl != null; } }
+        private bool WasReportLoaded { get { return _mainTab != null && _mainTab.MainControl != null; } }
 
         #endregion
 

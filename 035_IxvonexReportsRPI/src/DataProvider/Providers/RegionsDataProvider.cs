@@ -232,11 +232,10 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                     parentId = Convert.ToInt32(rowRegion["CountryIdColumn"]);
                     productIdConverted = Convert.ToInt32(rowRegion["RegionIdColumn"]);
                     // Each level shifts ids by an offset so that levels can share one key space:
-                    // region 5 becomes 15, district 5 becomes 105, city 5 becomes 100005. Child
-                    // parentId uses the same offset as the parent, e.g. a district in region 5
-                    // gets parentId 15. The offsets are small, so a region id of 90 (key 100)
-                    // equals district 0's key, and ids can collide across levels.
-                    productId = 10 + productIdConverted;
+                    // region 5 becomes 100000005, district 5 becomes 200000005, city 5 becomes
+                    // 300000005. Child parentId uses the same offset as the parent, e.g. a district
+                    // in region 5 gets parentId 100000005. Ids below 100000000 stay apart across levels.
+                    productId = 100000000 + productIdConverted;
 
                     // The last argument keeps the unshifted database id so consumers can map a
                     // territory row back to its source record.
@@ -253,11 +252,11 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 {
                     name = rowDistrict["DistrictNameColumn"].ToString();
 
-                    // This must stay in step with the region offset of 10 above, or districts lose
+                    // This must stay in step with the region offset of 100000000 above, or districts lose
                     // their parent link.
-                    parentId = 10 + Convert.ToInt32(rowDistrict["RegionIdColumn"]);
+                    parentId = 100000000 + Convert.ToInt32(rowDistrict["RegionIdColumn"]);
                     productIdConverted = Convert.ToInt32(rowDistrict["DistrictIdColumn"]);
-                    productId = 100 + productIdConverted;
+                    productId = 200000000 + productIdConverted;
 
                     _territoryData.TerritoryTable.AddTerritoryTableRow(productId, parentId, name, level, productIdConverted);
                 }
@@ -273,11 +272,11 @@ namespace Ixvonex.Reports.RPI.DataProvider.Providers
                 {
                     name = rowCity["CityNameColumn"].ToString();
 
-                    // This must match the district offset of 100; cities use the larger offset of
-                    // 100000 for their own id.
-                    parentId = 100 + Convert.ToInt32(rowCity["DistrictIdColumn"]);
+                    // This must match the district offset of 200000000; cities use the offset of
+                    // 300000000 for their own id.
+                    parentId = 200000000 + Convert.ToInt32(rowCity["DistrictIdColumn"]);
                     productIdConverted = Convert.ToInt32(rowCity["CityIdColumn"]);
-                    productId = 100000 + productIdConverted;
+                    productId = 300000000 + productIdConverted;
 
                     _territoryData.TerritoryTable.AddTerritoryTableRow(productId, parentId, name, level, productIdConverted);
                 }

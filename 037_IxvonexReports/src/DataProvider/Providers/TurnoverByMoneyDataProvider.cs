@@ -31,8 +31,6 @@ namespace Ixvonex.Reports.DataProvider.Providers
                 {
                     conn.Open();
 
-                    // Only the date range is passed; the merchandiser list is not sent, so the
-                    // result is not filtered by merchandiser.
                     SqlCommand cmd = new SqlCommand("spDW_SV_TurnoverByMoney", conn);
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandTimeout = 3000;
@@ -42,6 +40,12 @@ namespace Ixvonex.Reports.DataProvider.Providers
 
                     cmd.Parameters.Add("@upperDate", SqlDbType.DateTime);
                     cmd.Parameters["@upperDate"].Value = endDate;
+
+                    cmd.Parameters.Add("@merchandisersCnt", SqlDbType.Int);
+                    cmd.Parameters["@merchandisersCnt"].Value = merchList.Count;
+
+                    cmd.Parameters.Add("@merchandisersIDs", SqlDbType.VarChar);
+                    cmd.Parameters["@merchandisersIDs"].Value = GetMerchandiserIDs(merchList);
 
                     // Each dictionary interns repeated strings, so identical names across many
                     // rows share one string instance.

@@ -2,6 +2,7 @@ namespace SyraRix.Reports.PTRWprices.DataAccess
 {
     using System;
     using System.Collections.Generic;
+    using System.Configuration;
     using System.Data;
     using System.Data.SqlClient;
     using System.Globalization;
@@ -59,10 +60,10 @@ namespace SyraRix.Reports.PTRWprices.DataAccess
             // Clears the default configuration so that the connection string added on the next
             // lines is the one used.
             DbManager.DefaultConfiguration = "";
-            // If the host supplies no connection string, a built-in one is used. _connectionString
+            // If the host supplies no connection string, the host setting PTRWpricesConnectionString is used. _connectionString
             // keeps the value so that SqlBulkCopy can open its own connection to the same
             // database.
-            _connectionString = HostConfiguration.DBSqlConnection ?? "Server = db-server.example; Database = SalesWorks; User Id = app_user; Password = <password>;";
+            _connectionString = HostConfiguration.DBSqlConnection ?? ConfigurationManager.AppSettings["PTRWpricesConnectionString"];
             DbManager.AddConnectionString(_connectionString);
             _db = new DbManager();
             // Timeout is in seconds: 900 s = 15 minutes, long enough for large import and view
